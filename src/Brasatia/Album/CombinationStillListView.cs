@@ -1,0 +1,46 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using CalbeTia;
+using Brasatia.Common.Master;
+using UniRx;
+using CalbeTia.Manager;
+using CalbeTia.Definition;
+using Brasatia.Album;
+
+namespace Brasatia.Album
+{
+    // 合体スチルアルバム一覧管理
+    public class CombinationStillListView : ListViewBase<AlbumStill>
+    {
+        public StillWideView stillWideView;
+        public void Initialize()
+        {
+            this.stillWideView.gameObject.SetActive(false);
+        }
+
+        public void Release()
+        {
+        }
+
+        /// <summary>
+        /// Loads and initializes the viewer before hiding the list, so the screen is never blank
+        /// while it loads.
+        /// </summary>
+        public IEnumerator ShowView(StillMaster data, List<StillMaster> stillMasterList)
+        {
+            this.stillWideView.gameObject.SetActive(true);
+            this.stillWideView.Load(data, stillMasterList);
+            yield return this.stillWideView.Initialize();
+
+            // A handler is added on every open and none is removed.
+            this.stillWideView.BackAction += () =>
+            {
+                gameObject.SetActive(true);
+            };
+
+            this.gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Brasatia.Album
+{
+    public class OneFrameStillListController : MonoBehaviour
+    {
+        public void Initialize()
+        {
+        }
+    }
+}

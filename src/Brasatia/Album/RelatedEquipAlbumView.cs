@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Brasatia.Album
+{
+    public class RelatedEquipAlbumView : MonoBehaviour
+    {
+    }
+}

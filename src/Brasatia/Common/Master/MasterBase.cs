@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Brasatia.Common.Master
+{
+    /// <summary>
+    /// クライ案でExcelに入力したマスタデータをComma separated valuesに対応したマスタデータベースクラス
+    /// 各マスタはこのクラスを継承して作成する
+    /// </summary>
+    public class MasterBase
+    {
+        /// <summary>
+        /// カンマ区切りマスタデータからロード
+        /// </summary>
+        /// <param name="param"></param>
+        public void Load(Dictionary<string, string> param)
+        {
+            foreach (var key in param.Keys)
+            {
+                // Every column is applied in dictionary order, one property at a time.
+                SetField(key, param[key]);
+            }
+        }
+
+        /// <summary>
+        /// カンマ区切りマスタデータから生成
+        /// </summary>
+        private void SetField(string key, string value)
+        {
+            // Looks up a property by exact column name; public fields are not found. Types other
+            // than int, string and double are ignored. int.Parse and double.Parse use the current
+            // culture and throw on empty cells.
+            var prop = GetType().GetProperty(key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (prop.PropertyType == typeof(int))
+            {
+                prop.SetValue(this, int.Parse(value), null);
+            }
+            else if (prop.PropertyType == typeof(string))
+            {
+                prop.SetValue(this, value, null);
+            }
+            else if (prop.PropertyType == typeof(double))
+            {
+                prop.SetValue(this, double.Parse(value), null);
+            }
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using Brasatia.Protocol.DataFormat.UserData;
+using Brasatia.Common;
+using UniRx;
+using UnityEngine;
+using UnityEngine.UI;
+using Brasatia.Protocol.Mission.List;
+using CalbeTia.Object;
+
+namespace Brasatia.Profile
+{
+    /// <summary>
+    /// Popup that shows reward text in itemText.
+    /// </summary>
+    public class RewardPopup : CommonPopup
+    {
+        public Text itemText;
+
+    }
+}

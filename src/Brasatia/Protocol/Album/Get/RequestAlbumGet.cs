@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Album.Get
+{
+    [Serializable]
+    public partial class RequestAlbumGet
+    {
+    }
+}

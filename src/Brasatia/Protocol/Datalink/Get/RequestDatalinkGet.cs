@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Datalink.Get
+{
+    [Serializable]
+    public partial class RequestDatalinkGet
+    {
+    }
+}

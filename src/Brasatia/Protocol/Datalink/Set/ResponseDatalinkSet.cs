@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Datalink.Set
+{
+    [Serializable]
+    public partial class ResponseDatalinkSet
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Dmm
+{
+    [Serializable]
+    public partial class ResponseDmmCommit
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.BillAwake
+{
+    [Serializable]
+    public partial class ResponseEquipBillawake
+    {
+    }
+}

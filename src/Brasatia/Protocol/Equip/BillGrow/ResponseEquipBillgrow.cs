@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.BillGrow
+{
+    [Serializable]
+    public partial class ResponseEquipBillgrow
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.Castoff
+{
+    [Serializable]
+    public partial class ResponseEquipCastoff
+    {
+    }
+}

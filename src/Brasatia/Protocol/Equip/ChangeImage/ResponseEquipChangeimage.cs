@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.ChangeImage
+{
+    [Serializable]
+    public partial class ResponseEquipChangeimage
+    {
+    }
+}

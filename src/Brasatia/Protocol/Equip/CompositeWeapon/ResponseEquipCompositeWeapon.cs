@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.CompositeWeapon
+{
+    [Serializable]
+    public partial class ResponseEquipCompositeWeapon
+    {
+    }
+}

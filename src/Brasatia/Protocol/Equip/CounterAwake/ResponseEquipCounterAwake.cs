@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.CounterAwake
+{
+    [Serializable]
+    public partial class ResponseEquipCounterAwake
+    {
+    }
+}

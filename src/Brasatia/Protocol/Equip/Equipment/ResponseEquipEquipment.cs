@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.Equipment
+{
+    [Serializable]
+    public partial class ResponseEquipEquipment
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Equip.Move
+{
+    [Serializable]
+    public partial class ResponseEquipMove
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Party.Edit
+{
+    [Serializable]
+    public partial class ResponsePartyEdit
+    {
+    }
+}

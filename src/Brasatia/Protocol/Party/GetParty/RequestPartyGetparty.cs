@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Party.GetParty
+{
+    [Serializable]
+    public partial class RequestPartyGetparty
+    {
+    }
+}

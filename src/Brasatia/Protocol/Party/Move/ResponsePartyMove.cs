@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Party.Move
+{
+    [Serializable]
+    public partial class ResponsePartyMove
+    {
+    }
+}

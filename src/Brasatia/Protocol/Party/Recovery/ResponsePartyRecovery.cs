@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Party.Recovery
+{
+    [Serializable]
+    public partial class ResponsePartyRecovery
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Party.Seat
+{
+    [Serializable]
+    public partial class ResponsePartySeat
+    {
+    }
+}

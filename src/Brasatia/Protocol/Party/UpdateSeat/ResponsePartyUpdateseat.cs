@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Party.UpdateSeat
+{
+    [Serializable]
+    public partial class ResponsePartyUpdateseat
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Pollution.Excreta
+{
+    [Serializable]
+    public partial class ResponsePollutionExcreta
+    {
+    }
+}

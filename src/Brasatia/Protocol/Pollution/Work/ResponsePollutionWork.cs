@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Pollution.Work
+{
+    [Serializable]
+    public partial class ResponsePollutionWork
+    {
+    }
+}

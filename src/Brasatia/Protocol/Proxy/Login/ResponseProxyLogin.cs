@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Proxy.Login
+{
+    [Serializable]
+    public partial class ResponseProxyLogin
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Quest.Abort
+{
+    [Serializable]
+    public partial class ResponseQuestAbort
+    {
+    }
+}

@@ -1,0 +1,20 @@
+using System;
+using Brasatia.Protocol.DataFormat.QuestData;
+
+namespace Brasatia.Protocol.Quest.Resume
+{
+    [Serializable]
+    public class RequestQuestResume
+    {
+    }
+
+    /// <summary>
+    /// Resume data carries both the common state and point events.
+    /// </summary>
+    [Serializable]
+    public class ResponseQuestResume
+    {
+        public ResumeCommon common;
+        public PointResumeEvents events;
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Shop.ExchangeReset
+{
+    [Serializable]
+    public partial class RequestShopExchangereset
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Sortie.ReportMission
+{
+    [Serializable]
+    public partial class ResponseSortieReportmission
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.Sortie.SetMission
+{
+    [Serializable]
+    public partial class ResponseSortieSetmission
+    {
+    }
+}

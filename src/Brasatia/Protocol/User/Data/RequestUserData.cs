@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.User.Data
+{
+    [Serializable]
+    public partial class RequestUserData
+    {
+    }
+}

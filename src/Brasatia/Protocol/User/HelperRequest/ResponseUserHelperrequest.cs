@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.User.HelperRequest
+{
+    [Serializable]
+    public partial class ResponseUserHelperrequest
+    {
+    }
+}

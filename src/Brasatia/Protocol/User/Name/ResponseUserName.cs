@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.User.Name
+{
+    [Serializable]
+    public partial class ResponseUserName
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.User.NameChange
+{
+    [Serializable]
+    public partial class ResponseUserNamechange
+    {
+    }
+}

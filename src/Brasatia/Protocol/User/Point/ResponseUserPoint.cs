@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.User.Point
+{
+    [Serializable]
+    public partial class ResponseUserPoint
+    {
+    }
+}

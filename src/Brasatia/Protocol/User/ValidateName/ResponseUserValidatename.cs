@@ -1,0 +1,9 @@
+using System;
+
+namespace Brasatia.Protocol.User.ValidateName
+{
+    [Serializable]
+    public partial class ResponseUserValidatename
+    {
+    }
+}

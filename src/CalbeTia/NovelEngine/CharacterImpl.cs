@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace CalbeTia.NovelEngine
+{
+    /// <summary>
+    /// アセットの管理実装クラス
+    /// </summary>
+    public class CharacterImpl : AssetLoader
+    {
+    }
+}

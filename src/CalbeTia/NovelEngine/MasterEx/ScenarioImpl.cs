@@ -1,0 +1,6 @@
+namespace CalbeTia.NovelEngine.MasterEx
+{
+  public class ScenarioImpl : Base
+  {
+  }
+}
