@@ -1,0 +1,184 @@
+// Stand-in for the game's servers: the API in the client's own protocol (form fields data/iv/token,
+// AES through the project's CryptWrapper, JSON through JsonUtility) and the static files.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
+using System.Web;
+using CalbeTia;
+using CalbeTia.CommunicationProtocol;
+using UnityEngine;
+
+namespace GameServer
+{
+    public partial class Server : IDisposable
+    {
+        public const int StatusSuccess = 1;
+
+        readonly HttpListener listener = new HttpListener();
+        readonly Dictionary<string, Func<Call, object>> api = new Dictionary<string, Func<Call, object>>();
+        readonly object gate = new object();
+
+        public int Port { get; }
+        public string BaseUrl => "http://127.0.0.1:" + Port;
+        public State State { get; }
+
+        public Server(int port, string seedPath = null)
+        {
+            Port = port;
+            State = State.Load(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            RegisterRoutes();
+            listener.Prefixes.Add(BaseUrl + "/");
+            listener.Start();
+            new Thread(Serve) { IsBackground = true }.Start();
+        }
+
+        public void Dispose() => listener.Close();
+
+        void Route<TReq, TRes>(string path, Func<Call, TReq, TRes> handler)
+        {
+            api[path] = call => handler(call, JsonUtility.FromJson<TReq>(call.Json));
+        }
+
+        void Serve()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext context;
+                try { context = listener.GetContext(); }
+                catch (Exception) { return; }
+                try
+                {
+                    lock (gate) Handle(context);
+                }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine("game server: " + e);
+                    context.Response.StatusCode = 500;
+                }
+                finally
+                {
+                    context.Response.Close();
+                }
+            }
+        }
+
+        void Handle(HttpListenerContext context)
+        {
+            var path = "/" + context.Request.Url.AbsolutePath.TrimStart('/');
+            if (context.Request.HttpMethod == "GET")
+            {
+                var file = StaticFile(path);
+                if (file == null)
+                {
+                    context.Response.StatusCode = 404;
+                    return;
+                }
+                context.Response.OutputStream.Write(file, 0, file.Length);
+                return;
+            }
+            Func<Call, object> handler;
+            if (!api.TryGetValue(path, out handler) && !api.TryGetValue(path.TrimEnd('/'), out handler))
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
+            string body;
+            using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+            var form = HttpUtility.ParseQueryString(body);
+            var call = new Call(this, context.Request.QueryString["x"], form["token"]);
+            call.Open(form["data"], form["iv"]);
+            var result = handler(call);
+            var reply = call.Seal(result);
+            var bytes = Encoding.UTF8.GetBytes(reply);
+            context.Response.ContentType = "application/json";
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+        }
+
+        internal static CryptWrapper Cryptor(string essence)
+        {
+            var wrapper = new CryptWrapper(Crypt.KeySize.SIZE_128);
+            // The client's own key settings (FrameworkConfigure.InitializeProtocolBehaviour).
+            wrapper.setKeyConfig(essence, 16, 8);
+            return wrapper;
+        }
+
+        public static long Now => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+    }
+
+    /// <summary>One API request: who sent it, its decrypted JSON, and how the answer is sealed.</summary>
+    public class Call
+    {
+        [Serializable]
+        struct Reply
+        {
+            public string iv;
+            public string data;
+            public string token;
+            public int status;
+            public int time;
+        }
+
+        readonly Server server;
+        CryptWrapper cryptor;
+        bool encrypted;
+        public string UserId { get; }
+        public string Token { get; }
+        public string Json { get; private set; }
+        public int Status = Server.StatusSuccess;
+        public string Change = "{}";
+        public string Update = "{}";
+
+        public Call(Server server, string userId, string token)
+        {
+            this.server = server;
+            UserId = userId;
+            Token = token;
+        }
+
+        public void Open(string data, string iv)
+        {
+            encrypted = !string.IsNullOrEmpty(iv);
+            if (!encrypted)
+            {
+                Json = data ?? "{}";
+                return;
+            }
+            // A logged-in user's requests use the key essence that login gave out; until the client
+            // takes it, and for everyone else, the default one.
+            var user = server.State.FindUser(UserId);
+            foreach (var essence in new[] { user?.key_essence, FrameworkConfigure.API_DEFAULT_ESSENCE_KEY })
+            {
+                if (string.IsNullOrEmpty(essence)) continue;
+                try
+                {
+                    cryptor = Server.Cryptor(essence);
+                    Json = cryptor.Decrypt(data, iv);
+                    if (Json.StartsWith("{")) return;
+                }
+                catch (Exception)
+                {
+                }
+            }
+            throw new InvalidDataException("request not readable with any key");
+        }
+
+        public string Seal(object result)
+        {
+            var inner = "{\"result\":" + (result == null ? "{}" : JsonUtility.ToJson(result)) + ",\"change\":" + Change + ",\"update\":" + Update + "}";
+            var reply = new Reply { status = Status, time = (int)Server.Now, token = Token ?? "" };
+            if (encrypted)
+            {
+                reply.data = cryptor.Encrypt(inner, out reply.iv);
+            }
+            else
+            {
+                reply.data = inner;
+                reply.iv = "";
+            }
+            return JsonUtility.ToJson(reply);
+        }
+    }
+}
