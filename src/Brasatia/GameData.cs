@@ -23,7 +23,7 @@ namespace Brasatia {
 		/// Shared stream built from onUpdated; only the bill branch of ChangeData pushes to it, so
 		/// other list changes raise no notification.
 		/// </summary>
-		public static readonly UniRx.IObservable<Unit> OnUpdated;
+		public static readonly System.IObservable<Unit> OnUpdated;
 		private static Subject<Unit> onUpdated;
 
 		#region パーサ変換データ

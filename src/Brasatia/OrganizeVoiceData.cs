@@ -145,7 +145,7 @@ namespace Brasatia
         /// subtracted, so about 300 s idle (30000 ticks) fires once. While the option is off or
         /// either popup is open the tick is skipped.
         /// </summary>
-        static UniRx.IObservable<float> createCountDownObservable(float time)
+        static System.IObservable<float> createCountDownObservable(float time)
         {
             const float timeSpeed = 0.010f;
             return Observable.Timer(TimeSpan.FromSeconds(0), TimeSpan.FromSeconds(timeSpeed))

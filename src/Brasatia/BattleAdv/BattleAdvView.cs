@@ -37,15 +37,15 @@ namespace Brasatia.BattleAdv
 
 		public GameObject advLogView;
 		
-		public UniRx.IObservable<Unit> OnPushMenuButton;
-		public UniRx.IObservable<Unit> OnPushAutoButton;
-		public UniRx.IObservable<Unit> OnPushHideButton;
-		public UniRx.IObservable<Unit> OnPushLogButton;
-		public UniRx.IObservable<Unit> OnPushRewindButton;
-		public UniRx.IObservable<Unit> OnPushSkipButton;
-		public UniRx.IObservable<Unit> OnPushLogCloseButton;
+		public System.IObservable<Unit> OnPushMenuButton;
+		public System.IObservable<Unit> OnPushAutoButton;
+		public System.IObservable<Unit> OnPushHideButton;
+		public System.IObservable<Unit> OnPushLogButton;
+		public System.IObservable<Unit> OnPushRewindButton;
+		public System.IObservable<Unit> OnPushSkipButton;
+		public System.IObservable<Unit> OnPushLogCloseButton;
 		
-		public UniRx.IObservable<Unit> OnPushForwardButton;
+		public System.IObservable<Unit> OnPushForwardButton;
 
 		/// <summary>
 		/// Each stream wraps the button's onClick, so every subscriber gets called on each click.

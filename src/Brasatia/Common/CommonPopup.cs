@@ -37,7 +37,7 @@ namespace Brasatia.Common
         public Button cancelButton;
 
         private Subject<string> onResult;
-        public UniRx.IObservable<string> OnResult { get; private set; }
+        public System.IObservable<string> OnResult { get; private set; }
 
         public bool onResultDestory;
 

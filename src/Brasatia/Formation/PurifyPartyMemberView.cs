@@ -31,7 +31,7 @@ namespace Brasatia.Formation
 		public Image selectFrame;
 		public Text taintAmountText;
 		public Text timeToPurifiedText;
-		public UniRx.IObservable<UnityEngine.EventSystems.PointerEventData> onClick;
+		public System.IObservable<UnityEngine.EventSystems.PointerEventData> onClick;
 		private Coroutine updateCoroutine;
 
 		private int _hotokeID;

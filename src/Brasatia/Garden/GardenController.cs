@@ -126,8 +126,8 @@ namespace Brasatia.Garden
 
         public GameObject menuObject;
 
-        public UniRx.IObservable<Unit> OnPushMenuOpenButton;
-        public UniRx.IObservable<Unit> OnPushMenuCloseButton;
+        public System.IObservable<Unit> OnPushMenuOpenButton;
+        public System.IObservable<Unit> OnPushMenuCloseButton;
 
         public GardenTopUIView topUiView;
         public Image topMenuHideUIInputArea;
@@ -320,7 +320,7 @@ namespace Brasatia.Garden
 
         private Subject<Vector2> OnScreenClickStream = new Subject<Vector2>();
 
-        public UniRx.IObservable<Vector2> OnScreenClickAsObservable
+        public System.IObservable<Vector2> OnScreenClickAsObservable
         {
             get { return OnScreenClickStream.AsObservable(); }
         }

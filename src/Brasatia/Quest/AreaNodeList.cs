@@ -24,7 +24,7 @@ namespace Brasatia.Quest
 
         private Subject<int> onAreaSelect;
 
-        public UniRx.IObservable<int> OnAreaSelect { get; private set; }
+        public System.IObservable<int> OnAreaSelect { get; private set; }
 
         public override void Initialize()
         {

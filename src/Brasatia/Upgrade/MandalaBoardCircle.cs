@@ -90,7 +90,7 @@ namespace Brasatia.Upgrade
         /// <summary>
         /// Valid only after Initialize has run; a square tap before then throws in SelectSquare.
         /// </summary>
-        public UniRx.IObservable<MandalaSquareData> OnSelectSquare;
+        public System.IObservable<MandalaSquareData> OnSelectSquare;
         private Subject<MandalaSquareData> _onSelectSquare;
 
         public CircleRarity rarity;

@@ -12,7 +12,7 @@ namespace CalbeTia.CommunicationProtocol {
        
 		public static Func<string>	currentUserId;
 		static readonly Subject<ResponceChange> onReceiveResponceSubject = new Subject<ResponceChange>();
-		public static UniRx.IObservable<ResponceChange> OnReceiveResponce => onReceiveResponceSubject;
+		public static System.IObservable<ResponceChange> OnReceiveResponce => onReceiveResponceSubject;
 
 		/// <summary>
 		/// マネージャの初期化

@@ -20,7 +20,7 @@ namespace CalbeTia.Net
 		public event EventHandler onComplete;
 		public event EventHandler onError;
 		Subject<string> onDetectAssetBundleUpdatedSubject = new Subject<string>();
-		public UniRx.IObservable<string> OnDetectAssetBundleUpdated => onDetectAssetBundleUpdatedSubject;
+		public System.IObservable<string> OnDetectAssetBundleUpdated => onDetectAssetBundleUpdatedSubject;
 		public static string AssetBundleListPath => $"{Application.persistentDataPath}/{assetbundleListFileName}";
 
 		/// <summary>
