@@ -3,13 +3,11 @@ using Brasatia.Protocol.DataFormat.QuestData;
 
 namespace Brasatia.Protocol.Quest.Finish
 {
-    [Serializable]
-    public class RequestQuestFinish
+    public partial class RequestQuestFinish
     {
     }
 
-    [Serializable]
-    public class ResponseQuestFinish
+    public partial class ResponseQuestFinish
     {
         /// <summary>
         /// Finish result arrives wrapped in a common object.

@@ -3,13 +3,11 @@ using Brasatia.Protocol.DataFormat.QuestData;
 
 namespace Brasatia.Protocol.Quest.Forward
 {
-    [Serializable]
-    public class RequestQuestForward
+    public partial class RequestQuestForward
     {
     }
 
-    [Serializable]
-    public class ResponseQuestForward
+    public partial class ResponseQuestForward
     {
         /// <summary>
         /// Result of stepping forward in the current quest.

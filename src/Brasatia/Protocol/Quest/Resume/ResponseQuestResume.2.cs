@@ -11,8 +11,7 @@ namespace Brasatia.Protocol.Quest.Resume
     /// <summary>
     /// Resume data carries both the common state and point events.
     /// </summary>
-    [Serializable]
-    public class ResponseQuestResume
+    public partial class ResponseQuestResume
     {
         public ResumeCommon common;
         public PointResumeEvents events;
