@@ -12,6 +12,15 @@ namespace Brasatia
     public class MasterData
     {
         /// <summary>
+        /// ユーザーミッションの状態（UserMission.status）
+        /// 0:進行中、1:完了、2:受取可能、3:受取済み
+        /// </summary>
+        public enum MissionStatus
+        {
+            CLOSE = 3,
+        }
+
+        /// <summary>
         /// 仏さま基礎マスター
         /// </summary>
         [Key("hotoke")]

@@ -9,6 +9,19 @@ namespace Brasatia.Common.Master
     public class MissionMaster
     {
         /// <summary>
+        /// 完了条件タイプ（complete_type）
+        /// </summary>
+        public const int COMP_TYPE_GARDEN_LEVELUP = 1;
+        public const int COMP_TYPE_PARTY_HOTOKE_RARE = 2;
+        public const int COMP_TYPE_ALBUM_TEACHING_COMP = 3;
+        public const int COMP_TYPE_GARDEN_SEAT = 4;
+        public const int COMP_TYPE_GARDEN_DECORATION = 5;
+        public const int COMP_TYPE_PARTY_HOTOKE_KIND = 6;
+        public const int COMP_TYPE_GARDEN_CUSTUMIZATION = 7;
+        public const int COMP_TYPE_DEVOTION = 8;
+        public const int COMP_TYPE_HOTOKE_LEVELUP = 9;
+
+        /// <summary>
         /// ミッションID
         /// 0以上の整数
         /// </summary>

@@ -9,6 +9,19 @@ namespace Brasatia.Common.Master
     public class MissionRewardMaster
     {
         /// <summary>
+        /// 報酬の付与タイプ（object_type）
+        /// </summary>
+        public const int OBJECT_TYPE_CURRENCY = 1;
+        public const int OBJECT_TYPE_BILL = 2;
+        public const int OBJECT_TYPE_CONSUMABLE = 3;
+        public const int OBJECT_TYPE_HOTOKE = 4;
+        public const int OBJECT_TYPE_EQUIP = 5;
+        public const int OBJECT_TYPE_SEAT = 6;
+        public const int OBJECT_TYPE_PARTY_ICON = 7;
+        public const int OBJECT_TYPE_FURNITURE = 8;
+        public const int OBJECT_TYPE_TITLE = 10;
+
+        /// <summary>
         /// ミッションID
         /// 0以上の整数(クエストの中での表示優先順位など)
         /// </summary>

@@ -7,6 +7,15 @@ namespace Brasatia.Common.Master
     public class SceneMaster
     {
         /// <summary>
+        /// シーンのタイプ（type）
+        /// 1:通常のアドベンチャー、それ以外:バトル背景つき
+        /// </summary>
+        public enum Type
+        {
+            NORMAL = 1,
+        }
+
+        /// <summary>
         /// シーンID
         /// </summary>
         public int scene_id;

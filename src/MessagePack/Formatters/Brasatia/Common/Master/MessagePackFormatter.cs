@@ -4,7 +4,7 @@ namespace MessagePack.Formatters.Brasatia.Common.Master
     /// Reads and writes LeaderSkillMaster as a MessagePack map of three 32-bit integer fields keyed
     /// by name. Reading matches fields by name, so key order in the input does not matter.
     /// </summary>
-    public sealed class LeaderSkillMasterFormatter : global::MessagePack.IMessagePackFormatter<global::Brasatia.Common.Master.LeaderSkillMaster>
+    public sealed class LeaderSkillMasterFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::Brasatia.Common.Master.LeaderSkillMaster>
     {
         /// <summary>
         /// Maps each wire key name to the case number used in Deserialize. The numbers must match
@@ -148,7 +148,7 @@ namespace MessagePack.Formatters.Brasatia.Common.Master
     /// Reads and writes QuestMissionMaster as a map keyed by field name. title is the only string
     /// field; the others are 32-bit integers.
     /// </summary>
-    public sealed class QuestMissionMasterFormatter : global::MessagePack.IMessagePackFormatter<global::Brasatia.Common.Master.QuestMissionMaster>
+    public sealed class QuestMissionMasterFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::Brasatia.Common.Master.QuestMissionMaster>
     {
         readonly global::MessagePack.Internal.AutomataDictionary ____keyMapping;
         readonly byte[][] ____stringByteKeys;
@@ -302,7 +302,7 @@ namespace MessagePack.Formatters.Brasatia.Common.Master
     /// Reads and writes GachaMaster as a 16-entry map keyed by field name. IDs, texts and the
     /// start_at/end_at times are carried as strings, and they are not parsed here.
     /// </summary>
-    public sealed class GachaMasterFormatter : global::MessagePack.IMessagePackFormatter<global::Brasatia.Common.Master.GachaMaster>
+    public sealed class GachaMasterFormatter : global::MessagePack.Formatters.IMessagePackFormatter<global::Brasatia.Common.Master.GachaMaster>
     {
         readonly global::MessagePack.Internal.AutomataDictionary ____keyMapping;
         readonly byte[][] ____stringByteKeys;
