@@ -1,7 +1,8 @@
 // Stand-in for the Spine runtime (namespace Spine), written for this project: the members the game calls.
-// Nothing is drawn or posed. Skeleton data come from blank assets, so a skeleton data set answers every
-// skin or animation name it is asked for by adding an entry of that name (an added animation lasts
-// SkeletonData.DefaultDuration seconds); nothing raises events, so AnimationState.Event never fires.
+// Nothing is drawn or posed. Skeleton data come from blank assets: a blank data set starts with a skin and an
+// animation both named "default", and answers every other skin or animation name it is asked for by adding an
+// entry of that name (animations last SkeletonData.DefaultDuration seconds). Nothing raises events, so
+// AnimationState.Event never fires.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -63,6 +64,7 @@ namespace Spine
         {
             this.name = name;
             skins.Add(new Skin("default"));
+            animations.Add(new Animation("default", DefaultDuration));
         }
 
         public ExposedList<Skin> Skins { get { return skins; } }
