@@ -23,7 +23,7 @@ using Brasatia.Protocol.Equip.Multiequip;
 using Brasatia.Protocol.Seat.Castoff;
 using Brasatia.Protocol.Equip.Castoff;
 using Brasatia.Common;
-using Consts;
+using static Consts;
 using Brasatia.Protocol.Tutorial.Party;
 using Brasatia.Protocol.Tutorial.Equip;
 using Brasatia.Protocol.Tutorial.Seat;

@@ -5,7 +5,6 @@ using System.Linq;
 using UnityEngine;
 using Brasatia.Inventory;
 using UniRx;
-using Consts = CalbeTia.Consts;
 using CalbeTia;
 using CalbeTia.Object;
 using Brasatia.Common;

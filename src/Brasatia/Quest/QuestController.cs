@@ -320,7 +320,7 @@ namespace Brasatia.Quest
             }
 
             //チュートリアル
-            if (!GameData.CheckClearTutorialFlag(Brasatia.Protocol.Consts.TutorialProgress.SALLY))
+            if (!GameData.CheckClearTutorialFlag(Consts.TutorialProgress.SALLY))
             {
                 yield return _tutorialController.Initialize();
                 // The tutorial starts after the screen state is restored so it points at the right
@@ -495,7 +495,7 @@ namespace Brasatia.Quest
             questView.questDetailController.SetUp(questData, false);
 
             //チュートリアル
-            if (!GameData.CheckClearTutorialFlag(Brasatia.Protocol.Consts.TutorialProgress.SALLY))
+            if (!GameData.CheckClearTutorialFlag(Consts.TutorialProgress.SALLY))
             {
                 // During the tutorial the sally button also advances the tutorial.
                 questView.questDetailController.sallyButton.onClick.AddListener(_tutorialController.OnClickConfrim);
@@ -517,7 +517,7 @@ namespace Brasatia.Quest
             questView.questDetailController.SetUp(questData, false);
 
             //チュートリアル
-            if (!GameData.CheckClearTutorialFlag(Brasatia.Protocol.Consts.TutorialProgress.SALLY))
+            if (!GameData.CheckClearTutorialFlag(Consts.TutorialProgress.SALLY))
             {
                 questView.questDetailController.sallyButton.onClick.AddListener(_tutorialController.OnClickConfrim);
             }

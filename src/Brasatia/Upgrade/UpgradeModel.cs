@@ -157,7 +157,7 @@ namespace Brasatia.Upgrade
         {
             var request = new RequestTutorialMandala()
             {
-                flag = Consts.TutorialProgress.MANDALA
+                flag = (int)Consts.TutorialProgress.MANDALA
             };
 
             Protocol_TutorialMandala.Send(request, (ResponseCommon<ResponseTutorialMandala> receive) =>
