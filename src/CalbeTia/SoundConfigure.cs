@@ -36,9 +36,12 @@ namespace CalbeTia
 				GetCommonBgmId(id);
 			}
 			// 仮実装のSoundIDは同じ音源を指す
-			AddDefine(new SoundDefine(SoundType.BGM, SoundID.BGM_TITLE, BgmBundleName(BgmId.ID_00001_TITLE), BgmAssetName(BgmId.ID_00001_TITLE)));
-			AddDefine(new SoundDefine(SoundType.SE, SoundID.SE_BATTLE_SELECT, AssetbundleID.COMMON_SOUND_SE, SeAssetName(SeId.ID_00003_SELECT)));
-			AddDefine(new SoundDefine(SoundType.SE, SoundID.SE_BATTLE_USE_SKILL, AssetbundleID.COMMON_SOUND_SE, SeAssetName(SeId.ID_00018_JYUTSU)));
+			if (!defines.ContainsKey((int)SoundID.BGM_TITLE))
+			{
+				AddDefine(new SoundDefine(SoundType.BGM, SoundID.BGM_TITLE, BgmBundleName(BgmId.ID_00001_TITLE), BgmAssetName(BgmId.ID_00001_TITLE)));
+				AddDefine(new SoundDefine(SoundType.SE, SoundID.SE_BATTLE_SELECT, AssetbundleID.COMMON_SOUND_SE, SeAssetName(SeId.ID_00003_SELECT)));
+				AddDefine(new SoundDefine(SoundType.SE, SoundID.SE_BATTLE_USE_SKILL, AssetbundleID.COMMON_SOUND_SE, SeAssetName(SeId.ID_00018_JYUTSU)));
+			}
 
 			foreach (var define in defines)
 			{
