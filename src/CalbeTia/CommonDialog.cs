@@ -30,6 +30,7 @@ namespace CalbeTia
 
 		private static Transform dialogHolder;
 		private static CommonDialog criticalErrorDialog;
+		private static bool isCreatingCriticalErrorDialog;
 
 		#region SerializeField
 		[SerializeField]
@@ -115,15 +116,28 @@ namespace CalbeTia
 			{
 				return criticalErrorDialog.gameObject;
 			}
-			var dialog = ShowErrorDialog(string.IsNullOrEmpty(message) ? CriticalErrorMessage : message, () =>
+			// An exception logged while the dialog is being made would ask for it again.
+			if (isCreatingCriticalErrorDialog)
 			{
-				if (!string.IsNullOrEmpty(forwardSceneNameOnCriticalError))
+				return null;
+			}
+			isCreatingCriticalErrorDialog = true;
+			try
+			{
+				var dialog = ShowErrorDialog(string.IsNullOrEmpty(message) ? CriticalErrorMessage : message, () =>
 				{
-					SceneSystemManager.ChangeScene(forwardSceneNameOnCriticalError);
-				}
-			});
-			criticalErrorDialog = dialog.GetComponent<CommonDialog>();
-			return dialog;
+					if (!string.IsNullOrEmpty(forwardSceneNameOnCriticalError))
+					{
+						SceneSystemManager.ChangeScene(forwardSceneNameOnCriticalError);
+					}
+				});
+				criticalErrorDialog = dialog.GetComponent<CommonDialog>();
+				return dialog;
+			}
+			finally
+			{
+				isCreatingCriticalErrorDialog = false;
+			}
 		}
 
 		/// <summary>
