@@ -5,6 +5,7 @@ namespace Brasatia.Option
     /// <summary>
     /// その他設定
     /// </summary>
+    [System.Serializable]
     public class OtherOption
     {
         // 表示フレームレート数

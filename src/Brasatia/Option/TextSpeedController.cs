@@ -10,6 +10,7 @@ namespace Brasatia.Option
     /// <summary>
     /// テキスト速度設定
     /// </summary>
+    [Serializable]
     public class TextSpeed
     {
         /// <summary>
