@@ -32,6 +32,10 @@ namespace Brasatia.Common
 
 		}
 
+		protected override void Release()
+		{
+		}
+
 		public void SaveResponseParty(List<UserParty> list)
 		{
 			// UpdatePartyData must follow the replacement so each character's IsAssignedAnyParty

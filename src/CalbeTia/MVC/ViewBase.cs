@@ -33,6 +33,21 @@ namespace CalbeTia.MVC
 
         protected abstract void Release();
 
+        /// <summary>
+        /// Lifecycle hooks that views override; empty here.
+        /// </summary>
+        protected virtual void Start()
+        {
+        }
+
+        protected virtual void OnEnable()
+        {
+        }
+
+        protected virtual void OnDisable()
+        {
+        }
+
         protected override void OnDestroy()
         {
             base.OnDestroy();
