@@ -23,7 +23,7 @@ public static class ButtonExtension
 	public static void SetPlaySE(this Toggle toggle, SeId seId)
 	{
 		toggle.OnPointerClickAsObservable()
-			.Where(_ => toggle.IsInteractable())
+			.Where(_ => toggle.interactable)
 			.Subscribe(_ => SoundConfigure.Play(seId))
 			.AddTo(toggle);
 	}
