@@ -236,7 +236,8 @@ namespace CalbeTia
 		}
 
 		/// <summary>
-		/// Whether the cached bundle can be read: it decrypts with the iv of its list entry. Always
+		/// Whether the cached bundle can be read: it is there and decrypts with the iv of its list
+		/// entry (if it has one). Always
 		/// true while FrameworkConfigure.IsValidateAssetBundle is off.
 		/// </summary>
 		public static bool ValidateAssetBundle(string actualName)
@@ -247,7 +248,8 @@ namespace CalbeTia
 			}
 			try
 			{
-				return ReadAssetBundleBytes(actualName) != null;
+				ReadAssetBundleBytes(actualName);
+				return ExistAssetBundle(actualName);
 			}
 			catch (Exception e)
 			{
