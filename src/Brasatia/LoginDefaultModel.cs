@@ -44,8 +44,7 @@ namespace Brasatia
             var prorocolBehaviour = ProtocolManager.GetBehaviour((int)ProtocolConstants.APIConnectionKind.OPEN_SOCIAL);
             Protocol.Auth.Login.Protocol_AuthLogin.Send(
                 request,
-                LoginCallback,
-                isProgress: true);
+                LoginCallback);
         }
         /// <summary>
         /// A null result counts as failure and nothing is saved; on success the stored credentials,

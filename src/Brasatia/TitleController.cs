@@ -203,8 +203,7 @@ namespace Brasatia
                                 {
                                     CommonDialog.ShowConfirmDialog("ログインに失敗しました。", null);
                                 }
-                            }, 
-                            isProgress: true);
+                            });
                     }
                     else
                     {

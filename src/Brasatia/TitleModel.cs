@@ -133,7 +133,7 @@ namespace Brasatia
 				SingletonObject<GameData>.Instance.responseHomeFirst.user.partner_id = 35;
 			}
 			SoundManager.Stop(SoundType.VOICE);
-			SoundManager.Play(SoundConfigure.GetCommonVoiceId(TitleController.titleHotokeId, VoiceId.ID_00301_TITLE), startVoice: FallbackResource.Instance.startVoice);
+			SoundManager.Play(SoundConfigure.GetCommonVoiceId(TitleController.titleHotokeId, VoiceId.ID_00301_TITLE), fallbackClip: FallbackResource.Instance.startVoice);
 
 			SceneSystemManager.Transition(() =>
 			{

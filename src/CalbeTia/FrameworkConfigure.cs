@@ -413,7 +413,7 @@ namespace CalbeTia
                 _api_server_url = a.data.result.app_server;
                 _asset_server_url = a.data.result.static_server;
                 isDone = true;
-            }, protocolBehaviourType: (int)ProtocolBehaviourID.ServerEnvironment);
+            }, identify: (int)ProtocolBehaviourID.ServerEnvironment);
             // If no response callback arrives, this loop never ends.
             while (!isDone)
             {
@@ -480,7 +480,7 @@ namespace CalbeTia
                     Debug.Log("購入に失敗しました。");
                     onFailed();
                 }
-            }, protocolBehaviourType: 0, is_external: true);
+            }, identify: 0);
         }
 
         public static readonly string LOCALIZATION_ASSET_BUNDLE_NAME = "Localization";
