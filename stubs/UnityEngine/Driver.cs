@@ -1,0 +1,115 @@
+// Stand-in for Unity's engine API: the person's hand (tap, type) and eyes (dump) for the player program and tests, written for this project.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine
+{
+    public static class EngineInput
+    {
+        static bool Matches(GameObject g, string name)
+        {
+            if (g.name == name) return true;
+            if (!name.Contains('/')) return false;
+            var path = PathOf(g);
+            return path == name.TrimStart('/') || path.EndsWith("/" + name.TrimStart('/'));
+        }
+        public static string PathOf(GameObject g)
+        {
+            var parts = new List<string>();
+            for (var t = g.transform; t != null; t = t.parent) parts.Insert(0, t.gameObject.name);
+            return string.Join("/", parts);
+        }
+
+        static bool Clickable(GameObject g) =>
+            g.GetComponents<Component>().Any(c => (c is IPointerClickHandler || c is IPointerDownHandler || c is IPointerUpHandler) && (!(c is Behaviour b) || b.isActiveAndEnabled));
+
+        // The active objects called NAME (or ending with the path NAME), in hierarchy order; the clickable ones first.
+        public static List<GameObject> FindActive(string name)
+        {
+            var all = new List<GameObject>();
+            foreach (var r in World.Roots()) Walk(r, g => { if (Matches(g, name)) all.Add(g); });
+            return all.Where(Clickable).Concat(all.Where(g => !Clickable(g))).ToList();
+        }
+        static void Walk(GameObject g, Action<GameObject> visit)
+        {
+            if (!g.activeInHierarchy) return;
+            visit(g);
+            foreach (var c in g.transform.children.ToArray()) Walk(c.gameObject, visit);
+        }
+
+        // A tap on the active object NAME: pointer down, up and click go to it (or its nearest parent that handles them),
+        // so a Button's onClick runs (if interactable), a Toggle flips, EventTrigger and pointer handlers get a PointerEventData.
+        public static bool Tap(string name)
+        {
+            var target = FindActive(name).FirstOrDefault();
+            if (target == null) { Debug.LogWarning("tap: no active object named " + name); return false; }
+            return Tap(target);
+        }
+        public static bool Tap(GameObject target)
+        {
+            var es = EventSystem.current;
+            var rt = target.transform as RectTransform;
+            var pos = rt != null ? (Vector2)rt.position + new Vector2(Screen.width / 2f, Screen.height / 2f) : Vector2.zero;
+            var data = new PointerEventData(es)
+            {
+                position = pos, pressPosition = pos, button = PointerEventData.InputButton.Left, clickCount = 1, clickTime = Time.unscaledTime,
+                eligibleForClick = true, pointerId = -1,
+            };
+            data.pointerCurrentRaycast = new RaycastResult { gameObject = target, screenPosition = pos };
+            data.pointerPressRaycast = data.pointerCurrentRaycast;
+            data.pointerEnter = target;
+            data.rawPointerPress = target;
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
+            var down = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
+            var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            data.pointerPress = down ?? clickHandler;
+            var up = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
+            bool clicked = clickHandler != null && ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
+            ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
+            return clicked || down != null || up != null;
+        }
+
+        // Typing TEXT into the active InputField NAME (each character through onValidateInput, then onEndEdit).
+        public static bool Type(string name, string text)
+        {
+            foreach (var g in FindActive(name))
+            {
+                var field = g.GetComponent<InputField>() ?? g.GetComponentInChildren<InputField>();
+                if (field != null) { field.TypeText(text); return true; }
+                var other = g.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetProperty("text")?.CanWrite == true);
+                if (other != null) { other.GetType().GetProperty("text").SetValue(other, text); return true; }
+            }
+            Debug.LogWarning("type: no active input field named " + name);
+            return false;
+        }
+
+        // The active hierarchy, one object a line, indented, with each Text's text and each Button/Toggle state.
+        public static string Dump()
+        {
+            var sb = new StringBuilder();
+            foreach (var r in World.Roots()) DumpNode(r, 0, sb);
+            return sb.ToString();
+        }
+        static void DumpNode(GameObject g, int depth, StringBuilder sb)
+        {
+            if (!g.activeInHierarchy) return;
+            sb.Append(' ', depth * 2).Append(g.name);
+            foreach (var c in g.GetComponents<Component>())
+            {
+                switch (c)
+                {
+                    case Text t: sb.Append(" [Text \"").Append((t.text ?? "").Replace("\n", "\\n")).Append("\"]"); break;
+                    case Button b: sb.Append(b.IsInteractable() ? " [Button]" : " [Button disabled]"); break;
+                    case Toggle tg: sb.Append(tg.isOn ? " [Toggle on]" : " [Toggle off]"); break;
+                    case InputField f: sb.Append(" [InputField \"").Append(f.text).Append("\"]"); break;
+                }
+            }
+            sb.Append('\n');
+            foreach (var c in g.transform.children.ToArray()) DumpNode(c.gameObject, depth + 1, sb);
+        }
+    }
+}

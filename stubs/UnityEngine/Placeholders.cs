@@ -1,0 +1,307 @@
+// Stand-in for Unity's engine API: blank placeholders for engine data (prefabs, scene objects, assets) and Instantiate's cloning, written for this project.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Serialized
+    {
+        static readonly Dictionary<Type, FieldInfo[]> cache = new Dictionary<Type, FieldInfo[]>();
+
+        static readonly Dictionary<Type, FieldInfo[]> cloneCache = new Dictionary<Type, FieldInfo[]>();
+        static readonly Type[] bases = { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject), typeof(Transform) };
+        static bool IsEngine(Type t) => t.Assembly == typeof(Object).Assembly;
+
+        // Unity's serialized fields of the game's types: public or [SerializeField], not static, not readonly, not [NonSerialized].
+        internal static FieldInfo[] Fields(Type type)
+        {
+            lock (cache)
+            {
+                if (cache.TryGetValue(type, out var f)) return f;
+                var list = new List<FieldInfo>();
+                foreach (var t in Chain(type))
+                {
+                    if (IsEngine(t) && typeof(Object).IsAssignableFrom(t)) continue;
+                    foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (IsSerialized(fi)) list.Add(fi);
+                }
+                f = list.ToArray();
+                cache[type] = f;
+                return f;
+            }
+        }
+
+        // What Instantiate copies: the serialized fields, and the state of the stand-in's own component types.
+        internal static FieldInfo[] CloneFields(Type type)
+        {
+            lock (cloneCache)
+            {
+                if (cloneCache.TryGetValue(type, out var f)) return f;
+                var list = new List<FieldInfo>();
+                foreach (var t in Chain(type))
+                    foreach (var fi in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (IsEngine(t) && typeof(Object).IsAssignableFrom(t))
+                        {
+                            if (!fi.IsStatic && !fi.IsInitOnly && !fi.IsNotSerialized && !typeof(Delegate).IsAssignableFrom(fi.FieldType)) list.Add(fi);
+                        }
+                        else if (IsSerialized(fi)) list.Add(fi);
+                    }
+                f = list.ToArray();
+                cloneCache[type] = f;
+                return f;
+            }
+        }
+
+        static IEnumerable<Type> Chain(Type type)
+        {
+            var chain = new List<Type>();
+            for (var t = type; t != null && Array.IndexOf(bases, t) < 0; t = t.BaseType) chain.Insert(0, t);
+            return chain;
+        }
+
+        internal static bool IsSerialized(FieldInfo fi)
+        {
+            if (fi.IsStatic || fi.IsInitOnly || fi.IsLiteral || fi.IsNotSerialized) return false;
+            if (fi.Name.Contains("<")) return false;
+            if (!fi.IsPublic && !fi.IsDefined(typeof(SerializeField), true)) return false;
+            return IsSerializableType(fi.FieldType);
+        }
+
+        internal static bool IsSerializableType(Type t)
+        {
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal)) return true;
+            if (typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsArray) return t.GetArrayRank() == 1 && IsElementType(t.GetElementType());
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsElementType(t.GetGenericArguments()[0]);
+            if (typeof(Delegate).IsAssignableFrom(t) || t.IsPointer || t.IsInterface || t.IsAbstract && !typeof(Object).IsAssignableFrom(t)) return false;
+            if (t.IsGenericTypeDefinition) return false;
+            if (t.Assembly == typeof(Object).Assembly && t.IsValueType) return true;
+            return t.IsDefined(typeof(SerializableAttribute), false) && (t.IsValueType || t.IsClass);
+        }
+        static bool IsElementType(Type e) => !e.IsArray && !(e.IsGenericType && e.GetGenericTypeDefinition() == typeof(List<>)) && IsSerializableType(e);
+
+        internal static bool IsPlainClass(Type t) =>
+            t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray && !t.IsAbstract
+            && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+    }
+
+    internal static class Placeholders
+    {
+        internal const int MaxDepth = 3;
+
+        // Gives every null serialized field of a component what a prefab or scene would have given it.
+        internal static void Fill(Component c, int depth)
+        {
+            try { FillObject(c, c.GetType(), c.transform, depth, 0); }
+            catch (Exception e) { Debug.LogWarning("placeholder fill failed for " + c.GetType().Name + ": " + e.Message); }
+        }
+
+        static void FillObject(object target, Type type, Transform owner, int depth, int nest)
+        {
+            foreach (var f in Serialized.Fields(type))
+            {
+                var ft = f.FieldType;
+                object value = f.GetValue(target);
+                if (ft == typeof(string)) { if (value == null) f.SetValue(target, ""); continue; }
+                if (ft.IsArray)
+                {
+                    if (value == null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    continue;
+                }
+                if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    if (value == null) f.SetValue(target, Activator.CreateInstance(ft));
+                    continue;
+                }
+                if (typeof(Object).IsAssignableFrom(ft))
+                {
+                    if (value is Object o && !o.destroyed) continue;
+                    var made = Make(ft, f.Name, owner, depth);
+                    if (made != null) f.SetValue(target, made);
+                    continue;
+                }
+                if (Serialized.IsPlainClass(ft) && nest < 4)
+                {
+                    if (value == null)
+                    {
+                        if (ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) continue;
+                        try { value = Activator.CreateInstance(ft, true); } catch { continue; }
+                        f.SetValue(target, value);
+                    }
+                    FillObject(value, ft, owner, depth, nest + 1);
+                }
+            }
+        }
+
+        // A blank object for a field or a load: a child GameObject for components, a blank asset otherwise.
+        internal static Object Make(Type type, string name, Transform owner, int depth)
+        {
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                if (depth >= MaxDepth || owner == null) return null;
+                if (type != typeof(GameObject) && (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters))
+                {
+                    var concrete = ConcreteFor(type);
+                    if (concrete == null) return null;
+                    type = concrete;
+                }
+                var go = new GameObject(name);
+                go.placeholderDepth = depth + 1;
+                go.transform.SetParent(owner, false);
+                if (type == typeof(GameObject)) return go;
+                var comp = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
+                return comp;
+            }
+            return MakeAsset(type, name);
+        }
+
+        static Type ConcreteFor(Type t)
+        {
+            if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
+            if (t == typeof(Renderer)) return typeof(SpriteRenderer);
+            if (t == typeof(Collider)) return typeof(BoxCollider);
+            if (t == typeof(UI.Graphic) || t == typeof(UI.MaskableGraphic)) return typeof(UI.Image);
+            if (t == typeof(UI.Selectable)) return typeof(UI.Button);
+            return null;
+        }
+
+        internal static Object MakeAsset(Type type, string name)
+        {
+            if (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters)
+            {
+                if (type == typeof(Object)) type = typeof(GameObject);
+                else if (type == typeof(Texture)) type = typeof(Texture2D);
+                else return null;
+            }
+            if (type == typeof(GameObject)) return PrefabRoot(name);
+            if (typeof(Component).IsAssignableFrom(type)) { var g = PrefabRoot(name); return typeof(Transform).IsAssignableFrom(type) ? g.transform : g.AddComponent(type); }
+            Object o;
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+            else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+            else o = (Object)World.CreateComponentInstance(type);
+            o.name = name ?? "";
+            return o;
+        }
+
+        // Prefabs kept by Resources.Load and the like: blank, inactive roots that are never part of a scene's life.
+        internal static GameObject PrefabRoot(string name)
+        {
+            var g = new GameObject(name);
+            g.isAsset = true;
+            g.activeInHierarchyCache = false;
+            World.RootChanged(g, false);
+            return g;
+        }
+    }
+
+    internal static class Cloner
+    {
+        internal static GameObject CloneGameObject(GameObject original, Transform parent, bool worldStays, Dictionary<Object, Object> map = null)
+        {
+            map = map ?? new Dictionary<Object, Object>();
+            var copy = Shell(original, map);
+            copy.name = original.name + "(Clone)";
+            if (parent != null)
+            {
+                copy.transform.SetParent(parent, false);
+                if (worldStays)
+                {
+                    copy.transform.position = original.transform.position;
+                    copy.transform.rotation = original.transform.rotation;
+                }
+            }
+            foreach (var pair in map.ToArray())
+                if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
+            foreach (var pair in map.ToArray())
+                if (pair.Value is Component dst && !(dst is Transform)) Placeholders.Fill(dst, ((Component)pair.Value).gameObject.placeholderDepth);
+            copy.activeSelfFlag = original.activeSelfFlag;
+            MarkInactive(copy);
+            World.RefreshActive(copy);
+            return copy;
+        }
+
+        static void MarkInactive(GameObject g)
+        {
+            g.activeInHierarchyCache = false;
+            foreach (var c in g.transform.children) MarkInactive(c.gameObject);
+        }
+
+        // Builds the hierarchy and components without any callback; fields are copied afterwards.
+        static GameObject Shell(GameObject src, Dictionary<Object, Object> map)
+        {
+            var g = new GameObject(src.name);
+            g.activeInHierarchyCache = false;
+            g.activeSelfFlag = false;
+            g.layer = src.layer; g.tag = src.tag; g.placeholderDepth = src.placeholderDepth;
+            map[src] = g;
+            var st = (RectTransform)src.transform; var dt = (RectTransform)g.transform;
+            map[st] = dt;
+            dt.localPosition = st.localPosition; dt.localRotation = st.localRotation; dt.localScale = st.localScale;
+            dt.anchorMin = st.anchorMin; dt.anchorMax = st.anchorMax; dt.sizeDelta = st.sizeDelta; dt.pivot = st.pivot;
+            foreach (var c in src.components)
+            {
+                if (c is Transform || c.destroyed) continue;
+                var nc = (Component)World.CreateComponentInstance(c.GetType());
+                nc.gameObjectRef = g;
+                if (c is Behaviour b) ((Behaviour)nc).enabledFlag = b.enabledFlag;
+                g.components.Add(nc);
+                if (nc is MonoBehaviour mb) World.RegisterBehaviour(mb);
+                map[c] = nc;
+            }
+            foreach (var child in src.transform.children.ToArray())
+            {
+                if (child.gameObject.destroyed) continue;
+                var cc = Shell(child.gameObject, map);
+                cc.activeSelfFlag = child.gameObject.activeSelfFlag;
+                cc.transform.SetParent(g.transform, false);
+            }
+            return g;
+        }
+
+        static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
+        {
+            foreach (var f in Serialized.CloneFields(src.GetType()))
+            {
+                var v = CopyValue(f.GetValue(src), f.FieldType, map, 0);
+                if (!ReferenceEquals(v, Keep)) f.SetValue(dst, v);
+            }
+            if (src is IClonedByEngine ce) ce.CopyEngineState(dst);
+        }
+
+        static readonly object Keep = new object();
+        static object CopyValue(object v, Type declared, Dictionary<Object, Object> map, int nest)
+        {
+            if (v == null) return null;
+            if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
+            var t = v.GetType();
+            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType && t.Assembly == typeof(Object).Assembly) return v;
+            if (v is Array arr)
+            {
+                var et = t.GetElementType();
+                var na = Array.CreateInstance(et, arr.Length);
+                for (int i = 0; i < arr.Length; i++) na.SetValue(CopyValue(arr.GetValue(i), et, map, nest + 1), i);
+                return na;
+            }
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            {
+                var et = t.GetGenericArguments()[0];
+                var nl = (IList)Activator.CreateInstance(t);
+                foreach (var item in (IList)v) { var x = CopyValue(item, et, map, nest + 1); nl.Add(ReferenceEquals(x, Keep) ? null : x); }
+                return nl;
+            }
+            if (t.IsValueType) return v;
+            if (nest > 6 || !Serialized.IsSerializableType(t)) return Keep;
+            object copy;
+            try { copy = World.CreateComponentInstance(t); } catch { return v; }
+            foreach (var f in Serialized.CloneFields(t)) { var x = CopyValue(f.GetValue(v), f.FieldType, map, nest + 1); if (!ReferenceEquals(x, Keep)) f.SetValue(copy, x); }
+            return copy;
+        }
+    }
+
+    // Engine types whose state lives outside serialized fields copy it here when instantiated.
+    internal interface IClonedByEngine { void CopyEngineState(Component target); }
+}
