@@ -52,8 +52,19 @@ namespace UnityEngine
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public sealed class Camera : Behaviour
     {
-        public static Camera main => World.FindObjects(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera")
-                                    ?? World.FindObjects(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.enabled);
+        // Every scene of the game holds a camera; the stand-in makes one when first asked and none is there.
+        public static Camera main
+        {
+            get
+            {
+                var cams = World.FindObjects(typeof(Camera), false).Cast<Camera>().Where(c => c.enabled).ToList();
+                var cam = cams.FirstOrDefault(c => c.gameObject.tag == "MainCamera") ?? cams.FirstOrDefault();
+                if (cam != null) return cam;
+                var go = new GameObject("Main Camera") { tag = "MainCamera" };
+                go.transform.position = new Vector3(0, 0, -10);
+                return go.AddComponent<Camera>();
+            }
+        }
         public static Camera current => main;
         public static Camera[] allCameras => World.FindObjects(typeof(Camera), false).Cast<Camera>().ToArray();
         public static int allCamerasCount => allCameras.Length;

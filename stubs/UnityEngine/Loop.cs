@@ -59,7 +59,7 @@ namespace UnityEngine
 
         public static int PendingWebRequests { get { lock (inFlightLock) return inFlight; } }
 
-        // Puts the engine back to its state before the first frame: no objects, scenes, coroutines, timers, logs hooks kept.
+        // Puts the engine back to its state before the first frame: no objects, scenes, coroutines, timers or captured log lines (event handlers stay).
         public static void Reset()
         {
             World.Clear();
@@ -70,6 +70,10 @@ namespace UnityEngine
             Time.ResetClock();
             SceneManagement.SceneManager.ResetState();
             QuitRequested = false;
+            Random.ResetState();
+            PlayerPrefs.Forget();
+            LogCapture.Clear();
+            EventSystems.EventSystem.ResetAll();
             foreach (var h in resetHooks.ToArray()) h();
         }
 

@@ -127,7 +127,7 @@ namespace UnityEngine
                 g.destroyed = true;
                 foreach (var c in g.components.ToArray())
                 {
-                    if (c is MonoBehaviour mb && mb.awoken && !mb.destroyed) Call(mb, "OnDestroy");
+                    if (c is MonoBehaviour mb && (mb.awoken || mb is UniRx.Triggers.IAlwaysDestroyNotified) && !mb.destroyed) Call(mb, "OnDestroy");
                     c.destroyed = true;
                     if (c is MonoBehaviour m2) Behaviours.Remove(m2);
                 }
@@ -146,7 +146,7 @@ namespace UnityEngine
             if (c is MonoBehaviour mb)
             {
                 DeactivateComponent(mb, true);
-                if (mb.awoken) Call(mb, "OnDestroy");
+                if (mb.awoken || mb is UniRx.Triggers.IAlwaysDestroyNotified) Call(mb, "OnDestroy");
                 Behaviours.Remove(mb);
             }
             c.destroyed = true;
