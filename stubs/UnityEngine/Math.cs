@@ -209,6 +209,21 @@ namespace UnityEngine
             else { float s = Mathf.Sqrt(1 + m22 - m00 - m11) * 2; q = new Quaternion((m02 + m20) / s, (m12 + m21) / s, 0.25f * s, (m10 - m01) / s); }
             return q;
         }
+        public static Quaternion FromToRotation(Vector3 from, Vector3 to)
+        {
+            from = from.normalized; to = to.normalized;
+            float d = Vector3.Dot(from, to);
+            if (d > 0.999999f) return identity;
+            if (d < -0.999999f)
+            {
+                var axis = Vector3.Cross(Vector3.right, from);
+                if (axis.sqrMagnitude < 1e-6f) axis = Vector3.Cross(Vector3.up, from);
+                return AngleAxis(180f, axis);
+            }
+            var c = Vector3.Cross(from, to);
+            return new Quaternion(c.x, c.y, c.z, 1f + d).Normalized();
+        }
+        public void SetFromToRotation(Vector3 from, Vector3 to) => this = FromToRotation(from, to);
         public static Quaternion Inverse(Quaternion q) { var n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w; if (n == 0) return identity; return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n); }
         public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         public static float Angle(Quaternion a, Quaternion b) { var d = Math.Min(Math.Abs(Dot(a, b)), 1f); return d > 0.999999f ? 0 : Mathf.Acos(d) * 2f * Mathf.Rad2Deg; }

@@ -14,7 +14,8 @@ namespace UnityEngine
         readonly int instanceId = ++nextId;
         string objName = "";
 
-        public string name { get => objName; set => objName = value ?? ""; }
+        public string name { get => NameCore; set => NameCore = value; }
+        internal virtual string NameCore { get => objName; set => objName = value ?? ""; }
         public HideFlags hideFlags { get; set; }
         public int GetInstanceID() => instanceId;
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -256,7 +257,7 @@ namespace UnityEngine
         public Transform transform => gameObjectRef?.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public bool CompareTag(string t) => gameObject.tag == t;
-        public new string name { get => gameObjectRef != null ? gameObjectRef.name : base.name; set { if (gameObjectRef != null) gameObjectRef.name = value; else base.name = value; } }
+        internal override string NameCore { get => !ReferenceEquals(gameObjectRef, null) ? gameObjectRef.name : base.NameCore; set { if (!ReferenceEquals(gameObjectRef, null)) gameObjectRef.name = value; else base.NameCore = value; } }
         public Renderer renderer => GetComponent<Renderer>();
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);

@@ -79,6 +79,7 @@ namespace UnityEngine
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsElementType(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsPointer || t.IsInterface || t.IsAbstract && !typeof(Object).IsAssignableFrom(t)) return false;
             if (t.IsGenericTypeDefinition) return false;
+            if (t.Namespace != null && (t.Namespace == "System" || t.Namespace.StartsWith("System."))) return false;
             if (t.Assembly == typeof(Object).Assembly && t.IsValueType) return true;
             return t.IsDefined(typeof(SerializableAttribute), false) && (t.IsValueType || t.IsClass);
         }

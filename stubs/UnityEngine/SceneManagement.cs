@@ -104,8 +104,10 @@ namespace UnityEngine.SceneManagement
         {
             if (mode == LoadSceneMode.Single)
             {
+                // Objects made before any scene was loaded (by the start-up methods) join the first scene, as in Unity.
                 foreach (var r in World.Roots())
-                    if (r.sceneName != World.DontDestroySceneName) Object.DestroyImmediate(r);
+                    if (r.sceneName == "") World.MoveToScene(r, name);
+                    else if (r.sceneName != World.DontDestroySceneName) Object.DestroyImmediate(r);
                 foreach (var s in World.LoadedScenes.ToArray()) sceneUnloaded?.Invoke(new Scene(s));
                 World.LoadedScenes.Clear();
             }
