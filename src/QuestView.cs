@@ -3,7 +3,6 @@ using Brasatia.Common.Master;
 using Brasatia.Quest;
 using Brasatia.Quest.Event;
 using Brasatia.Quest.Hotoke;
-using Brasatia.Quest.Main;
 
 using UnityEngine;
 using UnityEngine.UI;

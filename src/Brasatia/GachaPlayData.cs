@@ -4,11 +4,8 @@ namespace Brasatia
     using CalbeTia.MVC;
     using CalbeTia.Object;
     using CalbeTia.Sound;
-    using CalbeTia.Transition;
-    using CalbeTia.UIExtension;
     using CodeStage.AntiCheat.ObscuredTypes;
     using Brasatia.Common;
-    using Brasatia.Gacha;
     using Brasatia.GachaEffect;
     using Brasatia.GachaTop;
     using UnityEngine;

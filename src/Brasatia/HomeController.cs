@@ -13,8 +13,6 @@ using CalbeTia;
 using CalbeTia.Object;
 using CalbeTia.Manager;
 using CalbeTia.Sound;
-using CalbeTia.Util.Interface;
-using CalbeTia.MVC.Model;
 using CalbeTia.CommunicationProtocol;
 
 using Brasatia.Protocol.Tutorial.Update;

@@ -4,7 +4,7 @@ using UniRx;
 using Brasatia.Protocol.Auth.Login;
 using UnityEngine;
 using CalbeTia.CommunicationProtocol;
-using CalbeTia.OpenSocial;
+using static CalbeTia.OpenSocial;
 using CalbeTia.Manager;
 using CalbeTia.Object;
 

@@ -5,7 +5,7 @@ using Brasatia.Protocol.Auth.Login;
 using UnityEngine;
 using CalbeTia.CommunicationProtocol;
 using CalbeTia.Manager;
-using CalbeTia.OpenSocial;
+using static CalbeTia.OpenSocial;
 using CalbeTia.Object;
 
 namespace Brasatia

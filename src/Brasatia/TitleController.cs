@@ -12,16 +12,8 @@ using CalbeTia.Sound;
 using Brasatia.Datalink;
 using Brasatia.Protocol;
 using Brasatia.Protocol.Auth.Login;
-using Brasatia.Protocol.Battle.Result;
-using Brasatia.Protocol.Battle.OniWithAba.Update;
-using Brasatia.Protocol.Battle.OniWithHotoke.Update;
-using Brasatia.Protocol.Hotoke.FireGet;
-using Brasatia.Protocol.Home.Second;
 using Brasatia.Protocol.Home;
 using Brasatia.Protocol.Home.First;
-using Brasatia.Protocol.Sub_account;
-using Brasatia.Protocol.Sub_account.Get;
-using Brasatia.Protocol.Sub_account.Update;
 using Brasatia.TitleWindow;
 using UniRx;
 

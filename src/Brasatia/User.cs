@@ -1,6 +1,5 @@
 using System;
 using CalbeTia;
-using CalbeTia.DataBind;
 using Brasatia;
 using Brasatia.Common;
 using Brasatia.Common.Master;

@@ -1,5 +1,4 @@
 using System;
-using CalbeTia.Model;
 
 namespace CalbeTia
 {

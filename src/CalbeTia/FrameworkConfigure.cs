@@ -9,13 +9,11 @@ using UnityEngine.Events;
 using CalbeTia;
 using CalbeTia.IAP;
 using CalbeTia.NovelEngine;
-using CalbeTia.Localize;
 using CalbeTia.Object;
 using CalbeTia.Manager;
 using CalbeTia.CommunicationProtocol;
 
 using Brasatia;
-using Brasatia.UI;
 using Dmm = Brasatia.Protocol.Dmm;
 using Server = Brasatia.Protocol.Server;
 

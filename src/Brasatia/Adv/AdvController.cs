@@ -12,7 +12,6 @@ using CalbeTia;
 using CalbeTia.MVC;
 using CalbeTia.Manager;
 using CalbeTia.NovelEngine;
-using CalbeTia.NovelEngine.GameCondition;
 using CalbeTia.Sound;
 using Brasatia.Adv;
 

@@ -6,7 +6,6 @@ using UnityEngine;
 using CalbeTia;
 using CalbeTia.MVC;
 using CalbeTia.Manager;
-using CalbeTia.Player;
 
 namespace Brasatia.Adv
 {

@@ -1,14 +1,11 @@
 using System.Collections;
 using UnityEngine;
-using CalbeTia.NovelEngine.EditorOnly;
 using UnityEngine.UI;
 using Brasatia.ItemInventory;
 using UniRx;
 using CalbeTia;
 using Brasatia.Common;
 using CalbeTia.Sound;
-using Brasatia.Protocol.Member.Get;
-using Brasatia.Protocol.Member.Highangel;
 using UnityEngine.Events;
 using CalbeTia.NovelEngine;
 using Brasatia.Mission;

@@ -5,7 +5,6 @@ using UniRx;
 using Brasatia.Common.Master;
 using Brasatia.Album;
 using CalbeTia;
-using CalbeTia.Definition;
 
 namespace Brasatia.Album
 {

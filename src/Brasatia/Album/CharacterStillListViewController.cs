@@ -4,7 +4,6 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using CalbeTia;
 using Brasatia.Common.Master;
-using Brasatia.Scene;
 using UniRx;
 using System.Linq;
 using CalbeTia.Manager;

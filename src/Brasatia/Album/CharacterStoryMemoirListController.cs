@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.Sound;
-using CalbeTia.UuidMapper;
 using UnityEngine;
 using UnityEngine.UI;
 

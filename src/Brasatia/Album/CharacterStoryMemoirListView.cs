@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.Sound;
-using CalbeTia.UuidMapper;
 using CalbeTia.Manager;
 using UnityEngine;
 using Brasatia.Adv;

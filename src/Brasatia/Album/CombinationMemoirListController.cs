@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.UuidMapper;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.Object;
-using CalbeTia.UuidMapper;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using CalbeTia;
 using Brasatia.Common.Master;
-using Brasatia.Scene;
 using UniRx;
 using CalbeTia.Manager;
 

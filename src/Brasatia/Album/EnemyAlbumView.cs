@@ -6,7 +6,6 @@ using CalbeTia.Manager;
 using CalbeTia.Sound;
 using Brasatia.Album;
 using Brasatia.Common.Master;
-using Brasatia.Protocol.Status.Get;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;

@@ -5,7 +5,6 @@ using System.Linq;
 using CalbeTia;
 using CalbeTia.Manager;
 using Brasatia.Album;
-using Brasatia.Protocol.Status.Get;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;

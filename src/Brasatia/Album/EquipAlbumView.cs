@@ -13,7 +13,6 @@ using UnityEngine.U2D;
 using UniRx;
 using UniRx.Triggers;
 using Brasatia.Partner;
-using CalbeTia.Helper;
 
 namespace Brasatia.Album
 {

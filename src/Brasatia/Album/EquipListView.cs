@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.Manager;
-using Brasatia.Cattery.Scenes.Common;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using System;

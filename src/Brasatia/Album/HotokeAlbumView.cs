@@ -1,7 +1,6 @@
 using CalbeTia;
 using CalbeTia.Manager;
 using CalbeTia.Sound;
-using Brasatia.Common.Purchase;
 using System;
 using System.Collections;
 using System.Collections.Generic;

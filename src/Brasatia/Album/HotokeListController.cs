@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Brasatia;
 using Brasatia.Common.Master;
-using Brasatia.Framework.Network.Protocol;
 using Brasatia.Protocol.Album.Get;
 using UnityEngine;
 

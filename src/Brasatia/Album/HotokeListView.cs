@@ -5,8 +5,6 @@ using CalbeTia.Manager;
 using Brasatia.Album;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.Album.Get;
-using Brasatia.Protocol.Equip.Get;
-using Brasatia.Protocol.Status.Get;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

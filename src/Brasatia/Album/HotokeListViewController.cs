@@ -6,8 +6,6 @@ using Brasatia;
 using Brasatia.Album;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.Album.Get;
-using Brasatia.Protocol.Equip.Get;
-using Brasatia.Protocol.Status.Get;
 using UniRx;
 
 namespace Brasatia.Album

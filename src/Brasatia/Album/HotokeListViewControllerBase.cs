@@ -1,7 +1,5 @@
 using Brasatia.Common;
-using Brasatia.Common.CharacterMold;
 using Brasatia.Common.Master;
-using Brasatia.Title;
 using System;
 using System.Collections.Generic;
 using System.Linq;

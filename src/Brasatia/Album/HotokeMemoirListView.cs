@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.UuidMapper;
 using Brasatia.Common.Master;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.UuidMapper;
 using Brasatia.Common;
 using System;
 using System.Collections.Generic;

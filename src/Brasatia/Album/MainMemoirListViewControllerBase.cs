@@ -5,7 +5,6 @@ using CalbeTia;
 using CalbeTia.Manager;
 using Brasatia.Adv;
 using Brasatia.Common.Master;
-using Brasatia.Common.Utils;
 using Brasatia.Protocol.Album.Get;
 using UniRx;
 using UnityEngine;

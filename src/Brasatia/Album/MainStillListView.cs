@@ -6,7 +6,6 @@ using CalbeTia;
 using Brasatia.Common.Master;
 using UniRx;
 using CalbeTia.Manager;
-using CalbeTia.Definition;
 using Brasatia.Album;
 
 namespace Brasatia.Album

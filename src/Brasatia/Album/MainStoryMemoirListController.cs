@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using CalbeTia.Sound;
 using Brasatia.Common.Master;
-using Brasatia.Common.Utils;
 using Brasatia.Protocol.Album.Get;
 using Brasatia.Protocol.Quest;
 using UniRx;

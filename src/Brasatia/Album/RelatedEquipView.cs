@@ -4,17 +4,11 @@ using System.Collections;
 using UnityEngine;
 using CalbeTia;
 using System;
-using Brasatia.Headers;
 using CalbeTia.Object;
 using CalbeTia.Sound;
-using Brasatia.Common.Master.MB;
 using CalbeTia.Manager;
 using UniRx;
 using System.Collections.Generic;
-using Brasatia.Common.CharacterMold;
-using Brasatia.Common.ELM;
-using Brasatia.Common.SpecialMold;
-using Brasatia.Title;
 
 namespace Brasatia.Album
 {

@@ -1,4 +1,3 @@
-using CalbeTia.Helper;
 using CalbeTia.Manager;
 using Brasatia.Common;
 using Brasatia.Common.Master;

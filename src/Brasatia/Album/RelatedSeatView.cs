@@ -1,5 +1,4 @@
 using CalbeTia.Manager;
-using Brasatia.Cattery.Scenes.Common;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Brasatia.Cattery.Scenes.Common;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using System.Collections.Generic;

@@ -1,6 +1,4 @@
 using CalbeTia;
-using CalbeTia.Definition;
-using CalbeTia.Loader;
 using CalbeTia.Manager;
 using Cysharp.Threading.Tasks;
 using System;
@@ -8,9 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Brasatia.Common.Controller;
 using Brasatia.Common.Master;
-using CalbeTia.Loader.Extensions;
 
 namespace Brasatia.Album
 {

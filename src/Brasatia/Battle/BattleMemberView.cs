@@ -5,7 +5,6 @@ using System.Linq;
 using CalbeTia;
 using CalbeTia.MVC;
 using Brasatia.Common;
-using Brasatia.Common.DataObject;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.DataFormat.QuestData;
 using UniRx;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalbeTia;
 using CalbeTia.Object;
-using CalbeTia.AssetCatalog.Database;
 using Brasatia.Common.Master;
 using Brasatia.Common;
 using Brasatia.Quest;

@@ -7,7 +7,6 @@ using Brasatia.Common.Master;
 using Brasatia.ItemInventory;
 using Brasatia.Menu;
 using Brasatia.Protocol.DataFormat.Common;
-using Brasatia.Protocol.DataFormat.HotokeData;
 using Brasatia.Protocol.DataFormat.UserData;
 using UnityEngine;
 using UnityEngine.UI;

@@ -4,7 +4,6 @@ using CalbeTia.MVC;
 using CalbeTia.NovelEngine;
 using CalbeTia.NovelEngine.MasterEx;
 using LitJson;
-using MasterDataRepository;
 using UnityEngine;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -5,7 +5,6 @@ using CalbeTia;
 using CalbeTia.MVC;
 using Brasatia.AdvLog;
 using Brasatia.Option;
-using Brasatia.Title;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;

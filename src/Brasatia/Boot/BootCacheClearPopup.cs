@@ -1,10 +1,4 @@
-using CalbeTia.Asset;
 using CalbeTia.Manager;
-using CalbeTia.Module.GMO;
-using CalbeTia.Module.Google.Analytics;
-using CalbeTia.Module.Twitter;
-using CalbeTia.Util;
-using CalbeTia.Util.Coroutine;
 using UniRx;
 using UniRx.Async;
 using UnityEngine;

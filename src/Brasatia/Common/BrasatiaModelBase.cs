@@ -8,7 +8,6 @@ using Brasatia.Protocol.Party.Leader;
 using CalbeTia;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Mailbox.Receive;
-using Brasatia.Protocol.Mailbox.Read;
 
 namespace Brasatia.Common
 {

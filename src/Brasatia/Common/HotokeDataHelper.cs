@@ -1,7 +1,6 @@
 using MessagePack;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.DataFormat;
-using Brasatia.Protocol.DataFormat.HotokeData;
 using UnityEngine;
 
 namespace Brasatia.Common

@@ -4,7 +4,6 @@ using Brasatia.Common.Master;
 using Brasatia.Protocol;
 using Brasatia.Protocol.DataFormat;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Scenes.Gacha;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,7 +2,6 @@ using CalbeTia;
 using CalbeTia.Manager;
 using Brasatia.Inventory;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Scenes;
 using UnityEngine;
 using UnityEngine.UI;
 

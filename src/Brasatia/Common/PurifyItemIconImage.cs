@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.Manager;
-using CalbeTia.Structure.Config;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,5 @@
 using CalbeTia.Object;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Protocol.Seat.Info;
 using Brasatia.Protocol.Seat.Protect;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 namespace Brasatia.Common
 {
 	using CalbeTia;
-	using Brasatia.UI;
 
 	public class StoryIconImage : AssetBundleLoadImage
 	{

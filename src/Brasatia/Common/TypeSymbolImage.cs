@@ -1,7 +1,6 @@
 namespace Brasatia.Common
 {
 	using CalbeTia;
-	using Brasatia.UI;
 
 	/// <summary>
 	/// 怪異のstring画像使いまわし用

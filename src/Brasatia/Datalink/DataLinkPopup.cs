@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using CalbeTia;
-using CalbeTia.Common.Extention;
 using CalbeTia.Manager;
 using CalbeTia.Sound;
 using UnityEngine;

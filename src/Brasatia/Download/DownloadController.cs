@@ -3,7 +3,6 @@ using CalbeTia.Manager;
 using CalbeTia.MVC;
 using CalbeTia.Net;
 using CalbeTia.Object;
-using CalbeTia.Utility;
 using System;
 using System.Collections;
 using System.Collections.Generic;

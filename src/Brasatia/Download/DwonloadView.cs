@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.MVC;
-using CalbeTia.Utility;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

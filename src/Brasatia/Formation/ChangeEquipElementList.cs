@@ -1,8 +1,6 @@
 using CalbeTia;
 using CalbeTia.Manager;
 using CalbeTia.MVC;
-using CalbeTia.View;
-using CalbeTia.Consts;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;

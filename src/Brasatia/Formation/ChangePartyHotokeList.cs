@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using CalbeTia;
 using CalbeTia.Manager;
 using UniRx;
-using CalbeTia.View;
 
 namespace Brasatia.Formation
 {

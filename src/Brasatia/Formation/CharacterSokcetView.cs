@@ -3,16 +3,11 @@ using CalbeTia.Manager;
 using CalbeTia.MVC;
 using CalbeTia.Net;
 using CalbeTia.Object;
-using CalbeTia.UI;
-using CalbeTia.Utility;
-using CalbeTia.View;
-using CalbeTia.Consts;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using CalbeTia.DataBinding;
 using Brasatia.Common;
 
 namespace Brasatia.Formation

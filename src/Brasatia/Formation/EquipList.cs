@@ -4,7 +4,6 @@ using System.Linq;
 using Brasatia.Common;
 using UniRx;
 using UnityEngine;
-using CalbeTia.Common.Tool;
 using CalbeTia.Manager;
 using Brasatia.Common.Master;
 

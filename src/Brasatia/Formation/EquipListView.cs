@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using DG.Tweening;
-using Localize;
 using System.Linq;
 
 namespace Brasatia.Formation

@@ -7,12 +7,8 @@ using UnityEngine.UI;
 using CalbeTia;
 using Brasatia.Common;
 using Brasatia.Common.Master;
-using Brasatia.EquipStrength;
-using Brasatia.Protocol.Request;
-using Brasatia.Protocol.Response;
 using Brasatia.Protocol.DataFormat.UserData;
 using HotokeMaster = Brasatia.Common.Master.HotokeMaster;
-using Brasatia.EquipStrength.GoodPairs;
 using Brasatia.Formation;
 using Brasatia.Tutorial;
 

@@ -1,6 +1,4 @@
 using Brasatia.Common;
-using Brasatia.Messaging;
-using Brasatia.Useful.NativeNestedView;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CalbeTia;
-using CalbeTia.Common.Manager.Transition;
 using CalbeTia.Manager;
 using CalbeTia.MVC;
 using CalbeTia.Sound;

@@ -5,8 +5,6 @@ using System.Linq;
 using CalbeTia;
 using CalbeTia.CommunicationProtocol;
 
-using Brasatia.Protocol.Common;
-using Brasatia.Protocol.Common.Enum;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Party;
 using Brasatia.Protocol.Party.Organize;

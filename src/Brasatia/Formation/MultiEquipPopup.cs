@@ -2,19 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using CalbeTia.Manager;
 using CalbeTia;
-using CalbeTia.Message;
-using CalbeTia.Message.MessageData;
-using CalbeTia.Event;
-using CalbeTia.Event.EventData;
 
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Consts;
-using Brasatia.Protocol.Common;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Protocol.Equip.Packet;
 using Brasatia.Common;
 
 namespace Brasatia.Formation {

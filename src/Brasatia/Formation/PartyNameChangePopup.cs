@@ -3,7 +3,6 @@ using CalbeTia.CommunicationProtocol;
 using CalbeTia.Manager;
 using CalbeTia.Object;
 using Brasatia.Common;
-using Brasatia.Common.Model;
 using Brasatia.Protocol.Party.Setting;
 using System;
 using System.Linq;

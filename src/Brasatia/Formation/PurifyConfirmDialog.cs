@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
 using CalbeTia;
-using CalbeTia.Locale;
 using CalbeTia.MVC;
-using Brasatia.AdvEvent;
 using Brasatia.Common;
 
 namespace Brasatia.Formation

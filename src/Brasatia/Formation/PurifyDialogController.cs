@@ -6,7 +6,6 @@ using CalbeTia.Manager;
 using UniRx;
 using CalbeTia.CommunicationProtocol;
 using System;
-using Brasatia.Utility;
 using System.Linq;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Purify;
@@ -18,7 +17,6 @@ using Brasatia.Common;
 using System.Collections;
 using DarkTonic.MasterAudio;
 using CalbeTia.MVC;
-using CalbeTia.Locale;
 
 namespace Brasatia.Formation
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CalbeTia.Object;
 using CalbeTia.MVC;
-using CalbeTia.AssetBundle;
 using Brasatia.Protocol.DataFormat.Common;
 
 namespace Brasatia.Friend

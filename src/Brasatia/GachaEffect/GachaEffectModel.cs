@@ -6,17 +6,10 @@ using UnityEngine;
 using UnityEngine.Playables;
 using CalbeTia;
 using MasterData = Brasatia.Common.MasterData;
-using Brasatia.Save;
 using Brasatia.Common;
 using System.Linq;
-using CalbeTia.Utility;
 using UnityEngine.Events;
-using CalbeTia.Request;
 using CalbeTia.CommunicationProtocol;
-using Brasatia.API;
-using Brasatia.API.Struct;
-using CalbeTia.Component;
-using Brasatia.Common.Notification;
 using UniRx;
 
 namespace Brasatia.GachaEffect {

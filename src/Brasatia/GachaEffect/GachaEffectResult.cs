@@ -3,7 +3,6 @@ namespace Brasatia.GachaEffect
     using CalbeTia;
     using Brasatia.Common;
     using CalbeTia.MVC;
-    using CalbeTia.UIExtension;
     using System.Collections;
     using System.Collections.Generic;
     using UnityEngine;

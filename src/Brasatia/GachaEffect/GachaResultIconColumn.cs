@@ -2,7 +2,6 @@ namespace Brasatia.GachaEffect
 {
     using CalbeTia;
     using CalbeTia.Manager;
-    using CalbeTia.UIExtension;
     using Brasatia.Common;
     using System.Collections.Generic;
     using UnityEngine;

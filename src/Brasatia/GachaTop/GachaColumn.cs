@@ -6,8 +6,6 @@ namespace Brasatia.GachaTop
     using CalbeTia;
     using CalbeTia.CommunicationProtocol;
     using CalbeTia.Extension;
-    using CalbeTia.Framework;
-    using CalbeTia.Initialize;
     using CalbeTia.Manager;
     using CalbeTia.Object;
     using CalbeTia.Sound;

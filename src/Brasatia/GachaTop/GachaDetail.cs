@@ -4,12 +4,8 @@ namespace Brasatia.GachaTop
     using System.Collections.Generic;
     using CalbeTia;
     using CalbeTia.CommunicationProtocol;
-    using CalbeTia.Configure;
-    using CalbeTia.Framework;
-    using CalbeTia.Initialize;
     using CalbeTia.Manager;
     using CalbeTia.Sound;
-    using Brasatia.Message.Web;
     using UnityEngine;
     using UnityEngine.SceneManagement;
     using UnityEngine.UI;

@@ -8,8 +8,6 @@ using UnityEngine;
 using Button = UnityEngine.UI.Button;
 using Image = UnityEngine.UI.Image;
 using Brasatia.Garden.Furniture;
-using Brasatia.Master;
-using Brasatia.SceneManager;
 using Slider = UnityEngine.UI.Slider;
 using Text = UnityEngine.UI.Text;
 

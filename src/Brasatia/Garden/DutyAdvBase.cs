@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using Brasatia.Common;
 using CalbeTia.Sound;
 using DG.Tweening;
-using Brasatia.Command;
 using Brasatia.HomeCharacter;
 using CalbeTia;
 

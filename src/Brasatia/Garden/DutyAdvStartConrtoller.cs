@@ -1,7 +1,6 @@
 using CalbeTia;
 using Cysharp.Threading.Tasks;
 using Brasatia.Common;
-using Brasatia.Data;
 using Brasatia.Protocol.Garden.Dutystart;
 using System;
 using System.Collections;

@@ -3,9 +3,7 @@ using UnityEngine.Events;
 using UnityEngine.UI;
 using UniRx;
 using Brasatia.Protocol;
-using CalbeTia.UI;
 using CalbeTia.Object;
-using CalbeTia.Resource.Localization;
 using Brasatia.Protocol.Garden.Layoutstart;
 using System;
 

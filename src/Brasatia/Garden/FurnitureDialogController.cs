@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CalbeTia.Resource.Localization;
 using System.Linq;
 using CalbeTia.Object;
 using Brasatia.Common.Master;

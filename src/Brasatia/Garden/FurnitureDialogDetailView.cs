@@ -4,7 +4,6 @@ using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.UI;
 using CalbeTia.Object;
-using CalbeTia.Resource.Localization;
 using System.Collections;
 using System.Collections.Generic;
 using Brasatia.Garden.Furniture;

@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.CommonSceneOption;
 using CalbeTia.CommunicationProtocol;
 using CalbeTia.Manager;
 using CalbeTia.Object;

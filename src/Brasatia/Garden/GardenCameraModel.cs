@@ -1,4 +1,3 @@
-using Brasatia.Core;
 using System.Linq;
 using UniRx;
 using UnityEngine;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using CalbeTia.UI;
 using Brasatia.Protocol.Garden.Purchase;
 
 namespace Brasatia.Garden

@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using UniRx;
 using UniRx.Triggers;
 using Brasatia.Common.Master;
-using Brasatia.Protocol.Request;
 using CalbeTia;
 using CalbeTia.Sound;
 using Spine;

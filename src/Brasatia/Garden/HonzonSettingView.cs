@@ -6,19 +6,13 @@ using CalbeTia;
 using CalbeTia.MVC;
 using CalbeTia.Object;
 using Brasatia.Common;
-using Brasatia.Common.SceneTransition.ViewParam;
-using Brasatia.Common.TutorialPointing;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Garden;
-using Brasatia.Protocol.Error;
-using Brasatia.Protocol.Error.Common;
-using Brasatia.Protocol.Response;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
 using static Brasatia.Garden.GardenModel;
 using UniRx.Triggers;
-using Render;
 
 namespace Brasatia.Garden
 {

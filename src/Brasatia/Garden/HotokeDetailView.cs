@@ -7,17 +7,10 @@ using UniRx;
 using CalbeTia;
 using UnityEngine;
 using Brasatia.Common.Master;
-using Brasatia.Protocol.Error;
-using Brasatia.Protocol.Battle;
 using Brasatia.Protocol.DataFormat;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Protocol.Response;
 using Brasatia.Common;
-using Brasatia.Common.SceneTransition.SceneParam;
-using Brasatia.Common.SceneTransition.ViewParam;
-using Brasatia.Common.Sound;
 using static Brasatia.Garden.GardenModel;
-using Brasatia.Results;
 using UniRx.Triggers;
 
 namespace Brasatia.Garden

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using CalbeTia;
-using CalbeTia.UniRx;
 using CalbeTia.MVC;
 
 namespace Brasatia.Garden

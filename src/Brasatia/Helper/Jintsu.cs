@@ -1,16 +1,12 @@
 using System;
 using System.Collections.Generic;
 using CalbeTia;
-using CalbeTia.DataBind;
 using Brasatia;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.Helper;
 using Brasatia.Helper.Icon;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Scenes;
-using Brasatia.Scenes.Battle;
-using Brasatia.Scenes.Formation;
 using UnityEngine;
 using Object = UnityEngine.Object;
 

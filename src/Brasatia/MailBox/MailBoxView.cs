@@ -3,21 +3,16 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using CalbeTia;
-using CalbeTia.Constant;
 using CalbeTia.Manager;
 using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using System.Text;
-using CalbeTia.Dialog;
 using Brasatia.Protocol.Mailbox.Receive;
 using Brasatia.Protocol.Home.Info;
-using CalbeTia.Communication;
 using CalbeTia.CommunicationProtocol;
 using UniRx;
-using Brasatia.Result;
 using Brasatia.Common;
-using Brasatia.MailBoxModule;
 using CalbeTia.MVC;
 
 namespace Brasatia.MailBox

@@ -1,18 +1,13 @@
 using UnityEngine;
 using CalbeTia;
-using CalbeTia.Constant;
 using CalbeTia.Manager;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using CalbeTia.Dialog;
 using Brasatia.Protocol.Mailbox.Receive;
 using Brasatia.Protocol.Home.Info;
-using CalbeTia.Communication;
 using CalbeTia.CommunicationProtocol;
 using UniRx;
-using Brasatia.Result;
 using Brasatia.Common;
-using Brasatia.MailBoxModule;
 using CalbeTia.MVC;
 
 namespace Brasatia.MailBox

@@ -1,17 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using CalbeTia;
-using CalbeTia.Communication;
-using CalbeTia.Constant;
 using CalbeTia.CommunicationProtocol;
-using CalbeTia.Dialog;
 using CalbeTia.Manager;
 using CalbeTia.MVC;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.Mission.Close;
-using Brasatia.Result;
-using Brasatia.Texts;
 using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;

@@ -6,8 +6,6 @@ using UnityEngine;
 using UnityEngine.Assertions;
 using UnityEngine.UI;
 using UniRx;
-using Media;
-using Entity.View;
 
 namespace Brasatia.Partner
 {

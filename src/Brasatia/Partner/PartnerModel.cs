@@ -1,7 +1,6 @@
 using CalbeTia.CommunicationProtocol;
 using Brasatia.Common;
 using Brasatia.Protocol.Hotoke;
-using Brasatia.Protocol.Upgrade;
 using UnityEngine;
 using UnityEngine.Events;
 using Brasatia.Protocol.User.Partner;

@@ -9,8 +9,6 @@ using CalbeTia.Manager;
 using CalbeTia;
 using UnityEngine.UI;
 using CalbeTia.Object;
-using Brasatia.Protocol.DataFormat.Gacha;
-using Brasatia.Protocol.DataFormat.Gacha.InGame;
 using CalbeTia.Sound;
 using log4net;
 using UnityEngine.Assertions;
@@ -18,9 +16,7 @@ using UnityEngine.UI.Extensions;
 using URandom = UnityEngine.Random;
 using Brasatia;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Protocol.Upgrade;
 using Brasatia.Protocol;
-using Media;
 
 namespace Brasatia.Partner
 {

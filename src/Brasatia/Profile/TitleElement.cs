@@ -3,7 +3,6 @@ using Brasatia.Common;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Brasatia.Protocol.Mission.List;
 using CalbeTia.Object;
 
 namespace Brasatia.Profile

@@ -1,9 +1,7 @@
 using CalbeTia.Object;
 using Brasatia.Common;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Protocol.Home.Myroom;
 using Brasatia.Protocol.Mission.Close;
-using Brasatia.Protocol.Mission.List;
 using System.Collections.Generic;
 using UniRx;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Brasatia.Protocol.Mission.List;
 using Brasatia.Profile;
 using CalbeTia.Object;
 

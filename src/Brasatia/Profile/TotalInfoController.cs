@@ -4,7 +4,6 @@ using CalbeTia;
 using CalbeTia.Object;
 using Brasatia;
 using Brasatia.Common.Master;
-using Brasatia.Profile.Item;
 using UnityEngine;
 
 namespace Brasatia.Profile

@@ -1,4 +1,3 @@
-using Brasatia.Profile.Item;
 using UnityEngine;
 using UnityEngine.UI;
 namespace Brasatia.Profile

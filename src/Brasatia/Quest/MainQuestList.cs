@@ -1,5 +1,4 @@
 using System;
-using CalbeTia.AssetBundle;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;

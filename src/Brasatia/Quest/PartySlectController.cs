@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CalbeTia.Apis.Quest;
-using CalbeTia.AssetBundle;
 using Brasatia.Common;
 
 namespace Brasatia.Quest

@@ -3,7 +3,6 @@ using Brasatia.Common;
 using Brasatia.Quest.Point;
 using UnityEngine.UI;
 using UnityEngine;
-using Brasatia.Data;
 using UniRx;
 
 namespace Brasatia.Quest

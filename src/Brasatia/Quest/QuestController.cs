@@ -14,12 +14,10 @@ using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.Formation;
 using Brasatia.Protocol.DataFormat.QuestData;
-using Brasatia.Protocol.DataFormat.ResultData;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Quest.Hotoke;
 
 using Brasatia.Quest.Event;
-using Brasatia.Quest.Main;
 using Brasatia.Tutorial;
 
 using UnityEngine.Events;

@@ -6,8 +6,6 @@ using Brasatia.Common.Master;
 
 using CalbeTia;
 using CalbeTia.Manager;
-using CalbeTia.Time;
-using Brasatia.Protocol.Scenery.Shop;
 using Brasatia.Protocol.Scenery.Set;
 using UniRx;
 

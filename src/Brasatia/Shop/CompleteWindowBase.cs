@@ -5,19 +5,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Brasatia.Network.HTTP;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.DataFormat.Shop;
 using Brasatia.Protocol.Shop.Buy;
-using Brasatia.Protocol.Shop.Give;
 
 using Brasatia.Protocol;
 
 using CalbeTia;
 using CalbeTia.Manager;
-using CalbeTia.UI;
-using CalbeTia.Component;
-using CalbeTia.Scene;
 
 namespace Brasatia.Shop
 {

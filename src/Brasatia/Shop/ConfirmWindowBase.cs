@@ -5,19 +5,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Brasatia.Network.HTTP;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.DataFormat.Shop;
 using Brasatia.Protocol.Shop.Buy;
 using Brasatia.Protocol.Shop.Get;
 
 using CalbeTia;
-using CalbeTia.Common;
 using CalbeTia.Manager;
-using CalbeTia.UI;
-using CalbeTia.Scene;
 using CalbeTia.Object;
-using CalbeTia.Component;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 

@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.Manager;
-using CalbeTia.Master;
 using CalbeTia.Object;
 using Brasatia.Common;
 using Brasatia.Common.Master;

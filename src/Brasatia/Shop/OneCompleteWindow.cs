@@ -7,7 +7,6 @@ using Brasatia.Protocol.DataFormat.Shop;
 
 using CalbeTia;
 using CalbeTia.Object;
-using CalbeTia.Common;
 
 namespace Brasatia.Shop
 {

@@ -3,11 +3,9 @@ using UnityEngine.UI;
 using Brasatia.Protocol.Shop.Buy;
 
 using CalbeTia;
-using CalbeTia.UI;
 using CalbeTia.Manager;
 using System.Collections;
 using System.Collections.Generic;
-using CalbeTia.Common;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.DataFormat.Shop;

@@ -1,7 +1,6 @@
 using CalbeTia;
 using CalbeTia.IAP;
 using CalbeTia.Manager;
-using CalbeTia.Master;
 using CalbeTia.Object;
 using com.adjust.sdk;
 using Brasatia.Common;

@@ -6,7 +6,6 @@ using Brasatia.ItemInventory;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using UniRx;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using Brasatia.Common.Master;
 using System.Linq;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

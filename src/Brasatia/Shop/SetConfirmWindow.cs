@@ -2,12 +2,10 @@ using CalbeTia;
 using CalbeTia.Manager;
 using Brasatia.Common;
 using Brasatia.Common.Master;
-using Brasatia.Facility;
 using Brasatia.ItemInventory;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,18 +1,13 @@
 using CalbeTia;
-using CalbeTia.Fade;
 using CalbeTia.MVC;
 using CalbeTia.Sound;
-using CalbeTia.Touch.AnimationPlayer;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.ItemInventory;
-using Brasatia.Login.Title;
 using Brasatia.Protocol.DataFormat.Shop;
 using Brasatia.Protocol.Shop;
 using System.Collections;
 using System.Collections.Generic;
-using UI;
-using UI.Framework;
 using UnityEngine;
 using UnityEngine.UI;
 using static UI.BackButtonCallbackManager;

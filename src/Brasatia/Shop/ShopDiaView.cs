@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.CommonObject;
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.Shop.Get;

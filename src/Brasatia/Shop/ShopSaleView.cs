@@ -1,5 +1,4 @@
 using CalbeTia.Object;
-using Brasatia.Common.Util;
 using System;
 using System.Linq;
 using UniRx;

@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.CommonObject;
 using CalbeTia.Manager;
 using CalbeTia.MVC;
 using CalbeTia.Object;

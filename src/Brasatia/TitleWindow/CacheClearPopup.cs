@@ -2,10 +2,7 @@ using CalbeTia;
 using UnityEngine;
 using UnityEngine.UI;
 using UniRx;
-using Brasatia.Common.App;
-using CalbeTia.DataFormat;
 using Brasatia.Common;
-using Brasatia.Protocol.Item;
 using CalbeTia.Object;
 
 namespace Brasatia.TitleWindow

@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.AssetBundle;
 using CalbeTia.MVC;
 using Brasatia.Common;
 using Brasatia.Protocol.Tutorial.Update;

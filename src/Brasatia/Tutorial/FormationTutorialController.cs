@@ -1,6 +1,5 @@
 using CalbeTia;
 using CalbeTia.Manager;
-using Protocol.ScenarioPlayer;
 using System;
 using System.Collections;
 using System.Collections.Generic;

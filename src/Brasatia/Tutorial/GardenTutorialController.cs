@@ -9,7 +9,6 @@ using Brasatia.Protocol.Garden;
 using Brasatia.Protocol.Tutorial.Furniture;
 using Brasatia.Protocol.Tutorial.Gardenparty;
 using Brasatia.Protocol.Tutorial.Linden;
-using Protocol.ScenarioPlayer;
 using System;
 using System.Collections;
 using System.Linq;

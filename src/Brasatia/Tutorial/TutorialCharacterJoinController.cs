@@ -13,7 +13,6 @@ using CalbeTia.Sound;
 using System.Collections.Generic;
 using Brasatia.Adv;
 using Brasatia.Protocol.Tutorial.Update;
-using Brasatia.Gacha;
 using Brasatia.Tutorial.CharaSelect;
 
 namespace Brasatia.Tutorial

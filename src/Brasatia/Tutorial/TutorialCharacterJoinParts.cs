@@ -10,7 +10,6 @@ using CalbeTia.Manager;
 using CalbeTia.Sound;
 using Brasatia.Common.Master;
 using System.Collections.Generic;
-using Brasatia.Gacha;
 
 namespace Brasatia.Tutorial
 {

@@ -10,9 +10,7 @@ using System.Collections;
 using Brasatia.Adv;
 using Live2D.Cubism.Rendering;
 using System.Collections.Generic;
-using Brasatia.Gacha;
 using CalbeTia.Object;
-using Brasatia.Beginner;
 using CalbeTia.Manager;
 using System.Linq;
 

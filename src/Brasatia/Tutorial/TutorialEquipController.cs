@@ -2,19 +2,14 @@ using System.Collections.Generic;
 using CalbeTia;
 using CalbeTia.CommunicationProtocol;
 using CalbeTia.Manager;
-using CalbeTia.Master;
 using Brasatia.Common;
 using Brasatia.Formation;
-using Brasatia.Protocol.Equip.Replace;
 using Brasatia.Protocol.Tutorial.Equip;
-using Brasatia.TitleInitialize;
-using Brasatia.TitleInitialize.Profile;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityWebGLNativeInputField;
 using UniRx;
-using Brasatia.Protocol.Seat.Replace;
 
 namespace Brasatia.Tutorial
 {

@@ -7,7 +7,6 @@ using CalbeTia.Manager;
 using CalbeTia.Object;
 using UnityEngine;
 using UnityEngine.Events;
-using Brasatia.Protocol.Seat.Replace;
 
 namespace Brasatia.Tutorial
 {

@@ -1,15 +1,10 @@
 using System.Collections;
 using CalbeTia;
 using CalbeTia.CommunicationProtocol;
-using CalbeTia.CommunicationProtocol.Const;
-using CalbeTia.Network;
 using CalbeTia.Object;
-using CalbeTia.UI;
 using CalbeTia.Manager;
-using Brasatia.I18N;
 using Brasatia.Protocol.Quest.Sally;
 using Brasatia.Quest;
-using Brasatia.Sally;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.Tutorial.Update;
 using UnityEngine;

@@ -4,7 +4,6 @@ using Brasatia.Partner;
 using Brasatia.Common;
 using CalbeTia;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Protocol.DataFormat.Master;
 
 namespace Brasatia.Upgrade
 {

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using UniRx;
 using UnityEngine.EventSystems;
 using Brasatia.Protocol.DataFormat.UserData;
-using SimpleJSON;
 using UnityEngine.UI.Extensions;
 using Brasatia.Protocol.DataFormat;
 using Brasatia.Common;

@@ -4,13 +4,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Brasatia.Common.Definition;
 using Brasatia.Common.Master;
 using Brasatia.Partner;
 using Brasatia.Tutorial;
 using CalbeTia;
 using CalbeTia.Manager;
-using Brasatia.Common.Ticket.Models;
 using UniRx;
 
 namespace Brasatia.Upgrade

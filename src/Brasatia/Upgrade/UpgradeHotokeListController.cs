@@ -8,7 +8,6 @@ using CalbeTia.Object;
 using UniRx;
 using Brasatia;
 using Brasatia.Common;
-using Brasatia.Common.Definition;
 
 namespace Brasatia.Upgrade
 {

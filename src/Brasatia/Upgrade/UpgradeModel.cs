@@ -3,7 +3,6 @@ using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.DataFormat.MandalaData;
 using Brasatia.Protocol.DataFormat.UserData;
-using Brasatia.Protocol.Equip.AddStatus;
 using Brasatia.Protocol.Equip.BillAwake;
 using Brasatia.Protocol.Equip.BillGrow;
 using Brasatia.Protocol.Equip.EquipAwake;

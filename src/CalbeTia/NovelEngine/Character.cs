@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using CalbeTia.Text;
 using System.Linq;
-using CalbeTia.AssetBundles;
 using System;
 using System.Text.RegularExpressions;
 

@@ -6,8 +6,6 @@ using CalbeTia.MVC;
 using CalbeTia.Object;
 using Brasatia.Common;
 using Brasatia.Common.Master;
-using Brasatia.Protocol.Cookie;
-using Brasatia.Sound;
 using UnityEngine;
 using UnityEngine.Playables;
 using UnityEngine.UI;

@@ -5,13 +5,11 @@ using CalbeTia.Manager;
 using CalbeTia.Object;
 using Brasatia.Common;
 using Brasatia.Quest;
-using Brasatia.Applications.Event.Reward;
 using CalbeTia;
 using Brasatia.Protocol.Quest.Finish;
 using Brasatia.Protocol.DataFormat.Common;
 using Brasatia.Quest.Hotoke;
 using Brasatia.Protocol.DataFormat.QuestData;
-using Brasatia.Applications.Quest.Friend;
 using Brasatia.Protocol.Quest.Friend;
 
 namespace Brasatia.Battle.Result

@@ -3,7 +3,6 @@ using System.Collections;
 using CalbeTia.MVC;
 using Brasatia.Common;
 using Brasatia.Common.Master;
-using Brasatia.Garden.Room;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,4 @@
 using CalbeTia;
-using CalbeTia.DataBind;
 using Brasatia;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.DataFormat.UserData;

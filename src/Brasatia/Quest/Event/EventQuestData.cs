@@ -1,5 +1,4 @@
 using Brasatia.Common.Master;
-using Brasatia.Protocol.DataFormat.GameDataInfo;
 using Brasatia.Protocol.Event;
 using Brasatia.Protocol.Quest;
 using System.Collections.Generic;

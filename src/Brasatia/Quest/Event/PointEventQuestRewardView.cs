@@ -14,9 +14,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.U2D;
 using UnityEngine.UI;
-using Brasatia.Data;
-using Brasatia.Event;
-using Brasatia.Ability;
 
 namespace Brasatia.Quest.Event
 {

@@ -3,7 +3,6 @@ using CalbeTia.Manager;
 using Brasatia.Protocol.HotokeQuest;
 using UnityEngine;
 using CalbeTia;
-using CalbeTia.Library.GameSystem;
 using System;
 using Brasatia.Common.Master;
 

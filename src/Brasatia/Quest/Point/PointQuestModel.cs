@@ -1,10 +1,8 @@
 using CalbeTia;
 using CalbeTia.Object;
 using Brasatia.Common.Master;
-using Brasatia.Data;
 using Brasatia.Quest;
 using Brasatia.Quest.Point;
-using Brasatia.Server;
 using UniRx;
 using UnityEngine;
 

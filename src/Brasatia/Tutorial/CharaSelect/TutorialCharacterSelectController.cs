@@ -10,7 +10,6 @@ using CalbeTia.Manager;
 using CalbeTia.Sound;
 using System.Collections.Generic;
 using Brasatia.Common.Master;
-using CalbeTia.Structure;
 using Brasatia.Protocol.Tutorial.Hotoke;
 using CalbeTia.CommunicationProtocol;
 using CalbeTia.Object;

@@ -1,4 +1,3 @@
-using CalbeTia.NovelEngine.Effect.Animation;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,4 @@
 using CalbeTia.Object;
-using CalbeTia.Scene.Adventure;
-using CalbeTia.Scene.Options;
 using System;
 using UnityEngine;
 

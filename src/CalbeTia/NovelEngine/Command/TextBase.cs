@@ -3,8 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using CalbeTia.Object;
 using CalbeTia.Text;
-using CalbeTia.NovelEngine.Define;
-using CalbeTia.NovelEngine.SaveLoad;
 using System.Collections.Generic;
 using Live2D.Cubism.Rendering;
 

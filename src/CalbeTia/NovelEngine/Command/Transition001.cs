@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CalbeTia.NovelEngine.Define;
 
 namespace CalbeTia.NovelEngine.Command {
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using CalbeTia.NovelEngine.Define;
-using CalbeTia.Live2D;
 using CalbeTia.Sound;
 using Live2D.Cubism.Framework.MouthMovement;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using CalbeTia.Manager;
 using Brasatia.Common;
 using Brasatia.Common.Master;
-using Brasatia.Protocol.Dungeon;
 using Brasatia.Quest.Event.Type1;
 using UniRx;
 using UnityEngine;

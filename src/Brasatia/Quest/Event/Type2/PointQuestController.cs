@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using CalbeTia;
-using CalbeTia.Transition;
-using Brasatia.Data;
 using Brasatia.Quest;
 using UniRx;
 using UnityEngine;

@@ -6,7 +6,6 @@ using CalbeTia.Manager;
 using CalbeTia.MVC;
 using CalbeTia.Object;
 using Brasatia.Common.Master;
-using Brasatia.Data;
 using UniRx;
 using UnityEngine;
 using UnityEngine.U2D;

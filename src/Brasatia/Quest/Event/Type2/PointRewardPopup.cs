@@ -1,7 +1,6 @@
 using Brasatia.Common;
 using Brasatia.Common.Master;
 using Brasatia.Quest.Event;
-using Brasatia.Quest.Main;
 using System.Collections.Generic;
 using System.Linq;
 
