@@ -45,7 +45,7 @@ public class StaticAspectRatioOrthographicCamera : MonoBehaviour
             // screen.
             SafeAreaData.DeviceId deviceId = SafeAreaData.GetDeviceId();
 
-            if(deviceId == SafeAreaData.DeviceId.OTHER)
+            if(deviceId == SafeAreaData.DeviceId.Other)
             {
                target.rect = new Rect(0, 0, 1, 1);
             }

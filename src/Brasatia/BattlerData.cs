@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.DataFormat.QuestData;
+using System;
 using UniRx;
 using UnityEngine;
 

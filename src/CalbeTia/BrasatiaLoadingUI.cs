@@ -19,7 +19,7 @@ namespace CalbeTia
         [SerializeField]
         private Image loadingProgressImage;
         [SerializeField]
-        private Text loadingFileNameText;
+        private UnityEngine.UI.Text loadingFileNameText;
         [SerializeField]
         private float rotateSpeed;
 

@@ -10,7 +10,7 @@ namespace CalbeTia {
 
 		#region SerializeField
 		[SerializeField]
-		private Text	dialogText;	//! ダイアログ
+		private UnityEngine.UI.Text	dialogText;	//! ダイアログ
 		[SerializeField]
 		private Button	yesButton;	//! Yesボタン
 		[SerializeField]

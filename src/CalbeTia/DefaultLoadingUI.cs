@@ -16,7 +16,7 @@ namespace CalbeTia
 		[SerializeField]
 		Image loadingProgressImage;
 		[SerializeField]
-		Text loadingFileNameText;	
+		UnityEngine.UI.Text loadingFileNameText;	
 
 		/// <summary>
 		/// 回転スピード

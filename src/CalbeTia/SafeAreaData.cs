@@ -6,6 +6,7 @@ namespace CalbeTia {
 		public enum DeviceId {
 			Other,
 			iPhoneX,
+			SimulatingCanceled,
 		}
 		
 		public class DeviceSpec {

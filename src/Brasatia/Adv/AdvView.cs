@@ -7,6 +7,7 @@ using CalbeTia.MVC;
 using CalbeTia.NovelEngine;
 using CalbeTia.Sound;
 using Live2D.Cubism.Rendering;
+using System;
 using UniRx;
 using UniRx.Triggers;
 using Brasatia.AdvLog;

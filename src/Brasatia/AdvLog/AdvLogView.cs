@@ -2,6 +2,7 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Brasatia.Common;
+using System;
 using UniRx;
 using CalbeTia.MVC;
 using CalbeTia.NovelEngine;

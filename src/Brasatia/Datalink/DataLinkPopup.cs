@@ -366,7 +366,7 @@ namespace Brasatia.Datalink
         private ResponseCommon<T> DmmResponce<T>(string json)
         {
             Debug.Log("method=DmmResponce");
-            var behaviour = ProtocolManager.GetBehaviour();
+            var behaviour = ProtocolManager.GetBehaviour((int)ProtocolConstants.APIConnectionKind.OPEN_SOCIAL);
             DataReceiveFormat data = JsonUtility.FromJson<DataReceiveFormat>(json);
             string iv = data.iv;
             string dataString = data.data;

@@ -3,6 +3,7 @@ using CalbeTia;
 using CalbeTia.Manager;
 using CalbeTia.Object;
 using UnityEngine.UI;
+using System;
 using UniRx;
 using System.Collections.Generic;
 using System.Linq;

@@ -14,5 +14,9 @@ namespace CalbeTia.NovelEngine
         /// <summary> 移動２（ジャンプ有り） </summary>
         MOVE2 = 3,
 
+        /// <summary> フェードの別名 (Live2Dの透明度、立ち絵のフィルター) </summary>
+        ALPHA = FADE,
+        FILTER = FADE,
+
     };
 }

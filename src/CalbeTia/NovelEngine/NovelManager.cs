@@ -7,8 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 namespace CalbeTia.NovelEngine {
-    using ApplicationUtility = CalbeTia.NovelEngine.Utility.ApplicationUtility;
-    using Context = CalbeTia.NovelEngine.Context;
+    using ApplicationUtility = CalbeTia.ApplicationUtility;
 
     /**
      * NovelEngine management class
@@ -81,18 +80,18 @@ namespace CalbeTia.NovelEngine {
         /**
          * 名前プレート
          */
-        protected Text namePlate;
+        protected UnityEngine.UI.Text namePlate;
 
-        public static Text NamePlate {
+        public static UnityEngine.UI.Text NamePlate {
             get { return Instance.namePlate; }
         }
 
         /**
          * メッセージボックス
          */
-        protected Text messageBox;
+        protected UnityEngine.UI.Text messageBox;
 
-        public static Text MessageBox {
+        public static UnityEngine.UI.Text MessageBox {
             get { return Instance.messageBox; }
         }
 

@@ -45,8 +45,8 @@ namespace CalbeTia.NovelEngine
         public RectTransform parentContentTransform;
         public GameObject nameBakground;
         public GameObject scenarioMask;
-        public Text namePlate;
-        public Text messageBox;
+        public UnityEngine.UI.Text namePlate;
+        public UnityEngine.UI.Text messageBox;
         public GameObject dialogIdle;
         /// <summary>
         /// Maps a command tag to a handler that reapplies that command's state when a scenario is

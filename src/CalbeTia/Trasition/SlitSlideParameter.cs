@@ -12,6 +12,7 @@ namespace CalbeTia.Trasition
         /// </summary>
         Transparent,
         Opaque,
+        Fade,
     }
 
     public enum SlitDirection

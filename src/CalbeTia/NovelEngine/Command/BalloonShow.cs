@@ -77,7 +77,7 @@ namespace CalbeTia.NovelEngine.Command
                 AssetBundleManager.LoadAsset<Sprite>(NovelEngineConfigure.ADV_BUNDLE_ID_CHARACTER_BATTLE(charId), fileName);
             newObj.transform.Find("CharacterFace").GetComponent<Image>().SetNativeSize();
             //名前
-            newObj.transform.Find("NameText").GetComponent<Text>().text = charName;
+            newObj.transform.Find("NameText").GetComponent<UnityEngine.UI.Text>().text = charName;
             //吹き出し
             newObj.transform.Find("balloonBase").GetComponent<Image>().sprite =
                 AssetBundleManager.LoadAsset<Sprite>(NovelEngineConfigure.ADV_BUNDLE_ID_ADV, string.Format("balloon_{0:D3}", balloonId));
@@ -91,7 +91,7 @@ namespace CalbeTia.NovelEngine.Command
                 newObj.transform.Find("balloonBase").transform.localPosition = p;
             }
             //テキスト
-            var textComponent = newObj.transform.Find("balloonText").GetComponent<Text>();
+            var textComponent = newObj.transform.Find("balloonText").GetComponent<UnityEngine.UI.Text>();
             textComponent.text = text;
             //適用
             newObj.transform.SetParent(parent);

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using CalbeTia.Sound;
+using CalbeTia.Text;
 using Live2D.Cubism.Framework.MouthMovement;
 
 namespace CalbeTia.NovelEngine.Command {
@@ -199,7 +200,7 @@ namespace CalbeTia.NovelEngine.Command {
         {
             // The text comes from the voice parameters instead of the localized column, and the
             // user-name replacement is skipped.
-            return Text.Hyphenation.TextChange(NovelManager.MessageBox, this.text);
+            return CalbeTia.Text.Hyphenation.TextChange(NovelManager.MessageBox, this.text);
         }
 
         #endregion

@@ -7,6 +7,7 @@ namespace CalbeTia.NovelEngine.Data
         /// </summary>
         CLOSE = 1,
         OPEN,
-        COMPLETE
+        COMPLETE,
+        UNREAD
     }
 }

@@ -6,6 +6,7 @@ using CalbeTia.Manager;
 using CalbeTia.MVC;
 using CalbeTia.Object;
 using Brasatia.Common.Master;
+using System;
 using UniRx;
 using UnityEngine;
 using UnityEngine.U2D;
