@@ -80,7 +80,7 @@ namespace UnityEngine
                 if (Lines.Count >= MaxLines) Lines.RemoveAt(0);
                 Lines.Add(line);
             }
-            if (EchoToConsole) { Console.Out.WriteLine(line); }
+            if (EchoToConsole) { Console.Out.WriteLine(line); if (type == LogType.Exception && !string.IsNullOrEmpty(stack)) Console.Error.WriteLine(stack); }
             Logged?.Invoke(type, message);
             Application.RaiseLog(message, stack ?? "", type);
         }
@@ -176,7 +176,8 @@ namespace UnityEngine
                 return dir;
             }
         }
-        public static string dataPath => Path.Combine(persistentDataPath, "Assets");
+        // The game's own (read-only) data beside the program; persistentDataPath is the writable one.
+        public static string dataPath => Path.Combine(AppContext.BaseDirectory, "Assets");
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static string temporaryCachePath { get { var d = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(d); return d; } }
         public static string consoleLogPath => "";

@@ -295,6 +295,7 @@ namespace UnityEngine
                 else made = root.GetComponent(type) ?? (type.IsAbstract ? null : root.AddComponent(type));
             }
             else made = Placeholders.MakeAsset(type, shortName);
+            if (made is Audio.AudioMixer mixer && fileLookup?.Invoke(path) is byte[] groups) mixer.AddGroups(System.Text.Encoding.UTF8.GetString(groups));
             if (made != null) loaded[(path, type)] = made;
             return made;
         }

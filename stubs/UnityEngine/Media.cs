@@ -181,9 +181,17 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, AudioMixerGroup> groups = new Dictionary<string, AudioMixerGroup>();
         public AudioMixerGroup outputAudioMixerGroup { get; set; }
         public AudioMixerUpdateMode updateMode { get; set; }
+        // The mixer asset's groups, from its resource file (one group path a line).
+        internal void AddGroups(string text)
+        {
+            foreach (var line in text.Split('\n').Select(a => a.Trim()).Where(a => a.Length > 0))
+                groups[line] = new AudioMixerGroup { name = line.Split('/').Last(), audioMixer = this };
+        }
         public AudioMixerGroup[] FindMatchingGroups(string subPath)
         {
             var key = subPath ?? "";
+            var matching = groups.Where(a => a.Key.Contains(key)).Select(a => a.Value).ToArray();
+            if (matching.Length > 0) return matching;
             if (!groups.TryGetValue(key, out var g)) groups[key] = g = new AudioMixerGroup { name = key.Split('/').Last(), audioMixer = this };
             return new[] { g };
         }

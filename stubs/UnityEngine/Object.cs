@@ -106,6 +106,8 @@ namespace UnityEngine
         internal string sceneName;
         internal int placeholderDepth;
         internal bool isAsset;
+        // A blank placeholder (a prefab, a scene object, or a clone of one) carries whatever component is asked of it.
+        internal bool blank;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
@@ -166,6 +168,11 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            if (blank && !destroyed && typeof(Component).IsAssignableFrom(type))
+            {
+                var concrete = type.IsAbstract || type.IsInterface ? Placeholders.ConcreteFor(type) : type;
+                if (concrete != null && !concrete.ContainsGenericParameters) return AddComponent(concrete);
+            }
             return null;
         }
         public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type));

@@ -92,7 +92,8 @@ namespace UnityEngine
 
     internal static class Placeholders
     {
-        internal const int MaxDepth = 3;
+        internal const int MaxDepth = 5;
+        internal const int BlankArtCount = 16;
 
         // Gives every null serialized field of a component what a prefab or scene would have given it.
         internal static void Fill(Component c, int depth)
@@ -110,18 +111,30 @@ namespace UnityEngine
                 if (ft == typeof(string)) { if (value == null) f.SetValue(target, ""); continue; }
                 if (ft.IsArray)
                 {
-                    if (value == null) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    var et = ft.GetElementType();
+                    // Art that the code picks by index (sprite tables and the like): a few blank assets.
+                    if (value == null || ((Array)value).Length == 0)
+                    {
+                        var isArt = typeof(Object).IsAssignableFrom(et) && et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
+                        var array = Array.CreateInstance(et, isArt ? BlankArtCount : 0);
+                        for (int i = 0; i < array.Length; i++) array.SetValue(MakeAsset(et, f.Name + "_" + i), i);
+                        f.SetValue(target, array);
+                    }
                     continue;
                 }
                 if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                 {
-                    if (value == null) f.SetValue(target, Activator.CreateInstance(ft));
+                    if (value == null) f.SetValue(target, value = Activator.CreateInstance(ft));
+                    var list = (IList)value;
+                    if (list.Count == 0) foreach (var entry in EnumKeyedEntries(ft.GetGenericArguments()[0], owner, depth, nest)) list.Add(entry);
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (value is Object o && !o.destroyed) continue;
-                    var made = Make(ft, f.Name, owner, depth);
+                    // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene.
+                    var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+                        ? MakeAsset(ft, f.Name) : Make(ft, f.Name, owner, depth);
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
@@ -138,6 +151,25 @@ namespace UnityEngine
             }
         }
 
+        // A serialized table of pairs keyed by an enum (the first field) gets one pair for each enum value,
+        // its other fields blank objects named after the key.
+        static IEnumerable<object> EnumKeyedEntries(Type e, Transform owner, int depth, int nest)
+        {
+            if (!Serialized.IsPlainClass(e) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
+            var fields = Serialized.Fields(e);
+            if (fields.Length < 2 || !fields[0].FieldType.IsEnum) yield break;
+            foreach (var key in Enum.GetValues(fields[0].FieldType))
+            {
+                var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
+                fields[0].SetValue(entry, key);
+                foreach (var f in fields.Skip(1))
+                    if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
+                yield return entry;
+            }
+        }
+
+        static bool IsPrefabField(string name) => System.Text.RegularExpressions.Regex.IsMatch(name, "Pr[ae]f(ab)?s?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
         // A blank object for a field or a load: a child GameObject for components, a blank asset otherwise.
         internal static Object Make(Type type, string name, Transform owner, int depth)
         {
@@ -152,6 +184,7 @@ namespace UnityEngine
                 }
                 var go = new GameObject(name);
                 go.placeholderDepth = depth + 1;
+                go.blank = true;
                 go.transform.SetParent(owner, false);
                 if (type == typeof(GameObject)) return go;
                 var comp = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
@@ -160,7 +193,7 @@ namespace UnityEngine
             return MakeAsset(type, name);
         }
 
-        static Type ConcreteFor(Type t)
+        internal static Type ConcreteFor(Type t)
         {
             if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
             if (t == typeof(Renderer)) return typeof(SpriteRenderer);
@@ -193,6 +226,7 @@ namespace UnityEngine
         {
             var g = new GameObject(name);
             g.isAsset = true;
+            g.blank = true;
             g.activeInHierarchyCache = false;
             World.RootChanged(g, false);
             return g;
@@ -237,7 +271,7 @@ namespace UnityEngine
             var g = new GameObject(src.name);
             g.activeInHierarchyCache = false;
             g.activeSelfFlag = false;
-            g.layer = src.layer; g.tag = src.tag; g.placeholderDepth = src.placeholderDepth;
+            g.layer = src.layer; g.tag = src.tag; g.placeholderDepth = src.placeholderDepth; g.blank = src.blank;
             map[src] = g;
             var st = (RectTransform)src.transform; var dt = (RectTransform)g.transform;
             map[st] = dt;

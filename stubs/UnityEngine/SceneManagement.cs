@@ -120,7 +120,7 @@ namespace UnityEngine.SceneManagement
                 var typeName = SceneControllers.TryGetValue(name, out var t) ? t : null;
                 var type = typeName != null ? World.FindType(typeName) : null;
                 if (typeName != null && type == null) Debug.LogWarning("scene '" + name + "': controller type not found: " + typeName);
-                var root = new GameObject(type != null ? type.Name : name);
+                var root = new GameObject(type != null ? type.Name : name) { blank = true };
                 if (type != null && typeof(Component).IsAssignableFrom(type)) root.AddComponent(type);
             }
             finally

@@ -1,0 +1,106 @@
+// Stand-in for the engine's player, the program's start: it does the host's part and no more. It runs the
+// [RuntimeInitializeOnLoadMethod] methods in Unity's order, loads the first scene (Boot), and runs frames as
+// the player's commands say (from standard input, or from the file named as the first argument).
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using CalbeTia;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    public static class Program
+    {
+        // The scenes of the build: scene name -> the controller that the scene's root holds.
+        static readonly (string scene, string controller)[] Scenes =
+        {
+            (SceneID.BOOT, "Brasatia.BootController"),
+            (SceneID.TITLE, "Brasatia.TitleController"),
+            (SceneID.TUTORIAL, "Brasatia.Tutorial.TutorialSignUpController"),
+            (SceneID.CHARACTERJOIN, "Brasatia.Tutorial.TutorialCharacterJoinController"),
+            (SceneID.CHARACTERSELECT, "Brasatia.Tutorial.CharaSelect.TutorialCharacterSelectController"),
+            (SceneID.HOME, "Brasatia.HomeController"),
+            (SceneID.QUEST, "Brasatia.Quest.QuestController"),
+            (SceneID.BATTLE, "Brasatia.Battle.BattleController"),
+            (SceneID.FORMATION, "Brasatia.Formation.FormationController"),
+            (SceneID.UPGRADE, "Brasatia.Upgrade.UpgradeController"),
+            (SceneID.GARDEN, "Brasatia.Garden.GardenController"),
+            (SceneID.GACHATOP, "Brasatia.GachaTop.GachaTopController"),
+            (SceneID.SHOP, "Brasatia.Shop.ShopController"),
+            (SceneID.ALBUM, "Brasatia.Album.AlbumController"),
+            (SceneID.PROFILE, "Brasatia.Profile.ProfileController"),
+            (SceneID.FRIEND, "Brasatia.Friend.FriendController"),
+            (SceneID.ITEMINVENTORY, "Brasatia.ItemInventory.ItemInventoryController"),
+            (SceneID.SCENERY, "Brasatia.Scenery.SceneryController"),
+            (SceneID.MISSION, "Brasatia.Mission.MissionController"),
+            (SceneID.PARTNER, "Brasatia.Partner.PartnerController"),
+            (SceneID.DOWNLOAD, "Brasatia.Download.DownloadController"),
+        };
+
+        public static int Main(string[] args)
+        {
+            foreach (var (scene, controller) in Scenes)
+            {
+                SceneManager.SceneControllers[scene] = controller;
+                SceneManager.BuildScenes.Add(scene);
+            }
+            var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
+            Start();
+            string line;
+            while ((line = input.ReadLine()) != null)
+            {
+                if (!Command(line.Trim()) || EngineLoop.QuitRequested) break;
+            }
+            EngineLoop.Quit();
+            return 0;
+        }
+
+        static void Start()
+        {
+            var methods = typeof(FrameworkConfigure).Assembly.GetTypes()
+                .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                .Select(m => (method: m, attribute: m.GetCustomAttribute<RuntimeInitializeOnLoadMethodAttribute>()))
+                .Where(a => a.attribute != null)
+                .ToList();
+            void Run(params RuntimeInitializeLoadType[] kinds)
+            {
+                foreach (var (method, _) in methods.Where(a => kinds.Contains(a.attribute.loadType))) method.Invoke(null, null);
+            }
+            Run(RuntimeInitializeLoadType.SubsystemRegistration, RuntimeInitializeLoadType.AfterAssembliesLoaded, RuntimeInitializeLoadType.BeforeSplashScreen);
+            Run(RuntimeInitializeLoadType.BeforeSceneLoad);
+            SceneManager.LoadSceneNow(SceneID.BOOT);
+            Run(RuntimeInitializeLoadType.AfterSceneLoad);
+        }
+
+        static bool Command(string line)
+        {
+            var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            switch (parts[0])
+            {
+                case "tap":
+                    if (parts.Length < 2 || !EngineInput.Tap(line.Substring(4).Trim())) Console.WriteLine("> nothing to tap: " + line.Substring(3).Trim());
+                    return true;
+                case "type":
+                    if (parts.Length < 2 || !EngineInput.Type(parts[1], parts.Length > 2 ? parts[2] : "")) Console.WriteLine("> no input field: " + (parts.Length > 1 ? parts[1] : ""));
+                    return true;
+                case "wait":
+                    EngineLoop.RunFrames(parts.Length > 1 ? int.Parse(parts[1]) : 1);
+                    return true;
+                case "scene":
+                    Console.WriteLine("> scene " + SceneManager.GetActiveScene().name);
+                    return true;
+                case "dump":
+                    Console.WriteLine(EngineInput.Dump());
+                    return true;
+                case "quit":
+                    return false;
+                default:
+                    Console.WriteLine("> unknown command: " + line);
+                    return true;
+            }
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BootTests
+    {
+        [Fact]
+        public void FirstLaunchTapGetsTheServerEnvironmentAndOpensTitle()
+        {
+            using var harness = new Harness();
+            var output = harness.Play("wait 5; scene; tap filterImage; wait 60; scene");
+            Assert.Contains("> scene Boot", output);
+            Assert.Contains("> scene Title", output);
+        }
+
+        [Fact]
+        public void DebugBuildRefusesAServerNameThatIsNoServer()
+        {
+            using var harness = new Harness();
+            var output = harness.Play("wait 5; type serverEnvironmentInputField nosuch; tap setServerEnvironemntButton; wait 30; scene", debugBuild: true);
+            Assert.Contains("invalid server name:nosuch", output);
+            Assert.Contains("> scene Boot", output);
+            Assert.DoesNotContain("> scene Title", output);
+        }
+    }
+}

@@ -1,0 +1,54 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+namespace Game.Tests
+{
+    /// <summary>The server stand-in on a free loopback port, and the player run as a person runs it.</summary>
+    public sealed class Harness : IDisposable
+    {
+        public GameServer.Server Server { get; }
+        public string DataDir { get; } = Directory.CreateTempSubdirectory("game-test-").FullName;
+
+        public Harness()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            Server = new GameServer.Server(port);
+        }
+
+        /// <summary>Runs the player with these commands (one a line) and returns what it printed.</summary>
+        public string Play(string commands, bool debugBuild = false)
+        {
+            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                WorkingDirectory = DataDir,
+            };
+            start.Environment["GAME_HOST_OVERRIDE"] = Server.BaseUrl;
+            start.Environment["GAME_DATA_DIR"] = DataDir;
+            start.Environment["GAME_DEBUG_BUILD"] = debugBuild ? "1" : "0";
+            using (var player = Process.Start(start))
+            {
+                var error = player.StandardError.ReadToEndAsync();
+                player.StandardInput.Write(commands.Replace("; ", "\n") + "\nquit\n");
+                player.StandardInput.Close();
+                var output = player.StandardOutput.ReadToEnd();
+                if (!player.WaitForExit(120000)) player.Kill();
+                return output + error.Result;
+            }
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+            try { Directory.Delete(DataDir, true); } catch (IOException) { }
+        }
+    }
+}
