@@ -13,10 +13,10 @@ namespace Player
 {
     public static class Program
     {
-        // The scenes of the build: scene name -> the controller that the scene's root holds.
+        // The scenes of the build: scene name -> the controller that the scene's root holds, and its other objects.
         static readonly (string scene, string controller)[] Scenes =
         {
-            (SceneID.BOOT, "Brasatia.BootController"),
+            (SceneID.BOOT, "Brasatia.BootController,Brasatia.FallbackResource"),
             (SceneID.TITLE, "Brasatia.TitleController"),
             (SceneID.TUTORIAL, "Brasatia.Tutorial.TutorialSignUpController"),
             (SceneID.CHARACTERJOIN, "Brasatia.Tutorial.TutorialCharacterJoinController"),

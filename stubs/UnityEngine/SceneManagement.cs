@@ -117,11 +117,16 @@ namespace UnityEngine.SceneManagement
             World.ActiveSceneName = name;
             try
             {
-                var typeName = SceneControllers.TryGetValue(name, out var t) ? t : null;
-                var type = typeName != null ? World.FindType(typeName) : null;
-                if (typeName != null && type == null) Debug.LogWarning("scene '" + name + "': controller type not found: " + typeName);
-                var root = new GameObject(type != null ? type.Name : name) { blank = true };
-                if (type != null && typeof(Component).IsAssignableFrom(type)) root.AddComponent(type);
+                // The scene's root objects: its controller, then any other objects the scene list names (comma-separated).
+                var typeNames = SceneControllers.TryGetValue(name, out var t) ? t.Split(',') : new string[0];
+                if (typeNames.Length == 0) new GameObject(name) { blank = true };
+                foreach (var typeName in typeNames)
+                {
+                    var type = World.FindType(typeName.Trim());
+                    if (type == null) Debug.LogWarning("scene '" + name + "': controller type not found: " + typeName);
+                    var root = new GameObject(type != null ? type.Name : name) { blank = true };
+                    if (type != null && typeof(Component).IsAssignableFrom(type)) root.AddComponent(type);
+                }
             }
             finally
             {
