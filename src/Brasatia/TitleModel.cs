@@ -118,7 +118,7 @@ namespace Brasatia
 
 			// Subscribe before calling TryLogin so a login that completes synchronously still
 			// reaches OnLogin listeners.
-			instance.OnLogin.Subscribe(_ => onLoginSubject.OnNext(true));
+			instance.OnLogin.Subscribe(isSuccess => onLoginSubject.OnNext(isSuccess));
 			instance.TryLogin(userId, pass);
 		}
 

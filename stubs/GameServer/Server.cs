@@ -30,6 +30,7 @@ namespace GameServer
             Port = port;
             State = State.Load(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
             RegisterRoutes();
+            BuildStaticFiles(Path.Combine(AppContext.BaseDirectory, "master.json"));
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();
@@ -129,6 +130,7 @@ namespace GameServer
         public string Json { get; private set; }
         public int Status = Server.StatusSuccess;
         public string Change = "{}";
+        public UserRecord User => server.State.FindUser(UserId);
         public string Update = "{}";
 
         public Call(Server server, string userId, string token)
@@ -167,7 +169,8 @@ namespace GameServer
 
         public string Seal(object result)
         {
-            var inner = "{\"result\":" + (result == null ? "{}" : JsonUtility.ToJson(result)) + ",\"change\":" + Change + ",\"update\":" + Update + "}";
+            // A refused request carries no result at all, as the client reads a missing result as a failure.
+            var inner = "{" + (result == null ? "" : "\"result\":" + JsonUtility.ToJson(result) + ",") + "\"change\":" + Change + ",\"update\":" + Update + "}";
             var reply = new Reply { status = Status, time = (int)Server.Now, token = Token ?? "" };
             if (encrypted)
             {

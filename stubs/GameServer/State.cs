@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Brasatia.Protocol.DataFormat.UserData;
+using Brasatia.Protocol.Home.First;
 using UnityEngine;
 
 namespace GameServer
@@ -13,12 +15,24 @@ namespace GameServer
         public string user_id;
         public string password;
         public string key_essence;
+        public string sid;
+        public ResponseHomeFirst home = new ResponseHomeFirst();
+        public List<UserCurrency> currency = new List<UserCurrency>();
+        public List<UserHotoke> hotoke = new List<UserHotoke>();
+        public List<UserEquip> equip = new List<UserEquip>();
+        public List<UserSeat> seat = new List<UserSeat>();
+        public List<UserBill> bill = new List<UserBill>();
+        public List<UserConsumable> item = new List<UserConsumable>();
+        public List<UserFurniture> furniture = new List<UserFurniture>();
     }
 
     [Serializable]
     public class State
     {
         public string eula;
+        public int next_user_id;
+        /// <summary>The user record a new account starts from.</summary>
+        public UserRecord new_user = new UserRecord();
         public List<UserRecord> users = new List<UserRecord>();
 
         public static State Load(string path)
@@ -29,6 +43,16 @@ namespace GameServer
         public UserRecord FindUser(string id)
         {
             return string.IsNullOrEmpty(id) ? null : users.FirstOrDefault(a => a.user_id == id);
+        }
+
+        public UserRecord AddUser()
+        {
+            // A deep copy of the new-user record, through the same serializer as the seed.
+            var user = JsonUtility.FromJson<UserRecord>(JsonUtility.ToJson(new_user));
+            user.user_id = (next_user_id++).ToString();
+            user.password = CalbeTia.Crypt.GeneratePasswordString(16);
+            users.Add(user);
+            return user;
         }
     }
 }

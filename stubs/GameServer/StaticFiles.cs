@@ -1,0 +1,69 @@
+// Stand-in for the game's static file server: external data (the info list and the master data) and the
+// asset bundle list, each in the client's own format, made from the master rows seeded in master.json.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text.Json;
+using Brasatia;
+using CalbeTia;
+using CalbeTia.Net;
+using MessagePack;
+using MessagePack.Formatters;
+using MessagePack.Resolvers;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        const string ExternalDataPath = "/game_data/external_data/";
+        const string AssetBundlePath = "/game_data/asset_bundle/android/";
+
+        readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+
+        /// <summary>The client's resolvers (FrameworkConfigure), without making them the process default.</summary>
+        sealed class ClientResolver : IFormatterResolver
+        {
+            public static readonly ClientResolver Instance = new ClientResolver();
+            public IMessagePackFormatter<T> GetFormatter<T>() =>
+                GeneratedResolver.Instance.GetFormatter<T>() ?? BuiltinResolver.Instance.GetFormatter<T>() ?? PrimitiveObjectResolver.Instance.GetFormatter<T>();
+        }
+
+        void BuildStaticFiles(string masterPath)
+        {
+            var master = JsonSerializer.Deserialize<MasterData>(File.ReadAllText(masterPath), new JsonSerializerOptions { IncludeFields = true });
+            // Every list the client reads exists, empty where the seed has no rows.
+            foreach (var p in typeof(MasterData).GetProperties().Where(p => p.CanWrite && p.GetValue(master) == null && p.PropertyType.IsGenericType))
+                p.SetValue(master, Activator.CreateInstance(p.PropertyType));
+
+            var infos = new List<ExternalDataInfo>();
+            AddExternalData(infos, ExternalDataId.MASTER(), LZ4MessagePackSerializer.Serialize(master, ClientResolver.Instance));
+            var infoList = new ExternalDataInfoList();
+            infoList.data = ExternalData.Crypter.Encrypt(LZ4MessagePackSerializer.Serialize(infos, ClientResolver.Instance), out infoList.iv);
+            files[ExternalDataPath + ExternalData.VersionFileName] = LZ4MessagePackSerializer.Serialize(infoList, ClientResolver.Instance);
+
+            var bundles = new AssetBundleList();
+            var bundleItems = LZ4MessagePackSerializer.Serialize(bundles.assetBundleList, ClientResolver.Instance);
+            bundles.encryptedAssetBundleList = AssetBundleManager.AssetBundleCrypter.Encrypt(bundleItems, out bundles.iv);
+            bundles.hash = Hex(MD5.HashData(bundleItems));
+            files[AssetBundlePath + AssetDownloadManager.assetbundleListFileName] = LZ4MessagePackSerializer.Serialize(bundles, ClientResolver.Instance);
+        }
+
+        /// <summary>One external data file: AES with ExternalData's key and its own iv, named by the MD5 of its name.</summary>
+        void AddExternalData(List<ExternalDataInfo> infos, string virtualName, byte[] contents)
+        {
+            var name = ExternalData.GetActualName(virtualName);
+            var encrypted = ExternalData.Crypter.Encrypt(contents, out var iv);
+            files[ExternalDataPath + name] = encrypted;
+            infos.Add(new ExternalDataInfo { name = name, hash = Hex(MD5.HashData(contents)), iv = iv, sizeBytes = encrypted.Length });
+        }
+
+        static string Hex(byte[] bytes) => Convert.ToHexString(bytes).ToLowerInvariant();
+
+        byte[] StaticFile(string path)
+        {
+            return files.TryGetValue(path, out var bytes) ? bytes : null;
+        }
+    }
+}
