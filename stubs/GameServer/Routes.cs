@@ -28,6 +28,7 @@ namespace GameServer
                 static_server = BaseUrl,
             });
             Route<RequestAuthLogin, ResponseAuthLogin>("/auth/login", Login);
+            RegisterHomeRoutes();
             Route<RequestHomeFirst, ResponseHomeFirst>("/home/first", (call, req) =>
             {
                 var user = SignedIn(call);
@@ -61,6 +62,7 @@ namespace GameServer
             user.sid = Guid.NewGuid().ToString("N");
             user.key_essence = Guid.NewGuid().ToString("N");
             var lastLogin = user.home.user.last_login_at;
+            CountLoginDay(user, lastLogin);
             user.home.user.last_login_at = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
             return new ResponseAuthLogin
             {

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Home.First;
+using Brasatia.Protocol.Quest.Resume;
 using UnityEngine;
 
 namespace GameServer
@@ -24,6 +25,8 @@ namespace GameServer
         public List<UserBill> bill = new List<UserBill>();
         public List<UserConsumable> item = new List<UserConsumable>();
         public List<UserFurniture> furniture = new List<UserFurniture>();
+        public List<UserMailbox> mailbox = new List<UserMailbox>();
+        public ResponseQuestResume quest_resume;
     }
 
     [Serializable]

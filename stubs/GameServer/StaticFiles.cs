@@ -21,6 +21,7 @@ namespace GameServer
         const string AssetBundlePath = "/game_data/asset_bundle/android/";
 
         readonly Dictionary<string, byte[]> files = new Dictionary<string, byte[]>();
+        public MasterData Master { get; private set; }
 
         /// <summary>The client's resolvers (FrameworkConfigure), without making them the process default.</summary>
         sealed class ClientResolver : IFormatterResolver
@@ -32,7 +33,7 @@ namespace GameServer
 
         void BuildStaticFiles(string masterPath)
         {
-            var master = JsonSerializer.Deserialize<MasterData>(File.ReadAllText(masterPath), new JsonSerializerOptions { IncludeFields = true });
+            var master = Master = JsonSerializer.Deserialize<MasterData>(File.ReadAllText(masterPath), new JsonSerializerOptions { IncludeFields = true });
             // Every list the client reads exists, empty where the seed has no rows.
             foreach (var p in typeof(MasterData).GetProperties().Where(p => p.CanWrite && p.GetValue(master) == null && p.PropertyType.IsGenericType))
                 p.SetValue(master, Activator.CreateInstance(p.PropertyType));

@@ -1,0 +1,188 @@
+// Stand-in for the game's servers: the home screen's requests (home info, mailbox, tutorial progress,
+// quest resume) and the daily login bonus, answered from the user's state.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Brasatia;
+using Brasatia.Protocol.DataFormat.UserData;
+using Brasatia.Protocol.Home.First;
+using Brasatia.Protocol.Home.Info;
+using Brasatia.Protocol.Mailbox.Fetch;
+using Brasatia.Protocol.Mailbox.Receive;
+using Brasatia.Protocol.Quest.Resume;
+using Brasatia.Protocol.Tutorial.Update;
+using CalbeTia.CommunicationProtocol;
+using UnityEngine;
+
+namespace GameServer
+{
+    public partial class Server
+    {
+        public const int StatusNotFound = 3;
+        public const int StatusAlready = 12;
+
+        static string Stamp() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+
+        void RegisterHomeRoutes()
+        {
+            Route<RequestHomeInfo, ResponseHomeInfo>("/home/info", (call, req) =>
+            {
+                var user = SignedIn(call);
+                if (user == null) return null;
+                return new ResponseHomeInfo { mailbox = user.mailbox.Count(a => string.IsNullOrEmpty(a.received_at)), friend_wait_accept = user.home.friend_wait_accept };
+            });
+            Route<RequestMailboxFetch, ResponseMailboxFetch>("/mailbox/fetch", (call, req) =>
+            {
+                var user = SignedIn(call);
+                return user == null ? null : new ResponseMailboxFetch { mailbox = user.mailbox };
+            });
+            Route<RequestMailboxReceive, ResponseMailboxReceive>("/mailbox/receive", (call, req) =>
+            {
+                var user = SignedIn(call);
+                if (user == null) return null;
+                var grants = new Grants(this, user);
+                var results = new List<ResponseMailboxReceiveResult>();
+                foreach (var id in JsonIds(req.ids))
+                {
+                    var mail = user.mailbox.FirstOrDefault(a => a.serial_id == id);
+                    var status = mail == null ? StatusNotFound : !string.IsNullOrEmpty(mail.received_at) ? StatusAlready : StatusSuccess;
+                    if (status == StatusSuccess)
+                    {
+                        grants.Give(mail.object_type, mail.object_id, mail.quantity);
+                        mail.received_at = Stamp();
+                    }
+                    results.Add(new ResponseMailboxReceiveResult { serial_id = id, status = status });
+                }
+                call.Change = JsonUtility.ToJson(grants.Change());
+                return new ResponseMailboxReceive { result = results, mailbox = user.mailbox };
+            });
+            Route<RequestTutorialUpdate, ResponseTutorialUpdate>("/tutorial/update", (call, req) =>
+            {
+                var user = SignedIn(call);
+                if (user == null) return null;
+                user.home.user.tutorial |= req.flag;
+                return new ResponseTutorialUpdate();
+            });
+            Route<RequestQuestResume, ResponseQuestResume>("/quest/resume", (call, req) =>
+            {
+                var user = SignedIn(call);
+                if (user == null) return null;
+                if (user.home.is_quest_resume == 0)
+                {
+                    call.Status = StatusNotFound;
+                    return null;
+                }
+                return user.quest_resume;
+            });
+        }
+
+        /// <summary>The ids the client sends as a JSON array, e.g. "[12,34]".</summary>
+        static IEnumerable<int> JsonIds(string ids)
+        {
+            return (ids ?? "").Trim('[', ']', ' ').Split(',', StringSplitOptions.RemoveEmptyEntries).Select(a => int.Parse(a.Trim()));
+        }
+
+        /// <summary>
+        /// A login on a new day counts one more day in each running login bonus campaign and gives that
+        /// day's reward; /home/first then reports each campaign's count.
+        /// </summary>
+        void CountLoginDay(UserRecord user, string lastLogin)
+        {
+            var today = DateTime.Now.Date;
+            if (DateTime.TryParse(lastLogin, out var last) && last.Date >= today) return;
+            var grants = new Grants(this, user);
+            foreach (var campaign in Master.LoginBonusCampaing.Where(a => DateTime.Parse(a.start_at) <= DateTime.Now && DateTime.Now <= DateTime.Parse(a.end_at)))
+            {
+                var entry = user.home.login_bonus.FirstOrDefault(a => a.campaign_id == campaign.login_campaign_id);
+                if (entry == null) user.home.login_bonus.Add(entry = new ResponseHomeFirstLogin_bonus { campaign_id = campaign.login_campaign_id });
+                if (entry.count >= campaign.total_count)
+                {
+                    if (campaign.is_loop == 0) continue;
+                    entry.count = 0;
+                }
+                entry.count++;
+                foreach (var reward in Master.LoginBonus.Where(a => a.login_campaign_id == campaign.login_campaign_id && a.count == entry.count))
+                    grants.Give(reward.object_type, reward.object_id, reward.object_quantity);
+            }
+        }
+    }
+
+    /// <summary>What a request gives the user (by the masters' object types), and the change that tells the client.</summary>
+    public class Grants
+    {
+        readonly Server server;
+        readonly UserRecord user;
+        readonly ResponceChange change = new ResponceChange
+        {
+            currency = new ResponceChangeCurrency { update = new List<UserCurrency>() },
+            bill = new ResponceChangeBill { update = new List<UserBill>() },
+            item = new ResponceChangeConsumable { update = new List<UserConsumable>() },
+            hotoke = new ResponceChangeHotoke { update = new List<UserHotoke>() },
+            equip = new ResponceChangeEquip { update = new List<UserEquip>() },
+            seat = new ResponceChangeSeat { update = new List<UserSeat>() },
+            furniture = new ResponceChangeFurniture { update = new List<UserFurniture>() },
+        };
+
+        public Grants(Server server, UserRecord user)
+        {
+            this.server = server;
+            this.user = user;
+        }
+
+        public ResponceChange Change() => change;
+
+        public void Give(int objectType, int objectId, int quantity)
+        {
+            var now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            switch (objectType)
+            {
+                case 1:
+                    Add(user.currency, change.currency.update, a => a.currency_id == objectId, () => new UserCurrency { currency_id = objectId }).quantity += quantity;
+                    break;
+                case 2:
+                    Add(user.bill, change.bill.update, a => a.bill_id == objectId, () => new UserBill { bill_id = objectId }).quantity += quantity;
+                    break;
+                case 3:
+                    Add(user.item, change.item.update, a => a.consumable_id == objectId, () => new UserConsumable { consumable_id = objectId }).quantity += quantity;
+                    break;
+                case 4:
+                    var master = server.Master.Hotoke.First(a => a.hotoke_id == objectId);
+                    Add(user.hotoke, change.hotoke.update, a => a.hotoke_id == objectId, () => new UserHotoke
+                    {
+                        hotoke_id = objectId, rarity = master.rarity, level = 1, battle_hp = master.hp, atk = master.atk, def = master.def, cri = master.cri,
+                        pollution = master.pollution_max, pollution_max = master.pollution_max, polluted_at = "", created_at = now,
+                    });
+                    break;
+                case 5:
+                    for (int i = 0; i < quantity; i++)
+                    {
+                        var equip = new UserEquip { serial_id = NextSerial(), equip_id = objectId, level = 1, created_at = now };
+                        user.equip.Add(equip);
+                        change.equip.update.Add(equip);
+                    }
+                    break;
+                case 6:
+                    for (int i = 0; i < quantity; i++)
+                    {
+                        var seat = new UserSeat { serial_id = NextSerial(), seat_id = objectId, created_at = now };
+                        user.seat.Add(seat);
+                        change.seat.update.Add(seat);
+                    }
+                    break;
+                case 8:
+                    Add(user.furniture, change.furniture.update, a => a.furniture_id == objectId, () => new UserFurniture { furniture_id = objectId, created_at = now }).quantity += quantity;
+                    break;
+            }
+        }
+
+        int NextSerial() => user.equip.Select(a => a.serial_id).Concat(user.seat.Select(a => a.serial_id)).DefaultIfEmpty(0).Max() + 1;
+
+        static T Add<T>(List<T> held, List<T> changed, Func<T, bool> match, Func<T> make)
+        {
+            var entry = held.FirstOrDefault(match);
+            if (entry == null) held.Add(entry = make());
+            if (!changed.Contains(entry)) changed.Add(entry);
+            return entry;
+        }
+    }
+}
