@@ -17,7 +17,7 @@ public partial class QuestView : MonoBehaviour
 {
     //簡易タブ処理
     #region タブ
-    public QuestTypeSelectTab questTypeSelectTab;
+    public TabController questTypeSelectTab;
     #endregion
     
     #region クエストエリア
@@ -25,7 +25,7 @@ public partial class QuestView : MonoBehaviour
     /// <summary>
     /// クエストエリア(無限スクロール)
     /// </summary>
-    public AreaNodeListView areaNodeListView;
+    public AreaNodeList areaNodeListView;
 
     #endregion
 
@@ -34,7 +34,7 @@ public partial class QuestView : MonoBehaviour
     /// <summary>
     /// クエストリスト表示画面
     /// </summary>
-    public DailyQuestListView dailyQuestList;
+    public DailyQuestList dailyQuestList;
 
     #endregion
 
@@ -43,7 +43,7 @@ public partial class QuestView : MonoBehaviour
     /// <summary>
     /// クエストリスト表示画面
     /// </summary>
-    public MainQuestListView mainQuestList;
+    public MainQuestList mainQuestList;
 
     #endregion
 
@@ -86,7 +86,7 @@ public partial class QuestView : MonoBehaviour
     /// <summary>
     /// イベントトップ
     /// </summary>
-    public EventTopView eventTopView;
+    public AbstractEventController eventTopView;
 
     #endregion
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine API (attributes, serialization callbacks, empty imported namespaces), written for this project.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -116,7 +117,13 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine.Timeline
 {
-    public class TimelineAsset : Playables.PlayableAsset { }
+    public class TimelineAsset : Playables.PlayableAsset
+    {
+        public List<TrackAsset> rootTracks = new List<TrackAsset>();
+        public IEnumerable<TrackAsset> GetRootTracks() => rootTracks;
+    }
+    public class TrackAsset : Playables.PlayableAsset { public bool muted { get; set; } }
+    public class GroupTrack : TrackAsset { }
 }
 
 namespace UnityEngine.AI

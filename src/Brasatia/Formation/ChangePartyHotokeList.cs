@@ -20,6 +20,16 @@ namespace Brasatia.Formation
 		public const int SELECT_CANCEL = 1;
 		public const int SELECT_REMOVE = 2;
 
+		/// <summary>
+		/// OnSelectResult の値（SELECT_* と同じ値）
+		/// </summary>
+		public enum Result
+		{
+			ArrangeChange = SELECT_CONFIRM,
+			Back = SELECT_CANCEL,
+			Separate = SELECT_REMOVE,
+		}
+
 		public FormationModel model;
 		private HotokeData targetHotoke;
 		private HotokeData selectHotoke;

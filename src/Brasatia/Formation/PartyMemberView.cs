@@ -134,7 +134,7 @@ namespace Brasatia.Formation
 
             if (rarityIcon != null)
             {
-                rarityIcon.sprite = Hotoke.GetRarityIcon(hotokeData.Rarity, isMini: false, Hotoke.IconSize.M);
+                rarityIcon.sprite = Hotoke.GetRarityIcon(hotokeData.Rarity, isAwoken: false, Hotoke.IconSize.M);
                 rarityIcon.SetNativeSize();
             }
 

@@ -646,7 +646,7 @@ namespace Brasatia.Quest
                         {
                             //次のエリア情報
 
-                            if (this.model.GetAreaData(areaID + 1) != null && this.model.GetAreaData(areaID + 1).GetAreaStatus() != AbstractAreaData.AreaStatus.nondisp && this.model.GetAreaData(areaID + 1).GetGradeQuestList(gradeNum).IsOpenGrade())
+                            if (this.model.GetAreaData(areaID + 1) != null && this.model.GetAreaData(areaID + 1).GetAreaStatus() != AreaData.AreaProgressStatus.StatusLock && this.model.GetAreaData(areaID + 1).GetGradeQuestList(gradeNum).IsOpenGrade())
                             {
                                 // Moves to the first quest of the next area only if it exists, is
                                 // displayed and has this grade open. Example: finishing the last

@@ -13,7 +13,8 @@ namespace Brasatia.Quest
 		{
 			close, //クエスト開放されていない
 			open, //クエスト開放されているけどクリアしていない
-			clear //クリア済み
+			clear, //クリア済み
+			all //全ルートクリア済み
 		}
 
 		public enum QuestGrade

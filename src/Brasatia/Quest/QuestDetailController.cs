@@ -235,7 +235,7 @@ namespace Brasatia.Quest
 				// At the rarity's max level, the next level is the current one, so `to` is 0.
 				// `current` is then usually 0 as well, and the equality check fills the gauge
 				// instead of dividing 0 by 0.
-				int maxRarityLevel = Hotoke.GetRarityMaxLevel(data.Rarity);
+				int maxRarityLevel = Brasatia.Hotoke.GetRarityMaxLevel(data.Rarity);
 				if (data.Level < maxRarityLevel) {
 					nextLevel = data.Level + 1;
 				}

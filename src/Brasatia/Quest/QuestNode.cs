@@ -43,7 +43,7 @@ namespace Brasatia.Quest
 					this.bg.sprite = this.bgOpen;
 					this.routeNum.gameObject.SetActive(true);
 				}
-				else if (base.Data.GetClearStatus == AbstractQuestData.ClearStatus.lockStatus)
+				else if (base.Data.GetClearStatus == AbstractQuestData.ClearStatus.close)
 				{
 					this.bg.sprite = this.bgLock;
 					this.routeNum.gameObject.SetActive(false);

@@ -47,8 +47,8 @@ namespace Brasatia.Quest.Event
         /// </summary>
         public const string confirmText = "「{0}」";
 
-        List<QuestData.PointFinishEventsPoint_reward> pointRewardList;
-        QuestData.PointFinishEventsPoint_reward nowPointReward;
+        List<Brasatia.Protocol.DataFormat.QuestData.PointFinishEventsPoint_reward> pointRewardList;
+        Brasatia.Protocol.DataFormat.QuestData.PointFinishEventsPoint_reward nowPointReward;
 
         /// <summary>
         /// Set once a played story finishes, so that the next tap on that same story reward
@@ -58,8 +58,8 @@ namespace Brasatia.Quest.Event
 
         QuestMaster EventQuest;
         FinishCommon FinishData;
-        QuestData.PointFinishEvents PointFinishEvents;
-        public void Initialize(QuestMaster eventQuest, FinishCommon finishData, QuestData.PointFinishEvents pointFinishEvents)
+        Brasatia.Protocol.DataFormat.QuestData.PointFinishEvents PointFinishEvents;
+        public void Initialize(QuestMaster eventQuest, FinishCommon finishData, Brasatia.Protocol.DataFormat.QuestData.PointFinishEvents pointFinishEvents)
         {
             EventQuest = eventQuest;
             FinishData = finishData;

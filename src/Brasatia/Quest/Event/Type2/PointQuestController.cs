@@ -56,7 +56,7 @@ namespace Brasatia.Quest.Event.Type2
                 questTypeSelectTabObj.SetActive(true);
             };
             questDetailController.Initialize();
-            questDetailController.SetUp(eventQuestData, isBackScene: true);
+            questDetailController.SetUp(eventQuestData, isEvent: true);
         }
 
         public override void Show(EventData data)
