@@ -195,7 +195,7 @@ namespace Brasatia.Battle
 		/// Throws KeyNotFoundException if CreateCache has not been called or the affinity has no
 		/// prefab. The number object destroys itself after 3 seconds.
 		/// </summary>
-		public void ShowDamageNumber(Transform parent, int value, DamageAffinity affinity, Vector3 offset)
+		public void ShowDamageNumber(Transform parent, int value, DamageAffinity affinity, Vector3 offset = default(Vector3))
 		{
 			var damageNumberView = GameObject.Instantiate(this.damageNumberEffectPrefabs[affinity].gameObject, parent).GetComponent<BattleDamageNumberView>();
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using CalbeTia.MVC;
 using CalbeTia.NovelEngine;
 using CalbeTia.NovelEngine.MasterEx;
-using LitJson;
 using UnityEngine;
 using System.Linq;
 using System.Text.RegularExpressions;

@@ -11,7 +11,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.Serialization;
-using LitJson;
 
 namespace Brasatia.BattleAdv
 {

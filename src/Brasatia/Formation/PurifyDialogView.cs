@@ -11,7 +11,6 @@ using CalbeTia.Manager;
 using CalbeTia.MVC;
 using UniRx;
 
-using Coroutine = Brasatia.Utility.Coroutine;
 
 namespace Brasatia.Formation
 {

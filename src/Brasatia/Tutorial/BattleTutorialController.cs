@@ -1,5 +1,6 @@
 using CalbeTia;
 using CalbeTia.MVC;
+using CalbeTia.Manager;
 using Brasatia.Common;
 using Brasatia.Protocol.Tutorial.Update;
 using System;
@@ -206,7 +207,7 @@ namespace Brasatia.Tutorial
 					Destroy(gameObject);
 					SceneSystemManager.SetInputBlocking(false);
 
-				}, showLockScreenWhenConnect: true, showConfirmErrorWhenFailed: 0);
+				});
 			});
 		}
 

@@ -12,7 +12,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using UnityEngine.Playables;
-using Npad = CalbeTia.Input.NPad;
 using CalbeTia.Manager;
 using CalbeTia.Object;
 using System.Linq;

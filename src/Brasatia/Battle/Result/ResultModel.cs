@@ -4,6 +4,7 @@ using CalbeTia.CommunicationProtocol;
 using CalbeTia.Manager;
 using CalbeTia.Object;
 using Brasatia.Common;
+using Brasatia.Common.Master;
 using Brasatia.Quest;
 using CalbeTia;
 using Brasatia.Protocol.Quest.Finish;

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using Resources = CalbeTia.Resources;
 
 namespace Brasatia.Quest.Event.Type1
 {
