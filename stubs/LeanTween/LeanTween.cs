@@ -36,6 +36,16 @@ public static class LeanTween
         return Add(new LTDescr(LTDescr.Kind.MoveLocal, gameObject, 0f, 1f, time) { toVector = to });
     }
 
+    public static LTDescr moveLocalX(GameObject gameObject, float to, float time)
+    {
+        return Add(new LTDescr(LTDescr.Kind.MoveLocalX, gameObject, 0f, to, time));
+    }
+
+    public static LTDescr moveX(GameObject gameObject, float to, float time)
+    {
+        return Add(new LTDescr(LTDescr.Kind.MoveX, gameObject, 0f, to, time));
+    }
+
     // A RectTransform moves by its anchoredPosition3D.
     public static LTDescr move(RectTransform rectTransform, Vector3 to, float time)
     {
@@ -123,7 +133,7 @@ internal class LeanTweenRunner : MonoBehaviour
 
 public class LTDescr
 {
-    internal enum Kind { Value, MoveLocal, MoveAnchored, Scale, Alpha, RotateAround }
+    internal enum Kind { Value, MoveLocal, MoveLocalX, MoveX, MoveAnchored, Scale, Alpha, RotateAround }
     enum Loop { Once, Clamp, PingPong }
 
     public int id { get; internal set; }
@@ -140,7 +150,7 @@ public class LTDescr
     float from, to;
     readonly float time;
     float passed;
-    bool started, inOutSine, backwards;
+    bool started, inOutSine, outSine, backwards;
     Loop loop = Loop.Once;
     Vector3 fromVector;
     Graphic[] graphics;
@@ -162,6 +172,7 @@ public class LTDescr
     public LTDescr setOnUpdate(Action<float> onUpdate) { this.onUpdate = onUpdate; return this; }
     public LTDescr setOnUpdateRatio(Action<float, float> onUpdateRatio) { this.onUpdateRatio = onUpdateRatio; return this; }
     public LTDescr setEaseInOutSine() { inOutSine = true; return this; }
+    public LTDescr setEaseOutSine() { outSine = true; return this; }
     public LTDescr setLoopClamp() { loop = Loop.Clamp; return this; }
     public LTDescr setLoopPingPong() { loop = Loop.PingPong; return this; }
 
@@ -177,6 +188,8 @@ public class LTDescr
         switch (kind)
         {
             case Kind.MoveLocal: fromVector = target.transform.localPosition; break;
+            case Kind.MoveLocalX: from = target.transform.localPosition.x; break;
+            case Kind.MoveX: from = target.transform.position.x; break;
             case Kind.MoveAnchored: fromVector = rect.anchoredPosition3D; break;
             case Kind.Scale: fromVector = target.transform.localScale; break;
             case Kind.Alpha:
@@ -194,7 +207,7 @@ public class LTDescr
         // A small tolerance, so that a whole number of frames (whose float sum falls just short) ends on time.
         float t = passed + 1e-5f >= time ? 1f : passed / time;
         float ratio = backwards ? 1f - t : t;
-        float eased = inOutSine ? (float)(-(Math.Cos(Math.PI * ratio) - 1.0) / 2.0) : ratio;
+        float eased = inOutSine ? (float)(-(Math.Cos(Math.PI * ratio) - 1.0) / 2.0) : outSine ? (float)Math.Sin(ratio * Math.PI / 2.0) : ratio;
         float value = from + (to - from) * eased;
         Apply(eased, value);
         if (onUpdate != null) onUpdate(value);
@@ -212,6 +225,16 @@ public class LTDescr
         switch (kind)
         {
             case Kind.MoveLocal: target.transform.localPosition = Vector3.Lerp(fromVector, toVector, eased); break;
+            case Kind.MoveLocalX:
+                var local = target.transform.localPosition;
+                local.x = value;
+                target.transform.localPosition = local;
+                break;
+            case Kind.MoveX:
+                var world = target.transform.position;
+                world.x = value;
+                target.transform.position = world;
+                break;
             case Kind.MoveAnchored: rect.anchoredPosition3D = Vector3.Lerp(fromVector, toVector, eased); break;
             case Kind.Scale: target.transform.localScale = Vector3.Lerp(fromVector, toVector, eased); break;
             case Kind.Alpha:

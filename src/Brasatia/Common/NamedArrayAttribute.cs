@@ -8,6 +8,6 @@ namespace Brasatia.Common
     public class NamedArrayAttribute : PropertyAttribute
     {
         public readonly string[] names;
-        public NamedArrayAttribute(string[] names) { this.names = names; }
+        public NamedArrayAttribute(params string[] names) { this.names = names; }
     }
 }

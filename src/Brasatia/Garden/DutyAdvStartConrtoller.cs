@@ -125,7 +125,7 @@ namespace Brasatia.Garden
             yield return SerifPlay(data, 1);
 
             //ここで消える
-            yield return FadeSwitchImage(leftHotoke, rightHotoke);
+            yield return FadeSwitchImage(leftHotoke, rightHotoke, 1f);
 
             // This reverses the earlier step: blur goes back to 0 and each portrait moves 50
             // outward at scale one, so it lands back at its start x.

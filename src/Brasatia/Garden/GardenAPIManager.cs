@@ -116,7 +116,7 @@ namespace Brasatia.Garden
             Protocol_GardenPost.Send(reqParam, ReseiveGardenPostRequest);
         }
 
-        private void ReseiveGardenPostRequest(ResponseCommon<ResponseGardenPost> res)
+        private void ReseiveGardenPostRequest(ResponseCommon<Brasatia.Protocol.Garden.Post.ResponseGardenPost> res)
         {
             if (!IsRequestSuccess(res.IsSuccess))
             {
@@ -151,7 +151,7 @@ namespace Brasatia.Garden
         }
 
 
-        private void ReseiveGardenLindenRequest(ResponseCommon<ResponseGardenLinden> res)
+        private void ReseiveGardenLindenRequest(ResponseCommon<Brasatia.Protocol.Garden.Linden.ResponseGardenLinden> res)
         {
             if (!IsRequestSuccess(res.IsSuccess))
             {
@@ -528,7 +528,7 @@ namespace Brasatia.Garden
             Protocol_GardenParty.Send(reqParam, ReseiveGardenPartyUpdateRequest);
         }
 
-        private void ReseiveGardenPartyUpdateRequest(ResponseCommon<ResponseGardenParty> res)
+        private void ReseiveGardenPartyUpdateRequest(ResponseCommon<Brasatia.Protocol.Garden.Party.ResponseGardenParty> res)
         {
             if (!IsRequestSuccess(res.IsSuccess))
             {
@@ -541,7 +541,7 @@ namespace Brasatia.Garden
             foreach (var set in gardenController.honzonSettingView.tempSlotData)
             {
 
-                var setValue = new ResponseGardenParty();
+                var setValue = new Brasatia.Protocol.Garden.ResponseGardenParty();
                 setValue.slot_id = set.slot_id;
                 setValue.hotoke_id = set.hotoke_id;
                 gardenController.model.gardenData.party.Add(setValue);

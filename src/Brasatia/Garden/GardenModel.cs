@@ -61,7 +61,7 @@ namespace Brasatia.Garden
         public int backupBgId = 0;
 
         public ResponseGarden gardenData = new ResponseGarden();
-        public ResponseGardenPost gardenPostData = new ResponseGardenPost();
+        public Brasatia.Protocol.Garden.Post.ResponseGardenPost gardenPostData = new Brasatia.Protocol.Garden.Post.ResponseGardenPost();
         public ResponseGardenDutyfinish dutyFinishData = new ResponseGardenDutyfinish();
         public ResponseGardenLayoutstart layoutStartData = new ResponseGardenLayoutstart();
         public ResponseFriendList gardenFriendData = new ResponseFriendList();

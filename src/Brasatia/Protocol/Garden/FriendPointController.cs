@@ -20,7 +20,7 @@ namespace Brasatia.Protocol.Garden
 
         public Text textGetPoint;
 
-        public ResponseGardenPost gardenPostData;
+        public Brasatia.Protocol.Garden.Post.ResponseGardenPost gardenPostData;
 
         public ResponseGarden gardenData;
 
@@ -58,7 +58,7 @@ namespace Brasatia.Protocol.Garden
         /// Shows either the success or the failed view. setPostData must be non-null when
         /// isSuccessView is true, since its count and got_point are read.
         /// </summary>
-        public void ShowFriendPointDialog(bool isSuccessView, ResponseGardenPost setPostData = null, ResponseGarden setGardenData = null)
+        public void ShowFriendPointDialog(bool isSuccessView, Brasatia.Protocol.Garden.Post.ResponseGardenPost setPostData = null, ResponseGarden setGardenData = null)
         {
             bool isFailedView = !isSuccessView;
 
