@@ -180,7 +180,7 @@ namespace Brasatia.Garden
 
 				// The integer Random.Range excludes its upper bound, so 3 picks one of the three
 				// duties.
-				gc.SetPawnMove(1, types[Random.Range(0, 3)]);
+				gc.SetPawnMove(1, types[Random.Range(0, 3)], 0f);
 			});
 
 	}

@@ -268,7 +268,7 @@ namespace Brasatia.Garden
             //購入完了ダイアログ表示
             gardenController.expController.AddExp(res.data.result.garden);
 
-            var type = isBulk ? FurnitureDialogController.ViewType.SHOP_BULK_PURCHASE_FINISH : FurnitureDialogController.ViewType.SHOP_PURCHASE_FINISH;
+            var type = isBulk ? FurnitureDialogController.ViewType.SHOP_BULK_FINISH : FurnitureDialogController.ViewType.SHOP_BUY_FINISH;
 
             gardenController.ShowFurnitureDetailWindow(type);
         }

@@ -1256,7 +1256,7 @@ namespace Brasatia.Garden
         }
 
         //**** UpView 操作関係 *********
-        public void ShowFurnitureDetailWindow(FurnitureDialogController.ViewType viewType, Sprite setSprite)
+        public void ShowFurnitureDetailWindow(FurnitureDialogController.ViewType viewType, Sprite setSprite = null)
         {
             furnitureDialogController.SetData(viewType, setSprite);
             furnitureDialogController.gameObject.SetActive(true);

@@ -138,7 +138,7 @@ namespace Brasatia.Garden
 			}
 			else
 			{
-				return Jintsu.GetIconSprite(equipId, Icon.IconSize.L);
+				return Jintsu.GetIconSprite(equipId, Brasatia.Helper.Icon.IconSize.L);
 			}
 		}
 
@@ -174,7 +174,7 @@ namespace Brasatia.Garden
 				}
 				else
 				{
-					_iconImage.sprite = Jintsu.GetIconSprite(equipId, Icon.IconSize.L);
+					_iconImage.sprite = Jintsu.GetIconSprite(equipId, Brasatia.Helper.Icon.IconSize.L);
 				}
 
 				// Needs a non-null sprite; a null result from either sprite lookup throws here.
