@@ -116,7 +116,7 @@ namespace Brasatia.Garden
             Protocol_GardenPost.Send(reqParam, ReseiveGardenPostRequest);
         }
 
-        private void ReseiveGardenPostRequest(ResponseCommon<ResponseGardenPost> res)
+        private void ReseiveGardenPostRequest(ResponseCommon<Brasatia.Protocol.Garden.Post.ResponseGardenPost> res)
         {
             if (!IsRequestSuccess(res.IsSuccess))
             {
@@ -151,7 +151,7 @@ namespace Brasatia.Garden
         }
 
 
-        private void ReseiveGardenLindenRequest(ResponseCommon<ResponseGardenLinden> res)
+        private void ReseiveGardenLindenRequest(ResponseCommon<Brasatia.Protocol.Garden.Linden.ResponseGardenLinden> res)
         {
             if (!IsRequestSuccess(res.IsSuccess))
             {
@@ -268,7 +268,7 @@ namespace Brasatia.Garden
             //購入完了ダイアログ表示
             gardenController.expController.AddExp(res.data.result.garden);
 
-            var type = isBulk ? FurnitureDialogController.ViewType.SHOP_BULK_PURCHASE_FINISH : FurnitureDialogController.ViewType.SHOP_PURCHASE_FINISH;
+            var type = isBulk ? FurnitureDialogController.ViewType.SHOP_BULK_FINISH : FurnitureDialogController.ViewType.SHOP_BUY_FINISH;
 
             gardenController.ShowFurnitureDetailWindow(type);
         }
@@ -528,7 +528,7 @@ namespace Brasatia.Garden
             Protocol_GardenParty.Send(reqParam, ReseiveGardenPartyUpdateRequest);
         }
 
-        private void ReseiveGardenPartyUpdateRequest(ResponseCommon<ResponseGardenParty> res)
+        private void ReseiveGardenPartyUpdateRequest(ResponseCommon<Brasatia.Protocol.Garden.Party.ResponseGardenParty> res)
         {
             if (!IsRequestSuccess(res.IsSuccess))
             {
@@ -541,7 +541,7 @@ namespace Brasatia.Garden
             foreach (var set in gardenController.honzonSettingView.tempSlotData)
             {
 
-                var setValue = new ResponseGardenParty();
+                var setValue = new Brasatia.Protocol.Garden.ResponseGardenParty();
                 setValue.slot_id = set.slot_id;
                 setValue.hotoke_id = set.hotoke_id;
                 gardenController.model.gardenData.party.Add(setValue);
