@@ -1,0 +1,10 @@
+namespace Brasatia.Bonus
+{
+    /// <summary>
+    /// 初フレンドボーナスの対象タイプ (FirstFriendBonusMaster.target_type)
+    /// </summary>
+    public enum FriendFirstType
+    {
+        DAY = 1,
+    }
+}

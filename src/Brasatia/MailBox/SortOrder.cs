@@ -1,0 +1,10 @@
+namespace Brasatia.MailBox
+{
+    /// <summary>
+    /// 並び順
+    /// </summary>
+    public enum SortOrder
+    {
+        Descending,
+    }
+}
