@@ -116,7 +116,14 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine.Timeline
 {
-    public class TimelineAsset : Playables.PlayableAsset { }
+    // A blank timeline has no tracks.
+    public class TimelineAsset : Playables.PlayableAsset
+    {
+        readonly System.Collections.Generic.List<TrackAsset> rootTracks = new System.Collections.Generic.List<TrackAsset>();
+        public System.Collections.Generic.IEnumerable<TrackAsset> GetRootTracks() => rootTracks;
+    }
+    public class TrackAsset : Playables.PlayableAsset { public bool muted { get; set; } }
+    public class GroupTrack : TrackAsset { }
 }
 
 namespace UnityEngine.AI

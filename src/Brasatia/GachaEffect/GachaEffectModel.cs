@@ -5,7 +5,7 @@ using Cysharp.Text;
 using UnityEngine;
 using UnityEngine.Playables;
 using CalbeTia;
-using MasterData = Brasatia.Common.MasterData;
+using MasterData = Brasatia.MasterData;
 using Brasatia.Common;
 using System.Linq;
 using UnityEngine.Events;

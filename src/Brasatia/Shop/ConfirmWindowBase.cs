@@ -249,13 +249,13 @@ namespace Brasatia.Shop
 			int masterPrice = 0;
 			if (currentWindowType == WindowType.SHOP_LIST)
 			{
-				var fromMasters = MasterDataManager.Data.ExchangeFrom.Where(a => a.from_id == exchange_id && a.object_type == (int)GameEntityType.CURRENCY);
+				var fromMasters = MasterDataManager.Data.ExchangeFrom.Where(a => a.from_id == exchange_id && a.object_type == (int)GameEntityID.CURRENCY);
 				// Price is the sum of all currency cost rows for this exchange_id, zero if none.
 				masterPrice = fromMasters.Sum(a => a.object_quantity);
 			}
 			else
 			{
-				var fromMasters = MasterDataManager.Data.ExchangeFrom.Where(a => a.from_id == exchange_id && a.object_type == (int)GameEntityType.BILL);
+				var fromMasters = MasterDataManager.Data.ExchangeFrom.Where(a => a.from_id == exchange_id && a.object_type == (int)GameEntityID.BILL);
 				// Only point-bill cost rows count toward the exchange price.
 				masterPrice = fromMasters.Where(a => a.object_id == ID_BILL_EXCHANGE_POINT).Sum(a => a.object_quantity);
 			}

@@ -10,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using static UI.BackButtonCallbackManager;
 
 namespace Brasatia.Shop
 {

@@ -1,4 +1,5 @@
 using CalbeTia;
+using CalbeTia.CommunicationProtocol;
 using Brasatia.Common;
 using System.Collections;
 using CalbeTia.Object;
