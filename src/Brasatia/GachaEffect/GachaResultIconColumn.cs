@@ -8,7 +8,7 @@ namespace Brasatia.GachaEffect
     using UnityEngine.Playables;
     using UnityEngine.UI;
     using UnityEngine.Video;
-    using static Partner;
+    using Partner;
     /// <summary>
     /// One icon cell in the result list: character or equipment icon plus new or step-up marker.
     /// </summary>

@@ -185,7 +185,7 @@ namespace Brasatia.GachaTop
                         var column = Instantiate(_gachaColumn, _rootGachaContents.GetTable()[kvPair.Key]);
                         var gacha = column.GetComponent<GachaColumn>();
                         // データ格納
-                        yield return gacha.Initialize();
+                        yield return gacha.Initialize(data);
                         // 無料ポイントを格納
                         gacha.data = data;
                         gacha.freePoint = _model.freeCurrency;

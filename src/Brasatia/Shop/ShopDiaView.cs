@@ -54,7 +54,7 @@ namespace Brasatia.Shop
             // The notice dialog is created once per DoInitialize, its close button only hides it,
             // and it starts hidden.
             lawObject = Instantiate(lawObjectPref);
-            lawObject.gameObject.ShowAsDialog();
+            CommonDialog.ShowAsDialog(lawObject.gameObject);
 
             lawObject.transform.Find("CloseButton").GetComponent<Button>().onClick.AddListener(()=> {
                 lawObject.gameObject.SetActive(false);
