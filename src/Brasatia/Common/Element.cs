@@ -37,5 +37,18 @@ namespace Brasatia.Common
         {
             Selected = val;
         }
+
+        /// <summary>
+        /// 長押しの通知　ObservableButtonLongDownTriggerが無ければ付ける
+        /// </summary>
+        public System.IObservable<long> GetLongAsObservable()
+        {
+            var trigger = GetComponent<ObservableButtonLongDownTrigger>();
+            if (trigger == null)
+            {
+                trigger = gameObject.AddComponent<ObservableButtonLongDownTrigger>();
+            }
+            return trigger.OnButtonLongDownAsObservable();
+        }
     }
 }

@@ -4,7 +4,6 @@ using CalbeTia.Manager;
 using CalbeTia.MVC;
 using CalbeTia.Object;
 using CalbeTia.Sound;
-using log4net;
 using Live2D.Cubism.Framework.MouthMovement;
 using Brasatia.Common;
 using Brasatia.Protocol.DataFormat.UserData;

@@ -10,7 +10,6 @@ using CalbeTia;
 using UnityEngine.UI;
 using CalbeTia.Object;
 using CalbeTia.Sound;
-using log4net;
 using UnityEngine.Assertions;
 using UnityEngine.UI.Extensions;
 using URandom = UnityEngine.Random;
