@@ -1,5 +1,6 @@
 // Stand-in for Unity's engine API (attributes, serialization callbacks, empty imported namespaces), written for this project.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -116,11 +117,10 @@ namespace UnityEngine.Rendering
 
 namespace UnityEngine.Timeline
 {
-    // A blank timeline has no tracks.
     public class TimelineAsset : Playables.PlayableAsset
     {
-        readonly System.Collections.Generic.List<TrackAsset> rootTracks = new System.Collections.Generic.List<TrackAsset>();
-        public System.Collections.Generic.IEnumerable<TrackAsset> GetRootTracks() => rootTracks;
+        public List<TrackAsset> rootTracks = new List<TrackAsset>();
+        public IEnumerable<TrackAsset> GetRootTracks() => rootTracks;
     }
     public class TrackAsset : Playables.PlayableAsset { public bool muted { get; set; } }
     public class GroupTrack : TrackAsset { }
