@@ -7,7 +7,7 @@ public static class CopyUtil
 	{
 		// Uses the runtime type, so subclasses keep their type; references are preserved, so
 		// shared or cyclic object graphs survive the copy.
-		DataContractSerializer b = new DataContractSerializer(target.GetType(), null, int.MaxValue, false, true, null);
+		DataContractSerializer b = new DataContractSerializer(target.GetType(), new DataContractSerializerSettings { MaxItemsInObjectGraph = int.MaxValue, IgnoreExtensionDataObject = false, PreserveObjectReferences = true });
 		MemoryStream mem = new MemoryStream();
 
 		try

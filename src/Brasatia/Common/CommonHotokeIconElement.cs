@@ -44,7 +44,7 @@ namespace Brasatia.Common
         public override void SetData(HotokeData data)
         {
             this.Data = data;
-            this.hotokeIconImage.Load(data, hotokeIconOnClickEventNeed: true, darkFlameNeed: true);
+            this.hotokeIconImage.Load(data);
             hotokeIconImage.frameImage.gameObject.SetActive(true);
             hotokeIconImage.rarityImage.gameObject.SetActive(true);
             // Each new data load resets grey-out, so any grey state has to be applied again after

@@ -45,7 +45,7 @@ namespace Brasatia.ItemInventory
             // The view is ready before the header is shown and the back button is wired, so the
             // back button cannot fire on a half-built view.
             yield return itemInventoryView.DoInitialize();
-            Manager.HeaderManager.controller.headerVisible = true;
+            CalbeTia.Manager.HeaderManager.controller.headerVisible = true;
 
             BackButton.SetPlaySE(SeId.ID_00002_CANCEL);
             BackButton.onClick.AddListener(OnBackButtoClicked);

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using CalbeTia;
+using CalbeTia.Object;
 using Brasatia.Common;
 using UnityEngine;
 using UnityEngine.Assertions;
