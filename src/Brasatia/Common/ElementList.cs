@@ -8,7 +8,7 @@ namespace Brasatia.Common
 {
     /// <summary>
     /// Element&lt;TData&gt;を並べるリストの基底
-    /// UpdateElementは渡されたデータ分だけ要素を生成して末尾に足す（既存要素の破棄・並べ替えはサブクラスで行う）
+    /// UpdateElementは渡されたデータ分だけ要素を生成してelementBufferの末尾に足す（既存要素の破棄・並べ替えはサブクラスで行う）
     /// </summary>
     public abstract class ElementList<TElement, TData> : MonoBehaviour where TElement : Element<TData>
     {
@@ -83,10 +83,11 @@ namespace Brasatia.Common
 
             foreach (var data in list)
             {
+                // Buffered before SettingElement, so a subclass can read the element's position there.
                 var element = CreateElementInstance();
+                elementBuffer.Add(element);
                 SettingElement(element, data);
                 CreateActiveFrame(element);
-                elementBuffer.Add(element);
             }
         }
 
