@@ -46,7 +46,7 @@ namespace Brasatia.Mission
         private List<MissionRewardMaster> reward = null;
         public MissionModel model = null;
         // 現在選択中のカテゴリ情報
-        public MissionCategory category = null;
+        public MissionCategory category;
 
         // ミッションAPIから受け取るミッションのユーザーデータ一覧
         public MissionDataView missionData = null;
