@@ -145,6 +145,8 @@ public class LTDescr
     Vector3 fromVector;
     Graphic[] graphics;
     float turned;
+    // The easing of the time ratio (linear unless set).
+    Func<float, float> ease = r => r;
     Action<float> onUpdate;
     Action<float, float> onUpdateRatio;
 
@@ -164,6 +166,7 @@ public class LTDescr
     public LTDescr setEaseInOutSine() { inOutSine = true; return this; }
     public LTDescr setLoopClamp() { loop = Loop.Clamp; return this; }
     public LTDescr setLoopPingPong() { loop = Loop.PingPong; return this; }
+    public LTDescr setEaseInQuart() { ease = r => r * r * r * r; return this; }
 
     internal bool TargetLost()
     {
@@ -192,7 +195,7 @@ public class LTDescr
         if (!started) Begin();
         passed += dt;
         // A small tolerance, so that a whole number of frames (whose float sum falls just short) ends on time.
-        float t = passed + 1e-5f >= time ? 1f : passed / time;
+        float t = ease(passed + 1e-5f >= time ? 1f : passed / time);
         float ratio = backwards ? 1f - t : t;
         float eased = inOutSine ? (float)(-(Math.Cos(Math.PI * ratio) - 1.0) / 2.0) : ratio;
         float value = from + (to - from) * eased;

@@ -39,7 +39,7 @@ namespace Brasatia.Album
             {
                 // The sprite name is built as image_id, element and "_L", joined by underscores.
                 string spriteName = enemyData.image_id + "_" + enemyData.element + "_L";
-                CharaImage.SetSpriteByAsset(AssetbundleID.BATTLE, spriteName, "Enemy", execNativeSize: false);
+                CharaImage.SetSpriteByAsset(AssetbundleID.BATTLE, spriteName, "Enemy", asNativeSize: false);
                 CharaImage.transform.localScale = Vector3.one * 0.5f;
                 Name.text = data.name;
             }

@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using CalbeTia;
 using CalbeTia.Manager;
+using CalbeTia.Sound;
 using Brasatia.Helper;
 using UnityEngine.U2D;
 using UniRx;

@@ -3,7 +3,6 @@ using Brasatia.Common.Master;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net.Configuration;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

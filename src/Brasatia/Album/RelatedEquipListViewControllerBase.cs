@@ -106,12 +106,12 @@ namespace Brasatia.Album
                         listView.iconBuffer[i].GetComponent<UnityEngine.UI.Button>().SetPlaySE(SeId.ID_00001_CONFIRM);
                     }
                 }
-                listView.iconBuffer[i].Load(sortList[i], flacOn: false, flag);
+                listView.iconBuffer[i].Load(sortList[i], isAwaked: false, flag);
                 if (flag)
                 {
                     listView.iconBuffer[i].SetRarityFrame(sortList[i], SIZE.M);
                     listView.iconBuffer[i].rarityFlame.gameObject.SetActive(value: true);
-                    listView.iconBuffer[i].SetRarityIcon(sortList[i], SIZE.M, isOwned: true);
+                    listView.iconBuffer[i].SetRarityIcon(sortList[i], SIZE.M, isBlank: true);
                     listView.iconBuffer[i].rarityImage.gameObject.SetActive(value: true);
                 }
             }

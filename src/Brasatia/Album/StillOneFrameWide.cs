@@ -1,4 +1,5 @@
 using CalbeTia;
+using CalbeTia.Manager;
 using UnityEngine;
 using UnityEngine.UI;
 

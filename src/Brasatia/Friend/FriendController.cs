@@ -207,7 +207,7 @@ namespace Brasatia.Friend
                 _twitterView.visible = false;
             }
             _popupList.Add(popup);
-            Manager.HeaderManager.SetFrontUI(popup);
+            CalbeTia.Manager.HeaderManager.SetFrontUI(popup);
             yield return null;
         }
 
@@ -220,7 +220,7 @@ namespace Brasatia.Friend
             yield return _view.DoInitialize();
             _view.activeLsit = ListType.FRIEND;
             _view.pendingExclamation = SingletonObject<GameData>.Instance.newFriendAccept;
-            Manager.HeaderManager.controller.headerVisible = true;
+            CalbeTia.Manager.HeaderManager.controller.headerVisible = true;
             _tabController = GetComponent<GUITabController>();
             _tabController.onClickTab += OnClickTab;
 
@@ -666,7 +666,7 @@ namespace Brasatia.Friend
         void OtherUserGardenVisit(FriendColumnData data)
         {
             SingletonObject<VisitUserData>.Instance.visitUser = data.otherUser;
-            Manager.SceneSystemManager.ChangeScene(SceneID.GARDEN);
+            CalbeTia.Manager.SceneSystemManager.ChangeScene(SceneID.GARDEN);
         }
 
         void OnClickIdSearch(object data)
