@@ -57,8 +57,6 @@ namespace Brasatia.Friend
         private Action<object> _onClickRequest = _ => { };
         #endregion
 
-        public FriendColumnData data { get { return _data; } }
-
         #region Method (Public / Event)
         public void AddListenerDetail(Action<object> action) { _onClickDetail += action; }
         public void AddListenerGarden(Action<object> action) { _onClickGarden += action; }
@@ -67,14 +65,6 @@ namespace Brasatia.Friend
         public void AddListenerApproval(Action<object> action) { _onClickApproval += action; }
         public void AddListenerCancel(Action<object> action) { _onClickCancel += action; }
         public void AddListenerRequest(Action<object> action) { _onClickRequest += action; }
-
-        public void RemoveListenerDetail(Action<object> action) { _onClickDetail -= action; }
-        public void RemoveListenerGarden(Action<object> action) { _onClickGarden -= action; }
-        public void RemoveListenerRemove(Action<object> action) { _onClickRemove -= action; }
-        public void RemoveListenerReject(Action<object> action) { _onClickReject -= action; }
-        public void RemoveListenerApproval(Action<object> action) { _onClickApproval -= action; }
-        public void RemoveListenerCancel(Action<object> action) { _onClickCancel -= action; }
-        public void RemoveListenerRequest(Action<object> action) { _onClickRequest -= action; }
 
         private void OnClickDetail() { _onClickDetail(_data); }
         private void OnClickGarden() { _onClickGarden(_data); }

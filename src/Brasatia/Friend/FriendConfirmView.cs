@@ -50,10 +50,6 @@ namespace Brasatia.Friend
         public void AddListenerNo(Action<ConfirmType, object> action) { _onClickNo += action; }
         public void AddListenerCommonClose(Action<object> action) { _onClickCommonClose += action; }
 
-        public void RemoveListenerYes(Action<ConfirmType, object> action) { _onClickYes -= action; }
-        public void RemoveListenerNo(Action<ConfirmType, object> action) { _onClickNo -= action; }
-        public void RemoveListenerCommonClose(Action<object> action) { _onClickCommonClose -= action; }
-
         // 呼び出し後に閉じる（閉じるとリスナーは空に戻るので、開くたびに登録し直す）
         private void OnClickYes()
         {
