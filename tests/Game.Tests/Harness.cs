@@ -4,6 +4,9 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 
+// The game is single-threaded (ExternalData shares one hash object), so tests that touch it in-process run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     /// <summary>The server stand-in on a free loopback port, and the player run as a person runs it.</summary>
