@@ -101,7 +101,7 @@ namespace Brasatia.Formation
             var prefab = AssetBundleManager.LoadAsset<GameObject>(AssetbundleID.TUTORIAL, "EquipHelpPopup");
             var popup = GameObject.Instantiate(prefab).GetComponent<TutorialPopup>();
             popup.Initialize();
-            Manager.HeaderManager.SetFrontUI(popup.gameObject);
+            CalbeTia.Manager.HeaderManager.SetFrontUI(popup.gameObject);
             var popupRect = popup.GetComponent<RectTransform>();
             var stretch = Vector2.zero;
             popup.GetComponent<RectTransform>().offsetMin = stretch;
@@ -416,7 +416,7 @@ namespace Brasatia.Formation
         {
             // Input stays blocked until ResponsePartyEquipRequest runs; that callback is what
             // unblocks it.
-            Manager.SceneSystemManager.SetInputBlocking(true);
+            CalbeTia.Manager.SceneSystemManager.SetInputBlocking(true);
             // 決定通信
             this.model.SendProtocolEquipEquip(this.hotokeData, ResponsePartyEquipRequest);
         }
@@ -427,7 +427,7 @@ namespace Brasatia.Formation
         /// </summary>
         private void ResponsePartyEquipRequest()
         {
-            Manager.SceneSystemManager.SetInputBlocking(false);
+            CalbeTia.Manager.SceneSystemManager.SetInputBlocking(false);
             // DECISION tells subscribers the equipment was saved, so they can reload from the
             // server state.
             OnCloseView.OnNext(DECISION);

@@ -287,7 +287,7 @@ namespace Brasatia.Formation
 							{
 								seat.data.is_protected = GameData.Instance.seat.First(s => s.serial_id == seat.SerialID).is_protected;
 							}
-							this.seatListView.seatList.UpdateElement(allSeatInList, noClear: false);
+							this.seatListView.seatList.UpdateElement(allSeatInList, refreshSelect: true);
 						})
 						.AddTo(seatListView.seatDetailPopup);
 			}

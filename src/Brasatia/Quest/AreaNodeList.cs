@@ -49,7 +49,7 @@ namespace Brasatia.Quest
             base.UpdateElement(list, refreshSelect);
 
             if (SingletonObject<QuestSallyData>.Instance.questType ==
-                AbstractQuestData.QuestType.NORMAL_QUEST
+                QuestType.Main
                 && (SingletonObject<QuestSallyData>.Instance.isRetry ||
                     SingletonObject<QuestSallyData>.Instance.isQuestReturn))
             {

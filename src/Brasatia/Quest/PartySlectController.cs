@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Brasatia.Common;
+using UniRx;
 
 namespace Brasatia.Quest
 {

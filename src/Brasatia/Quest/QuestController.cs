@@ -442,7 +442,7 @@ namespace Brasatia.Quest
                         questView.hqController.Show(hotokeData);
                         // Find returns null if no master row matches the character and quest IDs
                         // from the server.
-                        questView.hqController.ShowQuestDetailView(new Main.CharacterQuestData(MasterDataManager.Data.HotokeQuest.Find(each => (each.hotoke_id == hotokeData.HotokeID) && (each.quest_id == hotokeData.HotokeQuest.QuestID)), 1));
+                        questView.hqController.ShowQuestDetailView(new CharacterQuestData(MasterDataManager.Data.HotokeQuest.Find(each => (each.hotoke_id == hotokeData.HotokeID) && (each.quest_id == hotokeData.HotokeQuest.QuestID)), 1));
                         UpdateEnd = true;
                     });
                 }

@@ -73,7 +73,7 @@ namespace Brasatia.Upgrade
 				// The tutorial overlay is built during loading but kept hidden, then shown only
 				// after initialization finishes so it appears over a ready screen.
 				upgradeTutorialController = (Instantiate(AssetBundleManager.LoadAsset<GameObject>(AssetbundleID.TUTORIAL, "UpgradeTutorialPref"))).GetComponent<UpgradeTutorialController>();
-				Manager.HeaderManager.SetFrontUI(upgradeTutorialController.gameObject);
+				CalbeTia.Manager.HeaderManager.SetFrontUI(upgradeTutorialController.gameObject);
 				RectTransform rectTransform1 = upgradeTutorialController.GetComponent<RectTransform>();
 				Vector2 zero = Vector2.zero;
 				// Zero offsets stretch the overlay to fill its parent after it is placed in the
@@ -144,7 +144,7 @@ namespace Brasatia.Upgrade
 					TutorialPopup tutorialPopup = Instantiate(AssetBundleManager.LoadAsset<GameObject>(AssetbundleID.TUTORIAL, "UpgradeTutorialPopup")).GetComponent<TutorialPopup>();
 					tutorialPopup.flag = Consts.TutorialProgress.EQUIP_FORGE;
 					tutorialPopup.Initialize();
-					Manager.HeaderManager.SetFrontUI(tutorialPopup.gameObject);
+					CalbeTia.Manager.HeaderManager.SetFrontUI(tutorialPopup.gameObject);
 					RectTransform rectTransform = tutorialPopup.GetComponent<RectTransform>();
 					Vector2 zero = Vector2.zero;
 					tutorialPopup.GetComponent<RectTransform>().offsetMin = zero;
@@ -167,10 +167,10 @@ namespace Brasatia.Upgrade
 		{
 			// Input stays blocked from fade-out until the board finishes loading and has faded in,
 			// so no taps land while the request is in flight.
-			Manager.SceneSystemManager.SetInputBlocking(true);
+			CalbeTia.Manager.SceneSystemManager.SetInputBlocking(true);
 			
 			//曼荼羅画面を今のUIと重なるようインスタンス化
-			Observable.FromCoroutine(() => Manager.SceneSystemManager.TransitionSceneFadeOut(0.1f)).Subscribe(_ =>  {
+			Observable.FromCoroutine(() => CalbeTia.Manager.SceneSystemManager.TransitionSceneFadeOut(0.1f)).Subscribe(_ =>  {
 				SendMandalaRequest(hotoke);
 			});
 		}
@@ -203,17 +203,17 @@ namespace Brasatia.Upgrade
 			view.mandalaBoardController.targetHotoke = model.GetHotokeData(hotokeID);
 			view.mandalaBoardController.mandalaBoardView.returnButton.onClick.AddListener(DestoryMandalaBoard);
 			Observable.FromCoroutine (() => view.mandalaBoardController.DoInitialize ()).Subscribe (_ => {
-				Observable.FromCoroutine(() => Manager.SceneSystemManager.TransitionSceneFadeIn(0.1f)).Subscribe(b => {
-					Manager.SceneSystemManager.SetInputBlocking(false);
+				Observable.FromCoroutine(() => CalbeTia.Manager.SceneSystemManager.TransitionSceneFadeIn(0.1f)).Subscribe(b => {
+					CalbeTia.Manager.SceneSystemManager.SetInputBlocking(false);
 				});
 			});
 		}
 
 		private void DestoryMandalaBoard()
 		{
-			Manager.SceneSystemManager.SetInputBlocking(true);
-			Observable.FromCoroutine(() => Manager.SceneSystemManager.TransitionSceneFadeOut(0.1f)).Subscribe(_ => {
-				Manager.HeaderManager.controller.headerVisible = true;
+			CalbeTia.Manager.SceneSystemManager.SetInputBlocking(true);
+			Observable.FromCoroutine(() => CalbeTia.Manager.SceneSystemManager.TransitionSceneFadeOut(0.1f)).Subscribe(_ => {
+				CalbeTia.Manager.HeaderManager.controller.headerVisible = true;
 				// The selected character is read before the tab switch rebuilds the list, so its
 				// icon can be refreshed afterwards.
 				var lastSelectHotoke = view.hotokeListController.currentSelectHotoke;
@@ -222,8 +222,8 @@ namespace Brasatia.Upgrade
 				// The board is destroyed only while the screen is faded out, so the swap back to
 				// the list is not visible.
 				Destroy(view.mandalaBoardController.gameObject);
-				Observable.FromCoroutine(() => Manager.SceneSystemManager.TransitionSceneFadeIn(0.1f)).Subscribe(c => {
-					Manager.SceneSystemManager.SetInputBlocking(false);
+				Observable.FromCoroutine(() => CalbeTia.Manager.SceneSystemManager.TransitionSceneFadeIn(0.1f)).Subscribe(c => {
+					CalbeTia.Manager.SceneSystemManager.SetInputBlocking(false);
 				});
 			});
 

@@ -32,7 +32,7 @@ namespace CalbeTia.NovelEngine
       return command.Peek();
     }
 
-    public Array ToArray()
+    public string[][] ToArray()
     {
       return command.ToArray();
     }

@@ -21,6 +21,10 @@ namespace Brasatia.Common.Master
         /// </summary>
         public int object_type { get; set; }
         /// <summary>
+        /// 交換元のID
+        /// </summary>
+        public int object_id { get; set; }
+        /// <summary>
         /// 消費数
         /// 1以上の整数
         /// </summary>

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using CalbeTia;
+using CalbeTia.Object;
 using Brasatia.Quest;
 using UniRx;
 using UnityEngine;
