@@ -29,7 +29,7 @@ namespace GameServer
             {
                 var user = SignedIn(call);
                 if (user == null) return null;
-                return new ResponseHomeInfo { mailbox = user.mailbox.Count(a => string.IsNullOrEmpty(a.received_at)), friend_wait_accept = user.home.friend_wait_accept };
+                return new ResponseHomeInfo { mailbox = UnreceivedMails(user), friend_wait_accept = user.home.friend_wait_accept };
             });
             Route<RequestMailboxFetch, ResponseMailboxFetch>("/mailbox/fetch", (call, req) =>
             {
@@ -75,6 +75,8 @@ namespace GameServer
                 return user.quest_resume;
             });
         }
+
+        static int UnreceivedMails(UserRecord user) => user.mailbox.Count(a => string.IsNullOrEmpty(a.received_at));
 
         /// <summary>The ids the client sends as a JSON array, e.g. "[12,34]".</summary>
         static IEnumerable<int> JsonIds(string ids)

@@ -34,6 +34,7 @@ namespace GameServer
                 var user = SignedIn(call);
                 if (user == null) return null;
                 call.Change = JsonUtility.ToJson(Everything(user));
+                user.home.mailbox = UnreceivedMails(user);
                 return user.home;
             });
         }

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text;
 using System.Security.Cryptography;
 using System.Text.Json;
 using Brasatia;
@@ -45,10 +47,41 @@ namespace GameServer
             files[ExternalDataPath + ExternalData.VersionFileName] = LZ4MessagePackSerializer.Serialize(infoList, ClientResolver.Instance);
 
             var bundles = new AssetBundleList();
+            foreach (var name in BundleNames(master))
+            {
+                // A bundle holds engine data, which is not here: its file is blank, in the bundle format's encryption.
+                var actualName = ExternalData.GetActualName(name);
+                var encrypted = AssetBundleManager.AssetBundleCrypter.Encrypt(Encoding.UTF8.GetBytes(name), out var iv);
+                files[AssetBundlePath + actualName] = encrypted;
+                bundles.assetBundleList[actualName] = new AssetBundleItem { name = actualName, hash = Hex(MD5.HashData(encrypted)), iv = iv, sizeBytes = encrypted.Length };
+            }
             var bundleItems = LZ4MessagePackSerializer.Serialize(bundles.assetBundleList, ClientResolver.Instance);
             bundles.encryptedAssetBundleList = AssetBundleManager.AssetBundleCrypter.Encrypt(bundleItems, out bundles.iv);
             bundles.hash = Hex(MD5.HashData(bundleItems));
             files[AssetBundlePath + AssetDownloadManager.assetbundleListFileName] = LZ4MessagePackSerializer.Serialize(bundles, ClientResolver.Instance);
+        }
+
+        /// <summary>
+        /// Every bundle that the client's AssetbundleID names for the seeded masters: its constants, its
+        /// per-character names for each character, and the backgrounds of each scenery (0, the default, too).
+        /// </summary>
+        static IEnumerable<string> BundleNames(MasterData master)
+        {
+            var names = new HashSet<string>();
+            var type = typeof(AssetbundleID);
+            foreach (var field in type.GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => f.FieldType == typeof(string)))
+                names.Add((string)field.GetValue(null));
+            var hotokeIds = master.Hotoke.Select(a => a.hotoke_id).ToList();
+            foreach (var method in type.GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name.StartsWith("CHARACTER_")))
+            {
+                var parameters = method.GetParameters();
+                if (parameters.Length == 1 && parameters[0].ParameterType == typeof(int))
+                    foreach (var id in hotokeIds) names.Add((string)method.Invoke(null, new object[] { id }));
+            }
+            foreach (var id in master.Scenery.Select(a => a.scenery_id).Append(0))
+                names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
+            foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
+            return names;
         }
 
         /// <summary>One external data file: AES with ExternalData's key and its own iv, named by the MD5 of its name.</summary>

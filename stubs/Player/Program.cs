@@ -46,6 +46,15 @@ namespace Player
                 SceneManager.SceneControllers[scene] = controller;
                 SceneManager.BuildScenes.Add(scene);
             }
+            // What the scenes and prefabs hold that a blank placeholder would get wrong: the fields they leave empty.
+            foreach (var field in File.ReadAllLines(Path.Combine(Application.dataPath, "EmptyFields.txt")).Where(a => a.Length > 0))
+                Placeholders.LeftEmpty.Add(field.Trim());
+            // ...and the keys of their tables that are not keyed by an enum: "Namespace.Type key key ...".
+            foreach (var table in File.ReadAllLines(Path.Combine(Application.dataPath, "TableKeys.txt")).Select(a => a.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(a => a.Length > 1))
+                Placeholders.TableKeys[table[0]] = table.Skip(1).ToArray();
+            // ...and the values they give plain fields: "Namespace.Type.field value".
+            foreach (var value in File.ReadAllLines(Path.Combine(Application.dataPath, "FieldValues.txt")).Select(a => a.Split(' ', 2)).Where(a => a.Length == 2))
+                Placeholders.FieldValues[value[0]] = value[1].Trim();
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Start();
             string line;

@@ -90,10 +90,16 @@ namespace UnityEngine
             && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
     }
 
-    internal static class Placeholders
+    public static class Placeholders
     {
         internal const int MaxDepth = 5;
         internal const int BlankArtCount = 16;
+        // Serialized fields that the scenes and prefabs leave empty ("Namespace.Type.field"), from the player's data.
+        public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
+        // The keys of serialized tables that are not keyed by an enum ("Namespace.Type" -> keys), from the player's data.
+        public static readonly Dictionary<string, string[]> TableKeys = new Dictionary<string, string[]>();
+        // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data.
+        public static readonly Dictionary<string, string> FieldValues = new Dictionary<string, string>();
 
         // Gives every null serialized field of a component what a prefab or scene would have given it.
         internal static void Fill(Component c, int depth)
@@ -107,6 +113,13 @@ namespace UnityEngine
             foreach (var f in Serialized.Fields(type))
             {
                 var ft = f.FieldType;
+                var key = f.DeclaringType.FullName + "." + f.Name;
+                if (LeftEmpty.Contains(key)) continue;
+                if (FieldValues.TryGetValue(key, out var given))
+                {
+                    f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
+                    continue;
+                }
                 object value = f.GetValue(target);
                 if (ft == typeof(string)) { if (value == null) f.SetValue(target, ""); continue; }
                 if (ft.IsArray)
@@ -126,7 +139,7 @@ namespace UnityEngine
                 {
                     if (value == null) f.SetValue(target, value = Activator.CreateInstance(ft));
                     var list = (IList)value;
-                    if (list.Count == 0) foreach (var entry in EnumKeyedEntries(ft.GetGenericArguments()[0], owner, depth, nest)) list.Add(entry);
+                    if (list.Count == 0) foreach (var entry in KeyedEntries(type, ft.GetGenericArguments()[0], owner, depth, nest)) list.Add(entry);
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
@@ -153,12 +166,16 @@ namespace UnityEngine
 
         // A serialized table of pairs keyed by an enum (the first field) gets one pair for each enum value,
         // its other fields blank objects named after the key.
-        static IEnumerable<object> EnumKeyedEntries(Type e, Transform owner, int depth, int nest)
+        static IEnumerable<object> KeyedEntries(Type table, Type e, Transform owner, int depth, int nest)
         {
             if (!Serialized.IsPlainClass(e) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
             var fields = Serialized.Fields(e);
-            if (fields.Length < 2 || !fields[0].FieldType.IsEnum) yield break;
-            foreach (var key in Enum.GetValues(fields[0].FieldType))
+            if (fields.Length < 2) yield break;
+            var keyType = fields[0].FieldType;
+            IEnumerable keys = keyType.IsEnum ? Enum.GetValues(keyType)
+                : TableKeys.TryGetValue(table.FullName, out var listed) ? listed.Select(k => Convert.ChangeType(k, keyType)) : null;
+            if (keys == null) yield break;
+            foreach (var key in keys)
             {
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
                 fields[0].SetValue(entry, key);
@@ -181,6 +198,12 @@ namespace UnityEngine
                     var concrete = ConcreteFor(type);
                     if (concrete == null) return null;
                     type = concrete;
+                }
+                // A prefab's reference to a component of its own object or of a parent (a view's controller) is that component.
+                for (var t = type.Assembly == typeof(Object).Assembly ? null : owner; t != null; t = t.parentRef)
+                {
+                    var found = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
+                    if (found != null) return found;
                 }
                 var go = new GameObject(name);
                 go.placeholderDepth = depth + 1;

@@ -97,7 +97,14 @@ namespace UnityEngine
                 if (part.Length == 0) continue;
                 Transform next = null;
                 foreach (var c in cur.children) if (c.gameObject.name == part) { next = c; break; }
-                if (next == null) return null;
+                if (next == null)
+                {
+                    // A blank placeholder holds whatever child is asked of it, blank as well.
+                    if (!cur.gameObject.blank) return null;
+                    var child = new GameObject(part) { blank = true, placeholderDepth = cur.gameObject.placeholderDepth + 1 };
+                    child.transform.SetParent(cur, false);
+                    next = child.transform;
+                }
                 cur = next;
             }
             return cur;

@@ -10,7 +10,7 @@ namespace Game.Tests
         public void SeedUserLogsInReadsMasterDataAndEntersHome()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToTitle + "type inputLoginUserID 100000; type inputLoginUserPass seed-password; tap homeButton; wait 300; tap AgreeButton; wait 300; scene", debugBuild: true);
+            var output = harness.Play(ToTitle + "type inputLoginUserID 100000; type inputLoginUserPass seed-password; tap homeButton; wait 300; tap AgreeButton; wait 300; tap confirmButton; wait 300; scene", debugBuild: true);
             Assert.Contains("Login ok. user_id=100000", output);
             // The store is set up from the downloaded master data's products.
             Assert.Contains("Iap.OnInitialized", output);
@@ -21,7 +21,7 @@ namespace Game.Tests
         public void NewUserLandsInTutorial()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToTitle + "tap homeButton; wait 300; tap AgreeButton; wait 300; scene", debugBuild: true);
+            var output = harness.Play(ToTitle + "tap homeButton; wait 300; tap AgreeButton; wait 300; tap confirmButton; wait 300; scene", debugBuild: true);
             Assert.Contains("Login ok. user_id=100001", output);
             Assert.Contains("> scene Tutorial", output);
         }
