@@ -147,7 +147,7 @@ namespace UnityEngine
                     if (value is Object o && !o.destroyed) continue;
                     // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene.
                     var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                        ? MakeAsset(ft, f.Name) : Make(ft, f.Name, owner, depth);
+                        ? MakeAsset(ft, f.Name, depth + 1) : Make(ft, f.Name, owner, depth);
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
@@ -226,16 +226,17 @@ namespace UnityEngine
             return null;
         }
 
-        internal static Object MakeAsset(Type type, string name)
+        internal static Object MakeAsset(Type type, string name, int depth = 0)
         {
+            if (depth >= MaxDepth && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) return null;
             if (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters)
             {
                 if (type == typeof(Object)) type = typeof(GameObject);
                 else if (type == typeof(Texture)) type = typeof(Texture2D);
                 else return null;
             }
-            if (type == typeof(GameObject)) return PrefabRoot(name);
-            if (typeof(Component).IsAssignableFrom(type)) { var g = PrefabRoot(name); return typeof(Transform).IsAssignableFrom(type) ? g.transform : g.AddComponent(type); }
+            if (type == typeof(GameObject)) return PrefabRoot(name, depth);
+            if (typeof(Component).IsAssignableFrom(type)) { var g = PrefabRoot(name, depth); return typeof(Transform).IsAssignableFrom(type) ? g.transform : g.AddComponent(type); }
             Object o;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
             else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
@@ -245,9 +246,9 @@ namespace UnityEngine
         }
 
         // Prefabs kept by Resources.Load and the like: blank, inactive roots that are never part of a scene's life.
-        internal static GameObject PrefabRoot(string name)
+        internal static GameObject PrefabRoot(string name, int depth = 0)
         {
-            var g = new GameObject(name);
+            var g = new GameObject(name) { placeholderDepth = depth };
             g.isAsset = true;
             g.blank = true;
             g.activeInHierarchyCache = false;

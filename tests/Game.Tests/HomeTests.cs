@@ -22,6 +22,14 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HomeButtonsChangeToTheirScenes()
+        {
+            using var harness = new Harness();
+            Assert.Contains("> scene Partner", harness.Play(ToHome + "tap _centerBottomClose; wait 60; tap partnerButton; wait 200; scene", debugBuild: true));
+            Assert.Contains("> scene Formation", harness.Play(ToHome + "tap _centerBottomClose; wait 60; tap formationButton; wait 200; scene", debugBuild: true));
+        }
+
+        [Fact]
         public void ReceivingAMailAddsItsItemsAndMovesItToHistory()
         {
             using var harness = new Harness();
