@@ -27,6 +27,8 @@ namespace Game.Tests
             using var harness = new Harness();
             Assert.Contains("> scene Partner", harness.Play(ToHome + "tap _centerBottomClose; wait 60; tap partnerButton; wait 200; scene", debugBuild: true));
             Assert.Contains("> scene Formation", harness.Play(ToHome + "tap _centerBottomClose; wait 60; tap formationButton; wait 200; scene", debugBuild: true));
+            // The header's menu.
+            Assert.Contains("> scene Profile", harness.Play(ToHome + "tap _centerBottomClose; wait 60; tap _menuButton; wait 30; tap PROFILE; wait 200; scene", debugBuild: true));
         }
 
         [Fact]
