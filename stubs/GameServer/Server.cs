@@ -16,6 +16,8 @@ namespace GameServer
     public partial class Server : IDisposable
     {
         public const int StatusSuccess = 1;
+        public const int StatusDecrypt = 95;
+        public const int StatusMaintenance = 98;
 
         readonly HttpListener listener = new HttpListener();
         readonly Dictionary<string, Func<Call, object>> api = new Dictionary<string, Func<Call, object>>();
@@ -90,8 +92,11 @@ namespace GameServer
             using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
             var form = HttpUtility.ParseQueryString(body);
             var call = new Call(this, context.Request.QueryString["x"], form["token"]);
-            call.Open(form["data"], form["iv"]);
-            var result = handler(call);
+            // Before a session's key is given out (server environment, login) requests use the default key.
+            object result = null;
+            if (!call.Open(form["data"], form["iv"], path == "/server/env" || path.StartsWith("/auth/"))) call.Status = StatusDecrypt;
+            else if (State.maintenance) call.Status = StatusMaintenance;
+            else result = handler(call);
             var reply = call.Seal(result);
             var bytes = Encoding.UTF8.GetBytes(reply);
             context.Response.ContentType = "application/json";
@@ -140,31 +145,31 @@ namespace GameServer
             Token = token;
         }
 
-        public void Open(string data, string iv)
+        /// <summary>Reads the request; false when its key is not the one it should be sealed with.</summary>
+        public bool Open(string data, string iv, bool defaultKey = false)
         {
             encrypted = !string.IsNullOrEmpty(iv);
             if (!encrypted)
             {
                 Json = data ?? "{}";
-                return;
+                return true;
             }
-            // A logged-in user's requests use the key essence that login gave out; until the client
-            // takes it, and for everyone else, the default one.
+            // A logged-in user's requests use the key essence that login gave out; the others use the default one.
             var user = server.State.FindUser(UserId);
-            foreach (var essence in new[] { user?.key_essence, FrameworkConfigure.API_DEFAULT_ESSENCE_KEY })
+            var essence = defaultKey || string.IsNullOrEmpty(user?.key_essence) ? FrameworkConfigure.API_DEFAULT_ESSENCE_KEY : user.key_essence;
+            cryptor = Server.Cryptor(essence);
+            try
             {
-                if (string.IsNullOrEmpty(essence)) continue;
-                try
-                {
-                    cryptor = Server.Cryptor(essence);
-                    Json = cryptor.Decrypt(data, iv);
-                    if (Json.StartsWith("{")) return;
-                }
-                catch (Exception)
-                {
-                }
+                Json = cryptor.Decrypt(data, iv);
+                if (Json.StartsWith("{")) return true;
             }
-            throw new InvalidDataException("request not readable with any key");
+            catch (System.Security.Cryptography.CryptographicException)
+            {
+            }
+            // Unreadable: the answer goes back in the clear, with the decryption error's status.
+            encrypted = false;
+            Json = "{}";
+            return false;
         }
 
         public string Seal(object result)

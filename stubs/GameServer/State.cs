@@ -33,6 +33,8 @@ namespace GameServer
     public class State
     {
         public string eula;
+        /// <summary>While set, every request is answered with the maintenance status.</summary>
+        public bool maintenance;
         public int next_user_id;
         /// <summary>The user record a new account starts from.</summary>
         public UserRecord new_user = new UserRecord();

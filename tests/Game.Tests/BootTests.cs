@@ -14,6 +14,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MaintenanceStatusShowsItsDialogAndStaysOnBoot()
+        {
+            using var harness = new Harness();
+            harness.Server.State.maintenance = true;
+            var output = harness.Play("wait 5; tap bootButton; wait 60; scene; dump", debugBuild: true);
+            Assert.Contains("API status=98", output);
+            Assert.Contains("現在メンテナンス中です。", output);
+            Assert.Contains("> scene Boot", output);
+        }
+
+        [Fact]
         public void DebugBuildRefusesAServerNameThatIsNoServer()
         {
             using var harness = new Harness();

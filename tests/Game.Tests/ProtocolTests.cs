@@ -1,4 +1,3 @@
-using System.IO;
 using CalbeTia;
 using CalbeTia.CommunicationProtocol;
 using Xunit;
@@ -23,11 +22,11 @@ namespace Game.Tests
             var data = Client(FrameworkConfigure.API_DEFAULT_ESSENCE_KEY).Encrypt(json, out var iv);
 
             var call = new GameServer.Call(harness.Server, "", "");
-            call.Open(data, iv);
+            Assert.True(call.Open(data, iv));
             Assert.Equal(json, call.Json);
 
             var other = Client("another_essence").Encrypt(json, out var otherIv);
-            Assert.Throws<InvalidDataException>(() => new GameServer.Call(harness.Server, "", "").Open(other, otherIv));
+            Assert.False(new GameServer.Call(harness.Server, "", "").Open(other, otherIv));
         }
 
         [Fact]
