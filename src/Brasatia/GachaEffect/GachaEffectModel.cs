@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Cysharp.Text;
 using UnityEngine;
 using UnityEngine.Playables;
 using CalbeTia;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using CalbeTia;
 using CalbeTia.MVC;
-using Cysharp.Text;
 using Brasatia.Common.Master;
 using Brasatia.Protocol.Garden.Layoutstart;
 using UniRx;
