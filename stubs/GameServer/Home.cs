@@ -21,7 +21,7 @@ namespace GameServer
         public const int StatusNotFound = 3;
         public const int StatusAlready = 12;
 
-        static string Stamp() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        internal static string Stamp() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
         void RegisterHomeRoutes()
         {
@@ -135,7 +135,7 @@ namespace GameServer
 
         public void Give(int objectType, int objectId, int quantity)
         {
-            var now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            var now = Server.Stamp();
             switch (objectType)
             {
                 case 1:

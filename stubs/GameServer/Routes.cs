@@ -64,7 +64,7 @@ namespace GameServer
             user.key_essence = Guid.NewGuid().ToString("N");
             var lastLogin = user.home.user.last_login_at;
             CountLoginDay(user, lastLogin);
-            user.home.user.last_login_at = DateTime.UtcNow.ToString("yyyy-MM-dd HH:mm:ss");
+            user.home.user.last_login_at = Stamp();
             return new ResponseAuthLogin
             {
                 user_id = user.user_id,
