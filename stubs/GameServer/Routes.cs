@@ -29,6 +29,17 @@ namespace GameServer
             });
             Route<RequestAuthLogin, ResponseAuthLogin>("/auth/login", Login);
             RegisterHomeRoutes();
+            RegisterQuestRoutes();
+            RegisterAlbumRoutes();
+            RegisterBattleRoutes();
+            RegisterFormationRoutes();
+            RegisterUpgradeRoutes();
+            RegisterGachaRoutes();
+            RegisterShopRoutes();
+            RegisterGardenRoutes();
+            RegisterFriendRoutes();
+            RegisterMissionRoutes();
+            RegisterTutorialRoutes();
             Route<RequestHomeFirst, ResponseHomeFirst>("/home/first", (call, req) =>
             {
                 var user = SignedIn(call);
@@ -38,6 +49,19 @@ namespace GameServer
                 return user.home;
             });
         }
+
+        // Each area's paths, in a file of its own.
+        partial void RegisterQuestRoutes();
+        partial void RegisterAlbumRoutes();
+        partial void RegisterBattleRoutes();
+        partial void RegisterFormationRoutes();
+        partial void RegisterUpgradeRoutes();
+        partial void RegisterGachaRoutes();
+        partial void RegisterShopRoutes();
+        partial void RegisterGardenRoutes();
+        partial void RegisterFriendRoutes();
+        partial void RegisterMissionRoutes();
+        partial void RegisterTutorialRoutes();
 
         ResponseAuthLogin Login(Call call, RequestAuthLogin req)
         {

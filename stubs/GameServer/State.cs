@@ -11,7 +11,7 @@ using UnityEngine;
 namespace GameServer
 {
     [Serializable]
-    public class UserRecord
+    public partial class UserRecord
     {
         public string user_id;
         public string password;

@@ -5,7 +5,7 @@ namespace Game.Tests
     public class HomeTests
     {
         // Boot, log in as the seed user, agree to the policy, download, and close the day's login bonus.
-        const string ToHome = "wait 5; tap bootButton; wait 60; type inputLoginUserID 100000; type inputLoginUserPass seed-password; "
+        internal const string ToHome = "wait 5; tap bootButton; wait 60; type inputLoginUserID 100000; type inputLoginUserPass seed-password; "
             + "tap homeButton; wait 300; tap AgreeButton; wait 300; tap confirmButton; wait 300; ";
 
         [Fact]
