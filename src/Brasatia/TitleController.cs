@@ -128,7 +128,7 @@ namespace Brasatia
             // タップするとログインして、ホーム系のデータ取って、2000 に遷移して終了
             homeButton.onClick.AddListener( () => {
                 // islogin is set before the request so repeated taps cannot start a second login;
-                // it is never reset here, even after a failed login.
+                // a failed login resets it, so the home button can try again.
                 if (model.islogin == false) {
                     SoundConfigure.Play(SeId.ID_00001_CONFIRM);
                     loginProgressImage.gameObject.SetActive(true);
@@ -193,12 +193,14 @@ namespace Brasatia
                                 }
                                 else
                                 {
+                                    model.islogin = false;
                                     CommonDialog.ShowConfirmDialog("ログインに失敗しました。", null);
                                 }
                             });
                     }
                     else
                     {
+                        model.islogin = false;
                         SceneSystemManager.SetInputBlocking(false);
                         CommonDialog.ShowConfirmDialog("ログインに失敗しました。", null);
                     }

@@ -35,5 +35,16 @@ namespace Game.Tests
             Assert.Contains("> scene Title", output);
             Assert.DoesNotContain("RequestHomeFirst", output);
         }
+
+        [Fact]
+        public void AfterAWrongPasswordTheRightOneReachesHome()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToTitle + "type inputLoginUserID 100000; type inputLoginUserPass wrong; tap homeButton; wait 300; tap confirmButton; wait 30; "
+                + "type inputLoginUserPass seed-password; tap homeButton; wait 300; tap AgreeButton; wait 300; tap confirmButton; wait 300; scene", debugBuild: true);
+            Assert.Contains("ログインに失敗しました。", output);
+            Assert.Contains("Login ok. user_id=100000", output);
+            Assert.Contains("> scene Home", output);
+        }
     }
 }
