@@ -445,7 +445,7 @@ namespace UnityEngine
         public bool ignoreListenerVolume { get; set; }
         public bool bypassEffects { get; set; }
         public Audio.AudioMixerGroup outputAudioMixerGroup { get; set; }
-        public bool isPlaying => playing && !paused && (loop || clip == null || clip.length <= 0 || Time.unscaledTime - startTime < clip.length);
+        public bool isPlaying => playing && !paused && clip != null && (loop || Time.unscaledTime - startTime < clip.length);
         public float time
         {
             get { if (!playing) return 0; var t = (paused ? pausedAt : Time.unscaledTime) - startTime; return clip != null && clip.length > 0 && loop ? t % clip.length : t; }
