@@ -411,15 +411,15 @@ namespace Brasatia
             if (resp.first_friend_bonus == null || 0 >= resp.first_friend_bonus.count)
                 yield break;
 
-            // 次回以降表示しないようにフラグをセット
-            resp.first_friend_bonus.count = 0;
-
             GameObject prefab = Resources.Load<GameObject>("Friend/FriendFirst");
             GameObject popup = Instantiate(prefab) as GameObject;
             SoundConfigure.Play(SeId.ID_00008_SPAWN_SHOUKI);
 
             FriendFirstView fView = popup.GetComponent<FriendFirstView>();
             FriendFirstModel fModel = new FriendFirstModel(true,resp.first_friend_bonus.count);
+
+            // 次回以降表示しないようにフラグをセット
+            resp.first_friend_bonus.count = 0;
 
             HeaderManager.SetFrontUI(popup);
 

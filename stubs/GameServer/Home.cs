@@ -1,9 +1,10 @@
 // Stand-in for the game's servers: the home screen's requests (home info, mailbox, tutorial progress,
-// quest resume) and the daily login bonus, answered from the user's state.
+// quest resume), the daily login bonus and the first-friend bonus, answered from the user's state.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brasatia;
+using Brasatia.Bonus;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Home.First;
 using Brasatia.Protocol.Home.Info;
@@ -86,13 +87,15 @@ namespace GameServer
 
         /// <summary>
         /// A login on a new day counts one more day in each running login bonus campaign and gives that
-        /// day's reward; /home/first then reports each campaign's count.
+        /// day's reward; /home/first then reports each campaign's count. Once the user has a friend, it
+        /// also counts one more day of the first-friend bonus while the masters have a DAY row for it.
         /// </summary>
         void CountLoginDay(UserRecord user, string lastLogin)
         {
             var today = DateTime.Now.Date;
             if (DateTime.TryParse(lastLogin, out var last) && last.Date >= today) return;
             var grants = new Grants(this, user);
+            CountFirstFriendDay(user, grants);
             foreach (var campaign in Master.LoginBonusCampaing.Where(a => DateTime.Parse(a.start_at) <= DateTime.Now && DateTime.Now <= DateTime.Parse(a.end_at)))
             {
                 var entry = user.home.login_bonus.FirstOrDefault(a => a.campaign_id == campaign.login_campaign_id);
@@ -107,6 +110,29 @@ namespace GameServer
                     grants.Give(reward.object_type, reward.object_id, reward.object_quantity);
             }
         }
+
+        /// <summary>/home/first reports the day counted on this login, or 0 when none is left.</summary>
+        void CountFirstFriendDay(UserRecord user, Grants grants)
+        {
+            user.home.first_friend_bonus ??= new ResponseHomeFirstFirst_friend_bonus();
+            user.home.first_friend_bonus.count = 0;
+            if (string.IsNullOrEmpty(user.first_friend_at)) return;
+            var day = Master.FirstFriendBonus.FirstOrDefault(a => a.target_type == (int)FriendFirstType.DAY && a.count == user.first_friend_days + 1);
+            if (day == null) return;
+            user.first_friend_days = day.count;
+            user.home.first_friend_bonus.count = day.count;
+            grants.Give(day.object_type, day.object_id, day.object_quantity);
+        }
+    }
+
+    public partial class UserRecord
+    {
+        /// <summary>When the user last logged in; home.user.last_login_at keeps the login before it.</summary>
+        public string login_at;
+        /// <summary>When the user's first friend was made ("" while the user has none).</summary>
+        public string first_friend_at;
+        /// <summary>The days of the first-friend bonus counted so far.</summary>
+        public int first_friend_days;
     }
 
     /// <summary>What a request gives the user (by the masters' object types), and the change that tells the client.</summary>

@@ -86,9 +86,11 @@ namespace GameServer
             }
             user.sid = Guid.NewGuid().ToString("N");
             user.key_essence = Guid.NewGuid().ToString("N");
-            var lastLogin = user.home.user.last_login_at;
+            // /home/first tells the login before this one (the home character greets a long absence).
+            var lastLogin = string.IsNullOrEmpty(user.login_at) ? user.home.user.last_login_at : user.login_at;
             CountLoginDay(user, lastLogin);
-            user.home.user.last_login_at = Stamp();
+            user.home.user.last_login_at = lastLogin;
+            user.login_at = Stamp();
             return new ResponseAuthLogin
             {
                 user_id = user.user_id,

@@ -56,6 +56,7 @@ namespace GameServer
             var user = JsonUtility.FromJson<UserRecord>(JsonUtility.ToJson(new_user));
             user.user_id = (next_user_id++).ToString();
             user.password = CalbeTia.Crypt.GeneratePasswordString(16);
+            user.home.user.created_at = Server.Stamp();
             users.Add(user);
             return user;
         }

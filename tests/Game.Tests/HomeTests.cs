@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -40,6 +41,50 @@ namespace Game.Tests
             Assert.Contains("textDiamond [Text \"12,400\"]", output);
             Assert.Equal(1, harness.Server.State.FindUser("100000").mailbox.FindAll(a => !string.IsNullOrEmpty(a.received_at)).Count);
             Assert.Equal(300, harness.Server.State.FindUser("100000").currency.Find(a => a.currency_id == 1).quantity);
+        }
+
+        [Fact]
+        public void TappingThePartnerShowsItsLineAndPlaysItsVoice()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToHome + "tap _centerBottomClose; wait 200; tap characterTouchPanel(Clone); wait 60; dump", debugBuild: true);
+            // The seed user last logged in over a week ago: the partner (35) greets the long absence first.
+            Assert.Contains("Play:id=100350801", output);
+            Assert.Contains("Play:id=100350401", output);
+            Assert.Contains("nameText [Text \"帝釈天\"]", output);
+            Assert.Contains("talkText [Text \"我が力、存分に使うがよい。\"]", output);
+        }
+
+        [Fact]
+        public void FirstFriendBonusPopupMarksTheDaysCountedInTheState()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToHome.Replace("100000", "100800").Replace("seed-password", "friend-password") + "tap _centerBottomClose; wait 60; dump", debugBuild: true);
+            Assert.Contains("FriendFirst(Clone)", output);
+            // Two days were counted before; this login counts the third.
+            Assert.Matches(@"DAY_3\s+_icon\s+_numText [^\n]*\s+_received", output);
+            Assert.DoesNotMatch(@"DAY_4\s+_icon\s+_numText [^\n]*\s+_received", output);
+            Assert.Equal(3, harness.Server.State.FindUser("100800").first_friend_days);
+        }
+
+        [Fact]
+        public void AHiddenNewsStaysHiddenAfterARestart()
+        {
+            using var harness = new Harness();
+            // Two news rows are open, shown one at a time: hide the first, close the second.
+            var first = harness.Play(ToHome + "tap _centerBottomClose; wait 60; dump; tap SkipButton; tap CloseButton; wait 30; dump; tap CloseButton; wait 30; dump", debugBuild: true);
+            Assert.Equal(2, Regex.Matches(first, @"NewsPrefab\(Clone\)").Count);
+            // The same data folder again: only the second row is shown.
+            var second = harness.Play("wait 5; tap bootButton; wait 60; tap homeButton; wait 600; scene; tap _centerBottomClose; wait 60; dump; tap CloseButton; wait 30; dump", debugBuild: true);
+            Assert.Contains("> scene Home", second);
+            Assert.Single(Regex.Matches(second, @"NewsPrefab\(Clone\)"));
+        }
+
+        [Fact]
+        public void TappingTheBannerGoesWhereItsActionSays()
+        {
+            using var harness = new Harness();
+            Assert.Contains("> scene Partner", harness.Play(ToHome + "tap _centerBottomClose; wait 60; tap bannerButton; wait 300; scene", debugBuild: true));
         }
     }
 }
