@@ -24,10 +24,13 @@ namespace Game.Tests
             Server = new GameServer.Server(port);
         }
 
-        /// <summary>Runs the player with these commands (one a line) and returns what it printed.</summary>
-        public string Play(string commands, bool debugBuild = false)
+        /// <summary>
+        /// Runs the player with these commands (one a line) and returns what it printed; paid: started by the tests'
+        /// own PaidPlayer, whose billing stand-in answers paid.
+        /// </summary>
+        public string Play(string commands, bool debugBuild = false, bool paid = false)
         {
-            var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Player.dll"))
+            var start = new ProcessStartInfo("dotnet", paid ? typeof(PaidPlayer).Assembly.Location : Path.Combine(AppContext.BaseDirectory, "Player.dll"))
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
@@ -52,6 +55,16 @@ namespace Game.Tests
         {
             Server.Dispose();
             try { Directory.Delete(DataDir, true); } catch (IOException) { }
+        }
+    }
+
+    /// <summary>The tests' own start of the player (Harness.Play with paid): the billing stand-in answers paid.</summary>
+    public static class PaidPlayer
+    {
+        public static int Main(string[] args)
+        {
+            UnityEngine.Purchasing.UnityPurchasing.TestAnswersPaid = true;
+            return Player.Program.Main(args);
         }
     }
 }
