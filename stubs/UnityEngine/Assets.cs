@@ -300,10 +300,13 @@ namespace UnityEngine
             return made;
         }
 
-        static byte[] ResourceFile(string path)
+        static byte[] ResourceFile(string path) => DataFile("Resources", path);
+
+        // A file of the player's engine data (Assets/FOLDER/PATH, with or without a text asset's extension), or null.
+        internal static byte[] DataFile(string folder, string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
-            var baseDir = Path.Combine(Application.dataPath, "Resources");
+            var baseDir = Path.Combine(Application.dataPath, folder);
             foreach (var ext in textExtensions)
             {
                 var f = Path.Combine(baseDir, path + ext);
@@ -349,7 +352,8 @@ namespace UnityEngine
     }
     public struct Hash128 { public static Hash128 Parse(string s) => default; public override string ToString() => "00000000000000000000000000000000"; }
 
-    // A loaded bundle is blank: every asset asked of it is a blank placeholder (a TextAsset holds the bundle file's entry, if any).
+    // A loaded bundle is blank: every asset asked of it is a blank placeholder (a TextAsset holds the player's engine data
+    // file of it, Assets/AssetBundles/BUNDLE/ASSET, if any).
     public class AssetBundle : Object
     {
         static readonly List<AssetBundle> open = new List<AssetBundle>();
@@ -368,7 +372,8 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) => LoadFromFileAsync(path);
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset) => LoadFromFileAsync(path);
-        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null ? null : Make("memory", null);
+        // A blank bundle's file holds the bundle's name, which a bundle knows as Unity's do.
+        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null ? null : Make(Encoding.UTF8.GetString(binary), null);
         public static AssetBundle LoadFromMemory(byte[] binary, uint crc) => LoadFromMemory(binary);
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; r.Complete(); return r; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc) => LoadFromMemoryAsync(binary);
@@ -380,7 +385,7 @@ namespace UnityEngine
         public bool Contains(string name) => true;
         public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => (T)LoadAsset(name, typeof(T));
-        public Object LoadAsset(string name, Type type) => Resources.LoadBlank(this.name + "/" + name, type, _ => null);
+        public Object LoadAsset(string name, Type type) => Resources.LoadBlank(this.name + "/" + name, type, path => Resources.DataFile("AssetBundles", path));
         public AssetBundleRequest LoadAssetAsync(string name) => LoadAssetAsync(name, typeof(Object));
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object => LoadAssetAsync(name, typeof(T));
         public AssetBundleRequest LoadAssetAsync(string name, Type type)

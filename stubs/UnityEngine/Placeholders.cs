@@ -181,6 +181,8 @@ namespace UnityEngine
                 fields[0].SetValue(entry, key);
                 foreach (var f in fields.Skip(1))
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
+                // Its other fields as Unity deserializes them (a nested class is never null).
+                FillObject(entry, e, owner, depth, nest + 1);
                 yield return entry;
             }
         }
