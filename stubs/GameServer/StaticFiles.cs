@@ -81,6 +81,7 @@ namespace GameServer
             foreach (var id in master.Scenery.Select(a => a.scenery_id).Append(0))
                 names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
+            names.UnionWith(GachaBundleNames(master));
             return names;
         }
 
