@@ -28,6 +28,7 @@ namespace Player
             (SceneID.UPGRADE, "Brasatia.Upgrade.UpgradeController"),
             (SceneID.GARDEN, "Brasatia.Garden.GardenController"),
             (SceneID.GACHATOP, "Brasatia.GachaTop.GachaTopController"),
+            (SceneID.GACHA_EFFECT, "Brasatia.GachaEffect.GachaEffectController"),
             (SceneID.SHOP, "Brasatia.Shop.ShopController"),
             (SceneID.ALBUM, "Brasatia.Album.AlbumController"),
             (SceneID.PROFILE, "Brasatia.Profile.ProfileController"),

@@ -1,0 +1,69 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GachaTests
+    {
+        const string ToGacha = HomeTests.ToHome + "tap _centerBottomClose; wait 60; tap gachaButton; wait 300; ";
+        // The seed user's gems after the first day's login bonus: paid (currency 1) and free (currency 2).
+        const int Paid = 250, Free = 12100;
+
+        [Fact]
+        public void TheTopShowsEachGachasPlayButtonsAndItsDetail()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToGacha + "scene; dump; tap _providingProportion; wait 10; tap 7; wait 10; tap _providingProportion; wait 10", debugBuild: true);
+            Assert.Contains("> scene GachaTop", output);
+            Assert.Contains("ONE_PLAY [Button] [Text \"100\"]", output);
+            Assert.Contains("TEN_PLAY [Button] [Text \"1000\"]", output);
+            Assert.Contains("ONE_PLAY [Button] [Text \"300\"]", output);
+            Assert.Contains("_freePoint [Text \"" + Free + "\"]", output);
+            // The detail of the open tab's gacha, then of the other tab's.
+            Assert.Contains("gachadetail?gacha_id=1400", output);
+            Assert.Contains("gachadetail?gacha_id=1401", output);
+        }
+
+        [Fact]
+        public void ADrawTakesItsCostAndAddsWhatTheServerDrew()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToGacha + "tap TARGET/_gachaColumn(Clone)/ONE_PLAY; wait 300; scene; dump; tap returnButton; wait 300; scene; dump; "
+                + "tap TARGET/_gachaColumn(Clone)/TEN_PLAY; wait 400; tap returnButton; wait 300; dump", debugBuild: true);
+            var user = harness.Server.State.FindUser("100000");
+            var draws = Regex.Matches(output, "ReceiveResponseCommon<Brasatia.Protocol.Gacha.ResponseGachaPlay>.*?\"result\":\\[(.*?)\\]")
+                .Select(a => Regex.Matches(a.Groups[1].Value, "\"serial_id\":(\\d+),\"object_type\":(\\d+),\"object_id\":(\\d+)").ToList()).ToList();
+            Assert.Equal(new[] { 1, 10 }, draws.Select(a => a.Count));
+            foreach (var drawn in draws.SelectMany(a => a).Select(a => (serial: int.Parse(a.Groups[1].Value), type: a.Groups[2].Value, id: int.Parse(a.Groups[3].Value))))
+            {
+                if (drawn.type == "5") Assert.Contains(user.equip, a => a.serial_id == drawn.serial && a.equip_id == drawn.id);
+                else Assert.Contains(user.hotoke, a => a.hotoke_id == drawn.id);
+            }
+            // The effect scene shows the single draw's result, then the top shows the gems left.
+            Assert.Contains("> scene GachaEffect", output);
+            Assert.Matches("10gacha_result\\(Clone\\)\\n +" + (draws[0][0].Groups[2].Value == "5" ? "_jintsuIcon" : "_hotokeIcon"), output);
+            Assert.Contains("_freePoint [Text \"" + (Free - 100) + "\"]", output);
+            Assert.Contains("_freePoint [Text \"" + (Free - 1100) + "\"]", output);
+            Assert.Equal(Free - 1100, user.currency.Find(a => a.currency_id == 2).quantity);
+            Assert.Equal(Paid, user.currency.Find(a => a.currency_id == 1).quantity);
+            Assert.Equal(2, user.home.gacha.Single(a => a.gacha_id == 1400).total_count);
+        }
+
+        [Fact]
+        public void ADrawWithoutEnoughCurrencyShowsTheDialogToTheShopAndDrawsNothing()
+        {
+            using var harness = new Harness();
+            // The paid-only gacha costs 300 paid gems; the user has 250 (and many free ones).
+            var output = harness.Play(ToGacha + "tap HOJU/_gachaColumn(Clone)/ONE_PLAY; wait 60; scene; dump; tap yesButton; wait 120; scene", debugBuild: true);
+            Assert.Contains("> scene GachaTop", output);
+            Assert.Contains("NoPaymentPopUp(Clone)", output);
+            Assert.Contains("> scene Shop", output);
+            Assert.DoesNotContain("RequestGachaPlay", output);
+            var user = harness.Server.State.FindUser("100000");
+            Assert.Equal(Paid, user.currency.Find(a => a.currency_id == 1).quantity);
+            Assert.Equal(Free, user.currency.Find(a => a.currency_id == 2).quantity);
+            Assert.Empty(user.home.gacha);
+        }
+    }
+}
