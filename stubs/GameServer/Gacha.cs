@@ -28,7 +28,6 @@ namespace GameServer
 
     public partial class Server
     {
-        public const int StatusNotEnough = 8;
         // The payment's object types and the gem payments' ids as the client reads them (GachaColumn.GachaPlay).
         const int PaymentGem = 1, PaymentPoint = 2, GemPaidOnly = 2, PaidCurrency = 1, FreeCurrency = 2;
 

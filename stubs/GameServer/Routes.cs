@@ -13,6 +13,7 @@ namespace GameServer
     {
         // The server's own status codes (CalbeTia.ApiResponceStatus).
         public const int StatusUnauthorized = 9;
+        public const int StatusNotEnough = 8;
         public const int StatusNotMatch = 11;
         public const int StatusParams = 14;
         // The salt that the client's login key is made with (LoginDefaultModel).

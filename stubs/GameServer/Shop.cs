@@ -42,7 +42,6 @@ namespace GameServer
     {
         public const int StatusLimit = 4;
         public const int StatusExpire = 6;
-        public const int StatusNotEnough = 8;
         const string CommonShop = "shop", ExchangeShop = "exchange", PaymentShop = "payment";
 
         partial void RegisterShopRoutes()
