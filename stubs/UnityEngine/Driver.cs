@@ -43,9 +43,13 @@ namespace UnityEngine
 
         // A tap on the active object NAME: pointer down, up and click go to it (or its nearest parent that handles them),
         // so a Button's onClick runs (if interactable), a Toggle flips, EventTrigger and pointer handlers get a PointerEventData.
+        // "NAME#N" taps the Nth of them (a list's items of one name).
         public static bool Tap(string name)
         {
-            var target = FindActive(name).FirstOrDefault();
+            var index = 1;
+            var hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out var n)) (name, index) = (name.Substring(0, hash), n);
+            var target = FindActive(name).Skip(index - 1).FirstOrDefault();
             if (target == null) { Debug.LogWarning("tap: no active object named " + name); return false; }
             return Tap(target);
         }

@@ -27,7 +27,8 @@ namespace UnityEngine.Playables
         public virtual Playable CreatePlayable(PlayableGraph graph, GameObject owner) => Playable.Null;
     }
 
-    // Plays a blank asset: time runs with game time; at the asset's duration it stops (None), wraps (Loop) or holds (Hold).
+    // Plays a blank asset: time runs with game time; at the asset's duration it stops (None), wraps (Loop) or holds (Hold);
+    // an asset without duration has no last frame to hold, and stops.
     public class PlayableDirector : Behaviour
     {
         readonly Dictionary<Object, Object> bindings = new Dictionary<Object, Object>();
@@ -66,7 +67,7 @@ namespace UnityEngine.Playables
                 switch (self.extrapolationMode)
                 {
                     case DirectorWrapMode.Loop: self.t = d > 0 ? self.t % d : 0; return true;
-                    case DirectorWrapMode.Hold: self.t = d; return true;
+                    case DirectorWrapMode.Hold when d > 0: self.t = d; return true;
                     default: self.ticking = false; self.Stop(); return false;
                 }
             }, this, "director");

@@ -85,6 +85,10 @@ namespace UnityEngine
         }
         static bool IsElementType(Type e) => !e.IsArray && !(e.IsGenericType && e.GetGenericTypeDefinition() == typeof(List<>)) && IsSerializableType(e);
 
+        // A serializable struct of the game's own, whose fields Unity serializes as a class's.
+        internal static bool IsPlainStruct(Type t) =>
+            t.IsValueType && !t.IsPrimitive && !t.IsEnum && !IsEngine(t) && !(t.Namespace ?? "").StartsWith("System") && t.IsDefined(typeof(SerializableAttribute), false);
+
         internal static bool IsPlainClass(Type t) =>
             t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray && !t.IsAbstract
             && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
@@ -96,10 +100,23 @@ namespace UnityEngine
         internal const int BlankArtCount = 16;
         // Serialized fields that the scenes and prefabs leave empty ("Namespace.Type.field"), from the player's data.
         public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
-        // The keys of serialized tables that are not keyed by an enum ("Namespace.Type" -> keys), from the player's data.
+        // The keys of serialized tables that are not keyed by an enum ("Namespace.Type" -> keys), and the names of the
+        // objects of serialized arrays of scene objects ("Namespace.Type.field" -> names), from the player's data.
         public static readonly Dictionary<string, string[]> TableKeys = new Dictionary<string, string[]>();
-        // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data.
+        // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data;
+        // a key "path/Namespace.Type.field" gives the value only to the objects whose path ends so.
         public static readonly Dictionary<string, string> FieldValues = new Dictionary<string, string>();
+
+        static bool FieldValue(Transform owner, string key, out string value)
+        {
+            foreach (var given in FieldValues)
+                if (owner != null && given.Key.EndsWith("/" + key) && ("/" + EngineInput.PathOf(owner.gameObject) + "/" + key).EndsWith("/" + given.Key))
+                {
+                    value = given.Value;
+                    return true;
+                }
+            return FieldValues.TryGetValue(key, out value);
+        }
 
         // Gives every null serialized field of a component what a prefab or scene would have given it.
         internal static void Fill(Component c, int depth)
@@ -115,7 +132,7 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 var key = f.DeclaringType.FullName + "." + f.Name;
                 if (LeftEmpty.Contains(key)) continue;
-                if (FieldValues.TryGetValue(key, out var given))
+                if (FieldValue(owner, key, out var given))
                 {
                     f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
                     continue;
@@ -125,12 +142,14 @@ namespace UnityEngine
                 if (ft.IsArray)
                 {
                     var et = ft.GetElementType();
-                    // Art that the code picks by index (sprite tables and the like): a few blank assets.
+                    // Art that the code picks by index (sprite tables and the like): a few blank assets; scene
+                    // objects: one blank object for each name that the player's data lists ("Namespace.Type.field").
                     if (value == null || ((Array)value).Length == 0)
                     {
                         var isArt = typeof(Object).IsAssignableFrom(et) && et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
-                        var array = Array.CreateInstance(et, isArt ? BlankArtCount : 0);
-                        for (int i = 0; i < array.Length; i++) array.SetValue(MakeAsset(et, f.Name + "_" + i), i);
+                        var names = isArt || !TableKeys.TryGetValue(key, out var listed) ? new string[0] : listed;
+                        var array = Array.CreateInstance(et, isArt ? BlankArtCount : names.Length);
+                        for (int i = 0; i < array.Length; i++) array.SetValue(isArt ? MakeAsset(et, f.Name + "_" + i) : Make(et, names[i], owner, depth), i);
                         f.SetValue(target, array);
                     }
                     continue;
@@ -151,7 +170,7 @@ namespace UnityEngine
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
-                if (Serialized.IsPlainClass(ft) && nest < 4)
+                if ((Serialized.IsPlainClass(ft) || Serialized.IsPlainStruct(ft)) && nest < 4)
                 {
                     if (value == null)
                     {
@@ -160,26 +179,30 @@ namespace UnityEngine
                         f.SetValue(target, value);
                     }
                     FillObject(value, ft, owner, depth, nest + 1);
+                    // A struct was filled as a copy.
+                    if (ft.IsValueType) f.SetValue(target, value);
                 }
             }
         }
 
         // A serialized table of pairs keyed by an enum (the first field) gets one pair for each enum value,
-        // its other fields blank objects named after the key.
+        // its other fields blank objects named after the key. A table of pairs of objects (the first field an
+        // object) gets one pair for each name that the player's data lists, its objects named so.
         static IEnumerable<object> KeyedEntries(Type table, Type e, Transform owner, int depth, int nest)
         {
-            if (!Serialized.IsPlainClass(e) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
+            if (!(Serialized.IsPlainClass(e) || Serialized.IsPlainStruct(e)) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
             var fields = Serialized.Fields(e);
             if (fields.Length < 2) yield break;
             var keyType = fields[0].FieldType;
+            var named = typeof(Object).IsAssignableFrom(keyType);
             IEnumerable keys = keyType.IsEnum ? Enum.GetValues(keyType)
-                : TableKeys.TryGetValue(table.FullName, out var listed) ? listed.Select(k => Convert.ChangeType(k, keyType)) : null;
+                : TableKeys.TryGetValue(table.FullName, out var listed) ? listed.Select(k => named ? k : Convert.ChangeType(k, keyType)) : null;
             if (keys == null) yield break;
             foreach (var key in keys)
             {
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
-                fields[0].SetValue(entry, key);
-                foreach (var f in fields.Skip(1))
+                if (!named) fields[0].SetValue(entry, key);
+                foreach (var f in named ? fields : fields.Skip(1))
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
                 yield return entry;
             }
@@ -263,6 +286,8 @@ namespace UnityEngine
         {
             map = map ?? new Dictionary<Object, Object>();
             var copy = Shell(original, map);
+            // An instance of a prefab is a whole prefab, however deep the field that held the asset: its depth starts anew.
+            if (original.isAsset) foreach (var g in map.Values.OfType<GameObject>()) g.placeholderDepth -= original.placeholderDepth;
             copy.name = original.name + "(Clone)";
             if (parent != null)
             {
@@ -352,7 +377,8 @@ namespace UnityEngine
                 foreach (var item in (IList)v) { var x = CopyValue(item, et, map, nest + 1); nl.Add(ReferenceEquals(x, Keep) ? null : x); }
                 return nl;
             }
-            if (t.IsValueType) return v;
+            // A serializable struct's object references are remapped to the copy's objects, as a class's are.
+            if (t.IsValueType && (nest > 6 || !Serialized.IsSerializableType(t))) return v;
             if (nest > 6 || !Serialized.IsSerializableType(t)) return Keep;
             object copy;
             try { copy = World.CreateComponentInstance(t); } catch { return v; }
