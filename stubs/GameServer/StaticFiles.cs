@@ -63,7 +63,7 @@ namespace GameServer
 
         /// <summary>
         /// Every bundle that the client's AssetbundleID names for the seeded masters: its constants, its
-        /// per-character names for each character, and the backgrounds of each scenery (0, the default, too).
+        /// per-character names and still for each character, and the backgrounds of each scenery (0, the default, too).
         /// </summary>
         static IEnumerable<string> BundleNames(MasterData master)
         {
@@ -78,6 +78,8 @@ namespace GameServer
                 if (parameters.Length == 1 && parameters[0].ParameterType == typeof(int))
                     foreach (var id in hotokeIds) names.Add((string)method.Invoke(null, new object[] { id }));
             }
+            // Each hotoke's own still (the mandala board's awakening still).
+            foreach (var id in hotokeIds) names.Add(AssetbundleID.STILL("003_" + id.ToString().PadLeft(5, '0') + "_0001"));
             foreach (var id in master.Scenery.Select(a => a.scenery_id).Append(0))
                 names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
