@@ -79,6 +79,18 @@ namespace GameServer
 
         static int UnreceivedMails(UserRecord user) => user.mailbox.Count(a => string.IsNullOrEmpty(a.received_at));
 
+        /// <summary>How much of a currency, bill or consumable the user holds.</summary>
+        static int Held(UserRecord user, int objectType, int objectId)
+        {
+            switch (objectType)
+            {
+                case 1: return user.currency.Where(a => a.currency_id == objectId).Sum(a => a.quantity);
+                case 2: return user.bill.Where(a => a.bill_id == objectId).Sum(a => a.quantity);
+                case 3: return user.item.Where(a => a.consumable_id == objectId).Sum(a => a.quantity);
+                default: return 0;
+            }
+        }
+
         /// <summary>The ids the client sends as a JSON array, e.g. "[12,34]".</summary>
         static IEnumerable<int> JsonIds(string ids)
         {

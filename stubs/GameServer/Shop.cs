@@ -248,17 +248,6 @@ namespace GameServer
             };
         }
 
-        static int Held(UserRecord user, int objectType, int objectId)
-        {
-            switch (objectType)
-            {
-                case 1: return user.currency.Where(a => a.currency_id == objectId).Sum(a => a.quantity);
-                case 2: return user.bill.Where(a => a.bill_id == objectId).Sum(a => a.quantity);
-                case 3: return user.item.Where(a => a.consumable_id == objectId).Sum(a => a.quantity);
-                default: return 0;
-            }
-        }
-
         static IEnumerable<ShopCount> Counts(UserRecord user, string shop) => user.shop_counts.Where(a => a.shop == shop);
 
         static int Bought(UserRecord user, string shop, string productId) => Counts(user, shop).Where(a => a.product_id == productId).Sum(a => a.total_count);

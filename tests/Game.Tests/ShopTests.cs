@@ -56,14 +56,14 @@ namespace Game.Tests
                 + "tap sellButton; wait 60; dump; tap closeButton; wait 60; dump", debugBuild: true);
             Assert.Contains("currentSelectText [Text \"1/10\"]", output);
             Assert.Contains("confirmText [Text \"選択した神通を奉納します。本当によろしいですか？\"]", output);
-            // Equip 1 sells for 100 coins and 1 exchange point.
-            Assert.Contains("currentCurrency [Text \"100\"]", output);
+            // Equip 1 sells for 100 coins (5,000 held) and 1 exchange point.
+            Assert.Contains("currentCurrency [Text \"5100\"]", output);
             Assert.Contains("afterPoint [Text \"1\"]", output);
-            Assert.Contains("textCoin [Text \"100\"]", output);
-            Assert.Contains("currentHaveText [Text \"3/200\"]", output.Substring(output.LastIndexOf("ShopController")));
+            Assert.Contains("textCoin [Text \"5,100\"]", output);
+            Assert.Contains("currentHaveText [Text \"5/200\"]", output.Substring(output.LastIndexOf("ShopController")));
             var user = harness.Server.State.FindUser("100000");
             Assert.DoesNotContain(user.equip, a => a.serial_id == 1);
-            Assert.Equal(100, user.bill.Find(a => a.bill_id == 1).quantity);
+            Assert.Equal(5100, user.bill.Find(a => a.bill_id == 1).quantity);
             Assert.Equal(1, user.bill.Find(a => a.bill_id == 3).quantity);
         }
 
@@ -76,7 +76,7 @@ namespace Game.Tests
             var output = harness.Play(ToShop + "tap saleTabButton; wait 30; tap elmentPref(Clone); wait 5; dump", debugBuild: true);
             Assert.Contains("currentSelectText [Text \"0/10\"]", output);
             Assert.Contains("decideButton [Button disabled]", output);
-            Assert.Equal(4, user.equip.Count);
+            Assert.Equal(6, user.equip.Count);
         }
     }
 }
