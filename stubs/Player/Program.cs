@@ -52,7 +52,9 @@ namespace Player
             // ...and the keys of their tables that are not keyed by an enum: "Namespace.Type key key ...".
             foreach (var table in File.ReadAllLines(Path.Combine(Application.dataPath, "TableKeys.txt")).Select(a => a.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(a => a.Length > 1))
                 Placeholders.TableKeys[table[0]] = table.Skip(1).ToArray();
-            // ...and the values they give plain fields: "Namespace.Type.field value".
+            // ...and the values they give plain fields: "Namespace.Type.field value" (an array or list of objects or entries:
+            // its length; a list of numbers: its values), or "Namespace.Type.holderField.field value" for the object made for
+            // the holder field alone (each tab controller its own tabs).
             foreach (var value in File.ReadAllLines(Path.Combine(Application.dataPath, "FieldValues.txt")).Select(a => a.Split(' ', 2)).Where(a => a.Length == 2))
                 Placeholders.FieldValues[value[0]] = value[1].Trim();
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
@@ -91,6 +93,9 @@ namespace Player
             {
                 case "tap":
                     if (parts.Length < 2 || !EngineInput.Tap(line.Substring(4).Trim())) Console.WriteLine("> nothing to tap: " + line.Substring(3).Trim());
+                    return true;
+                case "hold":
+                    if (parts.Length < 3 || !EngineInput.Hold(parts[1], int.Parse(parts[2]))) Console.WriteLine("> nothing to hold: " + line.Substring(4).Trim());
                     return true;
                 case "type":
                     if (parts.Length < 2 || !EngineInput.Type(parts[1], parts.Length > 2 ? parts[2] : "")) Console.WriteLine("> no input field: " + (parts.Length > 1 ? parts[1] : ""));

@@ -43,13 +43,32 @@ namespace UnityEngine
 
         // A tap on the active object NAME: pointer down, up and click go to it (or its nearest parent that handles them),
         // so a Button's onClick runs (if interactable), a Toggle flips, EventTrigger and pointer handlers get a PointerEventData.
+        // NAME#N taps the N-th of the objects so called (clones of one prefab side by side), in the order FindActive gives.
         public static bool Tap(string name)
         {
-            var target = FindActive(name).FirstOrDefault();
+            var target = Numbered(name);
             if (target == null) { Debug.LogWarning("tap: no active object named " + name); return false; }
             return Tap(target);
         }
-        public static bool Tap(GameObject target)
+        public static bool Tap(GameObject target) => Tap(target, 0);
+
+        // A press held for FRAMES frames before it is let go (a long press), then taken as a tap.
+        public static bool Hold(string name, int frames)
+        {
+            var target = Numbered(name);
+            if (target == null) { Debug.LogWarning("hold: no active object named " + name); return false; }
+            return Tap(target, frames);
+        }
+
+        static GameObject Numbered(string name)
+        {
+            var index = 1;
+            var numbered = System.Text.RegularExpressions.Regex.Match(name, "^(.+)#([0-9]+)$");
+            if (numbered.Success) (name, index) = (numbered.Groups[1].Value, int.Parse(numbered.Groups[2].Value));
+            return FindActive(name).Skip(index - 1).FirstOrDefault();
+        }
+
+        static bool Tap(GameObject target, int holdFrames)
         {
             var es = EventSystem.current;
             var rt = target.transform as RectTransform;
@@ -67,6 +86,7 @@ namespace UnityEngine
             var down = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             data.pointerPress = down ?? clickHandler;
+            if (holdFrames > 0) EngineLoop.RunFrames(holdFrames);
             var up = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             bool clicked = clickHandler != null && ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);

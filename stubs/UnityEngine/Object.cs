@@ -108,6 +108,8 @@ namespace UnityEngine
         internal bool isAsset;
         // A blank placeholder (a prefab, a scene object, or a clone of one) carries whatever component is asked of it.
         internal bool blank;
+        // The serialized field ("Namespace.Type.field") that a blank placeholder was made for, if any.
+        internal string placeholderField;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }

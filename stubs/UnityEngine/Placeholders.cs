@@ -104,18 +104,23 @@ namespace UnityEngine
         // Gives every null serialized field of a component what a prefab or scene would have given it.
         internal static void Fill(Component c, int depth)
         {
-            try { FillObject(c, c.GetType(), c.transform, depth, 0); }
+            try { FillObject(c, c.GetType(), c.transform, depth, 0, c.gameObject.placeholderField); }
             catch (Exception e) { Debug.LogWarning("placeholder fill failed for " + c.GetType().Name + ": " + e.Message); }
         }
 
-        static void FillObject(object target, Type type, Transform owner, int depth, int nest)
+        static void FillObject(object target, Type type, Transform owner, int depth, int nest, string holder = null)
         {
             foreach (var f in Serialized.Fields(type))
             {
                 var ft = f.FieldType;
                 var key = f.DeclaringType.FullName + "." + f.Name;
                 if (LeftEmpty.Contains(key)) continue;
-                if (FieldValues.TryGetValue(key, out var given))
+                // What the player's data gives this object's field: for the object made for a field (holder), under
+                // "holder.field" first, as each prefab gives its own (a tab controller its tabs), else under the field.
+                string given = null;
+                if (holder == null || !FieldValues.TryGetValue(holder + "." + f.Name, out given)) FieldValues.TryGetValue(key, out given);
+                var isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
+                if (given != null && !ft.IsArray && !isList)
                 {
                     f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
                     continue;
@@ -125,21 +130,28 @@ namespace UnityEngine
                 if (ft.IsArray)
                 {
                     var et = ft.GetElementType();
-                    // Art that the code picks by index (sprite tables and the like): a few blank assets.
+                    // Art that the code picks by index (sprite tables and the like): a few blank assets; objects of the
+                    // prefab (a list of holders): as many blank ones as the player's data gives the field.
                     if (value == null || ((Array)value).Length == 0)
                     {
                         var isArt = typeof(Object).IsAssignableFrom(et) && et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
-                        var array = Array.CreateInstance(et, isArt ? BlankArtCount : 0);
-                        for (int i = 0; i < array.Length; i++) array.SetValue(MakeAsset(et, f.Name + "_" + i), i);
+                        var array = Array.CreateInstance(et, given != null ? int.Parse(given) : isArt ? BlankArtCount : 0);
+                        for (int i = 0; i < array.Length && typeof(Object).IsAssignableFrom(et); i++)
+                            array.SetValue(isArt ? MakeAsset(et, f.Name + "_" + i) : Make(et, f.Name + "_" + i, owner, depth), i);
                         f.SetValue(target, array);
                     }
                     continue;
                 }
-                if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+                if (isList)
                 {
                     if (value == null) f.SetValue(target, value = Activator.CreateInstance(ft));
                     var list = (IList)value;
-                    if (list.Count == 0) foreach (var entry in KeyedEntries(type, ft.GetGenericArguments()[0], owner, depth, nest)) list.Add(entry);
+                    var et = ft.GetGenericArguments()[0];
+                    // The player's data gives a list of numbers or words its values, a list of entries its length.
+                    var entries = given == null ? KeyedEntries(type, et, owner, depth, nest)
+                        : et.IsPrimitive || et == typeof(string) ? given.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(a => Convert.ChangeType(a, et))
+                        : CountedEntries(et, int.Parse(given), owner, depth);
+                    if (list.Count == 0) foreach (var entry in entries) list.Add(entry);
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
@@ -147,7 +159,7 @@ namespace UnityEngine
                     if (value is Object o && !o.destroyed) continue;
                     // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene.
                     var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                        ? MakeAsset(ft, f.Name, depth + 1) : Make(ft, f.Name, owner, depth);
+                        ? SharedPrefab(key, ft, f.Name) : Make(ft, f.Name, owner, depth, key);
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
@@ -159,7 +171,7 @@ namespace UnityEngine
                         try { value = Activator.CreateInstance(ft, true); } catch { continue; }
                         f.SetValue(target, value);
                     }
-                    FillObject(value, ft, owner, depth, nest + 1);
+                    FillObject(value, ft, owner, depth, nest + 1, holder == null ? null : holder + "." + f.Name);
                 }
             }
         }
@@ -185,10 +197,44 @@ namespace UnityEngine
             }
         }
 
+        // The prefab assets that prefab fields refer to, one for each field (as in Unity, every object holding the
+        // field refers to the same asset). An asset is a hierarchy of its own: its depth starts anew, and a prefab
+        // that refers (through its parts) to itself gets the asset being made.
+        static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
+        static bool prefabsHooked;
+
+        static Object SharedPrefab(string key, Type type, string name)
+        {
+            if (!prefabsHooked) { prefabsHooked = true; EngineLoop.OnReset(() => prefabs.Clear()); }
+            if (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
+            if (!prefabs.TryGetValue(key, out var root) || root.destroyed)
+            {
+                prefabs[key] = root = PrefabRoot(name);
+                root.placeholderField = key;
+                if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type)) root.AddComponent(type);
+            }
+            if (type == typeof(GameObject)) return root;
+            return typeof(Transform).IsAssignableFrom(type) ? root.transform : root.GetComponent(type);
+        }
+
+        // A serialized list of plain entries (pairs of objects) that the player's data gives a length: that many
+        // entries, the objects of the i-th named after their field and i (tab_0, tab_1, ...).
+        static IEnumerable<object> CountedEntries(Type e, int count, Transform owner, int depth)
+        {
+            if (!e.IsDefined(typeof(SerializableAttribute), false) || typeof(Object).IsAssignableFrom(e)) yield break;
+            for (int i = 0; i < count; i++)
+            {
+                var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
+                foreach (var f in Serialized.Fields(e).Where(a => typeof(Object).IsAssignableFrom(a.FieldType)))
+                    f.SetValue(entry, Make(f.FieldType, f.Name + "_" + i, owner, depth));
+                yield return entry;
+            }
+        }
+
         static bool IsPrefabField(string name) => System.Text.RegularExpressions.Regex.IsMatch(name, "Pr[ae]f(ab)?s?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
         // A blank object for a field or a load: a child GameObject for components, a blank asset otherwise.
-        internal static Object Make(Type type, string name, Transform owner, int depth)
+        internal static Object Make(Type type, string name, Transform owner, int depth, string field = null)
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
@@ -208,6 +254,7 @@ namespace UnityEngine
                 var go = new GameObject(name);
                 go.placeholderDepth = depth + 1;
                 go.blank = true;
+                go.placeholderField = field;
                 go.transform.SetParent(owner, false);
                 if (type == typeof(GameObject)) return go;
                 var comp = typeof(Transform).IsAssignableFrom(type) ? go.transform : go.AddComponent(type);
@@ -238,7 +285,16 @@ namespace UnityEngine
             if (type == typeof(GameObject)) return PrefabRoot(name, depth);
             if (typeof(Component).IsAssignableFrom(type)) { var g = PrefabRoot(name, depth); return typeof(Transform).IsAssignableFrom(type) ? g.transform : g.AddComponent(type); }
             Object o;
-            if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                // An asset of data (a table of prefabs and sprites): its fields as the asset gives them, before it wakes.
+                var asset = (ScriptableObject)World.CreateComponentInstance(type);
+                try { FillObject(asset, type, null, depth, 0); }
+                catch (Exception e) { Debug.LogWarning("placeholder fill failed for " + type.Name + ": " + e.Message); }
+                World.InvokeByName(asset, "Awake", null, true);
+                World.InvokeByName(asset, "OnEnable", null, true);
+                o = asset;
+            }
             else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
             else o = (Object)World.CreateComponentInstance(type);
             o.name = name ?? "";
@@ -295,7 +351,7 @@ namespace UnityEngine
             var g = new GameObject(src.name);
             g.activeInHierarchyCache = false;
             g.activeSelfFlag = false;
-            g.layer = src.layer; g.tag = src.tag; g.placeholderDepth = src.placeholderDepth; g.blank = src.blank;
+            g.layer = src.layer; g.tag = src.tag; g.placeholderDepth = src.placeholderDepth; g.blank = src.blank; g.placeholderField = src.placeholderField;
             map[src] = g;
             var st = (RectTransform)src.transform; var dt = (RectTransform)g.transform;
             map[st] = dt;
