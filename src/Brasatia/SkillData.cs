@@ -6,6 +6,7 @@ namespace Brasatia
     /// <summary>
     /// スキル１件分　SkillMasterとSkillEffectMasterをskill_idで引く
     /// </summary>
+    [System.Serializable]
     public class SkillData
     {
         SkillMaster master;
