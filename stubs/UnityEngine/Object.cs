@@ -110,6 +110,8 @@ namespace UnityEngine
         internal bool blank;
         // What Instantiate copied this object from (null for an object that is not a copy).
         internal GameObject original;
+        // The serialized field ("Namespace.Type.field") that a blank placeholder was made for, if any.
+        internal string placeholderField;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }
