@@ -170,7 +170,7 @@ namespace UnityEngine
             {
                 var list = new List<object>();
                 if (v.ValueKind == JsonValueKind.Array)
-                    foreach (var item in v.EnumerateArray()) list.Add(Read(item, e, Simple(e) || e.IsValueType ? Activator.CreateInstance(e) : null, depth));
+                    foreach (var item in v.EnumerateArray()) list.Add(Read(item, e, e.IsValueType ? Activator.CreateInstance(e) : null, depth));
                 if (t.IsArray)
                 {
                     var arr = Array.CreateInstance(e, list.Count);
