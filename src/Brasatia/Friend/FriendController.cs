@@ -333,12 +333,12 @@ namespace Brasatia.Friend
         }
 
         /// <summary>
-        /// Replaces every column of one list. A null or empty dictionary returns at once and still
-        /// clears _isUpdating, so the refresh button is released.
+        /// Replaces every column of one list (an empty dictionary leaves it empty). A null dictionary
+        /// returns at once and still clears _isUpdating, so the refresh button is released.
         /// </summary>
         IEnumerator CreateColumn(Dictionary<string, FriendColumnData> columns, ListType type)
         {
-            if (columns == null || columns.Count == 0)
+            if (columns == null)
             {
                 _isUpdating = false;
                 yield break;

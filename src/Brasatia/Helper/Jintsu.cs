@@ -36,18 +36,18 @@ namespace Brasatia.Helper
         }
 
         /// <summary>
-        /// The bundle switch uses SUPER, not SUPER_RARE, so the asset name and the bundle can come
-        /// from different rarity tiers.
+        /// The bundle that GetJintsuStillOrIconOrigin loads from: the icon origin for an equip of no
+        /// hotoke, else the hotoke's jintsu bundle.
         /// </summary>
         public static string GetStillAssetBundleID(int hotokeId, int equipId, EquipRarity rarity)
         {
             string bundleId = null;
             string portraitName = GetStillAssetName(equipId, rarity);
-            if (rarity < EquipRarity.SUPER)
+            if (hotokeId <= 0)
             {
                 bundleId = AssetbundleID.JINTSU_ICONORIGIN;
             }
-            else if (rarity >= EquipRarity.SUPER)
+            else if (hotokeId > 0)
             {
                 bundleId = AssetbundleID.CHARACTER_JINTSU(hotokeId, portraitName);
             }
