@@ -63,7 +63,8 @@ namespace GameServer
 
         /// <summary>
         /// Every bundle that the client's AssetbundleID names for the seeded masters: its constants, its
-        /// per-character names and still for each character, and the backgrounds of each scenery (0, the default, too).
+        /// per-character names and still for each character, the backgrounds of each scenery (0, the default, too),
+        /// and the still of each equip.
         /// </summary>
         static IEnumerable<string> BundleNames(MasterData master)
         {
@@ -84,6 +85,7 @@ namespace GameServer
                 names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
             names.UnionWith(GachaBundleNames(master));
+            foreach (var equip in master.Equip) names.Add(Brasatia.Helper.Jintsu.GetStillAssetBundleID(equip.hotoke_id, equip.equip_id, (EquipRarity)equip.rarity));
             return names;
         }
 

@@ -234,7 +234,16 @@ namespace UnityEngine
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
                 if (!named) fields[0].SetValue(entry, key);
                 foreach (var f in named ? fields : fields.Skip(1))
+                {
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
+                    // A plain serializable value is never null in Unity: made and filled, its objects under one named after the key.
+                    else if (Serialized.IsPlainClass(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null && Make(typeof(GameObject), key.ToString(), owner, depth) is GameObject holder)
+                    {
+                        var value = Activator.CreateInstance(f.FieldType);
+                        f.SetValue(entry, value);
+                        FillObject(value, f.FieldType, holder.transform, depth + 1, nest + 1);
+                    }
+                }
                 // Its other fields as Unity deserializes them (a nested class is never null).
                 FillObject(entry, e, owner, depth, nest + 1);
                 yield return entry;

@@ -104,10 +104,8 @@ namespace Brasatia.GachaEffect
             }
             else if (data.objectType == ObjectType.EQUIPMENT)
             {
-                // Below SUPER the model downloads the icon bundle, from SUPER on the still.
-                data.resultSprite = (EquipRarity)data.rarity < EquipRarity.SUPER
-                    ? Jintsu.GetIconOriginSprite(data.equipId)
-                    : Jintsu.GetJintsuStill(data.hotokeId, data.equipId, (EquipRarity)data.rarity);
+                // From the bundle that the model downloads (Jintsu.GetStillAssetBundleID).
+                data.resultSprite = Jintsu.GetJintsuStillOrIconOrigin(data.hotokeId, data.equipId, (EquipRarity)data.rarity);
                 data.namePlate = Jintsu.GetNamePlate(data.equipId);
             }
 
