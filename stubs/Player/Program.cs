@@ -55,6 +55,9 @@ namespace Player
             // ...and the values they give plain fields: "Namespace.Type.field value".
             foreach (var value in File.ReadAllLines(Path.Combine(Application.dataPath, "FieldValues.txt")).Select(a => a.Split(' ', 2)).Where(a => a.Length == 2))
                 Placeholders.FieldValues[value[0]] = value[1].Trim();
+            // ...and the components that the root of a prefab (by its resource or bundle path) carries: "path Namespace.Type ...".
+            foreach (var prefab in File.ReadAllLines(Path.Combine(Application.dataPath, "Prefabs.txt")).Select(a => a.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(a => a.Length > 1))
+                Resources.Prefabs[prefab[0]] = prefab.Skip(1).ToArray();
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Start();
             string line;

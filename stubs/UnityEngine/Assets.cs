@@ -368,7 +368,8 @@ namespace UnityEngine
         public static AssetBundleCreateRequest LoadFromFileAsync(string path) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; r.Complete(); return r; }
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc) => LoadFromFileAsync(path);
         public static AssetBundleCreateRequest LoadFromFileAsync(string path, uint crc, ulong offset) => LoadFromFileAsync(path);
-        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null ? null : Make("memory", null);
+        // A blank bundle's data is the name it was built with (as the server stand-in writes it), which Unity's bundle keeps.
+        public static AssetBundle LoadFromMemory(byte[] binary) => binary == null ? null : Make(System.Text.Encoding.UTF8.GetString(binary), null);
         public static AssetBundle LoadFromMemory(byte[] binary, uint crc) => LoadFromMemory(binary);
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { var r = new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) }; r.Complete(); return r; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc) => LoadFromMemoryAsync(binary);

@@ -115,7 +115,9 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 var key = f.DeclaringType.FullName + "." + f.Name;
                 if (LeftEmpty.Contains(key)) continue;
-                if (FieldValues.TryGetValue(key, out var given))
+                // A plain field's value; for a field of an object, the object's place under its owner ("panel/name").
+                var isGiven = FieldValues.TryGetValue(key, out var given);
+                if (isGiven && !typeof(Object).IsAssignableFrom(ft))
                 {
                     f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
                     continue;
@@ -125,12 +127,14 @@ namespace UnityEngine
                 if (ft.IsArray)
                 {
                     var et = ft.GetElementType();
-                    // Art that the code picks by index (sprite tables and the like): a few blank assets.
+                    // Art that the code picks by index (sprite tables and the like): a few blank assets; objects of
+                    // the scene that the player's data lists by name.
                     if (value == null || ((Array)value).Length == 0)
                     {
                         var isArt = typeof(Object).IsAssignableFrom(et) && et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
-                        var array = Array.CreateInstance(et, isArt ? BlankArtCount : 0);
-                        for (int i = 0; i < array.Length; i++) array.SetValue(MakeAsset(et, f.Name + "_" + i), i);
+                        var names = isArt ? null : ListedObjects(key, et);
+                        var array = Array.CreateInstance(et, isArt ? BlankArtCount : names.Length);
+                        for (int i = 0; i < array.Length; i++) array.SetValue(isArt ? MakeAsset(et, f.Name + "_" + i) : Make(et, names[i], owner, depth), i);
                         f.SetValue(target, array);
                     }
                     continue;
@@ -139,7 +143,9 @@ namespace UnityEngine
                 {
                     if (value == null) f.SetValue(target, value = Activator.CreateInstance(ft));
                     var list = (IList)value;
-                    if (list.Count == 0) foreach (var entry in KeyedEntries(type, ft.GetGenericArguments()[0], owner, depth, nest)) list.Add(entry);
+                    var et = ft.GetGenericArguments()[0];
+                    if (list.Count == 0) foreach (var entry in KeyedEntries(type, et, owner, depth, nest)) list.Add(entry);
+                    if (list.Count == 0) foreach (var name in ListedObjects(key, et)) list.Add(Make(et, name, owner, depth));
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
@@ -147,7 +153,7 @@ namespace UnityEngine
                     if (value is Object o && !o.destroyed) continue;
                     // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene.
                     var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                        ? MakeAsset(ft, f.Name, depth + 1) : Make(ft, f.Name, owner, depth);
+                        ? MakeAsset(ft, f.Name, depth + 1) : isGiven ? MakeAt(ft, given, owner, depth) : Make(ft, f.Name, owner, depth);
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
@@ -164,26 +170,40 @@ namespace UnityEngine
             }
         }
 
-        // A serialized table of pairs keyed by an enum (the first field) gets one pair for each enum value,
-        // its other fields blank objects named after the key.
+        // A serialized table of pairs (classes or structs) keyed by an enum (the first field) gets one pair for each
+        // enum value, its other fields blank objects named after the key. Other keys are the player's data, by the
+        // table's type and the name of its object ("Type.object"), else by its type. A table of objects alone (a tab
+        // list) has its listed keys as the names of each entry's objects: its components (the tab) on the table's object,
+        // its other objects (the contents that the tab shows) beside it.
         static IEnumerable<object> KeyedEntries(Type table, Type e, Transform owner, int depth, int nest)
         {
-            if (!Serialized.IsPlainClass(e) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
+            if (!(Serialized.IsPlainClass(e) || e.IsValueType && !e.IsPrimitive && !e.IsEnum) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
             var fields = Serialized.Fields(e);
             if (fields.Length < 2) yield break;
             var keyType = fields[0].FieldType;
+            var objectsOnly = typeof(Object).IsAssignableFrom(keyType);
+            string[] listed = null;
+            var isListed = owner != null && TableKeys.TryGetValue(table.FullName + "." + owner.gameObject.name, out listed) || TableKeys.TryGetValue(table.FullName, out listed);
             IEnumerable keys = keyType.IsEnum ? Enum.GetValues(keyType)
-                : TableKeys.TryGetValue(table.FullName, out var listed) ? listed.Select(k => Convert.ChangeType(k, keyType)) : null;
+                : !isListed ? null : objectsOnly ? listed : listed.Select(k => Convert.ChangeType(k, keyType));
             if (keys == null) yield break;
             foreach (var key in keys)
             {
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
-                fields[0].SetValue(entry, key);
-                foreach (var f in fields.Skip(1))
-                    if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
+                if (!objectsOnly) fields[0].SetValue(entry, key);
+                foreach (var f in fields.Skip(objectsOnly ? 0 : 1))
+                    if (typeof(Object).IsAssignableFrom(f.FieldType))
+                    {
+                        var beside = objectsOnly && f.FieldType == typeof(GameObject) && owner?.parentRef != null;
+                        f.SetValue(entry, Make(f.FieldType, key.ToString(), beside ? owner.parentRef : owner, beside ? depth - 1 : depth));
+                    }
                 yield return entry;
             }
         }
+
+        // The objects of a scene's or prefab's array or list of objects ("Namespace.Type.field" -> their names), from the player's data.
+        static string[] ListedObjects(string key, Type element) =>
+            (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)) && TableKeys.TryGetValue(key, out var names) ? names : new string[0];
 
         static bool IsPrefabField(string name) => System.Text.RegularExpressions.Regex.IsMatch(name, "Pr[ae]f(ab)?s?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
@@ -205,6 +225,9 @@ namespace UnityEngine
                     var found = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
                     if (found != null) return found;
                 }
+                // The scene has one object of a name under a parent: a second field naming it refers to the same object.
+                var named = type == typeof(GameObject) ? owner.children.FirstOrDefault(c => c.gameObject.blank && !c.gameObject.destroyed && c.gameObject.name == name) : null;
+                if (named != null) return named.gameObject;
                 var go = new GameObject(name);
                 go.placeholderDepth = depth + 1;
                 go.blank = true;
@@ -214,6 +237,19 @@ namespace UnityEngine
                 return comp;
             }
             return MakeAsset(type, name);
+        }
+
+        // A blank object at a path under the owner, its parents blank objects too.
+        static Object MakeAt(Type type, string path, Transform owner, int depth)
+        {
+            var parts = path.Split('/');
+            foreach (var part in parts.Take(parts.Length - 1))
+            {
+                var parent = Make(typeof(GameObject), part, owner, depth++) as GameObject;
+                if (parent == null) return null;
+                owner = parent.transform;
+            }
+            return Make(type, parts[parts.Length - 1], owner, depth);
         }
 
         internal static Type ConcreteFor(Type t)
@@ -352,10 +388,11 @@ namespace UnityEngine
                 foreach (var item in (IList)v) { var x = CopyValue(item, et, map, nest + 1); nl.Add(ReferenceEquals(x, Keep) ? null : x); }
                 return nl;
             }
-            if (t.IsValueType) return v;
-            if (nest > 6 || !Serialized.IsSerializableType(t)) return Keep;
+            // A serializable struct is copied field by field too, so that its references to the original's objects go to the clone's.
+            if (t.IsValueType && !t.IsDefined(typeof(SerializableAttribute), false)) return v;
+            if (nest > 6 || !Serialized.IsSerializableType(t)) return t.IsValueType ? v : Keep;
             object copy;
-            try { copy = World.CreateComponentInstance(t); } catch { return v; }
+            try { copy = t.IsValueType ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t) : World.CreateComponentInstance(t); } catch { return v; }
             foreach (var f in Serialized.CloneFields(t)) { var x = CopyValue(f.GetValue(v), f.FieldType, map, nest + 1); if (!ReferenceEquals(x, Keep)) f.SetValue(copy, x); }
             return copy;
         }
