@@ -33,7 +33,7 @@ public class MissionRewardNode : Brasatia.Common.Element<Brasatia.Quest.QuestMis
 
 		if (rewardHolder != null)
 		{
-			rewardHolder.text = Brasatia.MasterData.GetObjectName(data.master.quest_id, data.master.object_type) + "×" + data.master.object_quantity;
+			rewardHolder.text = Brasatia.MasterData.GetObjectName(data.master.object_id, data.master.object_type) + "×" + data.master.object_quantity;
 		}
 		this.statusImage.sprite = data.isClear ? this.clearStatus : this.lockStatus;
 		this.statusImage.SetNativeSize();

@@ -63,7 +63,8 @@ namespace GameServer
 
         /// <summary>
         /// Every bundle that the client's AssetbundleID names for the seeded masters: its constants, its
-        /// per-character names for each character, and the backgrounds of each scenery (0, the default, too).
+        /// per-character names for each character, the backgrounds of each scenery (0, the default, too), the news banners
+        /// and the quest art of each event type.
         /// </summary>
         static IEnumerable<string> BundleNames(MasterData master)
         {
@@ -81,6 +82,7 @@ namespace GameServer
             foreach (var id in master.Scenery.Select(a => a.scenery_id).Append(0))
                 names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
+            foreach (var eventType in master.Event.Select(a => a.type)) names.Add(AssetbundleID.QUEST_EVENT(eventType));
             return names;
         }
 

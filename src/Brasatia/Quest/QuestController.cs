@@ -393,8 +393,8 @@ namespace Brasatia.Quest
         }
 
         /// <summary>
-        /// Waits until the data for the type has arrived; Main and Daily finish at once, Chara and
-        /// Event wait for a server reply.
+        /// Waits until the data for the type has arrived; Main, Daily and Chara with none held finish at
+        /// once, Chara and Event wait for a server reply.
         /// </summary>
         private IEnumerator QuestListUpdate(QuestType questType)
         {
@@ -416,8 +416,12 @@ namespace Brasatia.Quest
                 UpdateEnd = true;
             }
 
-            // 仏
-            if (questType == QuestType.Chara)
+            // 仏 (none held: nothing to wait for; AreaViewChange says so)
+            if (questType == QuestType.Chara && HotokeFocusMaster.GetCurrentHotokeID == 0)
+            {
+                UpdateEnd = true;
+            }
+            else if (questType == QuestType.Chara)
             {
 
                 // On a normal visit only the character top is shown; on retry the same quest

@@ -68,8 +68,8 @@ namespace Brasatia.Quest
 			}
 
 			if (eventImage != null) {
-				int eventID = EventMaster.GetCurrentEventId;
-				var spriteData = AssetBundleManager.LoadAsset<UnityEngine.U2D.SpriteAtlas>(AssetbundleID.QUEST_EVENT(eventID), string.Format("QuestEventType{0}", eventID));
+				int eventType = EventMaster.GetCurrentEventType;
+				var spriteData = AssetBundleManager.LoadAsset<UnityEngine.U2D.SpriteAtlas>(AssetbundleID.QUEST_EVENT(eventType), string.Format("QuestEventType{0}", eventType));
 				Sprite eventSprite = spriteData.GetSprite("event_banner_result");
 				if (eventSprite != null) {
 					eventImage.sprite = eventSprite;
