@@ -92,7 +92,7 @@ namespace UnityEngine
 
     public static class Placeholders
     {
-        internal const int MaxDepth = 5;
+        internal const int MaxDepth = 6;
         internal const int BlankArtCount = 16;
         // Serialized fields that the scenes and prefabs leave empty ("Namespace.Type.field"), from the player's data.
         public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
@@ -114,7 +114,8 @@ namespace UnityEngine
             {
                 var ft = f.FieldType;
                 var key = f.DeclaringType.FullName + "." + f.Name;
-                if (LeftEmpty.Contains(key)) continue;
+                // Left empty by the type that declares the field, or by the component's own type (a list without sorting).
+                if (LeftEmpty.Contains(key) || LeftEmpty.Contains(type.FullName + "." + f.Name)) continue;
                 // A plain field's value; for a field of an object, the object's place under its owner ("panel/name").
                 var isGiven = FieldValues.TryGetValue(key, out var given);
                 if (isGiven && !typeof(Object).IsAssignableFrom(ft))
