@@ -33,6 +33,14 @@ namespace GameServer
             area_id == quest.area_id && event_id == quest.event_id && hotoke_id == quest.hotoke_id && grade == quest.grade && quest_id == quest.quest_id;
     }
 
+    /// <summary>The points the user holds in an event (a point event's).</summary>
+    [Serializable]
+    public class EventPointRecord
+    {
+        public int event_id;
+        public int point;
+    }
+
     public partial class UserRecord
     {
         /// <summary>The user's parties, as /party/ and /quest/ answer them.</summary>
@@ -43,6 +51,8 @@ namespace GameServer
         public ResponseQuestLatest quest_latest = new ResponseQuestLatest();
         /// <summary>The event quest last sallied.</summary>
         public ResponseEventLatest event_latest = new ResponseEventLatest();
+        /// <summary>The points held in each event.</summary>
+        public List<EventPointRecord> event_point = new List<EventPointRecord>();
     }
 
     public partial class Server
@@ -95,6 +105,7 @@ namespace GameServer
             {
                 var user = SignedIn(call);
                 if (user == null) return null;
+                // Each held event's grades list the quests reached, the first quest of a grade reached from the start.
                 return new ResponseEvent
                 {
                     events = Master.Event.Where(Held).Select(a => new ResponseEventEvents
@@ -108,6 +119,7 @@ namespace GameServer
                                 .Where(q => q.record != null || q.first)
                                 .Select(q => new ResponseEventEventsGradesQuest { quest_id = q.quest.quest_id, route_num = q.record?.route_num ?? 0 }).ToList(),
                         }).ToList(),
+                        point = user.event_point.FirstOrDefault(p => p.event_id == a.event_id)?.point ?? 0,
                     }).ToList(),
                     latest = user.event_latest,
                     party = user.party,

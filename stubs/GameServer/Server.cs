@@ -27,12 +27,12 @@ namespace GameServer
         public string BaseUrl => "http://127.0.0.1:" + Port;
         public State State { get; }
 
-        public Server(int port, string seedPath = null)
+        public Server(int port, string seedPath = null, string masterPath = null)
         {
             Port = port;
             State = State.Load(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
             RegisterRoutes();
-            BuildStaticFiles(Path.Combine(AppContext.BaseDirectory, "master.json"));
+            BuildStaticFiles(masterPath ?? Path.Combine(AppContext.BaseDirectory, "master.json"));
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();

@@ -15,13 +15,14 @@ namespace Game.Tests
         public GameServer.Server Server { get; }
         public string DataDir { get; } = Directory.CreateTempSubdirectory("game-test-").FullName;
 
-        public Harness()
+        /// <param name="masterPath">The server's masters, when not the seeded ones.</param>
+        public Harness(string masterPath = null)
         {
             var probe = new TcpListener(IPAddress.Loopback, 0);
             probe.Start();
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
-            Server = new GameServer.Server(port);
+            Server = new GameServer.Server(port, masterPath: masterPath);
         }
 
         /// <summary>Runs the player with these commands (one a line) and returns what it printed.</summary>

@@ -1,4 +1,7 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -10,11 +13,27 @@ namespace Game.Tests
         // The first area's quest list, its selected quest (the last one reached) and that quest's detail.
         const string ToDetail = ToQuest + "tap areaNodeListView/selectButton; wait 30; tap mainQuestList/selectButton; wait 30; ";
 
+        /// <summary>The seeded masters, with the hotoke quest and the point event held now (and the floor event not).</summary>
+        static Harness HarnessHoldingTheHotokeQuestAndThePointEvent()
+        {
+            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
+            void Hold(JsonNode row) => (row["start_at"], row["end_at"]) = ("2020-01-01 00:00:00", "2099-12-31 23:59:59");
+            foreach (var row in master["Event"].AsArray())
+                if ((int)row["event_id"] == 901) row["end_at"] = "2021-01-01 00:00:00";
+                else if ((int)row["event_id"] == 902) Hold(row);
+            foreach (var row in master["HotokeFocus"].AsArray().Where(a => (int)a["serial_id"] == 901)) Hold(row);
+            var path = Path.GetTempFileName();
+            File.WriteAllText(path, master.ToJsonString());
+            try { return new Harness(path); }
+            finally { File.Delete(path); }
+        }
+
         [Fact]
         public void MapListsTheSeededAreasQuestsAndMissions()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToQuest + "dump; tap areaNodeListView/selectButton; wait 30; tap mainQuestList/missionButton; wait 30; dump", debugBuild: true);
+            var output = harness.Play(ToQuest + "dump; tap areaNodeListView/selectButton; wait 30; tap mainQuestList/missionButton; wait 30; dump; tap closeButton; wait 10; "
+                + "tap _flowerButton; wait 200; scene", debugBuild: true);
             Assert.Contains("questName [Text \"第一戦場 迷いの森\"]", output);
             // The second area is not reached yet.
             Assert.Contains("elmentPref(Clone) [Button disabled]\n        contens\n        BG\n        questName [Text \"第二戦場 荒れ寺\"]", output);
@@ -28,6 +47,8 @@ namespace Game.Tests
             Assert.Contains("missionTitle [Text \"全員生存で勝利する\"]", output);
             Assert.Contains("rewardHolder [Text \"宝珠×20\"]", output);
             Assert.Contains("rewardHolder [Text \"檜×1\"]", output);
+            // The header's flower leads back to Home.
+            Assert.Contains("> scene Home", output);
         }
 
         [Fact]
@@ -71,7 +92,7 @@ namespace Game.Tests
         {
             using var harness = new Harness();
             var today = "日月火水木金土"[(int)DateTime.Now.DayOfWeek] + "曜の鍛錬";
-            var output = harness.Play(ToQuest + "tap questTypeSelectTab/dailyQuestList; wait 30; dump; tap dailyQuestList/selectButton; wait 30; tap sallyButton; wait 60; scene", debugBuild: true);
+            var output = harness.Play(ToQuest + "tap QuestTypeSelectTab/dailyQuestList; wait 30; dump; tap dailyQuestList/selectButton; wait 30; tap sallyButton; wait 60; scene", debugBuild: true);
             Assert.Contains("questName [Text \"" + today + "\"]\n        selectFrame\n        elementSymbolImage\n        pollution [Text \"20\"]\n        routeNum [Text \"0/1\"]", output);
             Assert.Contains("> scene Battle", output);
             Assert.Equal(901 + (int)DateTime.Now.DayOfWeek, harness.Server.State.FindUser("100000").quest_resume.common.area_id);
@@ -81,11 +102,13 @@ namespace Game.Tests
         public void TheOpenEventsFirstFloorSallies()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToQuest + "tap Banner(Clone); wait 30; dump; tap TopView(Clone)/view/selectButton; wait 30; tap sallyButton; wait 60; scene", debugBuild: true);
+            var output = harness.Play(ToQuest + "tap Banner(Clone); wait 30; tap rewardButton; wait 30; dump; tap TopView(Clone)/view/selectButton; wait 30; tap sallyButton; wait 60; scene", debugBuild: true);
             Assert.Contains("eventName [Text \"百八階の塔\"]", output);
             Assert.Contains("maxLevel [Text \"1/3\"]", output);
             Assert.Contains("questName [Text \"塔 1階\"]", output);
             Assert.Contains("itemName [Text \"宝珠 × 40\"]", output);
+            // The clear rewards by floor.
+            Assert.Contains("itemName [Text \"宝珠×60\"]\n            questName [Text \"3階    塔 3階\"]", output);
             Assert.Contains("> scene Battle", output);
             var common = harness.Server.State.FindUser("100000").quest_resume.common;
             Assert.Equal((901, 1, 1), (common.event_id, common.grade, common.quest_id));
@@ -95,13 +118,43 @@ namespace Game.Tests
         public void HotokeQuestTabWithNoneHeldSaysSoAndStaysOnQuest()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToQuest + "tap questTypeSelectTab/hotokeQuestTopViewHolder; wait 30; dump; tap confirmButton; wait 30; scene; dump", debugBuild: true);
+            var output = harness.Play(ToQuest + "tap QuestTypeSelectTab/chara; wait 30; dump; tap confirmButton; wait 30; scene; dump", debugBuild: true);
             Assert.Contains("messageText [Text \"仏クエストは開催されていません\"]", output);
             Assert.Contains("> scene Quest", output);
             // Back on the area map, without the hotoke-quest tab.
             var after = output.Substring(output.LastIndexOf("> scene Quest"));
-            Assert.Contains("questTypeSelectTab\n      dailyQuestList [Button]\n    ", after);
+            Assert.Contains("QuestTypeSelectTab\n      dailyQuestList [Button]\n    ", after);
             Assert.Contains("questName [Text \"第一戦場 迷いの森\"]", after);
+        }
+
+        [Fact]
+        public void AHeldHotokeQuestShowsItsMissionsAndSallies()
+        {
+            using var harness = HarnessHoldingTheHotokeQuestAndThePointEvent();
+            var output = harness.Play(ToQuest + "tap QuestTypeSelectTab/chara; wait 30; tap missionButton; wait 30; dump; tap closeButton; wait 10; "
+                + "tap hotokeQuestView(Clone)/view/selectButton; wait 30; tap sallyButton; wait 60; scene", debugBuild: true);
+            Assert.Contains("targetHotokeName [Text \"釈迦如来\"]", output);
+            Assert.Contains("limitDate [Text \"2099-12-31 23:59:59 まで\"]", output);
+            Assert.Contains("questName [Text \"物資調達\"]", output);
+            Assert.Contains("missionTitle [Text \"全員生存で勝利する\"]", output);
+            Assert.Contains("> scene Battle", output);
+            var common = harness.Server.State.FindUser("100000").quest_resume.common;
+            Assert.Equal((1, 1, 1), (common.hotoke_id, common.quest_id, common.battle.member.player.Count));
+        }
+
+        [Fact]
+        public void AHeldPointEventShowsThePointsAndTheirRewardsAndSallies()
+        {
+            using var harness = HarnessHoldingTheHotokeQuestAndThePointEvent();
+            var output = harness.Play(ToQuest + "tap Banner(Clone); wait 30; tap rewardButton; wait 30; dump; tap TopView(Clone)/view/selectButton; wait 30; tap sallyButton; wait 60; scene", debugBuild: true);
+            Assert.Contains("itemName [Text \"祓い札\"]\n          itemNum [Text \"150\"]", output);
+            Assert.Contains("questName [Text \"穢れ祓い 上級\"]", output);
+            // The rewards not reached yet come first; the one reached (100 points) is marked.
+            Assert.Contains("itemName [Text \"檜\"]\n            requiredItemNum [Text \"500\"]", output);
+            Assert.Contains("requiredItemNum [Text \"100\"]\n            itemNum [Text \"1\"]\n            itemNumUnit [Text \"個\"]\n            pointItemIcon\n            clearMark", output);
+            Assert.Contains("> scene Battle", output);
+            var common = harness.Server.State.FindUser("100000").quest_resume.common;
+            Assert.Equal((902, 1, 1), (common.event_id, common.grade, common.quest_id));
         }
     }
 }
