@@ -64,7 +64,7 @@ namespace GameServer
         /// <summary>
         /// Every bundle that the client's AssetbundleID names for the seeded masters: its constants, its
         /// per-character names and still for each character, the backgrounds of each scenery (0, the default, too),
-        /// and the still of each equip.
+        /// the news banners, the still of each equip and the quest art of each event type.
         /// </summary>
         static IEnumerable<string> BundleNames(MasterData master)
         {
@@ -86,6 +86,7 @@ namespace GameServer
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
             names.UnionWith(GachaBundleNames(master));
             foreach (var equip in master.Equip) names.Add(Brasatia.Helper.Jintsu.GetStillAssetBundleID(equip.hotoke_id, equip.equip_id, (EquipRarity)equip.rarity));
+            foreach (var eventType in master.Event.Select(a => a.type)) names.Add(AssetbundleID.QUEST_EVENT(eventType));
             return names;
         }
 

@@ -120,16 +120,17 @@ namespace UnityEngine
             {
                 var ft = f.FieldType;
                 var key = f.DeclaringType.FullName + "." + f.Name;
-                if (LeftEmpty.Contains(key)) continue;
+                // Left empty by the type that declares the field, or by the component's own type (a list without sorting).
+                if (LeftEmpty.Contains(key) || LeftEmpty.Contains(type.FullName + "." + f.Name)) continue;
                 // What the player's data gives this object's field: for the object made for a field (holder), under
                 // "holder.field" first, as each prefab gives its own (a tab controller its tabs), else under the field.
+                // For a field of an object, the object's place from its owner ("panel/name", "../name").
                 string given = null;
                 if (holder == null || !FieldValues.TryGetValue(holder + "." + f.Name, out given)) Given(key, owner, out given);
                 var isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
-                if (given != null && !ft.IsArray && !isList)
+                if (given != null && !ft.IsArray && !isList && !typeof(Object).IsAssignableFrom(ft))
                 {
-                    if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(target, Relative(owner, given, ft));
-                    else f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
+                    f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
                     continue;
                 }
                 object value = f.GetValue(target);
@@ -160,6 +161,7 @@ namespace UnityEngine
                         : et.IsPrimitive || et == typeof(string) ? given.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(a => Convert.ChangeType(a, et))
                         : CountedEntries(et, int.Parse(given), owner, depth);
                     if (list.Count == 0) foreach (var entry in entries) list.Add(entry);
+                    if (list.Count == 0) foreach (var name in ListedObjects(key, et)) list.Add(Make(et, name, owner, depth));
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
@@ -167,7 +169,8 @@ namespace UnityEngine
                     if (value is Object o && !o.destroyed) continue;
                     // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene.
                     var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                        ? SharedPrefab(key, ft, f.Name) : Make(ft, f.Name, owner, depth, key);
+                        ? SharedPrefab(key, ft, f.Name)
+                        : given == null ? Make(ft, f.Name, owner, depth, key) : Relative(owner, given, ft) ?? (given.StartsWith("..") ? null : MakeAt(ft, given, owner, depth));
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
@@ -216,26 +219,34 @@ namespace UnityEngine
             return type == typeof(GameObject) ? t.gameObject : typeof(Transform).IsAssignableFrom(type) ? t : t.GetComponent(type);
         }
 
-        // A serialized table of pairs keyed by an enum (the first field) gets one pair for each enum value,
-        // its other fields blank objects named after the key. A table of pairs of objects (the first field an
-        // object) gets one pair for each name that the player's data lists, its objects named so.
+        // A serialized table of pairs (classes or structs) keyed by an enum (the first field) gets one pair for each
+        // enum value, its other fields blank objects named after the key. Other keys are the player's data, by the
+        // table's type and the name of its object ("Type.object"), else by its type. A table of objects alone (a tab
+        // list) has its listed keys as the names of each entry's objects: its components (the tab) on the table's object,
+        // its other objects (the contents that the tab shows) beside it.
         static IEnumerable<object> KeyedEntries(Type table, Type e, Transform owner, int depth, int nest)
         {
             if (!(Serialized.IsPlainClass(e) || Serialized.IsPlainStruct(e)) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
             var fields = Serialized.Fields(e);
             if (fields.Length < 2) yield break;
             var keyType = fields[0].FieldType;
-            var named = typeof(Object).IsAssignableFrom(keyType);
+            var objectsOnly = typeof(Object).IsAssignableFrom(keyType);
+            string[] listed = null;
+            var isListed = owner != null && TableKeys.TryGetValue(table.FullName + "." + owner.gameObject.name, out listed) || TableKeys.TryGetValue(table.FullName, out listed);
             IEnumerable keys = keyType.IsEnum ? Enum.GetValues(keyType)
-                : TableKeys.TryGetValue(table.FullName, out var listed) ? listed.Select(k => named ? k : Convert.ChangeType(k, keyType)) : null;
+                : !isListed ? null : objectsOnly ? listed : listed.Select(k => Convert.ChangeType(k, keyType));
             if (keys == null) yield break;
             foreach (var key in keys)
             {
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
-                if (!named) fields[0].SetValue(entry, key);
-                foreach (var f in named ? fields : fields.Skip(1))
+                if (!objectsOnly) fields[0].SetValue(entry, key);
+                foreach (var f in fields.Skip(objectsOnly ? 0 : 1))
                 {
-                    if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
+                    if (typeof(Object).IsAssignableFrom(f.FieldType))
+                    {
+                        var beside = objectsOnly && f.FieldType == typeof(GameObject) && owner?.parentRef != null;
+                        f.SetValue(entry, Make(f.FieldType, key.ToString(), beside ? owner.parentRef : owner, beside ? depth - 1 : depth));
+                    }
                     // A plain serializable value is never null in Unity: made and filled, its objects under one named after the key.
                     else if (Serialized.IsPlainClass(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null && Make(typeof(GameObject), key.ToString(), owner, depth) is GameObject holder)
                     {
@@ -284,6 +295,10 @@ namespace UnityEngine
             }
         }
 
+        // The objects of a scene's or prefab's array or list of objects ("Namespace.Type.field" -> their names), from the player's data.
+        static string[] ListedObjects(string key, Type element) =>
+            (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)) && TableKeys.TryGetValue(key, out var names) ? names : new string[0];
+
         static bool IsPrefabField(string name) => System.Text.RegularExpressions.Regex.IsMatch(name, "Pr[ae]f(ab)?s?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
         // A blank object for a field or a load: a child GameObject for components, a blank asset otherwise.
@@ -304,6 +319,9 @@ namespace UnityEngine
                     var found = t.gameObject.components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
                     if (found != null) return found;
                 }
+                // The scene has one object of a name under a parent: a second field naming it refers to the same object.
+                var named = type == typeof(GameObject) ? owner.children.FirstOrDefault(c => c.gameObject.blank && !c.gameObject.destroyed && c.gameObject.name == name) : null;
+                if (named != null) return named.gameObject;
                 var go = new GameObject(name);
                 go.placeholderDepth = depth + 1;
                 go.blank = true;
@@ -314,6 +332,19 @@ namespace UnityEngine
                 return comp;
             }
             return MakeAsset(type, name);
+        }
+
+        // A blank object at a path under the owner, its parents blank objects too.
+        static Object MakeAt(Type type, string path, Transform owner, int depth)
+        {
+            var parts = path.Split('/');
+            foreach (var part in parts.Take(parts.Length - 1))
+            {
+                var parent = Make(typeof(GameObject), part, owner, depth++) as GameObject;
+                if (parent == null) return null;
+                owner = parent.transform;
+            }
+            return Make(type, parts[parts.Length - 1], owner, depth);
         }
 
         internal static Type ConcreteFor(Type t)
@@ -471,7 +502,7 @@ namespace UnityEngine
             if (t.IsValueType && (nest > 6 || !Serialized.IsSerializableType(t))) return v;
             if (nest > 6 || !Serialized.IsSerializableType(t)) return Keep;
             object copy;
-            try { copy = World.CreateComponentInstance(t); } catch { return v; }
+            try { copy = t.IsValueType ? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t) : World.CreateComponentInstance(t); } catch { return v; }
             foreach (var f in Serialized.CloneFields(t)) { var x = CopyValue(f.GetValue(v), f.FieldType, map, nest + 1); if (!ReferenceEquals(x, Keep)) f.SetValue(copy, x); }
             return copy;
         }
