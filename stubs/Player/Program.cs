@@ -55,6 +55,9 @@ namespace Player
             // ...and the values they give plain fields: "Namespace.Type.field value".
             foreach (var value in File.ReadAllLines(Path.Combine(Application.dataPath, "FieldValues.txt")).Select(a => a.Split(' ', 2)).Where(a => a.Length == 2))
                 Placeholders.FieldValues[value[0]] = value[1].Trim();
+            // ...and the component types they hold as prefabs of their own (nested prefabs).
+            foreach (var type in File.ReadAllLines(Path.Combine(Application.dataPath, "NestedPrefabs.txt")).Where(a => a.Trim().Length > 0))
+                Placeholders.NestedPrefabs.Add(type.Trim());
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Start();
             string line;

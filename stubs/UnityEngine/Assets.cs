@@ -316,9 +316,17 @@ namespace UnityEngine
         public static Object Load(string path) => LoadBlank(path, typeof(Object), ResourceFile);
         public static T Load<T>(string path) where T : Object => (T)LoadBlank(path, typeof(T), ResourceFile);
         public static Object Load(string path, Type systemTypeInstance) => LoadBlank(path, systemTypeInstance, ResourceFile);
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
-        public static Object[] LoadAll(string path) => new Object[0];
-        public static Object[] LoadAll(string path, Type systemTypeInstance) => new Object[0];
+        public static T[] LoadAll<T>(string path) where T : Object => LoadAll(path, typeof(T)).Cast<T>().ToArray();
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Object));
+        // The assets in a folder of the player's Resources (engine data): each file a blank asset of its name.
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            var folder = Path.Combine(Application.dataPath, "Resources", path ?? "");
+            if (!Directory.Exists(folder)) return new Object[0];
+            return Directory.GetFiles(folder).OrderBy(a => a, StringComparer.Ordinal)
+                .Select(a => LoadBlank(Path.Combine(path ?? "", Path.GetFileNameWithoutExtension(a)), systemTypeInstance, ResourceFile))
+                .Where(a => a != null).ToArray();
+        }
         public static ResourceRequest LoadAsync(string path) => LoadAsync(path, typeof(Object));
         public static ResourceRequest LoadAsync<T>(string path) where T : Object => LoadAsync(path, typeof(T));
         public static ResourceRequest LoadAsync(string path, Type type)

@@ -108,6 +108,8 @@ namespace UnityEngine
         internal bool isAsset;
         // A blank placeholder (a prefab, a scene object, or a clone of one) carries whatever component is asked of it.
         internal bool blank;
+        // The object whose field made this blank prefab.
+        internal Transform placeholderOrigin;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }

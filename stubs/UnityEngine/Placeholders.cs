@@ -96,14 +96,22 @@ namespace UnityEngine
         internal const int BlankArtCount = 16;
         // Serialized fields that the scenes and prefabs leave empty ("Namespace.Type.field"), from the player's data.
         public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
-        // The keys of serialized tables that are not keyed by an enum ("Namespace.Type" -> keys), from the player's data.
+        // The keys of serialized tables that are not keyed by an enum ("Namespace.Type" -> keys), and the names of the objects
+        // of a field's array or list of scene objects ("Namespace.Type.field" -> names), from the player's data.
         public static readonly Dictionary<string, string[]> TableKeys = new Dictionary<string, string[]>();
-        // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data.
+        // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data;
+        // for a field holding an object of the scene, the path from its holder to that object ("../name" beside the holder).
         public static readonly Dictionary<string, string> FieldValues = new Dictionary<string, string>();
+        // The component types that scenes and prefabs hold as prefabs of their own (nested prefabs), from the player's data:
+        // a blank one's depth counts from it, as a prefab root's does.
+        public static readonly HashSet<string> NestedPrefabs = new HashSet<string>();
 
         // Gives every null serialized field of a component what a prefab or scene would have given it.
         internal static void Fill(Component c, int depth)
         {
+            // A nested prefab's blank tree counts its depth from its own root, unless it would hold itself again.
+            if (NestedPrefabs.Contains(c.GetType().FullName) && !Holds(c.transform.parentRef ?? c.gameObject.placeholderOrigin, c.GetType()))
+                c.gameObject.placeholderDepth = depth = 0;
             try { FillObject(c, c.GetType(), c.transform, depth, 0); }
             catch (Exception e) { Debug.LogWarning("placeholder fill failed for " + c.GetType().Name + ": " + e.Message); }
         }
@@ -115,7 +123,7 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 var key = f.DeclaringType.FullName + "." + f.Name;
                 if (LeftEmpty.Contains(key)) continue;
-                if (FieldValues.TryGetValue(key, out var given))
+                if (TryGet(FieldValues, key, owner, out var given) && !typeof(Object).IsAssignableFrom(ft))
                 {
                     f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
                     continue;
@@ -129,8 +137,9 @@ namespace UnityEngine
                     if (value == null || ((Array)value).Length == 0)
                     {
                         var isArt = typeof(Object).IsAssignableFrom(et) && et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
-                        var array = Array.CreateInstance(et, isArt ? BlankArtCount : 0);
-                        for (int i = 0; i < array.Length; i++) array.SetValue(MakeAsset(et, f.Name + "_" + i), i);
+                        var objects = SceneObjects(key, et, owner, depth);
+                        var array = Array.CreateInstance(et, objects?.Count ?? (isArt ? BlankArtCount : 0));
+                        for (int i = 0; i < array.Length; i++) array.SetValue(objects != null ? objects[i] : MakeAsset(et, f.Name + "_" + i), i);
                         f.SetValue(target, array);
                     }
                     continue;
@@ -139,15 +148,18 @@ namespace UnityEngine
                 {
                     if (value == null) f.SetValue(target, value = Activator.CreateInstance(ft));
                     var list = (IList)value;
-                    if (list.Count == 0) foreach (var entry in KeyedEntries(type, ft.GetGenericArguments()[0], owner, depth, nest)) list.Add(entry);
+                    var et = ft.GetGenericArguments()[0];
+                    if (list.Count == 0) foreach (var entry in SceneObjects(key, et, owner, depth) ?? KeyedEntries(type, et, owner, depth, nest)) list.Add(entry);
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (value is Object o && !o.destroyed) continue;
-                    // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene.
+                    // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene;
+                    // the player's data may name where in the scene a field's object is, by a path from its holder.
                     var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                        ? MakeAsset(ft, f.Name, depth + 1) : Make(ft, f.Name, owner, depth);
+                        ? MakeAsset(ft, f.Name, depth + 1, owner)
+                        : given != null && owner != null ? At(owner, given, ft, depth) : Make(ft, f.Name, owner, depth);
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
@@ -168,21 +180,85 @@ namespace UnityEngine
         // its other fields blank objects named after the key.
         static IEnumerable<object> KeyedEntries(Type table, Type e, Transform owner, int depth, int nest)
         {
-            if (!Serialized.IsPlainClass(e) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
+            if (!(Serialized.IsPlainClass(e) || e.IsValueType && !e.IsPrimitive && !e.IsEnum) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
             var fields = Serialized.Fields(e);
             if (fields.Length < 2) yield break;
             var keyType = fields[0].FieldType;
+            // A table of objects only has no key: the player's data names its entries, and their objects after them.
+            var named = typeof(Object).IsAssignableFrom(keyType);
             IEnumerable keys = keyType.IsEnum ? Enum.GetValues(keyType)
-                : TableKeys.TryGetValue(table.FullName, out var listed) ? listed.Select(k => Convert.ChangeType(k, keyType)) : null;
+                : TryGet(TableKeys, table.FullName, owner, out var listed) ? listed.Select(k => named ? k : Convert.ChangeType(k, keyType)) : null;
             if (keys == null) yield break;
             foreach (var key in keys)
             {
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
-                fields[0].SetValue(entry, key);
-                foreach (var f in fields.Skip(1))
+                if (!named) fields[0].SetValue(entry, key);
+                foreach (var f in named ? fields : fields.Skip(1))
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
                 yield return entry;
             }
+        }
+
+        // The object of the scene at a path from the holder ("../name" beside it, "child/name" inside it), made blank where missing.
+        static Object At(Transform owner, string path, Type type, int depth)
+        {
+            var t = owner;
+            foreach (var part in path.Split('/'))
+            {
+                if (part == "..") { t = t.parentRef ?? t; continue; }
+                var child = t.children.FirstOrDefault(c => !c.gameObject.destroyed && c.gameObject.name == part);
+                if (child == null)
+                {
+                    var go = new GameObject(part) { blank = true, placeholderDepth = depth + 1 };
+                    go.transform.SetParent(t, false);
+                    child = go.transform;
+                }
+                t = child;
+            }
+            if (type == typeof(GameObject)) return t.gameObject;
+            return typeof(Transform).IsAssignableFrom(type) ? t : t.gameObject.GetComponent(type) ?? t.gameObject.AddComponent(type);
+        }
+
+        // A field's array or list of objects of the scene: one blank object for each name that the player's data gives it.
+        static List<object> SceneObjects(string key, Type e, Transform owner, int depth)
+        {
+            if (!(e == typeof(GameObject) || typeof(Component).IsAssignableFrom(e)) || !TryGet(TableKeys, key, owner, out var names)) return null;
+            return names.Select(name => (object)Make(e, name, owner, depth)).ToList();
+        }
+
+        // A line of the player's data may hold only for the objects at a path, as `tap` names them ("path/to/object:key");
+        // the longest path that ends at the owner wins over a shorter one and over the plain key.
+        static bool TryGet<T>(Dictionary<string, T> table, string key, Transform owner, out T value)
+        {
+            if (ScopedKeys(table).Contains(key))
+            {
+                var found = false;
+                value = default;
+                string path = null;
+                for (var t = owner; t != null; t = t.parentRef)
+                {
+                    path = path == null ? t.gameObject.name : t.gameObject.name + "/" + path;
+                    if (table.TryGetValue(path + ":" + key, out var scoped)) { value = scoped; found = true; }
+                }
+                if (found) return true;
+            }
+            return table.TryGetValue(key, out value);
+        }
+
+        static readonly Dictionary<object, (int count, HashSet<string> keys)> scopedKeys = new Dictionary<object, (int, HashSet<string>)>();
+        static HashSet<string> ScopedKeys<T>(Dictionary<string, T> table)
+        {
+            if (!scopedKeys.TryGetValue(table, out var known) || known.count != table.Count)
+                scopedKeys[table] = known = (table.Count, new HashSet<string>(table.Keys.Where(k => k.Contains(':')).Select(k => k.Substring(k.LastIndexOf(':') + 1))));
+            return known.keys;
+        }
+
+        // Whether the owner or the objects above it (through the objects whose fields made blank prefabs) carry a component of this type.
+        static bool Holds(Transform owner, Type type)
+        {
+            for (var t = owner; t != null; t = t.parentRef ?? t.gameObject.placeholderOrigin)
+                if (t.gameObject.components.Any(c => !c.destroyed && c.GetType() == type)) return true;
+            return false;
         }
 
         static bool IsPrefabField(string name) => System.Text.RegularExpressions.Regex.IsMatch(name, "Pr[ae]f(ab)?s?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
@@ -192,7 +268,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                if (depth >= MaxDepth || owner == null) return null;
+                if (depth >= MaxDepth && !NestedPrefabs.Contains(type.FullName) || owner == null) return null;
                 if (type != typeof(GameObject) && (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters))
                 {
                     var concrete = ConcreteFor(type);
@@ -226,17 +302,17 @@ namespace UnityEngine
             return null;
         }
 
-        internal static Object MakeAsset(Type type, string name, int depth = 0)
+        internal static Object MakeAsset(Type type, string name, int depth = 0, Transform origin = null)
         {
-            if (depth >= MaxDepth && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) return null;
+            if (depth >= MaxDepth && !NestedPrefabs.Contains(type.FullName) && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) return null;
             if (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters)
             {
                 if (type == typeof(Object)) type = typeof(GameObject);
                 else if (type == typeof(Texture)) type = typeof(Texture2D);
                 else return null;
             }
-            if (type == typeof(GameObject)) return PrefabRoot(name, depth);
-            if (typeof(Component).IsAssignableFrom(type)) { var g = PrefabRoot(name, depth); return typeof(Transform).IsAssignableFrom(type) ? g.transform : g.AddComponent(type); }
+            if (type == typeof(GameObject)) return PrefabRoot(name, depth, origin);
+            if (typeof(Component).IsAssignableFrom(type)) { var g = PrefabRoot(name, depth, origin); return typeof(Transform).IsAssignableFrom(type) ? g.transform : g.AddComponent(type); }
             Object o;
             if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
             else if (type == typeof(Sprite)) o = Sprite.Create(new Texture2D(4, 4) { name = name }, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
@@ -246,9 +322,9 @@ namespace UnityEngine
         }
 
         // Prefabs kept by Resources.Load and the like: blank, inactive roots that are never part of a scene's life.
-        internal static GameObject PrefabRoot(string name, int depth = 0)
+        internal static GameObject PrefabRoot(string name, int depth = 0, Transform origin = null)
         {
-            var g = new GameObject(name) { placeholderDepth = depth };
+            var g = new GameObject(name) { placeholderDepth = depth, placeholderOrigin = origin };
             g.isAsset = true;
             g.blank = true;
             g.activeInHierarchyCache = false;
@@ -352,7 +428,12 @@ namespace UnityEngine
                 foreach (var item in (IList)v) { var x = CopyValue(item, et, map, nest + 1); nl.Add(ReferenceEquals(x, Keep) ? null : x); }
                 return nl;
             }
-            if (t.IsValueType) return v;
+            if (t.IsValueType)
+            {
+                // A struct of the game's (a boxed copy here) refers to the copy's objects where it referred to the original's.
+                if (nest <= 6) foreach (var f in Serialized.CloneFields(t)) { var x = CopyValue(f.GetValue(v), f.FieldType, map, nest + 1); if (!ReferenceEquals(x, Keep)) f.SetValue(v, x); }
+                return v;
+            }
             if (nest > 6 || !Serialized.IsSerializableType(t)) return Keep;
             object copy;
             try { copy = World.CreateComponentInstance(t); } catch { return v; }
