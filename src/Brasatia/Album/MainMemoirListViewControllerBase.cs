@@ -45,6 +45,8 @@ namespace Brasatia.Album
             this.list = list;
 			this.albumList = albumList;
             var temp = list;
+            // The groups skipped as empty take no icon, so the icons are counted apart from the groups.
+            var iconIndex = 0;
             for (var i = 0; i < temp.Count; i++)
             {
                 var dataList = temp[i];
@@ -56,35 +58,35 @@ namespace Brasatia.Album
 				}
 				//一覧の数がボタンの数が満たなかったら生成し押下時のイベントをセットする
 				int id = i;
-				// Icons are created only when the buffer is shorter than the list. Existing ones
-				// are reused so list indices and icon indices stay matched.
-				if (i + 1 > listView.iconBuffer.Count)
+				// Icons are created only when the buffer is shorter than the groups shown. Existing ones
+				// are reused.
+				if (iconIndex + 1 > listView.iconBuffer.Count)
                 {
                     listView.iconBuffer.Add(Instantiate(listView.iconPref, listView.iconHolder.transform));
-                    var icon = listView.iconBuffer[i];
+                    var icon = listView.iconBuffer[iconIndex];
 
                     //一覧のボタンが押下された時
-					listView.iconBuffer[i].GetComponent<Button>().onClick.AddListener(
+					listView.iconBuffer[iconIndex].GetComponent<Button>().onClick.AddListener(
 						() =>
 						{
 							//押下された思い出に紐づく思い出を表示
                             SelectList(dataList, albumList, id);
 						}
 					);
-					listView.iconBuffer[i].GetComponent<Button>().SetPlaySE(SeId.ID_00001_CONFIRM);
+					listView.iconBuffer[iconIndex].GetComponent<Button>().SetPlaySE(SeId.ID_00001_CONFIRM);
                 }
                 //満たしていたらイベントを再セットする
                 else
                 {
 					// Old listeners are removed first. Otherwise one click would fire SelectList
 					// for every earlier update's captured dataList.
-					var button = listView.iconBuffer[i].GetComponent<Button>();
+					var button = listView.iconBuffer[iconIndex].GetComponent<Button>();
 					if (button != null)
 					{
 						button.GetComponent<Button>().onClick.RemoveAllListeners();
 					}
 					var icon = list[i];
-					listView.iconBuffer[i].GetComponent<Button>().onClick.AddListener(
+					listView.iconBuffer[iconIndex].GetComponent<Button>().onClick.AddListener(
                         () =>
                         {
 							//押下された思い出に紐づく思い出を表示
@@ -109,7 +111,7 @@ namespace Brasatia.Album
 				var view = count == 0 ? false : true;
 
                 //項目をロードする
-                listView.iconBuffer[i].Load(dataList, view, i);
+                listView.iconBuffer[iconIndex++].Load(dataList, view, i);
             }
             
             if (listView.numText)
@@ -121,11 +123,11 @@ namespace Brasatia.Album
 
 
             //余剰分があったらクリアする
-            if (listView.iconBuffer.Count > temp.Count)
+            if (listView.iconBuffer.Count > iconIndex)
             {
                 // Icons past the current list length are cleared, not destroyed, so a later,
                 // longer list can reuse them.
-                for (int i = listView.iconBuffer.Count, n = temp.Count; n < i; n++)
+                for (int i = listView.iconBuffer.Count, n = iconIndex; n < i; n++)
                 {
                     listView.iconBuffer[n].Clear();
                 }

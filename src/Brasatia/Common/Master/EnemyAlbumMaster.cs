@@ -40,5 +40,9 @@ namespace Brasatia.Common.Master
         /// 64文字以内の文字列
         /// </summary>
         public string artist { get; set; }
+        /// <summary>
+        /// 図鑑の並び順
+        /// </summary>
+        public int order_num { get; set; }
     }
 }
