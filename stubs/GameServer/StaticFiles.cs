@@ -42,12 +42,14 @@ namespace GameServer
 
             var infos = new List<ExternalDataInfo>();
             AddExternalData(infos, ExternalDataId.MASTER(), LZ4MessagePackSerializer.Serialize(master, ClientResolver.Instance));
+            var scenarios = Scenarios(master, Path.Combine(Path.GetDirectoryName(masterPath), "scenario"));
+            foreach (var scenario in scenarios) AddExternalData(infos, ExternalDataId.ADV_SCENARIO(scenario.Key), Encoding.UTF8.GetBytes(scenario.Value));
             var infoList = new ExternalDataInfoList();
             infoList.data = ExternalData.Crypter.Encrypt(LZ4MessagePackSerializer.Serialize(infos, ClientResolver.Instance), out infoList.iv);
             files[ExternalDataPath + ExternalData.VersionFileName] = LZ4MessagePackSerializer.Serialize(infoList, ClientResolver.Instance);
 
             var bundles = new AssetBundleList();
-            foreach (var name in BundleNames(master))
+            foreach (var name in BundleNames(master).Union(ScenarioBundleNames(master, scenarios.Values)))
             {
                 // A bundle holds engine data, which is not here: its file is blank, in the bundle format's encryption.
                 var actualName = ExternalData.GetActualName(name);
@@ -82,6 +84,25 @@ namespace GameServer
                 names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
             return names;
+        }
+
+        /// <summary>The scenario of each scene that has one in the folder beside the masters (scenario/scene_file.txt), one command a line.</summary>
+        static Dictionary<string, string> Scenarios(MasterData master, string folder)
+        {
+            return master.Scene.Select(a => a.scene_file).Distinct()
+                .Where(a => File.Exists(Path.Combine(folder, a + ".txt")))
+                .ToDictionary(a => a, a => File.ReadAllText(Path.Combine(folder, a + ".txt")).TrimEnd('\r', '\n'));
+        }
+
+        /// <summary>The bundles of the stills and of the backgrounds and portraits that the scenarios show, as AssetbundleID names them.</summary>
+        static IEnumerable<string> ScenarioBundleNames(MasterData master, IEnumerable<string> scenarios)
+        {
+            foreach (var still in master.Still) yield return AssetbundleID.STILL(still.still_file);
+            foreach (var line in scenarios.SelectMany(a => a.Split('\n')).Select(a => a.Trim().Split('\t')))
+            {
+                if (line[0] == "背景表示") yield return AssetbundleID.BACKGROUND(string.Format("{0:D5}", int.Parse(line[1])));
+                else if (line[0] == "キャラクター表示") yield return AssetbundleID.ADV_COMMON_PORTRAIT(line[2]);
+            }
         }
 
         /// <summary>One external data file: AES with ExternalData's key and its own iv, named by the MD5 of its name.</summary>
