@@ -49,7 +49,7 @@ namespace GameServer
             files[ExternalDataPath + ExternalData.VersionFileName] = LZ4MessagePackSerializer.Serialize(infoList, ClientResolver.Instance);
 
             var bundles = new AssetBundleList();
-            foreach (var name in BundleNames(master).Union(ScenarioBundleNames(master, scenarios.Values)))
+            foreach (var name in BundleNames(master).Union(AlbumBundleNames(master, scenarios.Values)))
             {
                 // A bundle holds engine data, which is not here: its file is blank, in the bundle format's encryption.
                 var actualName = ExternalData.GetActualName(name);
@@ -94,10 +94,11 @@ namespace GameServer
                 .ToDictionary(a => a, a => File.ReadAllText(Path.Combine(folder, a + ".txt")).TrimEnd('\r', '\n'));
         }
 
-        /// <summary>The bundles of the stills and of the backgrounds and portraits that the scenarios show, as AssetbundleID names them.</summary>
-        static IEnumerable<string> ScenarioBundleNames(MasterData master, IEnumerable<string> scenarios)
+        /// <summary>The bundles of the stills, of the enemies' figures and of the backgrounds and portraits that the scenarios show, as AssetbundleID names them.</summary>
+        static IEnumerable<string> AlbumBundleNames(MasterData master, IEnumerable<string> scenarios)
         {
             foreach (var still in master.Still) yield return AssetbundleID.STILL(still.still_file);
+            foreach (var enemy in master.EnemyAlbum) yield return AssetbundleID.CHARACTER_LIVE2D(int.Parse(enemy.image_id));
             foreach (var line in scenarios.SelectMany(a => a.Split('\n')).Select(a => a.Trim().Split('\t')))
             {
                 if (line[0] == "背景表示") yield return AssetbundleID.BACKGROUND(string.Format("{0:D5}", int.Parse(line[1])));
