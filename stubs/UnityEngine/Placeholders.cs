@@ -100,7 +100,8 @@ namespace UnityEngine
         // of a field's array or list of scene objects ("Namespace.Type.field" -> names), from the player's data.
         public static readonly Dictionary<string, string[]> TableKeys = new Dictionary<string, string[]>();
         // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data;
-        // for a field holding an object of the scene, the path from its holder to that object ("../name" beside the holder).
+        // for a field holding an object, "prefab" (it refers to a prefab) or the path from its holder to that object of the scene
+        // ("../name" beside the holder).
         public static readonly Dictionary<string, string> FieldValues = new Dictionary<string, string>();
         // The component types that scenes and prefabs hold as prefabs of their own (nested prefabs), from the player's data:
         // a blank one's depth counts from it, as a prefab root's does.
@@ -155,9 +156,9 @@ namespace UnityEngine
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (value is Object o && !o.destroyed) continue;
-                    // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene;
-                    // the player's data may name where in the scene a field's object is, by a path from its holder.
-                    var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+                    // A field named as a prefab (xxxPref, xxxPrefab), or that the player's data calls one, refers to an asset, not to
+                    // a live object of the scene; the player's data may name where in the scene a field's object is, by a path from its holder.
+                    var made = (IsPrefabField(f.Name) || given == "prefab") && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
                         ? MakeAsset(ft, f.Name, depth + 1, owner)
                         : given != null && owner != null ? At(owner, given, ft, depth) : Make(ft, f.Name, owner, depth);
                     if (made != null) f.SetValue(target, made);
