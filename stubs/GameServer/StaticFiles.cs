@@ -42,12 +42,14 @@ namespace GameServer
 
             var infos = new List<ExternalDataInfo>();
             AddExternalData(infos, ExternalDataId.MASTER(), LZ4MessagePackSerializer.Serialize(master, ClientResolver.Instance));
+            var scenarios = Scenarios(master, Path.Combine(Path.GetDirectoryName(masterPath), "scenario"));
+            foreach (var scenario in scenarios) AddExternalData(infos, ExternalDataId.ADV_SCENARIO(scenario.Key), Encoding.UTF8.GetBytes(scenario.Value));
             var infoList = new ExternalDataInfoList();
             infoList.data = ExternalData.Crypter.Encrypt(LZ4MessagePackSerializer.Serialize(infos, ClientResolver.Instance), out infoList.iv);
             files[ExternalDataPath + ExternalData.VersionFileName] = LZ4MessagePackSerializer.Serialize(infoList, ClientResolver.Instance);
 
             var bundles = new AssetBundleList();
-            foreach (var name in BundleNames(master))
+            foreach (var name in BundleNames(master).Union(AlbumBundleNames(master, scenarios.Values)))
             {
                 // A bundle holds engine data, which is not here: its file is blank, in the bundle format's encryption.
                 var actualName = ExternalData.GetActualName(name);
@@ -88,6 +90,26 @@ namespace GameServer
             foreach (var equip in master.Equip) names.Add(Brasatia.Helper.Jintsu.GetStillAssetBundleID(equip.hotoke_id, equip.equip_id, (EquipRarity)equip.rarity));
             foreach (var eventType in master.Event.Select(a => a.type)) names.Add(AssetbundleID.QUEST_EVENT(eventType));
             return names;
+        }
+
+        /// <summary>The scenario of each scene that has one in the folder beside the masters (scenario/scene_file.txt), one command a line.</summary>
+        static Dictionary<string, string> Scenarios(MasterData master, string folder)
+        {
+            return master.Scene.Select(a => a.scene_file).Distinct()
+                .Where(a => File.Exists(Path.Combine(folder, a + ".txt")))
+                .ToDictionary(a => a, a => File.ReadAllText(Path.Combine(folder, a + ".txt")).TrimEnd('\r', '\n'));
+        }
+
+        /// <summary>The bundles of the stills, of the enemies' figures and of the backgrounds and portraits that the scenarios show, as AssetbundleID names them.</summary>
+        static IEnumerable<string> AlbumBundleNames(MasterData master, IEnumerable<string> scenarios)
+        {
+            foreach (var still in master.Still) yield return AssetbundleID.STILL(still.still_file);
+            foreach (var enemy in master.EnemyAlbum) yield return AssetbundleID.CHARACTER_LIVE2D(int.Parse(enemy.image_id));
+            foreach (var line in scenarios.SelectMany(a => a.Split('\n')).Select(a => a.Trim().Split('\t')))
+            {
+                if (line[0] == "背景表示") yield return AssetbundleID.BACKGROUND(string.Format("{0:D5}", int.Parse(line[1])));
+                else if (line[0] == "キャラクター表示") yield return AssetbundleID.ADV_COMMON_PORTRAIT(line[2]);
+            }
         }
 
         /// <summary>One external data file: AES with ExternalData's key and its own iv, named by the MD5 of its name.</summary>

@@ -61,6 +61,9 @@ namespace Player
             // ...and the components that the root of a prefab (by its resource or bundle path) carries: "path Namespace.Type ...".
             foreach (var prefab in File.ReadAllLines(Path.Combine(Application.dataPath, "Prefabs.txt")).Select(a => a.Split(' ', StringSplitOptions.RemoveEmptyEntries)).Where(a => a.Length > 1))
                 Resources.Prefabs[prefab[0]] = prefab.Skip(1).ToArray();
+            // ...and the component types they hold as prefabs of their own (nested prefabs).
+            foreach (var type in File.ReadAllLines(Path.Combine(Application.dataPath, "NestedPrefabs.txt")).Where(a => a.Trim().Length > 0))
+                Placeholders.NestedPrefabs.Add(type.Trim());
             var input = args.Length > 0 ? new StreamReader(args[0]) : Console.In;
             Start();
             string line;

@@ -112,6 +112,8 @@ namespace UnityEngine
         internal GameObject original;
         // The serialized field ("Namespace.Type.field") that a blank placeholder was made for, if any.
         internal string placeholderField;
+        // The object whose field made this blank prefab.
+        internal Transform placeholderOrigin;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }

@@ -101,15 +101,22 @@ namespace UnityEngine
         // Serialized fields that the scenes and prefabs leave empty ("Namespace.Type.field"), from the player's data.
         public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
         // The keys of serialized tables that are not keyed by an enum ("Namespace.Type" -> keys), and the names of the
-        // objects of serialized arrays of scene objects ("Namespace.Type.field" -> names), from the player's data.
+        // objects of a field's array or list of scene objects ("Namespace.Type.field" -> names), from the player's data
+        // (see Scoped for the keys of one place).
         public static readonly Dictionary<string, string[]> TableKeys = new Dictionary<string, string[]>();
-        // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data
-        // (see Given for the keys of one place).
+        // Values that the prefabs give plain serialized fields ("Namespace.Type.field" -> value), from the player's data;
+        // for a field holding an object, "prefab" (it refers to a prefab) or its place from the holder ("../name", "panel/name").
         public static readonly Dictionary<string, string> FieldValues = new Dictionary<string, string>();
+        // The component types that scenes and prefabs hold as prefabs of their own (nested prefabs), from the player's data:
+        // a blank one's depth counts from it, as a prefab root's does.
+        public static readonly HashSet<string> NestedPrefabs = new HashSet<string>();
 
         // Gives every null serialized field of a component what a prefab or scene would have given it.
         internal static void Fill(Component c, int depth)
         {
+            // A nested prefab's blank tree counts its depth from its own root, unless it would hold itself again.
+            if (NestedPrefabs.Contains(c.GetType().FullName) && !Holds(c.transform.parentRef ?? c.gameObject.placeholderOrigin, c.GetType()))
+                c.gameObject.placeholderDepth = depth = 0;
             try { FillObject(c, c.GetType(), c.transform, depth, 0, c.gameObject.placeholderField); }
             catch (Exception e) { Debug.LogWarning("placeholder fill failed for " + c.GetType().Name + ": " + e.Message); }
         }
@@ -126,7 +133,7 @@ namespace UnityEngine
                 // "holder.field" first, as each prefab gives its own (a tab controller its tabs), else under the field.
                 // For a field of an object, the object's place from its owner ("panel/name", "../name").
                 string given = null;
-                if (holder == null || !FieldValues.TryGetValue(holder + "." + f.Name, out given)) Given(key, owner, out given);
+                if (holder == null || !FieldValues.TryGetValue(holder + "." + f.Name, out given)) Scoped(FieldValues, key, owner, out given);
                 var isList = ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>);
                 if (given != null && !ft.IsArray && !isList && !typeof(Object).IsAssignableFrom(ft))
                 {
@@ -143,7 +150,7 @@ namespace UnityEngine
                     if (value == null || ((Array)value).Length == 0)
                     {
                         var isArt = typeof(Object).IsAssignableFrom(et) && et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
-                        var names = isArt || !TableKeys.TryGetValue(key, out var listed) ? null : listed;
+                        var names = isArt || !Scoped(TableKeys, key, owner, out var listed) ? null : listed;
                         var array = Array.CreateInstance(et, names != null ? names.Length : given != null ? int.Parse(given) : isArt ? BlankArtCount : 0);
                         for (int i = 0; i < array.Length && typeof(Object).IsAssignableFrom(et); i++)
                             array.SetValue(isArt ? MakeAsset(et, f.Name + "_" + i) : Make(et, names != null ? names[i] : f.Name + "_" + i, owner, depth), i);
@@ -161,16 +168,17 @@ namespace UnityEngine
                         : et.IsPrimitive || et == typeof(string) ? given.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(a => Convert.ChangeType(a, et))
                         : CountedEntries(et, int.Parse(given), owner, depth);
                     if (list.Count == 0) foreach (var entry in entries) list.Add(entry);
-                    if (list.Count == 0) foreach (var name in ListedObjects(key, et)) list.Add(Make(et, name, owner, depth));
+                    if (list.Count == 0) foreach (var name in ListedObjects(key, et, owner)) list.Add(Make(et, name, owner, depth));
                     continue;
                 }
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
                     if (value is Object o && !o.destroyed) continue;
-                    // A field named as a prefab (xxxPref, xxxPrefab) refers to an asset, not to a live object of the scene.
-                    var made = IsPrefabField(f.Name) && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
-                        ? SharedPrefab(key, ft, f.Name)
-                        : given == null ? Make(ft, f.Name, owner, depth, key) : Relative(owner, given, ft) ?? (given.StartsWith("..") ? null : MakeAt(ft, given, owner, depth));
+                    // A field named as a prefab (xxxPref, xxxPrefab), or that the player's data calls one, refers to an asset,
+                    // not to a live object of the scene.
+                    var made = (IsPrefabField(f.Name) || given == "prefab") && (ft == typeof(GameObject) || typeof(Component).IsAssignableFrom(ft))
+                        ? SharedPrefab(key, ft, f.Name, owner)
+                        : given == null || owner == null ? Make(ft, f.Name, owner, depth, key) : At(owner, given, ft, depth);
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
@@ -189,18 +197,40 @@ namespace UnityEngine
             }
         }
 
-        // The value given for a field: the one for the objects at a place ("Type.field@parent/name", the end of their
-        // path, a copy counting as its original) before the one for every object.
-        static bool Given(string key, Transform owner, out string value)
+        // A line of the player's data for the objects at a place ("key@parent/name", the end of their path, a copy counting
+        // as its original) before the line for every object; the longest place that fits wins.
+        static bool Scoped<T>(Dictionary<string, T> table, string key, Transform owner, out T value)
         {
-            string path = null;
-            foreach (var pair in FieldValues)
+            value = default;
+            if (owner != null && ScopedKeys(table).Contains(key))
             {
-                if (owner == null || !pair.Key.StartsWith(key + "@")) continue;
-                path = path ?? "/" + PlaceOf(owner);
-                if (path.EndsWith("/" + pair.Key.Substring(key.Length + 1))) { value = pair.Value; return true; }
+                var path = "/" + PlaceOf(owner);
+                var best = -1;
+                foreach (var pair in table)
+                {
+                    if (!pair.Key.StartsWith(key + "@")) continue;
+                    var place = pair.Key.Substring(key.Length + 1);
+                    if (place.Length > best && path.EndsWith("/" + place)) { value = pair.Value; best = place.Length; }
+                }
+                if (best >= 0) return true;
             }
-            return FieldValues.TryGetValue(key, out value);
+            return table.TryGetValue(key, out value);
+        }
+
+        static readonly Dictionary<object, (int count, HashSet<string> keys)> scopedKeys = new Dictionary<object, (int, HashSet<string>)>();
+        static HashSet<string> ScopedKeys<T>(Dictionary<string, T> table)
+        {
+            if (!scopedKeys.TryGetValue(table, out var known) || known.count != table.Count)
+                scopedKeys[table] = known = (table.Count, new HashSet<string>(table.Keys.Where(k => k.Contains('@')).Select(k => k.Substring(0, k.IndexOf('@')))));
+            return known.keys;
+        }
+
+        // Whether the owner or the objects above it (through the objects whose fields made blank prefabs) carry a component of this type.
+        static bool Holds(Transform owner, Type type)
+        {
+            for (var t = owner; t != null; t = t.parentRef ?? t.gameObject.placeholderOrigin)
+                if (t.gameObject.components.Any(c => !c.destroyed && c.GetType() == type)) return true;
+            return false;
         }
 
         static string PlaceOf(Transform t)
@@ -210,18 +240,29 @@ namespace UnityEngine
             return g.original != null ? PlaceOf(g.original.transform) : PlaceOf(t.parent) + "/" + g.name;
         }
 
-        // A field that refers to another object of the scene: its path from the field's own object ("..": the parent).
-        static Object Relative(Transform owner, string path, Type type)
+        // The object of the scene at a path from the holder ("../name" beside it, "child/name" inside it), made blank where missing.
+        static Object At(Transform owner, string path, Type type, int depth)
         {
             var t = owner;
-            foreach (var part in path.Split('/')) t = t == null ? null : part == ".." ? t.parent : t.Find(part);
-            if (t == null) return null;
-            return type == typeof(GameObject) ? t.gameObject : typeof(Transform).IsAssignableFrom(type) ? t : t.GetComponent(type);
+            foreach (var part in path.Split('/'))
+            {
+                if (part == "..") { t = t.parentRef ?? t; continue; }
+                var child = t.children.FirstOrDefault(c => !c.gameObject.destroyed && c.gameObject.name == part);
+                if (child == null)
+                {
+                    var go = new GameObject(part) { blank = true, placeholderDepth = depth + 1 };
+                    go.transform.SetParent(t, false);
+                    child = go.transform;
+                }
+                t = child;
+            }
+            if (type == typeof(GameObject)) return t.gameObject;
+            return typeof(Transform).IsAssignableFrom(type) ? t : t.gameObject.GetComponent(type) ?? t.gameObject.AddComponent(type);
         }
 
         // A serialized table of pairs (classes or structs) keyed by an enum (the first field) gets one pair for each
         // enum value, its other fields blank objects named after the key. Other keys are the player's data, by the
-        // table's type and the name of its object ("Type.object"), else by its type. A table of objects alone (a tab
+        // table's type, for one place or for all (see Scoped). A table of objects alone (a tab
         // list) has its listed keys as the names of each entry's objects: its components (the tab) on the table's object,
         // its other objects (the contents that the tab shows) beside it.
         static IEnumerable<object> KeyedEntries(Type table, Type e, Transform owner, int depth, int nest)
@@ -232,7 +273,7 @@ namespace UnityEngine
             var keyType = fields[0].FieldType;
             var objectsOnly = typeof(Object).IsAssignableFrom(keyType);
             string[] listed = null;
-            var isListed = owner != null && TableKeys.TryGetValue(table.FullName + "." + owner.gameObject.name, out listed) || TableKeys.TryGetValue(table.FullName, out listed);
+            var isListed = Scoped(TableKeys, table.FullName, owner, out listed);
             IEnumerable keys = keyType.IsEnum ? Enum.GetValues(keyType)
                 : !isListed ? null : objectsOnly ? listed : listed.Select(k => Convert.ChangeType(k, keyType));
             if (keys == null) yield break;
@@ -267,13 +308,13 @@ namespace UnityEngine
         static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         static bool prefabsHooked;
 
-        static Object SharedPrefab(string key, Type type, string name)
+        static Object SharedPrefab(string key, Type type, string name, Transform origin)
         {
             if (!prefabsHooked) { prefabsHooked = true; EngineLoop.OnReset(() => prefabs.Clear()); }
             if (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters) return null;
             if (!prefabs.TryGetValue(key, out var root) || root.destroyed)
             {
-                prefabs[key] = root = PrefabRoot(name);
+                prefabs[key] = root = PrefabRoot(name, 0, origin);
                 root.placeholderField = key;
                 if (type != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(type)) root.AddComponent(type);
             }
@@ -296,8 +337,8 @@ namespace UnityEngine
         }
 
         // The objects of a scene's or prefab's array or list of objects ("Namespace.Type.field" -> their names), from the player's data.
-        static string[] ListedObjects(string key, Type element) =>
-            (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)) && TableKeys.TryGetValue(key, out var names) ? names : new string[0];
+        static string[] ListedObjects(string key, Type element, Transform owner) =>
+            (element == typeof(GameObject) || typeof(Component).IsAssignableFrom(element)) && Scoped(TableKeys, key, owner, out var names) ? names : new string[0];
 
         static bool IsPrefabField(string name) => System.Text.RegularExpressions.Regex.IsMatch(name, "Pr[ae]f(ab)?s?$", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
 
@@ -306,7 +347,7 @@ namespace UnityEngine
         {
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                if (depth >= MaxDepth || owner == null) return null;
+                if (depth >= MaxDepth && !NestedPrefabs.Contains(type.FullName) || owner == null) return null;
                 if (type != typeof(GameObject) && (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters))
                 {
                     var concrete = ConcreteFor(type);
@@ -334,19 +375,6 @@ namespace UnityEngine
             return MakeAsset(type, name);
         }
 
-        // A blank object at a path under the owner, its parents blank objects too.
-        static Object MakeAt(Type type, string path, Transform owner, int depth)
-        {
-            var parts = path.Split('/');
-            foreach (var part in parts.Take(parts.Length - 1))
-            {
-                var parent = Make(typeof(GameObject), part, owner, depth++) as GameObject;
-                if (parent == null) return null;
-                owner = parent.transform;
-            }
-            return Make(type, parts[parts.Length - 1], owner, depth);
-        }
-
         internal static Type ConcreteFor(Type t)
         {
             if (t == typeof(Component) || t == typeof(Behaviour) || t == typeof(MonoBehaviour)) return null;
@@ -359,7 +387,7 @@ namespace UnityEngine
 
         internal static Object MakeAsset(Type type, string name, int depth = 0)
         {
-            if (depth >= MaxDepth && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) return null;
+            if (depth >= MaxDepth && !NestedPrefabs.Contains(type.FullName) && (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))) return null;
             if (type.IsAbstract || type.IsInterface || type.ContainsGenericParameters)
             {
                 if (type == typeof(Object)) type = typeof(GameObject);
@@ -386,9 +414,9 @@ namespace UnityEngine
         }
 
         // Prefabs kept by Resources.Load and the like: blank, inactive roots that are never part of a scene's life.
-        internal static GameObject PrefabRoot(string name, int depth = 0)
+        internal static GameObject PrefabRoot(string name, int depth = 0, Transform origin = null)
         {
-            var g = new GameObject(name) { placeholderDepth = depth };
+            var g = new GameObject(name) { placeholderDepth = depth, placeholderOrigin = origin };
             g.isAsset = true;
             g.blank = true;
             g.activeInHierarchyCache = false;
