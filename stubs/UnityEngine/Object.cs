@@ -108,6 +108,8 @@ namespace UnityEngine
         internal bool isAsset;
         // A blank placeholder (a prefab, a scene object, or a clone of one) carries whatever component is asked of it.
         internal bool blank;
+        // What Instantiate copied this object from (null for an object that is not a copy).
+        internal GameObject original;
         Transform tr;
 
         public GameObject() : this("New Game Object") { }

@@ -92,7 +92,7 @@ namespace UnityEngine
 
     public static class Placeholders
     {
-        internal const int MaxDepth = 5;
+        internal const int MaxDepth = 6;
         internal const int BlankArtCount = 16;
         // Serialized fields that the scenes and prefabs leave empty ("Namespace.Type.field"), from the player's data.
         public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
@@ -115,9 +115,10 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 var key = f.DeclaringType.FullName + "." + f.Name;
                 if (LeftEmpty.Contains(key)) continue;
-                if (FieldValues.TryGetValue(key, out var given))
+                if (Given(key, owner, out var given))
                 {
-                    f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
+                    if (typeof(Object).IsAssignableFrom(ft)) f.SetValue(target, Relative(owner, given, ft));
+                    else f.SetValue(target, ft.IsEnum ? Enum.Parse(ft, given) : Convert.ChangeType(given, ft));
                     continue;
                 }
                 object value = f.GetValue(target);
@@ -162,6 +163,36 @@ namespace UnityEngine
                     FillObject(value, ft, owner, depth, nest + 1);
                 }
             }
+        }
+
+        // The value given for a field: the one for the objects at a place ("Type.field@parent/name", the end of their
+        // path, a copy counting as its original) before the one for every object.
+        static bool Given(string key, Transform owner, out string value)
+        {
+            string path = null;
+            foreach (var pair in FieldValues)
+            {
+                if (owner == null || !pair.Key.StartsWith(key + "@")) continue;
+                path = path ?? "/" + PlaceOf(owner);
+                if (path.EndsWith("/" + pair.Key.Substring(key.Length + 1))) { value = pair.Value; return true; }
+            }
+            return FieldValues.TryGetValue(key, out value);
+        }
+
+        static string PlaceOf(Transform t)
+        {
+            if (t == null) return "";
+            var g = t.gameObject;
+            return g.original != null ? PlaceOf(g.original.transform) : PlaceOf(t.parent) + "/" + g.name;
+        }
+
+        // A field that refers to another object of the scene: its path from the field's own object ("..": the parent).
+        static Object Relative(Transform owner, string path, Type type)
+        {
+            var t = owner;
+            foreach (var part in path.Split('/')) t = t == null ? null : part == ".." ? t.parent : t.Find(part);
+            if (t == null) return null;
+            return type == typeof(GameObject) ? t.gameObject : typeof(Transform).IsAssignableFrom(type) ? t : t.GetComponent(type);
         }
 
         // A serialized table of pairs keyed by an enum (the first field) gets one pair for each enum value,
@@ -264,6 +295,7 @@ namespace UnityEngine
             map = map ?? new Dictionary<Object, Object>();
             var copy = Shell(original, map);
             copy.name = original.name + "(Clone)";
+            copy.original = original;
             if (parent != null)
             {
                 copy.transform.SetParent(parent, false);
@@ -273,6 +305,9 @@ namespace UnityEngine
                     copy.transform.rotation = original.transform.rotation;
                 }
             }
+            // A copy is a prefab instance of its own: its blank parts are filled counting from the copy, not from where its original sits.
+            foreach (var pair in map.ToArray())
+                if (pair.Value is GameObject made) made.placeholderDepth -= original.placeholderDepth;
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component src && !(src is Transform)) CopyFields(src, (Component)pair.Value, map);
             foreach (var pair in map.ToArray())

@@ -85,6 +85,9 @@ namespace UnityEngine
         public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
         public Transform GetChild(int index)
         {
+            // A blank placeholder holds the children asked of it (as with Find), blank as well.
+            while (gameObject.blank && index >= children.Count && index >= 0)
+                new GameObject("child" + children.Count) { blank = true, placeholderDepth = gameObject.placeholderDepth + 1 }.transform.SetParent(this, false);
             if (index < 0 || index >= children.Count) throw new UnityException("Transform child out of bounds");
             return children[index];
         }
