@@ -88,6 +88,10 @@ namespace UnityEngine
         internal static bool IsPlainClass(Type t) =>
             t.IsClass && !typeof(Object).IsAssignableFrom(t) && t != typeof(string) && !t.IsArray && !t.IsAbstract
             && !(t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>));
+
+        // A [Serializable] struct of the game's own, which Unity serializes field by field like a plain class.
+        internal static bool IsPlainStruct(Type t) =>
+            t.IsValueType && !t.IsPrimitive && !t.IsEnum && !IsEngine(t) && t.IsDefined(typeof(SerializableAttribute), false);
     }
 
     public static class Placeholders
@@ -152,7 +156,7 @@ namespace UnityEngine
                     if (made != null) f.SetValue(target, made);
                     continue;
                 }
-                if (Serialized.IsPlainClass(ft) && nest < 4)
+                if ((Serialized.IsPlainClass(ft) || Serialized.IsPlainStruct(ft)) && nest < 4)
                 {
                     if (value == null)
                     {
@@ -161,6 +165,8 @@ namespace UnityEngine
                         f.SetValue(target, value);
                     }
                     FillObject(value, ft, owner, depth, nest + 1);
+                    // A struct is filled in its boxed copy, which goes back into the field.
+                    if (ft.IsValueType) f.SetValue(target, value);
                 }
             }
         }
@@ -196,22 +202,33 @@ namespace UnityEngine
         }
 
         // A serialized table of pairs keyed by an enum (the first field) gets one pair for each enum value,
-        // its other fields blank objects named after the key.
+        // its other fields blank objects named after the key; other tables get the keys that the player's data lists.
         static IEnumerable<object> KeyedEntries(Type table, Type e, Transform owner, int depth, int nest)
         {
-            if (!Serialized.IsPlainClass(e) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
+            if (!(Serialized.IsPlainClass(e) || Serialized.IsPlainStruct(e)) || !e.IsDefined(typeof(SerializableAttribute), false) || nest >= 4) yield break;
             var fields = Serialized.Fields(e);
             if (fields.Length < 2) yield break;
             var keyType = fields[0].FieldType;
+            // Entries whose first field is an object (a list of tabs and the like) have no key: the listed words name them.
+            var named = typeof(Object).IsAssignableFrom(keyType);
             IEnumerable keys = keyType.IsEnum ? Enum.GetValues(keyType)
-                : TableKeys.TryGetValue(table.FullName, out var listed) ? listed.Select(k => Convert.ChangeType(k, keyType)) : null;
+                : TableKeys.TryGetValue(table.FullName, out var listed) ? (named ? listed : listed.Select(k => Convert.ChangeType(k, keyType))) : null;
             if (keys == null) yield break;
             foreach (var key in keys)
             {
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
-                fields[0].SetValue(entry, key);
-                foreach (var f in fields.Skip(1))
+                if (!named) fields[0].SetValue(entry, key);
+                foreach (var f in named ? fields : fields.Skip(1))
+                {
                     if (typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(entry, Make(f.FieldType, key.ToString(), owner, depth));
+                    // A plain serializable value is never null in Unity: made and filled, its objects under one named after the key.
+                    else if (Serialized.IsPlainClass(f.FieldType) && f.FieldType.GetConstructor(Type.EmptyTypes) != null && Make(typeof(GameObject), key.ToString(), owner, depth) is GameObject holder)
+                    {
+                        var value = Activator.CreateInstance(f.FieldType);
+                        f.SetValue(entry, value);
+                        FillObject(value, f.FieldType, holder.transform, depth + 1, nest + 1);
+                    }
+                }
                 yield return entry;
             }
         }
@@ -387,7 +404,7 @@ namespace UnityEngine
                 foreach (var item in (IList)v) { var x = CopyValue(item, et, map, nest + 1); nl.Add(ReferenceEquals(x, Keep) ? null : x); }
                 return nl;
             }
-            if (t.IsValueType) return v;
+            if (t.IsValueType && !Serialized.IsPlainStruct(t)) return v;
             if (nest > 6 || !Serialized.IsSerializableType(t)) return Keep;
             object copy;
             try { copy = World.CreateComponentInstance(t); } catch { return v; }
