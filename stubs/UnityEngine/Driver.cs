@@ -73,11 +73,18 @@ namespace UnityEngine
             return clicked || down != null || up != null;
         }
 
-        // Typing TEXT into the active InputField NAME (each character through onValidateInput, then onEndEdit).
+        // Typing TEXT into the active InputField NAME (each character through onValidateInput, then onEndEdit);
+        // a number typed on a Slider is where the hand drags it to (its value, with onValueChanged).
         public static bool Type(string name, string text)
         {
             foreach (var g in FindActive(name))
             {
+                var slider = g.GetComponents<Slider>().FirstOrDefault();
+                if (slider != null && float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
+                {
+                    if (slider.IsInteractable()) slider.value = value;
+                    return true;
+                }
                 var field = g.GetComponent<InputField>() ?? g.GetComponentInChildren<InputField>();
                 if (field != null) { field.TypeText(text); return true; }
                 var other = g.GetComponents<Component>().FirstOrDefault(c => c.GetType().GetProperty("text")?.CanWrite == true);
