@@ -11,6 +11,7 @@ using Brasatia.Protocol.Home.Info;
 using Brasatia.Protocol.Mailbox.Fetch;
 using Brasatia.Protocol.Mailbox.Receive;
 using Brasatia.Protocol.Quest.Resume;
+using Brasatia.Protocol.Scenery.List;
 using Brasatia.Protocol.Tutorial.Update;
 using CalbeTia.CommunicationProtocol;
 using UnityEngine;
@@ -199,6 +200,11 @@ namespace GameServer
                     break;
                 case 8:
                     Add(user.furniture, change.furniture.update, a => a.furniture_id == objectId, () => new UserFurniture { furniture_id = objectId, created_at = now }).quantity += quantity;
+                    break;
+                case Server.ObjectTypeScenery:
+                    // A scenery is not in the change that the client merges: it reads the list from /scenery/list.
+                    Add(user.scenery, new List<ResponseSceneryListList>(), a => a.scenery_id == objectId,
+                        () => new ResponseSceneryListList { user_id = user.user_id, scenery_id = objectId, created_at = now }).quantity += quantity;
                     break;
             }
         }
