@@ -250,7 +250,8 @@ namespace UnityEngine
                 var child = t.children.FirstOrDefault(c => !c.gameObject.destroyed && c.gameObject.name == part);
                 if (child == null)
                 {
-                    var go = new GameObject(part) { blank = true, placeholderDepth = depth + 1 };
+                    // As deep as a child of the holder or of its new parent, whichever is less (a nested prefab counts anew).
+                    var go = new GameObject(part) { blank = true, placeholderDepth = Math.Min(depth, t.gameObject.placeholderDepth) + 1 };
                     go.transform.SetParent(t, false);
                     child = go.transform;
                 }
