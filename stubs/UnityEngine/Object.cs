@@ -192,11 +192,17 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
-            var c = GetComponent(type);
+            // What the object or a child holds; a blank object carries what is asked of it only when none holds it.
+            return HeldInChildren(type, includeInactive) ?? GetComponent(type);
+        }
+        Component HeldInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return null;
+            var c = components.FirstOrDefault(a => !a.destroyed && type.IsInstanceOfType(a));
             if (c != null) return c;
             foreach (var child in tr.children.ToArray())
             {
-                var r = child.gameObject.GetComponentInChildren(type, includeInactive);
+                var r = child.gameObject.HeldInChildren(type, includeInactive);
                 if (r != null) return r;
             }
             return null;

@@ -199,12 +199,14 @@ namespace UnityEngine
 
         // A line of the player's data for the objects at a place ("key@parent/name", the end of their path, a copy counting
         // as its original) before the line for every object; the longest place that fits wins.
-        static bool Scoped<T>(Dictionary<string, T> table, string key, Transform owner, out T value)
+        static bool Scoped<T>(Dictionary<string, T> table, string key, Transform owner, out T value) =>
+            Scoped(table, key, owner == null ? null : "/" + PlaceOf(owner), out value);
+
+        static bool Scoped<T>(Dictionary<string, T> table, string key, string path, out T value)
         {
             value = default;
-            if (owner != null && ScopedKeys(table).Contains(key))
+            if (path != null && ScopedKeys(table).Contains(key))
             {
-                var path = "/" + PlaceOf(owner);
                 var best = -1;
                 foreach (var pair in table)
                 {
@@ -286,6 +288,12 @@ namespace UnityEngine
                 {
                     if (typeof(Object).IsAssignableFrom(f.FieldType))
                     {
+                        // Its place from the table's holder, as the player's data gives it for the entry's type at the key's place.
+                        if (owner != null && Scoped(FieldValues, e.FullName + "." + f.Name, "/" + PlaceOf(owner) + "/" + key, out var place))
+                        {
+                            f.SetValue(entry, At(owner, place, f.FieldType, depth));
+                            continue;
+                        }
                         var beside = objectsOnly && f.FieldType == typeof(GameObject) && owner?.parentRef != null;
                         f.SetValue(entry, Make(f.FieldType, key.ToString(), beside ? owner.parentRef : owner, beside ? depth - 1 : depth));
                     }
