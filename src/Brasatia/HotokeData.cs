@@ -71,7 +71,7 @@ namespace Brasatia {
 
         #region 装備
 
-        public enum EquipSlotID { slotID_0 = 0, slotID_1 = 1, slotID_2 = 2, slotID_3 = 3 }
+        public enum EquipSlotID { slotID_1 = 1, slotID_2 = 2, slotID_3 = 3 }
 
         public int GetEquipSerialID(EquipSlotID slotID) {
             switch (slotID) {

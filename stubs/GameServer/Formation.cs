@@ -44,17 +44,7 @@ namespace GameServer
             });
             Route<RequestPartyOrganize, ResponsePartyOrganize>("/party/organize", (call, req) =>
             {
-                var party = OwnParty(call, req.party_id);
-                if (party == null) return null;
-                var user = call.User;
-                var slots = req.slot ?? new List<UserPartySlot>();
-                if (slots.Any(a => party.slot.All(b => b.slot_id != a.slot_id) || (a.hotoke_id != 0 && user.hotoke.All(b => b.hotoke_id != a.hotoke_id))))
-                {
-                    call.Status = StatusParams;
-                    return null;
-                }
-                foreach (var slot in slots) party.slot.First(a => a.slot_id == slot.slot_id).hotoke_id = slot.hotoke_id;
-                return new ResponsePartyOrganize();
+                return Organize(call, req.party_id, req.slot) ? new ResponsePartyOrganize() : null;
             });
             Route<RequestPartySetting, ResponsePartySetting>("/party/setting", (call, req) =>
             {
@@ -147,6 +137,22 @@ namespace GameServer
             return party;
         }
 
+        /// <summary>Puts the given hotoke (held ones, or 0 for none) into the party's slots.</summary>
+        bool Organize(Call call, int partyId, List<UserPartySlot> slots)
+        {
+            var party = OwnParty(call, partyId);
+            if (party == null) return false;
+            var user = call.User;
+            slots ??= new List<UserPartySlot>();
+            if (slots.Any(a => party.slot.All(b => b.slot_id != a.slot_id) || (a.hotoke_id != 0 && user.hotoke.All(b => b.hotoke_id != a.hotoke_id))))
+            {
+                call.Status = StatusParams;
+                return false;
+            }
+            foreach (var slot in slots) party.slot.First(a => a.slot_id == slot.slot_id).hotoke_id = slot.hotoke_id;
+            return true;
+        }
+
         static readonly List<(int slot, int serial)> NoSlots = new List<(int slot, int serial)>();
 
         static List<TPair> Pairs<T, TPair>(List<T> list, Func<T, TPair> pair) => list == null ? new List<TPair>() : list.Select(pair).ToList();
@@ -171,7 +177,7 @@ namespace GameServer
             foreach (var (hotokeId, equip, seat) in list)
             {
                 var hotoke = user.hotoke.First(a => a.hotoke_id == hotokeId);
-                // Slot 0 is no slot of the hotoke's (HotokeData.EquipSlotID.slotID_0 holds nothing).
+                // Slot 0 is no slot of the hotoke's (HotokeData.SeatSlotID.invalid holds nothing).
                 foreach (var (isEquip, slots) in new[] { (true, equip), (false, seat) })
                     foreach (var (slot, serial) in slots.Where(a => a.slot > 0))
                     {

@@ -353,9 +353,9 @@ namespace Brasatia.Formation
         private void SelectEquip(EquipData equipData)
         {
             this.lastSelectEquipSerialID = equipData.data.serial_id;
-            // slotID_0 means no slot is selected, so a tap only updates the detail text and
+            // No slot selected (the default 0), so a tap only updates the detail text and
             // changes no equipment.
-            if (this.lastSelectEquipSlotID != HotokeData.EquipSlotID.slotID_0)
+            if (this.lastSelectEquipSlotID != default(HotokeData.EquipSlotID))
             {
                 hotokeData.ChangeEquip(this.lastSelectEquipSlotID, this.lastSelectEquipSerialID);
                 var user_equip = EquipData.GetUserEquip(hotokeData.GetEquipSerialID(this.lastSelectEquipSlotID));
