@@ -29,13 +29,19 @@ namespace Brasatia
             public Button tab;
             public RectTransform contentBody;
             public TabOptionals optionals = new TabOptionals();
+            [NonSerialized]
+            public GUITabController controller;
 
             /// <summary>
-            /// 選択中のタブは押せなくし、選択中の見た目を出す
+            /// 選択中のタブは押せなくし、選択中の見た目を出す（選択中にしたタブが現在のタブになる）
             /// </summary>
             public void SetTabInteractable(bool interactable)
             {
                 tab.interactable = interactable;
+                if (!interactable && controller != null)
+                {
+                    controller._activeTab = index;
+                }
                 if (optionals.selectedTab != null)
                 {
                     optionals.selectedTab.SetActive(!interactable);
@@ -84,6 +90,7 @@ namespace Brasatia
             foreach (var pair in tabContentsPairs)
             {
                 var target = pair;
+                pair.controller = this;
                 pair.tab.onClick.AddListener(() => OnClickTab(target));
                 pair.SetTabInteractable(pair.index != _activeTab);
                 pair.contentBody.gameObject.SetActive(pair.index == _activeTab);

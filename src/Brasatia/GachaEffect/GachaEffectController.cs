@@ -8,6 +8,7 @@ namespace Brasatia.GachaEffect
     using CalbeTia.Object;
     using CalbeTia.Sound;
     using Brasatia.Common.Master;
+    using Brasatia.GachaTop;
     using Brasatia.Helper;
     using UniRx;
     using UnityEngine;
@@ -30,6 +31,8 @@ namespace Brasatia.GachaEffect
         private Button _skipButton;
 
         private GachaEffectModel _model;
+        // チュートリアルのガチャ（引いた後はチュートリアルに戻る）
+        private bool _isTutorial;
 
         protected override string[] GetRequiredAssetBundles()
         {
@@ -56,7 +59,15 @@ namespace Brasatia.GachaEffect
             var play = SingletonObject<GachaPlayData>.Instance;
             _model = new GachaEffectModel();
             _model.playNum = play.playNum;
-            _model.GachaPlay(play.gachaId, play.paymentId, play.playNum);
+            _isTutorial = !TutorialGacha.isFinish;
+            if (_isTutorial)
+            {
+                _model.TutorialPlay();
+            }
+            else
+            {
+                _model.GachaPlay(play.gachaId, play.paymentId, play.playNum);
+            }
 
             yield return StartCoroutine(base.PreInitialize());
         }
@@ -185,11 +196,11 @@ namespace Brasatia.GachaEffect
                 yield return new WaitWhile(() => _model.isPlay());
             }
 
-            // 結果一覧、閉じたらガチャトップへ
+            // 結果一覧、閉じたらガチャトップへ（チュートリアルはその続きへ）
             _skipButton.gameObject.SetActive(false);
             _result.visible = true;
             yield return new WaitWhile(() => _result.visible);
-            SceneSystemManager.ChangeScene(SceneID.GACHATOP);
+            SceneSystemManager.ChangeScene(_isTutorial ? SceneID.TUTORIAL : SceneID.GACHATOP);
         }
 
         private void OnClickSkip()
