@@ -79,23 +79,7 @@ namespace GameServer
                 return null;
             }
             var results = new List<ResponseGachaPlayResult>();
-            for (int i = 0; i < payment.play_times * payment.play_max; i++)
-            {
-                var row = Draw(box);
-                var isNew = !Holds(user, row.object_type, row.object_id);
-                grants.Give(row.object_type, row.object_id, row.object_quantity);
-                results.Add(new ResponseGachaPlayResult
-                {
-                    status = StatusSuccess,
-                    // An equip or seat drawn is a new held entry (Grants adds it last).
-                    serial_id = row.object_type == 5 ? user.equip.Last().serial_id : row.object_type == 6 ? user.seat.Last().serial_id : 0,
-                    object_type = row.object_type,
-                    object_id = row.object_id,
-                    object_quantity = row.object_quantity,
-                    object_data = "",
-                    is_new = isNew ? 1 : 0,
-                });
-            }
+            for (int i = 0; i < payment.play_times * payment.play_max; i++) results.Add(GiveDrawn(user, grants, Draw(box)));
             var record = GachaCounts(user).FirstOrDefault(a => a.gacha_id == gacha.gacha_id);
             if (record == null) user.home.gacha.Add(record = new ResponseHomeFirstGacha { gacha_id = gacha.gacha_id, step_expire_at = "", latest_at = "" });
             record.daily_count++;
@@ -131,6 +115,24 @@ namespace GameServer
             if (fromFree > 0) grants.Give(PaymentGem, FreeCurrency, -fromFree);
             if (price - fromFree > 0) grants.Give(PaymentGem, PaidCurrency, -(price - fromFree));
             return true;
+        }
+
+        /// <summary>Gives what a drawn row names; the draw's result.</summary>
+        static ResponseGachaPlayResult GiveDrawn(UserRecord user, Grants grants, GachaBoxRow row)
+        {
+            var isNew = !Holds(user, row.object_type, row.object_id);
+            grants.Give(row.object_type, row.object_id, row.object_quantity);
+            return new ResponseGachaPlayResult
+            {
+                status = StatusSuccess,
+                // An equip or seat drawn is a new held entry (Grants adds it last).
+                serial_id = row.object_type == 5 ? user.equip.Last().serial_id : row.object_type == 6 ? user.seat.Last().serial_id : 0,
+                object_type = row.object_type,
+                object_id = row.object_id,
+                object_quantity = row.object_quantity,
+                object_data = "",
+                is_new = isNew ? 1 : 0,
+            };
         }
 
         /// <summary>One row of the box, each as likely as its weight.</summary>

@@ -57,6 +57,10 @@ namespace GameServer
             user.user_id = (next_user_id++).ToString();
             user.password = CalbeTia.Crypt.GeneratePasswordString(16);
             user.home.user.created_at = Server.Stamp();
+            // What the new-user record holds is the user's from its start.
+            foreach (var hotoke in user.hotoke) hotoke.created_at = user.home.user.created_at;
+            foreach (var equip in user.equip) equip.created_at = user.home.user.created_at;
+            foreach (var seat in user.seat) seat.created_at = user.home.user.created_at;
             users.Add(user);
             return user;
         }

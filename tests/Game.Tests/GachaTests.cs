@@ -14,7 +14,7 @@ namespace Game.Tests
         public void TheTopShowsEachGachasPlayButtonsAndItsDetail()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToGacha + "scene; dump; tap _providingProportion; wait 10; tap 7; wait 10; tap _providingProportion; wait 10", debugBuild: true);
+            var output = harness.Play(ToGacha + "scene; dump; tap _providingProportion; wait 10; tap 7; wait 10; dump; tap _providingProportion; wait 10", debugBuild: true);
             Assert.Contains("> scene GachaTop", output);
             Assert.Contains("ONE_PLAY [Button] [Text \"100\"]", output);
             Assert.Contains("TEN_PLAY [Button] [Text \"1000\"]", output);
@@ -29,8 +29,8 @@ namespace Game.Tests
         public void ADrawTakesItsCostAndAddsWhatTheServerDrew()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToGacha + "tap TARGET/_gachaColumn(Clone)/ONE_PLAY; wait 300; scene; dump; tap returnButton; wait 300; scene; dump; "
-                + "tap TARGET/_gachaColumn(Clone)/TEN_PLAY; wait 400; tap returnButton; wait 300; dump", debugBuild: true);
+            var output = harness.Play(ToGacha + "tap 0/_gachaColumn(Clone)/ONE_PLAY; wait 300; scene; dump; tap returnButton; wait 300; scene; dump; "
+                + "tap 0/_gachaColumn(Clone)/TEN_PLAY; wait 400; tap returnButton; wait 300; dump", debugBuild: true);
             var user = harness.Server.State.FindUser("100000");
             var draws = Regex.Matches(output, "ReceiveResponseCommon<Brasatia.Protocol.Gacha.ResponseGachaPlay>.*?\"result\":\\[(.*?)\\]")
                 .Select(a => Regex.Matches(a.Groups[1].Value, "\"serial_id\":(\\d+),\"object_type\":(\\d+),\"object_id\":(\\d+)").ToList()).ToList();
@@ -55,7 +55,7 @@ namespace Game.Tests
         {
             using var harness = new Harness();
             // The paid-only gacha costs 300 paid gems; the user has 250 (and many free ones).
-            var output = harness.Play(ToGacha + "tap HOJU/_gachaColumn(Clone)/ONE_PLAY; wait 60; scene; dump; tap yesButton; wait 120; scene", debugBuild: true);
+            var output = harness.Play(ToGacha + "tap 7; wait 10; tap 7/_gachaColumn(Clone)/ONE_PLAY; wait 60; scene; dump; tap yesButton; wait 120; scene", debugBuild: true);
             Assert.Contains("> scene GachaTop", output);
             Assert.Contains("NoPaymentPopUp(Clone)", output);
             Assert.Contains("> scene Shop", output);
