@@ -552,6 +552,7 @@ namespace Brasatia.Battle
 
             if (!SingletonObject<QuestSallyData>.Instance.isEvent)
             {
+                view.battleMinimapView.SetMasterData(model.area_id, model.event_id, model.hotoke_id, model.grade, model.quest_id, model.route_id);
                 view.battleMinimapView.LoadLayout(model.area_id, model.grade, model.quest_id, model.route_id);
             }
 

@@ -401,14 +401,13 @@ namespace Brasatia.Battle
         }
 
         /// <summary>
-        /// お助けキャラ（0はなし）
+        /// お助けキャラ（0はなし）。The model keeps the guest as its hotoke id.
         /// </summary>
-        private void SetGuest(int guest_id)
+        private void SetGuest(int guestHotokeId)
         {
-            if (guest_id <= 0) return;
-            var guest = MasterDataManager.Data.QuestGuest.First(a => a.guest_id == guest_id);
+            if (guestHotokeId <= 0) return;
             effectHolder.gameObject.SetActive(true);
-            var image = AssetBundleManager.LoadAsset<Sprite>(AssetbundleID.CHARACTER_BATTLE(guest.hotoke_id), "back_character_" + string.Format("{0:D5}", guest.hotoke_id));
+            var image = AssetBundleManager.LoadAsset<Sprite>(AssetbundleID.CHARACTER_BATTLE(guestHotokeId), "back_character_" + string.Format("{0:D5}", guestHotokeId));
             playableDirector.Bind("Guest", image);
         }
 
