@@ -44,7 +44,8 @@ namespace CalbeTia
 		#endregion	// SerializeField
 
 		/// <summary>
-		/// ダイアログの親
+		/// ダイアログの親. A root canvas of the scene shown: what it holds (the UIs that HeaderManager.SetFrontUI
+		/// puts in front too, a battle's result among them) leaves with the scene.
 		/// </summary>
 		public static Transform DialogHolder
 		{
@@ -54,7 +55,6 @@ namespace CalbeTia
 				{
 					var holder = new GameObject(DialogHolderName);
 					holder.layer = LayerMask.NameToLayer("UI");
-					holder.transform.SetParent(SingletonMonoBehaviour<SceneSystemManager>.Instance.globalRootCanvas.canvasHolder, false);
 					var canvas = holder.AddComponent<Canvas>();
 					canvas.overrideSorting = true;
 					canvas.sortingOrder = DialogSortingOrder;

@@ -108,7 +108,7 @@ namespace Game.Tests
             Assert.Contains("questName [Text \"塔 1階\"]", output);
             Assert.Contains("itemName [Text \"宝珠 × 40\"]", output);
             // The clear rewards by floor.
-            Assert.Contains("itemName [Text \"宝珠×60\"]\n            questName [Text \"3階    塔 3階\"]", output);
+            Assert.Contains("itemName [Text \"宝珠×60\"]\n        questName [Text \"3階    塔 3階\"]", output);
             Assert.Contains("> scene Battle", output);
             var common = harness.Server.State.FindUser("100000").quest_resume.common;
             Assert.Equal((901, 1, 1), (common.event_id, common.grade, common.quest_id));
@@ -150,8 +150,8 @@ namespace Game.Tests
             Assert.Contains("itemName [Text \"祓い札\"]\n          itemNum [Text \"150\"]", output);
             Assert.Contains("questName [Text \"穢れ祓い 上級\"]", output);
             // The rewards not reached yet come first; the one reached (100 points) is marked.
-            Assert.Contains("itemName [Text \"檜\"]\n            requiredItemNum [Text \"500\"]", output);
-            Assert.Contains("requiredItemNum [Text \"100\"]\n            itemNum [Text \"1\"]\n            itemNumUnit [Text \"個\"]\n            pointItemIcon\n            clearMark", output);
+            Assert.Contains("itemName [Text \"檜\"]\n        requiredItemNum [Text \"500\"]", output);
+            Assert.Contains("requiredItemNum [Text \"100\"]\n        itemNum [Text \"1\"]\n        itemNumUnit [Text \"個\"]\n        pointItemIcon\n        clearMark", output);
             Assert.Contains("> scene Battle", output);
             var common = harness.Server.State.FindUser("100000").quest_resume.common;
             Assert.Equal((902, 1, 1), (common.event_id, common.grade, common.quest_id));
