@@ -210,11 +210,11 @@ namespace GameServer
             return grades;
         }
 
-        /// <summary>The party's members as a battle starts: each filled slot's hotoke at its hp.</summary>
-        static List<BattleMember> PartyMembers(UserRecord user, UserParty party)
+        /// <summary>The party's members as a battle starts: each filled slot's hotoke at its hp, its jintsu gauge empty.</summary>
+        List<BattleMember> PartyMembers(UserRecord user, UserParty party)
         {
             return party.slot.Where(a => a.hotoke_id != 0).Select(a => (slot: a, hotoke: user.hotoke.First(h => h.hotoke_id == a.hotoke_id)))
-                .Select(a => new BattleMember { slot_id = a.slot.slot_id, character_id = a.hotoke.hotoke_id, hp = a.hotoke.battle_hp, hp_max = a.hotoke.battle_hp, status = new List<BattleMemberStatus>() })
+                .Select(a => new BattleMember { slot_id = a.slot.slot_id, character_id = a.hotoke.hotoke_id, hp = a.hotoke.battle_hp, hp_max = a.hotoke.battle_hp, gauge_max = GaugeMax(user, null, a.hotoke.hotoke_id), status = new List<BattleMemberStatus>() })
                 .ToList();
         }
 

@@ -87,6 +87,7 @@ namespace GameServer
                 names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
             names.UnionWith(GachaBundleNames(master));
+            names.UnionWith(BattleBundleNames(master));
             foreach (var equip in master.Equip) names.Add(Brasatia.Helper.Jintsu.GetStillAssetBundleID(equip.hotoke_id, equip.equip_id, (EquipRarity)equip.rarity));
             foreach (var eventType in master.Event.Select(a => a.type)) names.Add(AssetbundleID.QUEST_EVENT(eventType));
             return names;
