@@ -9,12 +9,12 @@ namespace Game.Tests
     public class QuestTests
     {
         // Home, the day's login bonus closed, then the Quest scene.
-        const string ToQuest = HomeTests.ToHome + "tap _centerBottomClose; wait 60; tap questButton; wait 200; ";
+        internal const string ToQuest = HomeTests.ToHome + "tap _centerBottomClose; wait 60; tap questButton; wait 200; ";
         // The first area's quest list, its selected quest (the last one reached) and that quest's detail.
         const string ToDetail = ToQuest + "tap areaNodeListView/selectButton; wait 30; tap mainQuestList/selectButton; wait 30; ";
 
         /// <summary>The seeded masters, with the hotoke quest and the point event held now (and the floor event not).</summary>
-        static Harness HarnessHoldingTheHotokeQuestAndThePointEvent()
+        internal static Harness HarnessHoldingTheHotokeQuestAndThePointEvent()
         {
             var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
             void Hold(JsonNode row) => (row["start_at"], row["end_at"]) = ("2020-01-01 00:00:00", "2099-12-31 23:59:59");
