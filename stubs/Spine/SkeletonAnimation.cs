@@ -43,6 +43,8 @@ namespace Spine.Unity
 
         void Awake()
         {
+            // One that a scene or prefab holds (a blank placeholder) has the skeleton data that the scene gives it.
+            if (skeletonDataAsset == null && gameObject.blank) skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
             Initialize(false);
         }
 

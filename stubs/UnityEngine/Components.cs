@@ -362,7 +362,7 @@ namespace UnityEngine
     }
     public sealed class ParticleSystemRenderer : Renderer { }
 
-    // ---- physics: no colliders are ever hit ----
+    // ---- physics: a ray hits only the collider of the object that the hand presses on, at the object's position ----
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
@@ -385,8 +385,8 @@ namespace UnityEngine
         public Vector3 point { get; set; }
         public Vector3 normal { get; set; }
         public float distance { get; set; }
-        public Collider collider => null;
-        public Transform transform => null;
+        public Collider collider { get; set; }
+        public Transform transform => collider != null ? collider.transform : null;
     }
     public struct RaycastHit2D
     {
@@ -402,17 +402,24 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
         public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
-        public static bool Raycast(Ray ray) => false;
-        public static bool Raycast(Ray ray, float maxDistance) => false;
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => false;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => false;
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
+        internal static Collider pressed;
+        static bool Hit(out RaycastHit hitInfo)
+        {
+            var hit = pressed != null && !pressed.destroyed && pressed.enabled && pressed.gameObject.activeInHierarchy;
+            hitInfo = hit ? new RaycastHit { collider = pressed, point = pressed.transform.position } : default;
+            return hit;
+        }
+        public static bool Raycast(Ray ray) => Hit(out _);
+        public static bool Raycast(Ray ray, float maxDistance) => Hit(out _);
+        public static bool Raycast(Ray ray, float maxDistance, int layerMask) => Hit(out _);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Hit(out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Hit(out hitInfo);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Hit(out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction) => Hit(out _);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Hit(out _);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Hit(out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Hit(out hitInfo);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Hit(out hitInfo);
         public static RaycastHit[] RaycastAll(Ray ray) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance) => new RaycastHit[0];
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => new RaycastHit[0];

@@ -42,7 +42,8 @@ namespace UnityEngine
         }
 
         // A tap on the active object NAME: pointer down, up and click go to it (or its nearest parent that handles them),
-        // so a Button's onClick runs (if interactable), a Toggle flips, EventTrigger and pointer handlers get a PointerEventData.
+        // so a Button's onClick runs (if interactable), a Toggle flips, EventTrigger and pointer handlers get a PointerEventData;
+        // an object of the world that none of them answers for is pressed with the mouse (see PressWorld).
         // NAME#N taps the N-th of the objects so called (clones of one prefab side by side), in the order FindActive gives.
         public static bool Tap(string name)
         {
@@ -90,7 +91,27 @@ namespace UnityEngine
             var up = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             bool clicked = clickHandler != null && ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
-            return clicked || down != null || up != null;
+            if (clicked || down != null || up != null || target.GetComponents<Graphic>().Length > 0) return clicked || down != null || up != null;
+            return PressWorld(target, holdFrames);
+        }
+
+        // A press on an object of the world (that shows no UI graphic and that no UI handler answers for), found by its
+        // collider (a blank object carries one): the mouse goes down on it for a few frames (a tap) or FRAMES frames (a hold) and up on the next, and a ray
+        // hits it meanwhile.
+        const int WorldTapFrames = 5;
+        static bool PressWorld(GameObject target, int holdFrames)
+        {
+            var collider = target.GetComponent<Collider>();
+            if (collider == null) return false;
+            Physics.pressed = collider;
+            Input.pressed = true;
+            Input.pressFrame = Time.frameCount + 1;
+            EngineLoop.RunFrames(holdFrames > 0 ? holdFrames : WorldTapFrames);
+            Input.pressed = false;
+            Input.releaseFrame = Time.frameCount + 1;
+            EngineLoop.RunFrames(1);
+            Physics.pressed = null;
+            return true;
         }
 
         // Typing TEXT into the active InputField NAME (each character through onValidateInput, then onEndEdit);

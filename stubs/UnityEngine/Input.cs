@@ -30,9 +30,12 @@ namespace UnityEngine
         Mouse0 = 323, Mouse1, Mouse2
     }
 
-    // Nothing is ever pressed: people and tests act through the UI helpers (see UnityEngine.UI.Tap).
+    // People and tests act through the UI helpers (see EngineInput.Tap); the mouse is pressed only when the hand presses on an
+    // object of the world (one that no UI handler answers for): down on the press's first frame, held, up on the frame after.
     public static class Input
     {
+        internal static bool pressed;
+        internal static int pressFrame = -1, releaseFrame = -1;
         public static Vector3 mousePosition { get; set; }
         public static Vector2 mouseScrollDelta => Vector2.zero;
         public static bool mousePresent => false;
@@ -45,9 +48,9 @@ namespace UnityEngine
         public static bool anyKeyDown => false;
         public static string inputString => "";
         public static Vector3 acceleration => Vector3.zero;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
+        public static bool GetMouseButton(int button) => button == 0 && pressed;
+        public static bool GetMouseButtonDown(int button) => button == 0 && pressed && Time.frameCount == pressFrame;
+        public static bool GetMouseButtonUp(int button) => button == 0 && !pressed && Time.frameCount == releaseFrame;
         public static bool GetKey(KeyCode key) => false;
         public static bool GetKey(string name) => false;
         public static bool GetKeyDown(KeyCode key) => false;
