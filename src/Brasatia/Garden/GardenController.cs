@@ -988,7 +988,7 @@ namespace Brasatia.Garden
             // Single throws unless exactly one inventory item and one owned furniture row match
             // the id.
             var inventoryItemView =
-                model.currentInventoryPrefabList.Select(a => a.GetComponent<FurnitureListItemView>())
+                furnitureInventoryView.currentInventoryPrefabList.Select(a => a.GetComponent<FurnitureListItemView>())
                     .Single(a => a.furnitureData.furnitureId == furnitureId).detailView
                     .GetComponent<FurnitureListItemInventoryView>();
             // The sell button is enabled only when the item is unprotected (is_protected == 0).
