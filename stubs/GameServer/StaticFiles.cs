@@ -66,7 +66,7 @@ namespace GameServer
         /// <summary>
         /// Every bundle that the client's AssetbundleID names for the seeded masters: its constants, its
         /// per-character names and still for each character, the backgrounds of each scenery (0, the default, too),
-        /// the news banners, the still of each equip and the quest art of each event type.
+        /// the duty stories' background, the news banners, the still of each equip and the quest art of each event type.
         /// </summary>
         static IEnumerable<string> BundleNames(MasterData master)
         {
@@ -85,6 +85,8 @@ namespace GameServer
             foreach (var id in hotokeIds) names.Add(AssetbundleID.STILL("003_" + id.ToString().PadLeft(5, '0') + "_0001"));
             foreach (var id in master.Scenery.Select(a => a.scenery_id).Append(0))
                 names.Add(AssetbundleID.BACKGROUND(string.Format("{0:D5}", id)));
+            // The garden's duty stories' background (DutyAdvStartConrtoller, DutyAdvFinishController).
+            names.Add(AssetbundleID.BACKGROUND("20001"));
             foreach (var news in master.News) names.Add(AssetbundleID.HOME_NEWS(news.banner_id));
             names.UnionWith(GachaBundleNames(master));
             foreach (var equip in master.Equip) names.Add(Brasatia.Helper.Jintsu.GetStillAssetBundleID(equip.hotoke_id, equip.equip_id, (EquipRarity)equip.rarity));
