@@ -43,7 +43,7 @@ namespace UnityEngine
 
         // A tap on the active object NAME: pointer down, up and click go to it (or its nearest parent that handles them),
         // so a Button's onClick runs (if interactable), a Toggle flips, EventTrigger and pointer handlers get a PointerEventData;
-        // an object of the world that none of them answers for is pressed with the mouse (see PressWorld).
+        // an object of the world (see WorldCollider) is pressed with the mouse meanwhile, and a ray hits its collider.
         // NAME#N taps the N-th of the objects so called (clones of one prefab side by side), in the order FindActive gives.
         public static bool Tap(string name)
         {
@@ -83,35 +83,45 @@ namespace UnityEngine
             data.pointerPressRaycast = data.pointerCurrentRaycast;
             data.pointerEnter = target;
             data.rawPointerPress = target;
+            var world = WorldCollider(target);
+            if (world != null)
+            {
+                Physics.pressed = world;
+                Input.pressed = true;
+                Input.pressFrame = Time.frameCount + 1;
+            }
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerEnterHandler);
             var down = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerDownHandler);
             var clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
             data.pointerPress = down ?? clickHandler;
-            if (holdFrames > 0) EngineLoop.RunFrames(holdFrames);
+            var frames = holdFrames > 0 ? holdFrames : world != null ? WorldTapFrames : 0;
+            if (frames > 0) EngineLoop.RunFrames(frames);
+            if (world != null)
+            {
+                Input.pressed = false;
+                Input.releaseFrame = Time.frameCount + 1;
+            }
             var up = ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerUpHandler);
             bool clicked = clickHandler != null && ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
             ExecuteEvents.ExecuteHierarchy(target, data, ExecuteEvents.pointerExitHandler);
-            if (clicked || down != null || up != null || target.GetComponents<Graphic>().Length > 0) return clicked || down != null || up != null;
-            return PressWorld(target, holdFrames);
+            if (world != null)
+            {
+                EngineLoop.RunFrames(1);
+                Physics.pressed = null;
+            }
+            return clicked || down != null || up != null || world != null;
         }
 
-        // A press on an object of the world (that shows no UI graphic and that no UI handler answers for), found by its
-        // collider (a blank object carries one): the mouse goes down on it for a few frames (a tap) or FRAMES frames (a hold) and up on the next, and a ray
-        // hits it meanwhile.
+        // An object of the world, pressed with the mouse for a few frames (a tap) or FRAMES frames (a hold): one with a
+        // collider, or one that shows no UI graphic and that no UI handler answers for (a blank one carries a collider).
         const int WorldTapFrames = 5;
-        static bool PressWorld(GameObject target, int holdFrames)
+        static Collider WorldCollider(GameObject target)
         {
-            var collider = target.GetComponent<Collider>();
-            if (collider == null) return false;
-            Physics.pressed = collider;
-            Input.pressed = true;
-            Input.pressFrame = Time.frameCount + 1;
-            EngineLoop.RunFrames(holdFrames > 0 ? holdFrames : WorldTapFrames);
-            Input.pressed = false;
-            Input.releaseFrame = Time.frameCount + 1;
-            EngineLoop.RunFrames(1);
-            Physics.pressed = null;
-            return true;
+            var collider = target.GetComponents<Collider>().FirstOrDefault();
+            if (collider != null || target.GetComponents<Graphic>().Length > 0) return collider;
+            var handled = ExecuteEvents.GetEventHandler<IPointerDownHandler>(target) ?? ExecuteEvents.GetEventHandler<IPointerUpHandler>(target)
+                ?? ExecuteEvents.GetEventHandler<IPointerClickHandler>(target);
+            return handled == null ? target.GetComponent<Collider>() : null;
         }
 
         // Typing TEXT into the active InputField NAME (each character through onValidateInput, then onEndEdit);
