@@ -63,6 +63,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AFurnitureHeldInTheEditorIsTakenAwayFromTheLayout()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToGarden() + "tap editLayoutButton; wait 30; hold FurnitureView(Clone) 40; wait 10; tap removeButton; wait 10; "
+                + "tap furnitureEditBackButton; wait 60", debugBuild: true);
+            Assert.Contains("showMenuUI:currentViewModeType=FURNITURE_SETTING", output);
+            Assert.DoesNotContain(harness.Server.State.FindUser("100000").garden.layout, a => a.furniture_id == 1600);
+        }
+
+        [Fact]
         public void VisitingAndPraisingAFriendsGardenReachesTheFriendsPost()
         {
             using var harness = new Harness();
