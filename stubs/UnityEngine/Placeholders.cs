@@ -163,10 +163,12 @@ namespace UnityEngine
                     if (value == null) f.SetValue(target, value = Activator.CreateInstance(ft));
                     var list = (IList)value;
                     var et = ft.GetGenericArguments()[0];
-                    // The player's data gives a list of numbers or words its values, a list of entries its length.
+                    // The player's data gives a list of numbers or words its values, a list of entries or of art its length.
+                    var isArt = typeof(Object).IsAssignableFrom(et) && et != typeof(GameObject) && !typeof(Component).IsAssignableFrom(et) && !et.IsAbstract;
                     var entries = given == null ? KeyedEntries(type, et, owner, depth, nest)
                         : et.IsPrimitive || et == typeof(string) ? given.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(a => Convert.ChangeType(a, et))
-                        : CountedEntries(et, int.Parse(given), owner, depth);
+                        : isArt ? Enumerable.Range(0, int.Parse(given)).Select(i => (object)MakeAsset(et, f.Name + "_" + i))
+                        : CountedEntries(et, int.Parse(given), owner, depth, nest);
                     if (list.Count == 0) foreach (var entry in entries) list.Add(entry);
                     if (list.Count == 0) foreach (var name in ListedObjects(key, et, owner)) list.Add(Make(et, name, owner, depth));
                     continue;
@@ -333,7 +335,7 @@ namespace UnityEngine
 
         // A serialized list of plain entries (pairs of objects) that the player's data gives a length: that many
         // entries, the objects of the i-th named after their field and i (tab_0, tab_1, ...).
-        static IEnumerable<object> CountedEntries(Type e, int count, Transform owner, int depth)
+        static IEnumerable<object> CountedEntries(Type e, int count, Transform owner, int depth, int nest)
         {
             if (!e.IsDefined(typeof(SerializableAttribute), false) || typeof(Object).IsAssignableFrom(e)) yield break;
             for (int i = 0; i < count; i++)
@@ -341,6 +343,8 @@ namespace UnityEngine
                 var entry = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(e);
                 foreach (var f in Serialized.Fields(e).Where(a => typeof(Object).IsAssignableFrom(a.FieldType)))
                     f.SetValue(entry, Make(f.FieldType, f.Name + "_" + i, owner, depth));
+                // Its other fields as Unity deserializes them (a nested list or class is never null).
+                if (nest < 4) FillObject(entry, e, owner, depth, nest + 1);
                 yield return entry;
             }
         }
