@@ -150,24 +150,29 @@ namespace GameServer
             {
                 var user = SignedIn(call);
                 if (user == null) return null;
-                var garden = Garden(user);
-                if (DateTime.Parse(garden.linden_start_at).AddMinutes(LindenMinutes) > DateTime.Now)
+                if (DateTime.Parse(Garden(user).linden_start_at).AddMinutes(LindenMinutes) > DateTime.Now)
                 {
                     call.Status = StatusWrongStatus;
                     return null;
                 }
-                // A harvest gives the drop of the garden's level.
-                var quantity = Master.GardenLevel.FirstOrDefault(a => a.level == garden.level)?.drop_rate ?? 0;
-                var grants = new Grants(this, user);
-                grants.Give(BillType, LindenFruit, quantity);
-                call.Change = JsonUtility.ToJson(grants.Change());
-                garden.linden_start_at = Stamp();
-                return new GardenLindenResponse
-                {
-                    results = new ResponseGardenLindenResults { quantity = quantity, loss = 0, total = Held(user, BillType, LindenFruit) },
-                    linden = new ResponseGardenLindenLinden { start_at = garden.linden_start_at },
-                };
+                return Harvest(call, user);
             });
+        }
+
+        /// <summary>A harvest of the linden: the drop of the garden's level; the linden bears anew.</summary>
+        GardenLindenResponse Harvest(Call call, UserRecord user)
+        {
+            var garden = Garden(user);
+            var quantity = Master.GardenLevel.FirstOrDefault(a => a.level == garden.level)?.drop_rate ?? 0;
+            var grants = new Grants(this, user);
+            grants.Give(BillType, LindenFruit, quantity);
+            call.Change = JsonUtility.ToJson(grants.Change());
+            garden.linden_start_at = Stamp();
+            return new GardenLindenResponse
+            {
+                results = new ResponseGardenLindenResults { quantity = quantity, loss = 0, total = Held(user, BillType, LindenFruit) },
+                linden = new ResponseGardenLindenLinden { start_at = garden.linden_start_at },
+            };
         }
 
         /// <summary>The user's garden, its empty duty and honzon slots made and its linden planted on first use.</summary>

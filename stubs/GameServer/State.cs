@@ -61,6 +61,7 @@ namespace GameServer
             foreach (var hotoke in user.hotoke) hotoke.created_at = user.home.user.created_at;
             foreach (var equip in user.equip) equip.created_at = user.home.user.created_at;
             foreach (var seat in user.seat) seat.created_at = user.home.user.created_at;
+            foreach (var furniture in user.furniture) furniture.created_at = user.home.user.created_at;
             users.Add(user);
             return user;
         }

@@ -1,14 +1,19 @@
 // Stand-in for the game's servers: the tutorial's steps (profile, the chosen hotoke, the first draw, the
-// party, equip and seat steps, the mandala step), each setting its flag and applying what the step gives.
+// party, equip and seat steps, the first sally, the mandala and garden steps), each setting its flag and applying
+// what the step gives.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Home.First;
 using Brasatia.Protocol.Mandala.Opensquare;
+using Brasatia.Protocol.Garden;
 using Brasatia.Protocol.Tutorial.Equip;
+using Brasatia.Protocol.Tutorial.Furniture;
 using Brasatia.Protocol.Tutorial.Gacha;
+using Brasatia.Protocol.Tutorial.Gardenparty;
 using Brasatia.Protocol.Tutorial.Hotoke;
+using Brasatia.Protocol.Tutorial.Linden;
 using Brasatia.Protocol.Tutorial.Mandala;
 using Brasatia.Protocol.Tutorial.Party;
 using Brasatia.Protocol.Tutorial.Profile;
@@ -74,6 +79,32 @@ namespace GameServer
                 PutOnLeader(call, call.User?.seat.Select(a => a.serial_id), false)
                     ? StepDone(call.User, req.flag, new ResponseTutorialSeat()) : null);
             Route<RequestTutorialMandala, ResponseTutorialMandala>("/tutorial/mandala", TutorialMandala);
+            // The furniture step places what the client sends as the garden's layout.
+            Route<RequestTutorialFurniture, ResponseTutorialFurniture>("/tutorial/furniture", (call, req) =>
+            {
+                var user = SignedIn(call);
+                if (user == null) return null;
+                var layout = (req.layout ?? new List<RequestTutorialFurnitureLayout>())
+                    .Select(a => new ResponseGardenLayout { furniture_id = a.furniture_id, direction = a.direction, position1 = a.position1, position2 = a.position2 }).ToList();
+                if (layout.Any(a => Master.Furniture.All(m => m.furniture_id != a.furniture_id))) return Refuse<ResponseTutorialFurniture>(call, StatusParams);
+                Garden(user).layout = layout;
+                return StepDone(user, req.flag, new ResponseTutorialFurniture());
+            });
+            // The request names no hotoke: the first party's leader leads the garden (its first slot).
+            Route<RequestTutorialGardenparty, ResponseTutorialGardenparty>("/tutorial/gardenparty", (call, req) =>
+            {
+                var party = OwnParty(call, 1);
+                if (party == null) return null;
+                Garden(call.User).party.First(a => a.slot_id == 0).hotoke_id = party.slot.First(a => a.slot_id == 1).hotoke_id;
+                return StepDone(call.User, req.flag, new ResponseTutorialGardenparty());
+            });
+            // The linden step harvests the linden at once.
+            Route<RequestTutorialLinden, ResponseTutorialLinden>("/tutorial/linden", (call, req) =>
+            {
+                var user = SignedIn(call);
+                if (user == null) return null;
+                return StepDone(user, req.flag, JsonUtility.FromJson<ResponseTutorialLinden>(JsonUtility.ToJson(Harvest(call, user))));
+            });
             // The request names no quest or party: the tutorial's sally is the first quest reached, with the first party.
             Route<RequestTutorialSally, ResponseTutorialSally>("/tutorial/sally", (call, req) =>
             {

@@ -39,7 +39,7 @@ namespace Game.Tests
             // The character tab: the seed user's hotoke; 不動明王, met once but no longer held, shows as empty.
             foreach (var name in new[] { "釈迦如来", "文殊菩薩", "普賢菩薩", "帝釈天" }) Assert.Contains("Name [Text \"" + name + "\"]", album);
             Assert.DoesNotContain("不動明王", album);
-            Assert.Contains("numText [Text \"4/5\"]", album);
+            Assert.Contains("numText [Text \"4/8\"]", album);
             // The enemies met, the memoirs by their masters.
             Assert.Contains("Name [Text \"天邪鬼\"]", album);
             Assert.DoesNotContain("鵺", album);

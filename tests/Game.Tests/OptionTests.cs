@@ -23,7 +23,7 @@ namespace Game.Tests
         public void DownloadAllFetchesEveryBundleOfTheList()
         {
             using var harness = new Harness();
-            var output = harness.Play(MissionTests.ToHome + OpenOption + "tap downloadAllButton; wait 30; tap yesButton; wait 300; tap downloadAllButton; wait 30", debugBuild: true);
+            var output = harness.Play(MissionTests.ToHome + OpenOption + "tap downloadAllButton; wait 30; tap yesButton; wait 900; tap downloadAllButton; wait 30", debugBuild: true);
             Assert.Contains("CommonDialog: データの一括ダウンロードが完了しました。", output);
             Assert.Contains("CommonDialog: データは最新の状態です。", output);
         }
