@@ -191,13 +191,13 @@ namespace UnityEngine
         public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            if (!includeInactive && !activeInHierarchy) return null;
-            // What the object or a child holds; a blank object carries what is asked of it only when none holds it.
-            return HeldInChildren(type, includeInactive) ?? GetComponent(type);
+            // What the object or a child holds; a blank object carries what is asked of it only when none holds it. As in
+            // Unity, the object itself is searched even when inactive, its children only when active (or includeInactive).
+            return HeldInChildren(type, includeInactive, true) ?? GetComponent(type);
         }
-        Component HeldInChildren(Type type, bool includeInactive)
+        Component HeldInChildren(Type type, bool includeInactive, bool self = false)
         {
-            if (!includeInactive && !activeInHierarchy) return null;
+            if (!self && !includeInactive && !activeInHierarchy) return null;
             var c = components.FirstOrDefault(a => !a.destroyed && type.IsInstanceOfType(a));
             if (c != null) return c;
             foreach (var child in tr.children.ToArray())

@@ -78,6 +78,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ADailyBattleGoesBackToTheDailyQuests()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(HomeTests.ToHome.Replace("100000", "101100").Replace("seed-password", "battle-password")
+                + "tap _centerBottomClose; wait 60; tap questButton; wait 200; tap QuestTypeSelectTab/dailyQuestList; wait 30; tap dailyQuestList/selectButton; wait 30; "
+                + "tap sallyButton; wait 300; tap autoButton; tap autoButton; wait 1200; tap nextButton; wait 300; scene; dump", debugBuild: true);
+            Assert.Contains("RequestQuestFinish", output);
+            Assert.DoesNotContain("NullReferenceException", output);
+            var quest = output.Substring(output.LastIndexOf("> scene Quest"));
+            Assert.Matches(@"\n    dailyQuestList\n[\s\S]*routeNum \[Text ""1/1""\]", quest);
+        }
+
+        [Fact]
         public void APointEventBattleGivesTheBeatenEnemiesPointsAndTheRewardsReached()
         {
             using var harness = QuestTests.HarnessHoldingTheHotokeQuestAndThePointEvent();
