@@ -107,6 +107,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APointEventBattleLostReachesNoRewardAndGoesBackToQuest()
+        {
+            using var harness = QuestTests.HarnessHoldingTheHotokeQuestAndThePointEvent();
+            var output = harness.Play(QuestTests.ToQuest.Replace("100000", "101101").Replace("seed-password", "weak-password")
+                + "tap Banner(Clone); wait 30; tap TopView(Clone)/view/selectButton; wait 30; tap sallyButton; wait 300; tap autoButton; wait 900; "
+                + "tap nextButton; wait 200; scene", debugBuild: true);
+            Assert.Contains("\"clear_rank\":4", output);
+            Assert.DoesNotContain("InvalidOperationException", output);
+            Assert.Contains("> scene Quest", output);
+            Assert.DoesNotContain(harness.Server.State.FindUser("101101").event_point, a => a.event_id == 902 && a.point >= 300);
+        }
+
+        [Fact]
         public void AHotokeQuestBattleGoesThroughTheHotokeQuestPaths()
         {
             using var harness = QuestTests.HarnessHoldingTheHotokeQuestAndThePointEvent();

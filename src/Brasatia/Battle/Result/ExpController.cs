@@ -70,7 +70,7 @@ namespace Brasatia.Battle.Result
         }
 
         /// <summary>
-        /// イベントクエストはイベント報酬画面（ポイント型は穢れイベント用）、それ以外はクエスト画面へ戻る
+        /// イベントクエストはイベント報酬画面（ポイント型は穢れイベント用、到達した報酬があるときだけ）、それ以外はクエスト画面へ戻る
         /// </summary>
         private void Next()
         {
@@ -78,15 +78,17 @@ namespace Brasatia.Battle.Result
             if (sallyData.isEvent && sallyData.eventQuestData != null)
             {
                 var eventQuest = sallyData.eventQuestData.GetMaster();
-                if (EventMaster.GetCurrentEventType == HOTOKE_EVENT_TYPE.HOTOKE_EVENT_TYPE_POLLUTION)
-                {
-                    Instantiate(pointEventQuestRewardViewPref, baseTransform).Initialize(eventQuest, model.responseQuestFinish, model.pointFinishEvents);
-                }
-                else
+                if (EventMaster.GetCurrentEventType != HOTOKE_EVENT_TYPE.HOTOKE_EVENT_TYPE_POLLUTION)
                 {
                     Instantiate(eventQuestRewardViewPref, baseTransform).Initialize(eventQuest, model.responseQuestFinish);
+                    return;
                 }
-                return;
+                // The point reward screen shows the rewards reached, from the first (it needs one).
+                if (model.pointFinishEvents != null && model.pointFinishEvents.point_reward != null && model.pointFinishEvents.point_reward.Count > 0)
+                {
+                    Instantiate(pointEventQuestRewardViewPref, baseTransform).Initialize(eventQuest, model.responseQuestFinish, model.pointFinishEvents);
+                    return;
+                }
             }
 
             sallyData.isQuestReturn = true;
