@@ -5,9 +5,7 @@
 // effect row says; which side is left standing follows from the seeded numbers.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using CalbeTia;
 using Brasatia;
 using Brasatia.Common.Master;
@@ -81,10 +79,7 @@ namespace GameServer
 
         partial void RegisterBattleRoutes()
         {
-            using (var master = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json"))))
-            {
-                squareEnemies = master.RootElement.TryGetProperty("QuestSquareEnemy", out var rows) ? rows.Deserialize<List<QuestSquareEnemyRow>>() : new List<QuestSquareEnemyRow>();
-            }
+            squareEnemies = ServerRows<QuestSquareEnemyRow>("QuestSquareEnemy");
             Route<RequestQuestForward, ResponseQuestForward>("/quest/forward", (call, req) => Forward(call) is ForwardCommon a ? new ResponseQuestForward { common = a } : null);
             Route<RequestEventForward, ResponseEventForward>("/event/forward", (call, req) => Forward(call) is ForwardCommon a ? new ResponseEventForward { common = a } : null);
             Route<RequestHotokequestForward, ResponseHotokequestForward>("/hotokequest/forward", (call, req) => Forward(call) is ForwardCommon a ? new ResponseHotokequestForward { common = a } : null);

@@ -2,9 +2,7 @@
 // gacha masters, the draw's box rows (the server's own master rows, "GachaBox" in master.json) and the user's state.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Brasatia;
 using Brasatia.Common.Master;
 using Brasatia.GachaTop;
@@ -35,10 +33,7 @@ namespace GameServer
 
         partial void RegisterGachaRoutes()
         {
-            using (var master = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json"))))
-            {
-                gachaBox = master.RootElement.TryGetProperty("GachaBox", out var rows) ? rows.Deserialize<List<GachaBoxRow>>() : new List<GachaBoxRow>();
-            }
+            gachaBox = ServerRows<GachaBoxRow>("GachaBox");
             Route<RequestGachaGet, ResponseGachaGet>("/gacha/get", (call, req) =>
             {
                 var user = SignedIn(call);

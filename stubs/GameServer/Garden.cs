@@ -3,9 +3,7 @@
 // the furniture, shop furniture and garden level masters, and the duties' own rows ("GardenDuty" in master.json).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using Brasatia.Protocol.DataFormat.Common;
 using Brasatia.Protocol.DataFormat.UserData;
 using Brasatia.Protocol.Garden;
@@ -106,10 +104,7 @@ namespace GameServer
 
         partial void RegisterGardenRoutes()
         {
-            using (var master = JsonDocument.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json"))))
-            {
-                gardenDuty = master.RootElement.TryGetProperty("GardenDuty", out var rows) ? rows.Deserialize<List<GardenDutyRow>>() : new List<GardenDutyRow>();
-            }
+            gardenDuty = ServerRows<GardenDutyRow>("GardenDuty");
             Route<RequestGarden, ResponseGarden>("/garden/", (call, req) =>
             {
                 var user = SignedIn(call);

@@ -26,13 +26,15 @@ namespace GameServer
         public int Port { get; }
         public string BaseUrl => "http://127.0.0.1:" + Port;
         public State State { get; }
+        readonly string masterPath;
 
         public Server(int port, string seedPath = null, string masterPath = null)
         {
             Port = port;
             State = State.Load(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json"));
+            this.masterPath = masterPath ?? Path.Combine(AppContext.BaseDirectory, "master.json");
             RegisterRoutes();
-            BuildStaticFiles(masterPath ?? Path.Combine(AppContext.BaseDirectory, "master.json"));
+            BuildStaticFiles();
             listener.Prefixes.Add(BaseUrl + "/");
             listener.Start();
             new Thread(Serve) { IsBackground = true }.Start();

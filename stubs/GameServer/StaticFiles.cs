@@ -33,7 +33,14 @@ namespace GameServer
                 GeneratedResolver.Instance.GetFormatter<T>() ?? BuiltinResolver.Instance.GetFormatter<T>() ?? PrimitiveObjectResolver.Instance.GetFormatter<T>();
         }
 
-        void BuildStaticFiles(string masterPath)
+        /// <summary>The server's own rows that master.json holds beside the client's masters, under their key.</summary>
+        List<T> ServerRows<T>(string key)
+        {
+            using var master = JsonDocument.Parse(File.ReadAllText(masterPath));
+            return master.RootElement.TryGetProperty(key, out var rows) ? rows.Deserialize<List<T>>() : new List<T>();
+        }
+
+        void BuildStaticFiles()
         {
             var master = Master = JsonSerializer.Deserialize<MasterData>(File.ReadAllText(masterPath), new JsonSerializerOptions { IncludeFields = true });
             // Every list the client reads exists, empty where the seed has no rows.
