@@ -25,6 +25,10 @@ namespace GameServer
 
         internal static string Stamp() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 
+        /// <summary>Whether now lies in a master row's period (an empty start or end leaves that side open).</summary>
+        internal static bool InPeriod(string startAt, string endAt) =>
+            (string.IsNullOrEmpty(startAt) || DateTime.Parse(startAt) <= DateTime.Now) && (string.IsNullOrEmpty(endAt) || DateTime.Now <= DateTime.Parse(endAt));
+
         void RegisterHomeRoutes()
         {
             Route<RequestHomeInfo, ResponseHomeInfo>("/home/info", (call, req) =>
@@ -109,7 +113,7 @@ namespace GameServer
             if (DateTime.TryParse(lastLogin, out var last) && last.Date >= today) return;
             var grants = new Grants(this, user);
             CountFirstFriendDay(user, grants);
-            foreach (var campaign in Master.LoginBonusCampaing.Where(a => DateTime.Parse(a.start_at) <= DateTime.Now && DateTime.Now <= DateTime.Parse(a.end_at)))
+            foreach (var campaign in Master.LoginBonusCampaing.Where(a => InPeriod(a.start_at, a.end_at)))
             {
                 var entry = user.home.login_bonus.FirstOrDefault(a => a.campaign_id == campaign.login_campaign_id);
                 if (entry == null) user.home.login_bonus.Add(entry = new ResponseHomeFirstLogin_bonus { campaign_id = campaign.login_campaign_id });

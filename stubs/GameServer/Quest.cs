@@ -188,8 +188,8 @@ namespace GameServer
         /// <summary>The daily area open today (its open_day bit is today's: Sunday 1 ... Saturday 64).</summary>
         AreaMaster TodaysDailyArea() => Master.QuestArea.FirstOrDefault(a => a.open_day == 1 << (int)DateTime.Now.DayOfWeek);
 
-        static bool Held(EventMaster master) => DateTime.Parse(master.start_at) <= DateTime.Now && DateTime.Now <= DateTime.Parse(master.end_at);
-        static bool Held(HotokeFocusMaster master) => DateTime.Parse(master.start_at) <= DateTime.Now && DateTime.Now <= DateTime.Parse(master.end_at);
+        static bool Held(EventMaster master) => InPeriod(master.start_at, master.end_at);
+        static bool Held(HotokeFocusMaster master) => InPeriod(master.start_at, master.end_at);
 
         /// <summary>An area's grades that the user has reached: the quests reached, and the share of the grade's quests whose every route is cleared.</summary>
         List<ResponseQuestMainGrades> MainGrades(UserRecord user, AreaMaster area)

@@ -182,10 +182,9 @@ namespace GameServer
         {
             var result = new ShopExchangeResult { from = new List<ShopExchangeResultFrom>(), to = new List<ShopExchangeResultTo>() };
             var exchange = Master.Exchange.FirstOrDefault(a => a.exchange_id == product.exchange);
-            var now = DateTime.Now;
             if (exchange == null || quantity <= 0) result.status = StatusParams;
             else if (product.limit > 0 && Bought(user, shop, productId.ToString()) + quantity > product.limit) result.status = StatusLimit;
-            else if (!string.IsNullOrEmpty(product.start) && DateTime.Parse(product.start) > now || !string.IsNullOrEmpty(product.end) && DateTime.Parse(product.end) < now) result.status = StatusExpire;
+            else if (!InPeriod(product.start, product.end)) result.status = StatusExpire;
             if (result.status != 0) return result;
 
             var costs = Master.ExchangeFrom.Where(a => a.from_id == exchange.from_id).ToList();
