@@ -186,7 +186,7 @@ namespace Brasatia {
 
         #region getter
 
-        public enum SeatSlotID { invalid = 0, slotID_1 = 1, slotID_2 = 2, slotID_3 = 3 }
+        public enum SeatSlotID { slotID_1 = 1, slotID_2 = 2, slotID_3 = 3 }
         public int GetSeatSerialID(SeatSlotID slotID) {
             switch (slotID) {
                 case SeatSlotID.slotID_1:

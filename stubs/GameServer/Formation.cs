@@ -167,7 +167,7 @@ namespace GameServer
             if (user == null) return false;
             var list = requests.ToList();
             bool Held((int slot, int serial) a, bool equip) =>
-                a.slot >= 0 && a.slot <= 3 && (a.serial == 0 || (equip ? user.equip.Any(b => b.serial_id == a.serial) : user.seat.Any(b => b.serial_id == a.serial)));
+                a.slot >= 1 && a.slot <= 3 && (a.serial == 0 || (equip ? user.equip.Any(b => b.serial_id == a.serial) : user.seat.Any(b => b.serial_id == a.serial)));
             if (list.Any(a => user.hotoke.All(b => b.hotoke_id != a.hotoke) || !a.equip.All(b => Held(b, true)) || !a.seat.All(b => Held(b, false))))
             {
                 call.Status = StatusParams;
@@ -177,9 +177,8 @@ namespace GameServer
             foreach (var (hotokeId, equip, seat) in list)
             {
                 var hotoke = user.hotoke.First(a => a.hotoke_id == hotokeId);
-                // Slot 0 is no slot of the hotoke's (HotokeData.SeatSlotID.invalid holds nothing).
                 foreach (var (isEquip, slots) in new[] { (true, equip), (false, seat) })
-                    foreach (var (slot, serial) in slots.Where(a => a.slot > 0))
+                    foreach (var (slot, serial) in slots)
                     {
                         if (serial != 0) foreach (var other in user.hotoke) changed.UnionWith(Release(other, serial, isEquip));
                         SetSlot(hotoke, slot, serial, isEquip);

@@ -199,9 +199,10 @@ namespace GameServer
                     });
                     break;
                 case 5:
+                    var equipMaster = server.Master.Equip.First(a => a.equip_id == objectId);
                     for (int i = 0; i < quantity; i++)
                     {
-                        var equip = new UserEquip { serial_id = NextSerial(), equip_id = objectId, level = 1, created_at = now };
+                        var equip = new UserEquip { serial_id = NextSerial(), equip_id = objectId, level = 1, atk = equipMaster.atk, def = equipMaster.def, created_at = now };
                         user.equip.Add(equip);
                         change.equip.update.Add(equip);
                     }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -56,6 +57,18 @@ namespace Game.Tests
 
             harness.Play(ToFormation + "tap removeAllSeatButton; wait 60", debugBuild: true);
             Assert.Equal(0, SeedUser(harness).hotoke.Single(a => a.hotoke_id == 35).seat_slot1);
+        }
+
+        [Fact]
+        public void AutoEquipPutsTheBestSeatInTheFirstSlotAndTheCardShowsBothSeatSlots()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToFormation + "tap autoEquiqButton; wait 30; tap totalStatus; wait 100; dump", debugBuild: true);
+            // 帝釈天 (two seat slots): 蓮華座 (serial 5, rarity 3) in slot 1, 獅子座 (serial 6) in slot 2, both shown on its card.
+            var hotoke = SeedUser(harness).hotoke.Single(a => a.hotoke_id == 35);
+            Assert.Equal((5, 6), (hotoke.seat_slot1, hotoke.seat_slot2));
+            var card = output.Substring(output.LastIndexOf("charaName [Text \"帝釈天\"]"));
+            Assert.Equal(2, Regex.Matches(card.Substring(0, card.IndexOf("typeSymbolImage")), "contens").Count);
         }
 
         [Fact]

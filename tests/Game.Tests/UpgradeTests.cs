@@ -31,6 +31,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnotherHotokesBoardOpensASquare()
+        {
+            using var harness = new Harness();
+            // The fourth of the list is 釈迦如来 (level 8): its own board, square 1 for its cost.
+            var output = harness.Play(HomeTests.ToHome + ToBoard.Replace("hotokeIconPref(Clone);", "hotokeIconPref(Clone)#4;")
+                + "tap 1/mandalaSquarePref(Clone)/button; " + OpenSquare + "dump", debugBuild: true);
+            Assert.Contains("hotokeName [Text \"釈迦如来\"]", output);
+            Assert.Contains("attack [Text \"320\"]", output);
+            var user = harness.Server.State.FindUser("100000");
+            Assert.Equal(20, user.hotoke.Find(a => a.hotoke_id == 1).atk_plus);
+            Assert.Equal(4900, user.bill.Find(a => a.bill_id == 1).quantity);
+        }
+
+        [Fact]
         public void ASquareWhoseNeighboursAreClosedCannotBeOpened()
         {
             using var harness = new Harness();
@@ -64,6 +78,14 @@ namespace Game.Tests
             var user = harness.Server.State.FindUser("101301");
             Assert.Equal(1, user.mandala[0].status.is_got_bonus);
             Assert.Contains(user.mailbox, a => a.object_type == 5 && a.object_id == 3 && string.IsNullOrEmpty(a.received_at));
+
+            // Received, it carries its master's numbers (attack 45, defence 15), shown on the formation's equip list.
+            output = harness.Play(ToHomeAs("101301") + "tap _centerBottomClose; wait 60; tap _receiveButton; wait 120; tap receiveButton; wait 120; "
+                + "tap dialogConfirmButton; wait 30; tap boxCloseButton; wait 30; tap CloseButton; wait 30; tap formationButton; wait 200; "
+                + "tap equipSlotHolder#1; wait 30; tap elmentPref(Clone)#1; wait 10; dump", debugBuild: true);
+            Assert.Contains("atkPlusNumText [Text \"(＋45)\"]", output);
+            Assert.Contains("defPlusNumText [Text \"(＋15)\"]", output);
+            Assert.Contains(user.equip, a => a.equip_id == 3 && a.atk == 45 && a.def == 15);
         }
 
         [Fact]

@@ -343,9 +343,9 @@ namespace Brasatia.Formation
 		{
 			lastSelectSeatSerialID = seatData.data.serial_id;
 
-			// With no slot selected, picking a relic only updates the description and does not
-			// equip it.
-			if (lastSelectSeatSlotID != HotokeData.SeatSlotID.invalid)
+			// With no slot selected (the default 0), picking a relic only updates the description
+			// and does not equip it.
+			if (lastSelectSeatSlotID != default(HotokeData.SeatSlotID))
 			{
 				targetHotoke.ChangeSeat(lastSelectSeatSlotID, lastSelectSeatSerialID);
 				// The picked serial is consumed once equipped.
