@@ -104,14 +104,30 @@ namespace Game.Tests
             using var harness = new Harness();
             var output = harness.Play(ToQuest + "tap Banner(Clone); wait 30; tap rewardButton; wait 30; dump; tap TopView(Clone)/view/selectButton; wait 30; tap sallyButton; wait 60; scene", debugBuild: true);
             Assert.Contains("eventName [Text \"百八階の塔\"]", output);
-            Assert.Contains("maxLevel [Text \"1/3\"]", output);
+            // No floor cleared yet: the first is current and its reward the next.
+            Assert.Contains("maxLevel [Text \"0/3\"]", output);
             Assert.Contains("questName [Text \"塔 1階\"]", output);
-            Assert.Contains("itemName [Text \"宝珠 × 40\"]", output);
+            Assert.Contains("itemName [Text \"宝珠 × 20\"]", output);
             // The clear rewards by floor.
             Assert.Contains("itemName [Text \"宝珠×60\"]\n        questName [Text \"3階    塔 3階\"]", output);
             Assert.Contains("> scene Battle", output);
             var common = harness.Server.State.FindUser("100000").quest_resume.common;
             Assert.Equal((901, 1, 1), (common.event_id, common.grade, common.quest_id));
+        }
+
+        [Fact]
+        public void TheTowerEventReopenedAfterAClearShowsTheNextFloor()
+        {
+            using var harness = new Harness();
+            // 101100 clears the first floor; its clear reward, then back to Quest and the event again.
+            var output = harness.Play(ToQuest.Replace("100000", "101100").Replace("seed-password", "battle-password")
+                + "tap Banner(Clone); wait 30; tap TopView(Clone)/view/selectButton; wait 30; tap sallyButton; wait 300; tap autoButton; wait 900; "
+                + "tap nextButton; wait 200; tap TapScreen; wait 300; tap Banner(Clone); wait 30; dump", debugBuild: true);
+            Assert.DoesNotContain("ArgumentOutOfRangeException", output);
+            var view = output.Substring(output.LastIndexOf("eventName [Text"));
+            Assert.Contains("questLevel [Text \"02\"]\n          maxLevel [Text \"1/3\"]\n          questName [Text \"塔 2階\"]", view);
+            Assert.Contains("itemName [Text \"宝珠 × 40\"]", view);
+            Assert.Equal(120, harness.Server.State.FindUser("101100").currency.Find(a => a.currency_id == 1).quantity);
         }
 
         [Fact]

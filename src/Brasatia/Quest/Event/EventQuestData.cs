@@ -20,9 +20,9 @@ namespace Brasatia.Quest.Event
         }
 
 	    /// <summary>
-	    /// A null response gives close and routeNum 0. Otherwise the status is all when the
-	    /// response route_num equals the master's, and clear when it does not. Example: master 3,
-	    /// response 2 gives clear.
+	    /// A null response gives close and routeNum 0. Otherwise the status is clear when the
+	    /// response route_num equals the master's, and open when it does not, as a main quest's
+	    /// (QuestData). Example: master 3, response 2 gives open.
 	    /// </summary>
 	    public EventQuestData( QuestMaster value,ResponseEventEventsGradesQuest response)
         {
@@ -31,7 +31,7 @@ namespace Brasatia.Quest.Event
 
             if (response != null)
             {
-                clearStatus = (master.route_num == response.route_num) ? ClearStatus.all : ClearStatus.clear;
+                clearStatus = (master.route_num == response.route_num) ? ClearStatus.clear : ClearStatus.open;
             }
             else
             {
