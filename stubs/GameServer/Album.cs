@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Brasatia.Protocol.Album.Get;
+using Brasatia.Protocol.DataFormat.QuestData;
 
 namespace GameServer
 {
@@ -25,6 +26,21 @@ namespace GameServer
                 var user = SignedIn(call);
                 return user == null ? null : Album(user);
             });
+        }
+
+        /// <summary>
+        /// What a won battle adds to the album: the enemies beaten, by their album rows (an album row's image is its
+        /// enemy's id), and the stories told on the squares passed.
+        /// </summary>
+        void RecordMet(UserRecord user, ResumeCommon quest)
+        {
+            var album = user.album ??= new ResponseAlbumGet();
+            album.enemy ??= new List<ResponseAlbumGetEnemy>();
+            album.scene ??= new List<ResponseAlbumGetScene>();
+            foreach (var row in Master.EnemyAlbum.Where(a => user.battle.beaten.Any(id => id.ToString() == a.image_id) && album.enemy.All(b => b.image_id != a.image_id)).ToList())
+                album.enemy.Add(new ResponseAlbumGetEnemy { image_id = row.image_id });
+            foreach (var id in user.battle.squares.SelectMany(a => SquareScenes(quest, a)).Distinct().Where(id => album.scene.All(b => b.scene_id != id)).ToList())
+                album.scene.Add(new ResponseAlbumGetScene { scene_id = id });
         }
 
         /// <summary>The recorded album with what the user holds now added to it.</summary>

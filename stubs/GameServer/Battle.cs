@@ -1,6 +1,7 @@
 // Stand-in for the game's servers: the battle of the quest under way (main and daily quests, events, hotoke quests):
 // moving on along its route, the fights with the enemies that the server's own rows ("QuestSquareEnemy" in
-// master.json) put on its squares, the finish that grants what the masters name, and the helper's friend request.
+// master.json) put on its squares, the finish that grants what the masters name and judges the quest's missions (a main
+// quest's by the server's own rows "QuestMissionRule", a hotoke quest's by its mission master), and the helper's friend request.
 // The battle keeps to the plainest rules: every blow hits for the attacker's attack, a jintsu does what its skill
 // effect row says; which side is left standing follows from the seeded numbers.
 using System;
@@ -42,6 +43,17 @@ namespace GameServer
         public int exp { get; set; }
     }
 
+    /// <summary>How the server judges one mission of a main or daily quest (its title and reward are the QuestMission master's): its kind and the value the kind reads, as a hotoke quest mission's type and value.</summary>
+    public class QuestMissionRuleRow
+    {
+        public int area_id { get; set; }
+        public int grade { get; set; }
+        public int quest_id { get; set; }
+        public int number { get; set; }
+        public int type { get; set; }
+        public int value { get; set; }
+    }
+
     /// <summary>What the battle under way has gathered since its sally: the squares passed, the enemies beaten, how it ended.</summary>
     [Serializable]
     public class BattleRecord
@@ -74,12 +86,18 @@ namespace GameServer
         const int RankWon = 1, RankLost = 4, ObjectTypeEventPoint = 12;
         // The skill effect types that deal damage (BattleController.DoSkillEffect) and heal; the targets aimed at.
         const int EffectDamage = 1, EffectHeal = 2, TargetMember = 3, TargetEnemy = 5;
+        // The kinds of a quest mission (a win, a win with every member standing, a win within its value of turns), and
+        // a mission's state in a finish (MissionClearStatus: not cleared, cleared by this finish, cleared before).
+        const int MissionWin = 1, MissionAllStanding = 2, MissionTurns = 3;
+        const int QuestMissionNone = 0, QuestMissionClearedNow = 1, QuestMissionCleared = 2;
 
         List<QuestSquareEnemyRow> squareEnemies;
+        List<QuestMissionRuleRow> missionRules;
 
         partial void RegisterBattleRoutes()
         {
             squareEnemies = ServerRows<QuestSquareEnemyRow>("QuestSquareEnemy");
+            missionRules = ServerRows<QuestMissionRuleRow>("QuestMissionRule");
             Route<RequestQuestForward, ResponseQuestForward>("/quest/forward", (call, req) => Forward(call) is ForwardCommon a ? new ResponseQuestForward { common = a } : null);
             Route<RequestEventForward, ResponseEventForward>("/event/forward", (call, req) => Forward(call) is ForwardCommon a ? new ResponseEventForward { common = a } : null);
             Route<RequestHotokequestForward, ResponseHotokequestForward>("/hotokequest/forward", (call, req) => Forward(call) is ForwardCommon a ? new ResponseHotokequestForward { common = a } : null);
@@ -174,16 +192,13 @@ namespace GameServer
             user.battle.squares.Add(quest.square_id);
             var category = (quest.event_id > 0 ? Master.EventQuestSquare : quest.hotoke_id > 0 ? Master.HotokeQuestSquare : Master.QuestSquare)
                 .First(a => Of(quest, a.area_id, a.event_id, a.hotoke_id, a.quest_id) && a.square_id == quest.square_id).category;
-            var kind = quest.event_id > 0 ? 1 : quest.hotoke_id > 0 ? 2 : 0;
-            var commonId = quest.event_id > 0 ? quest.event_id : quest.hotoke_id > 0 ? quest.hotoke_id : quest.area_id;
             var forward = new ForwardCommon
             {
                 square_id = quest.square_id,
                 square_category = category,
                 is_finish = next == route.Count - 1 ? 1 : 0,
                 // The stories that the scene master tells on this square (its quest category and common id are the quest's).
-                scene = Master.Scene.Where(a => a.quest_category == kind && a.area_id == commonId && a.quest_id == quest.quest_id && a.square_id == quest.square_id)
-                    .Select(a => a.scene_id).ToArray(),
+                scene = SquareScenes(quest, quest.square_id),
                 reward = new ForwardCommonReward { info = new QuestReward { normal = category == SquareItem ? SquareRewards(quest, quest.square_id) : new List<RewardInfo>(), bonus = new List<RewardInfo>() } },
             };
             var foes = squareEnemies.Where(a => Of(quest, a.area_id, a.event_id, a.hotoke_id, a.quest_id) && a.square_id == quest.square_id).ToList();
@@ -194,6 +209,15 @@ namespace GameServer
                 forward.encount = Answer(quest, new List<BattleAction>(), 0, 0);
             }
             return forward;
+        }
+
+        /// <summary>The stories that the scene master tells on a square of the quest (its quest category and common id are the quest's).</summary>
+        int[] SquareScenes(ResumeCommon quest, int squareId)
+        {
+            var kind = quest.event_id > 0 ? 1 : quest.hotoke_id > 0 ? 2 : 0;
+            var commonId = quest.event_id > 0 ? quest.event_id : quest.hotoke_id > 0 ? quest.hotoke_id : quest.area_id;
+            return Master.Scene.Where(a => a.quest_category == kind && a.area_id == commonId && a.quest_id == quest.quest_id && a.square_id == squareId)
+                .Select(a => a.scene_id).ToArray();
         }
 
         /// <summary>The rewards that the quest reward rows of a main or daily quest's square name (none for other quests).</summary>
@@ -349,6 +373,7 @@ namespace GameServer
             var record = user.quest.FirstOrDefault(a => a.Of(master));
             var exp = won ? user.battle.exp : 0;
             var conquered = false;
+            var clearedNow = new List<int>();
             events = new PointFinishEvents { point_reward = new List<PointFinishEventsPoint_reward>(), point_info = new PointFinishEventsPoint_info() };
             if (won)
             {
@@ -363,6 +388,16 @@ namespace GameServer
                         .Select(a => new RewardInfo { object_type = a.object_type, object_id = a.object_id, object_quantity = a.object_quantity }));
                 if (conquered) open = OpenNext(user, master);
                 if (quest.event_id > 0) events = PointsGained(user, quest.event_id, grants);
+                // Each mission met for the first time is marked cleared and gives its reward.
+                foreach (var mission in MissionsOf(master).Where(a => Met(a.type, a.value, quest)))
+                {
+                    var held = record.mission.FirstOrDefault(a => a.number == mission.number);
+                    if (held == null || held.is_clear != 0) continue;
+                    held.is_clear = 1;
+                    clearedNow.Add(held.number);
+                    grants.Give(mission.objectType, mission.objectId, mission.quantity);
+                }
+                RecordMet(user, quest);
             }
             foreach (var reward in rewards) grants.Give(reward.object_type, reward.object_id, reward.object_quantity);
             var change = grants.Change();
@@ -405,7 +440,8 @@ namespace GameServer
                 player = new FinishCommonPlayer { get_exp = exp, up_level = home.level - level, level = home.level, exp = home.exp },
                 party = new FinishCommonParty { party_no = quest.party.party_no, titles = new List<FinishCommonPartyTitles>(), slot = slots },
                 reward = new QuestReward { normal = rewards, bonus = new List<RewardInfo>() },
-                mission = (record?.mission ?? new List<ResponseQuestMainGradesQuestMission>()).Select(a => new FinishCommonMission { number = a.number, clear_status = a.is_clear }).ToList(),
+                mission = (record?.mission ?? new List<ResponseQuestMainGradesQuestMission>())
+                    .Select(a => new FinishCommonMission { number = a.number, clear_status = clearedNow.Contains(a.number) ? QuestMissionClearedNow : a.is_clear != 0 ? QuestMissionCleared : QuestMissionNone }).ToList(),
                 helper = Helper(user),
             };
         }
@@ -422,9 +458,24 @@ namespace GameServer
         QuestRecord NewQuestRecord(QuestMaster quest) => new QuestRecord
         {
             area_id = quest.area_id, event_id = quest.event_id, hotoke_id = quest.hotoke_id, grade = quest.grade, quest_id = quest.quest_id,
-            mission = Master.QuestMission.Where(a => quest.event_id == 0 && quest.hotoke_id == 0 && a.area_id == quest.area_id && a.grade == quest.grade && a.quest_id == quest.quest_id)
-                .Select(a => new ResponseQuestMainGradesQuestMission { number = a.number }).ToList(),
+            mission = MissionsOf(quest).Select(a => new ResponseQuestMainGradesQuestMission { number = a.number }).ToList(),
         };
+
+        /// <summary>
+        /// A quest's missions as the masters name them, with how each is judged: a hotoke quest's mission rows (their type
+        /// and value), a main or daily quest's mission rows with the server's rule row of each (none: never met).
+        /// </summary>
+        IEnumerable<(int number, int type, int value, int objectType, int objectId, int quantity)> MissionsOf(QuestMaster quest) =>
+            quest.hotoke_id > 0
+                ? Master.HotokeQuestMission.Where(a => a.hotoke_id == quest.hotoke_id && a.quest_id == quest.quest_id)
+                    .Select(a => (a.number, a.type, a.value, a.object_type, a.object_id, a.object_quantity))
+                : Master.QuestMission.Where(a => quest.event_id == 0 && a.area_id == quest.area_id && a.grade == quest.grade && a.quest_id == quest.quest_id)
+                    .Select(a => (a, rule: missionRules.FirstOrDefault(r => r.area_id == a.area_id && r.grade == a.grade && r.quest_id == a.quest_id && r.number == a.number)))
+                    .Select(a => (a.a.number, a.rule?.type ?? 0, a.rule?.value ?? 0, a.a.object_type, a.a.object_id, a.a.object_quantity));
+
+        /// <summary>Whether a won quest meets a mission of this kind: every member standing at its end, its turns within the value.</summary>
+        static bool Met(int type, int value, ResumeCommon quest) =>
+            type == MissionWin || type == MissionAllStanding && quest.battle.member.player.All(a => a.hp > 0) || type == MissionTurns && quest.battle.turn_num <= value;
 
         /// <summary>The quest after a conquered one (the next of its grade), reached now if it was not before.</summary>
         List<FinishCommonOpen> OpenNext(UserRecord user, QuestMaster quest)

@@ -1,3 +1,4 @@
+using System.Linq;
 using CalbeTia;
 using Xunit;
 
@@ -49,6 +50,33 @@ namespace Game.Tests
             var detail = output.Substring(output.IndexOf("HotokeAlbumView(Clone)"));
             Assert.Contains("Name [Text \"帝釈天\"]", detail);
             Assert.Contains("Play:id=100357301", output);
+        }
+
+        [Fact]
+        public void AHotokesDetailListsItsRelatedEquips()
+        {
+            using var harness = new Harness();
+            // In the list's first order 釈迦如来 comes first; of its two related equips one is held.
+            var output = harness.Play(ToMenu + "tap TREASURE; wait 300; tap hotokeListView/iconHolder/iconPref(Clone); wait 120; dump", debugBuild: true);
+            Assert.DoesNotContain("NullReferenceException", output);
+            var detail = output.Substring(output.IndexOf("HotokeAlbumView(Clone)"));
+            Assert.Contains("Name [Text \"釈迦如来\"]", detail);
+            Assert.Matches(@"relatedEquipViewController\n[\s\S]*?numText \[Text ""1/2""\]", detail);
+        }
+
+        [Fact]
+        public void AWonBattleAddsTheEnemiesAndTheStoryMetToTheAlbum()
+        {
+            using var harness = new Harness();
+            // 101100 wins the first quest on its last route (the medium boss 鵺 and its story, the boss 大蛇), then the album.
+            var output = harness.Play(BattleTests.ToDetail("101100", "battle-password") + BattleTests.Win + "tap _menuButton; wait 30; tap TREASURE; wait 300; dump", debugBuild: true);
+            var enemies = output.Substring(output.LastIndexOf("enemyListView\n"));
+            Assert.Contains("Name [Text \"鵺\"]", enemies);
+            Assert.Contains("Name [Text \"大蛇\"]", enemies);
+            Assert.Contains("numText [Text \"2/6\"]", enemies);
+            var album = harness.Server.State.FindUser("101100").album;
+            Assert.Equal(new[] { "1102", "1103" }, album.enemy.Select(a => a.image_id));
+            Assert.Equal(new[] { 1100 }, album.scene.Select(a => a.scene_id));
         }
 
         [Fact]

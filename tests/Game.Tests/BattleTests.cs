@@ -6,8 +6,10 @@ namespace Game.Tests
     public class BattleTests
     {
         // The first area's selected quest (its first), as user 101100 (strong enough for its last route, two jintsu) or 101101 (too weak).
-        static string ToDetail(string user, string password) => HomeTests.ToHome.Replace("100000", user).Replace("seed-password", password)
+        internal static string ToDetail(string user, string password) => HomeTests.ToHome.Replace("100000", user).Replace("seed-password", password)
             + "tap _centerBottomClose; wait 60; tap questButton; wait 200; tap areaNodeListView/selectButton; wait 30; tap mainQuestList/selectButton; wait 30; ";
+        // 101100's win of that quest: the item square's dialog, the story on the medium boss's square, then from the result back to the map.
+        internal const string Win = "tap sallyButton; wait 300; tap autoButton; tap autoButton; tap continueButton; wait 300; tap TapScreen; wait 60; tap TapScreen; wait 900; tap nextButton; wait 200; ";
 
         [Fact]
         public void AWonBattleGrantsTheQuestsRewardsAndMarksItCleared()
@@ -43,6 +45,22 @@ namespace Game.Tests
             // The helper, not a friend, holds the request.
             Assert.DoesNotContain(user.helper_id, user.friend_ids);
             Assert.Contains(user.helper_id, user.friend_request_ids);
+        }
+
+        [Fact]
+        public void AWinClearsTheQuestsMissionsAndGrantsTheirRewardsOnce()
+        {
+            using var harness = new Harness();
+            // Two wins of the first quest, everyone standing, within five turns; back on the map its node is picked again.
+            var output = harness.Play(ToDetail("101100", "battle-password") + Win + "tap mainQuestList/elmentPref(Clone); wait 30; tap mainQuestList/selectButton; wait 30; " + Win + "dump", debugBuild: true);
+            Assert.Contains("\"mission\":[{\"number\":1,\"clear_status\":1},{\"number\":2,\"clear_status\":1},{\"number\":3,\"clear_status\":1}]", output);
+            Assert.Contains("\"mission\":[{\"number\":1,\"clear_status\":2},{\"number\":2,\"clear_status\":2},{\"number\":3,\"clear_status\":2}]", output);
+            // The gems: 100 held and the missions' 10 and 20 once, with the two wins' 800 coins each on the 1,100 free ones.
+            Assert.Contains("textDiamond [Text \"2,830\"]", output);
+            var user = harness.Server.State.FindUser("101100");
+            Assert.Equal(130, user.currency.Find(a => a.currency_id == 1).quantity);
+            Assert.Equal(1, user.item.Single(a => a.consumable_id == 3).quantity);
+            Assert.All(user.quest.Single(a => a.area_id == 1 && a.grade == 1 && a.quest_id == 1).mission, a => Assert.Equal(1, a.is_clear));
         }
 
         [Fact]
@@ -132,6 +150,8 @@ namespace Game.Tests
             Assert.Contains("nameText [Text \"釈迦如来\"]", result);
             Assert.Contains("> scene Quest", output);
             Assert.Contains(harness.Server.State.FindUser("100000").quest, a => a.hotoke_id == 1 && a.quest_id == 1 && a.route_num == 1);
+            // Its hotoke won standing: both missions (their types 1 and 2) cleared.
+            Assert.Contains("\"mission\":[{\"number\":1,\"clear_status\":1},{\"number\":2,\"clear_status\":1}]", output);
         }
     }
 }
