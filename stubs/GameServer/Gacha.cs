@@ -102,9 +102,17 @@ namespace GameServer
                 if (price > 0) grants.Give(PaymentPoint, payment.object_id, -price);
                 return true;
             }
-            if (payment.object_type != PaymentGem) return false;
+            return payment.object_type == PaymentGem && PayGems(user, grants, price, payment.object_id == GemPaidOnly);
+        }
+
+        /// <summary>
+        /// Takes a price in gems from the free ones first and then the paid ones (from the paid ones alone when paidOnly),
+        /// as the client counts them. False, taking nothing, when the user has too few.
+        /// </summary>
+        static bool PayGems(UserRecord user, Grants grants, int price, bool paidOnly = false)
+        {
             var paid = user.currency.Where(a => a.currency_id == PaidCurrency).Sum(a => a.quantity);
-            var free = payment.object_id == GemPaidOnly ? 0 : user.currency.Where(a => a.currency_id == FreeCurrency).Sum(a => a.quantity);
+            var free = paidOnly ? 0 : user.currency.Where(a => a.currency_id == FreeCurrency).Sum(a => a.quantity);
             if (paid + free < price) return false;
             var fromFree = Math.Min(free, price);
             if (fromFree > 0) grants.Give(PaymentGem, FreeCurrency, -fromFree);

@@ -188,14 +188,16 @@ namespace GameServer
             if (result.status != 0) return result;
 
             var costs = Master.ExchangeFrom.Where(a => a.from_id == exchange.from_id).ToList();
-            if (costs.Any(a => Held(user, a.object_type, a.object_id) < a.object_quantity * quantity))
+            // A price in gems is counted as the client counts it, free and paid together (taken free first), whichever the row names.
+            var gems = costs.Where(a => a.object_type == PaymentGem).Sum(a => a.object_quantity * quantity);
+            if (costs.Any(a => a.object_type != PaymentGem && Held(user, a.object_type, a.object_id) < a.object_quantity * quantity) || !PayGems(user, grants, gems))
             {
                 result.status = StatusNotEnough;
                 return result;
             }
             foreach (var cost in costs)
             {
-                grants.Give(cost.object_type, cost.object_id, -cost.object_quantity * quantity);
+                if (cost.object_type != PaymentGem) grants.Give(cost.object_type, cost.object_id, -cost.object_quantity * quantity);
                 result.from.Add(new ShopExchangeResultFrom { from_id = cost.from_id, object_type = cost.object_type, object_id = cost.object_id, object_quantity = cost.object_quantity * quantity });
             }
             foreach (var item in Master.ExchangeTo.Where(a => a.to_id == exchange.to_id))

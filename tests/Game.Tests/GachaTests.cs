@@ -29,8 +29,8 @@ namespace Game.Tests
         public void ADrawTakesItsCostAndAddsWhatTheServerDrew()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToGacha + "tap 0/_gachaColumn(Clone)/ONE_PLAY; wait 300; scene; dump; tap returnButton; wait 300; scene; dump; "
-                + "tap 0/_gachaColumn(Clone)/TEN_PLAY; wait 400; tap returnButton; wait 300; dump", debugBuild: true);
+            var output = harness.Play(ToGacha + "tap 0/content/_gachaColumn(Clone)/ONE_PLAY; wait 300; scene; dump; tap returnButton; wait 300; scene; dump; "
+                + "tap 0/content/_gachaColumn(Clone)/TEN_PLAY; wait 400; tap returnButton; wait 300; dump", debugBuild: true);
             var user = harness.Server.State.FindUser("100000");
             var draws = Regex.Matches(output, "ReceiveResponseCommon<Brasatia.Protocol.Gacha.ResponseGachaPlay>.*?\"result\":\\[(.*?)\\]")
                 .Select(a => Regex.Matches(a.Groups[1].Value, "\"serial_id\":(\\d+),\"object_type\":(\\d+),\"object_id\":(\\d+)").ToList()).ToList();
@@ -51,11 +51,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTabsSecondGachaIsPagedToItsDetailOpenedAndDrawn()
+        {
+            using var harness = new Harness();
+            // Tab 7 holds 1401 (paid gems only) and 1900 (ten draws for 1000 gems).
+            var output = harness.Play(ToGacha + "tap 7; wait 10; tap _rightPageArrow; wait 60; tap _providingProportion; wait 10; "
+                + "tap 7/content/_gachaColumn(Clone)/ONE_PLAY#2; wait 300; scene", debugBuild: true);
+            Assert.Contains("gachadetail?gacha_id=1900", output);
+            Assert.Contains("> scene GachaEffect", output);
+            var user = harness.Server.State.FindUser("100000");
+            Assert.Equal(1, user.home.gacha.Single(a => a.gacha_id == 1900).total_count);
+            Assert.Equal(Free - 1000, user.currency.Find(a => a.currency_id == 2).quantity);
+        }
+
+        [Fact]
         public void ADrawWithoutEnoughCurrencyShowsTheDialogToTheShopAndDrawsNothing()
         {
             using var harness = new Harness();
             // The paid-only gacha costs 300 paid gems; the user has 250 (and many free ones).
-            var output = harness.Play(ToGacha + "tap 7; wait 10; tap 7/_gachaColumn(Clone)/ONE_PLAY; wait 60; scene; dump; tap yesButton; wait 120; scene", debugBuild: true);
+            var output = harness.Play(ToGacha + "tap 7; wait 10; tap 7/content/_gachaColumn(Clone)/ONE_PLAY; wait 60; scene; dump; tap yesButton; wait 120; scene", debugBuild: true);
             Assert.Contains("> scene GachaTop", output);
             Assert.Contains("NoPaymentPopUp(Clone)", output);
             Assert.Contains("> scene Shop", output);

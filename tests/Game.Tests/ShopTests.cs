@@ -1,3 +1,4 @@
+using System.Linq;
 using Brasatia.Protocol.DataFormat.UserData;
 using Xunit;
 
@@ -49,22 +50,54 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SellingAnEquipRemovesItAndGivesItsPrice()
+        public void SellingEquipsRemovesThemAndGivesTheirPrice()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToShop + "tap saleTabButton; wait 30; tap elmentPref(Clone); wait 5; tap decideButton; wait 30; dump; "
+            var output = harness.Play(ToShop + "tap saleTabButton; wait 30; tap elmentPref(Clone); wait 5; tap elmentPref(Clone)#2; wait 5; tap decideButton; wait 30; dump; "
                 + "tap sellButton; wait 60; dump; tap closeButton; wait 60; dump", debugBuild: true);
-            Assert.Contains("currentSelectText [Text \"1/10\"]", output);
+            Assert.Contains("currentSelectText [Text \"2/10\"]", output);
             Assert.Contains("confirmText [Text \"選択した神通を奉納します。本当によろしいですか？\"]", output);
-            // Equip 1 sells for 100 coins (5,000 held) and 1 exchange point.
-            Assert.Contains("currentCurrency [Text \"5100\"]", output);
-            Assert.Contains("afterPoint [Text \"1\"]", output);
-            Assert.Contains("textCoin [Text \"5,100\"]", output);
-            Assert.Contains("currentHaveText [Text \"5/200\"]", output.Substring(output.LastIndexOf("ShopController")));
+            // Equips 1 and 2 sell for 100 and 50 coins (5,000 held) and 1 exchange point each.
+            Assert.Contains("currentCurrency [Text \"5150\"]", output);
+            Assert.Contains("afterPoint [Text \"2\"]", output);
+            Assert.Contains("textCoin [Text \"5,150\"]", output);
+            Assert.Contains("currentHaveText [Text \"4/200\"]", output.Substring(output.LastIndexOf("ShopController")));
             var user = harness.Server.State.FindUser("100000");
-            Assert.DoesNotContain(user.equip, a => a.serial_id == 1);
+            Assert.DoesNotContain(user.equip, a => a.serial_id == 1 || a.serial_id == 2);
+            Assert.Equal(5150, user.bill.Find(a => a.bill_id == 1).quantity);
+            Assert.Equal(2, user.bill.Find(a => a.bill_id == 3).quantity);
+        }
+
+        [Fact]
+        public void SellingTwoSeatsSellsBoth()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToShop + "tap saleTabButton; wait 30; tap saleSeatTabButton; wait 30; tap seatList/elmentPref(Clone)#2; wait 5; tap seatList/elmentPref(Clone)#3; wait 5; "
+                + "tap decideButton; wait 30; tap sellButton; wait 60; tap saleCompleteWindow(Clone)/closeButton; wait 60; dump", debugBuild: true);
+            // Seats 2 and 3 sell for 50 coins and 1 exchange point each.
+            Assert.Contains("textCoin [Text \"5,100\"]", output);
+            Assert.Contains("currentHaveText [Text \"1/200\"]", output.Substring(output.LastIndexOf("ShopController")));
+            var user = harness.Server.State.FindUser("100000");
+            Assert.Equal(new[] { 5 }, user.seat.Select(a => a.serial_id));
             Assert.Equal(5100, user.bill.Find(a => a.bill_id == 1).quantity);
-            Assert.Equal(1, user.bill.Find(a => a.bill_id == 3).quantity);
+            Assert.Equal(2, user.bill.Find(a => a.bill_id == 3).quantity);
+        }
+
+        [Fact]
+        public void AGemPriceIsPaidWithPaidGemsWhenNoFreeOnesAreLeft()
+        {
+            using var harness = new Harness();
+            // Logged in today (no login bonus): no free gems, 100 paid ones.
+            var user = harness.Server.State.FindUser("101100");
+            user.login_at = System.DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+            user.currency.Find(a => a.currency_id == 2).quantity = 0;
+            var output = harness.Play(ToShop.Replace("100000", "101100").Replace("seed-password", "battle-password")
+                + "tap itemTabButton; wait 30; tap tradeButton#2; wait 30; tap buyButton; wait 60; dump", debugBuild: true);
+            // 白檀 for 100 gems.
+            Assert.Contains("afterItemNum [Text \"6\"]", output);
+            Assert.Contains("textDiamond [Text \"0\"]", output);
+            Assert.Equal(0, user.currency.Find(a => a.currency_id == 1).quantity);
+            Assert.Equal(6, user.item.Find(a => a.consumable_id == 1).quantity);
         }
 
         [Fact]
