@@ -295,7 +295,8 @@ namespace Brasatia
             yield return StartCoroutine(charController.Initialize());
 
             // バースデーボイスのチェック
-            DateTime birthDay = DateTime.Parse(GameData.Instance.responseHomeFirst.user.game_birthday);
+            // The server gives the birthday without a year ("02-29"): one that does not parse in this year is read in the leap year 2000.
+            DateTime birthDay = DateTime.TryParse(GameData.Instance.responseHomeFirst.user.game_birthday, out var date) ? date : DateTime.Parse("2000-" + GameData.Instance.responseHomeFirst.user.game_birthday);
             DateTime toDay = TimeSystemManager.Instance.Now;
             // Only month and day are compared, so the birthday scene plays every year on that
             // date, and only on the first home visit of the session.

@@ -69,8 +69,10 @@ namespace Game.Tests
             Assert.Contains(user.garden.layout, a => a.furniture_id == 62);
             Assert.Equal(35, user.garden.party[0].hotoke_id);
 
-            // With the last flag set, the next start goes to Home.
-            Assert.Contains("> scene Home", harness.Play("wait 5; tap bootButton; wait 60; tap homeButton; wait 600; scene", debugBuild: true));
+            // With the last flag set, the next start goes to Home, with no error dialog (the server's birthday "02-29" is read in any year).
+            var restart = harness.Play("wait 5; tap bootButton; wait 60; tap homeButton; wait 600; scene; dump", debugBuild: true);
+            Assert.Contains("> scene Home", restart);
+            Assert.DoesNotContain("エラーが発生しました。", restart);
         }
 
         [Fact]

@@ -179,7 +179,8 @@ namespace Brasatia.Profile
             if (model.ResponseProfileData.user.birthday_display == 1 &&
                 model.ResponseProfileData.user.game_birthday != string.Empty)
             {
-                var birthday = DateTime.Parse(model.ResponseProfileData.user.game_birthday);
+                // Without a year ("02-29"), a date that does not parse in this year is read in the leap year 2000.
+                var birthday = DateTime.TryParse(model.ResponseProfileData.user.game_birthday, out var date) ? date : DateTime.Parse("2000-" + model.ResponseProfileData.user.game_birthday);
                 // Month and day only, with no padding, for example "3/7".
                 view.birthday.text = birthday.Month + "/" + birthday.Day;
             }
