@@ -220,7 +220,7 @@ namespace GameServer
             return code;
         }
 
-        /// <summary>Accepting another user's request makes the two friends, while both have room.</summary>
+        /// <summary>Accepting another user's request makes the two friends, while both have room; a first friend starts the first-friend bonus.</summary>
         int Accept(UserRecord user, string id)
         {
             var from = State.FindUser(id);
@@ -230,6 +230,8 @@ namespace GameServer
                 : FriendSuccess;
             if (code != FriendSuccess) return code;
             from.friend_request_ids.Remove(user.user_id);
+            foreach (var side in new[] { user, from })
+                if (side.friend_ids.Count == 0 && string.IsNullOrEmpty(side.first_friend_at)) side.first_friend_at = Stamp();
             user.friend_ids.Add(from.user_id);
             from.friend_ids.Add(user.user_id);
             return code;

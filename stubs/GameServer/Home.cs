@@ -35,7 +35,7 @@ namespace GameServer
             {
                 var user = SignedIn(call);
                 if (user == null) return null;
-                return new ResponseHomeInfo { mailbox = UnreceivedMails(user), friend_wait_accept = user.home.friend_wait_accept };
+                return new ResponseHomeInfo { mailbox = UnreceivedMails(user), mission = user.mission.Any(a => a.status == MissionCleared) ? 1 : 0, friend_wait_accept = user.home.friend_wait_accept };
             });
             Route<RequestMailboxFetch, ResponseMailboxFetch>("/mailbox/fetch", (call, req) =>
             {
@@ -106,23 +106,28 @@ namespace GameServer
         /// A login on a new day counts one more day in each running login bonus campaign and gives that
         /// day's reward; /home/first then reports each campaign's count. Once the user has a friend, it
         /// also counts one more day of the first-friend bonus while the masters have a DAY row for it.
+        /// /home/first reports only the days that this login counts (none on a later login of the day).
         /// </summary>
         void CountLoginDay(UserRecord user, string lastLogin)
         {
             var today = DateTime.Now.Date;
+            user.home.login_bonus = new List<ResponseHomeFirstLogin_bonus>();
+            user.home.first_friend_bonus ??= new ResponseHomeFirstFirst_friend_bonus();
+            user.home.first_friend_bonus.count = 0;
             if (DateTime.TryParse(lastLogin, out var last) && last.Date >= today) return;
             var grants = new Grants(this, user);
             CountFirstFriendDay(user, grants);
             foreach (var campaign in Master.LoginBonusCampaing.Where(a => InPeriod(a.start_at, a.end_at)))
             {
-                var entry = user.home.login_bonus.FirstOrDefault(a => a.campaign_id == campaign.login_campaign_id);
-                if (entry == null) user.home.login_bonus.Add(entry = new ResponseHomeFirstLogin_bonus { campaign_id = campaign.login_campaign_id });
+                var entry = user.login_bonus_days.FirstOrDefault(a => a.campaign_id == campaign.login_campaign_id);
+                if (entry == null) user.login_bonus_days.Add(entry = new ResponseHomeFirstLogin_bonus { campaign_id = campaign.login_campaign_id });
                 if (entry.count >= campaign.total_count)
                 {
                     if (campaign.is_loop == 0) continue;
                     entry.count = 0;
                 }
                 entry.count++;
+                user.home.login_bonus.Add(new ResponseHomeFirstLogin_bonus { campaign_id = entry.campaign_id, count = entry.count });
                 foreach (var reward in Master.LoginBonus.Where(a => a.login_campaign_id == campaign.login_campaign_id && a.count == entry.count))
                     grants.Give(reward.object_type, reward.object_id, reward.object_quantity);
             }
@@ -131,8 +136,6 @@ namespace GameServer
         /// <summary>/home/first reports the day counted on this login, or 0 when none is left.</summary>
         void CountFirstFriendDay(UserRecord user, Grants grants)
         {
-            user.home.first_friend_bonus ??= new ResponseHomeFirstFirst_friend_bonus();
-            user.home.first_friend_bonus.count = 0;
             if (string.IsNullOrEmpty(user.first_friend_at)) return;
             var day = Master.FirstFriendBonus.FirstOrDefault(a => a.target_type == (int)FriendFirstType.DAY && a.count == user.first_friend_days + 1);
             if (day == null) return;
@@ -150,6 +153,8 @@ namespace GameServer
         public string first_friend_at;
         /// <summary>The days of the first-friend bonus counted so far.</summary>
         public int first_friend_days;
+        /// <summary>The days of each login bonus campaign counted so far (home.login_bonus reports this login's).</summary>
+        public List<ResponseHomeFirstLogin_bonus> login_bonus_days = new List<ResponseHomeFirstLogin_bonus>();
     }
 
     /// <summary>What a request gives the user (by the masters' object types), and the change that tells the client.</summary>

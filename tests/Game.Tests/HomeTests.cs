@@ -56,15 +56,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FirstFriendBonusPopupMarksTheDaysCountedInTheState()
+        public void FirstFriendBonusPopupMarksTheDayCountedAndASecondLoginThatDayShowsNoBonus()
         {
             using var harness = new Harness();
             var output = harness.Play(ToHome.Replace("100000", "100800").Replace("seed-password", "friend-password") + "tap _centerBottomClose; wait 60; dump", debugBuild: true);
+            Assert.Contains("LoginBonusPanel(Clone)", output);
             Assert.Contains("FriendFirst(Clone)", output);
             // Two days were counted before; this login counts the third.
             Assert.Matches(@"DAY_3\s+_icon\s+_numText [^\n]*\s+_received", output);
             Assert.DoesNotMatch(@"DAY_4\s+_icon\s+_numText [^\n]*\s+_received", output);
             Assert.Equal(3, harness.Server.State.FindUser("100800").first_friend_days);
+
+            // A second login on the same day counts no day: neither bonus popup shows again.
+            var second = harness.Play("wait 5; tap bootButton; wait 60; tap homeButton; wait 600; scene; dump", debugBuild: true);
+            Assert.Contains("> scene Home", second);
+            Assert.DoesNotContain("LoginBonusPanel(Clone)", second);
+            Assert.DoesNotContain("FriendFirst(Clone)", second);
         }
 
         [Fact]

@@ -12,7 +12,9 @@ namespace Game.Tests
         public void ClosingTheClearedMissionGrantsItsRewardAndTheUnclearedOneStaysOpen()
         {
             using var harness = new Harness();
-            var output = harness.Play(ToHome + "tap MissionButton; wait 300; dump; tap allReciveButton; wait 90; dump", debugBuild: true);
+            var output = harness.Play(ToHome + "dump; tap MissionButton; wait 300; dump; tap allReciveButton; wait 90; dump", debugBuild: true);
+            // Home's mission button shows its badge while a cleared mission is not closed.
+            Assert.Matches(@"MissionButton \[Button\]\s+_badge", output);
             // The uncleared mission (1 of 3) cannot be claimed: its button is disabled and "receive all" leaves it out.
             Assert.Matches(@"progressText \[Text ""1/3""\]\s+missionCategoryImage\s+progressGage\s+rewardButton \[Button disabled\]", output);
             Assert.Contains("req={\"ids\":\"[\\\"1800\\\"]\"}", output);
