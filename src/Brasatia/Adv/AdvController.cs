@@ -209,13 +209,15 @@ namespace Brasatia.Adv
                         {
                             StartCoroutine(ToggleMenu());
                             var dialog = view.skipDialog.transform.Find("Dialog");
-                            // These listeners are added on every press and never removed, so after
-                            // several presses one click runs the handler that many times.
+                            // Earlier listeners are cleared on every press, so one click runs each
+                            // handler once.
+                            dialog.transform.Find("DialogCloseButton").GetComponent<Button>().onClick.RemoveAllListeners();
                             dialog.transform.Find("DialogCloseButton").GetComponent<Button>().onClick.AddListener(() =>
                             {
                                 view.skipDialog.SetActive(false);
 
                             });
+                            dialog.transform.Find("YesButton").GetComponent<Button>().onClick.RemoveAllListeners();
                             dialog.transform.Find("YesButton").GetComponent<Button>().onClick.AddListener(() =>
                             {
                                 view.skipDialog.SetActive(false);
@@ -223,6 +225,7 @@ namespace Brasatia.Adv
                                 // reaching the end of the script.
                                 OnPlayComplete(this, new EventArgs());
                             });
+                            dialog.transform.Find("NoButton").GetComponent<Button>().onClick.RemoveAllListeners();
                             dialog.transform.Find("NoButton").GetComponent<Button>().onClick.AddListener(() =>
                             {
                                 view.skipDialog.SetActive(false);
