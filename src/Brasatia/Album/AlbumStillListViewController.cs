@@ -38,12 +38,12 @@ namespace Brasatia.Album
         }
         
         /// <summary>
-        /// Stores the scenes first, then rebuilds with a null still list, keeping empty entries.
+        /// Stores the scenes first, then rebuilds with an empty still list, keeping empty entries.
         /// </summary>
         public void SetIcon(List<AlbumSceneData> albumList)
         {
             this.albumList = albumList;
-            UpdateList(null, albumList, false);
+            UpdateList(new List<StillMaster>(), albumList, false);
         }
     }
 }
