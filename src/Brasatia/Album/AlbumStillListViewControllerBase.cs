@@ -114,6 +114,7 @@ namespace Brasatia.Album
                 }
                 // Load runs for every entry whether locked or not; the flag tells the icon which
                 // state to draw.
+                listView.iconBuffer[i].gameObject.SetActive(true);
                 listView.iconBuffer[i].Load(sortList[i], hit(i, albumList));
             }
 
