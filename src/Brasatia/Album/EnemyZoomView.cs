@@ -102,13 +102,13 @@ namespace Brasatia.Album
 			MainThreadDispatcher.UpdateAsObservable()
 								.Where(_ => Input.GetMouseButtonDown(0))
 								.Subscribe(_ => isDragging = true)
-								.AddTo(camera);
+								.AddTo(this);
 
 			//左クリック終了検知
 			MainThreadDispatcher.UpdateAsObservable()
 								.Where(_ => Input.GetMouseButtonUp(0) && isDragging)
 								.Subscribe(_ => isDragging = false)
-								.AddTo(camera);
+								.AddTo(this);
 
 			//マウス位置移動量計算
 			MainThreadDispatcher.UpdateAsObservable()
@@ -118,7 +118,7 @@ namespace Brasatia.Album
 								.Where(a => a.First() != Vector3.zero && a.Last() != Vector3.zero)
 								.Select(mousePosition => camera.ScreenToWorldPoint(mousePosition.First()) - camera.ScreenToWorldPoint(mousePosition.Last()))
 								.Subscribe(a => SetCharaPosition(a))
-								.AddTo(camera);
+								.AddTo(this);
 		}
 
 		private void SetCharaPosition(Vector3 move)
