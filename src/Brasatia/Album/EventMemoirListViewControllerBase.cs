@@ -41,15 +41,16 @@ namespace Brasatia.Album
                 // the cleanup below.
                 if (dataList.Count != 0)
                 {
-                    // Listeners are added only when a box is created, so a reused box keeps the
-                    // group and albumList it was first bound to.
+                    // Listeners are added only when a box is created; they read the current
+                    // group and albumList by index when clicked.
                     if ((i + 1) > this.listView.iconBuffer.Count)
                     {
                         this.listView.iconBuffer.Add(UnityEngine.Object.Instantiate<EventMemoirListBox>(this.listView.iconPref, this.listView.iconHolder.transform));
                         EventMemoirListBox listBox = this.listView.iconBuffer[i];
                         listBox.gameObject.transform.localPosition = Vector3.zero;
+                        int boxIndex = i;
                         this.listView.iconBuffer[i].GetComponent<UnityEngine.UI.Button>().onClick.AddListener(delegate {
-                            this.SelectList(dataList, albumList);
+                            this.SelectList(this.list[boxIndex], this.albumList);
                         });
                         this.listView.iconBuffer[i].GetComponent<UnityEngine.UI.Button>().SetPlaySE(SeId.ID_00001_CONFIRM);
                     }
