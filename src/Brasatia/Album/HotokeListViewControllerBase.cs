@@ -77,18 +77,19 @@ namespace Brasatia.Album
 
                 if (!hotokeListView.iconBuffer.Any(each => each.hotokeData.hotoke_id == sortHotokeList[i].hotoke_id))
                 {
-                    hotokeListView.iconBuffer.Add(GameObject.Instantiate<HotokeAlbumIcon>(
-                    hotokeListView.iconPref, hotokeListView.iconHolder.transform));
-                    var hotokeIcon = hotokeListView.iconBuffer[i];
+                    var hotokeIcon = GameObject.Instantiate<HotokeAlbumIcon>(
+                    hotokeListView.iconPref, hotokeListView.iconHolder.transform);
+                    hotokeListView.iconBuffer.Add(hotokeIcon);
                     if (exist)
                     {
-                        hotokeListView.iconBuffer[i].GetComponent<Button>().onClick.AddListener(() =>
+                        hotokeIcon.GetComponent<Button>().onClick.AddListener(() =>
                         {
                             SelectIcon(data);
                         });
-                        hotokeListView.iconBuffer[i].GetComponent<Button>().SetPlaySE(CalbeTia.SeId.ID_00001_CONFIRM);
+                        hotokeIcon.GetComponent<Button>().SetPlaySE(CalbeTia.SeId.ID_00001_CONFIRM);
                     }
-                    hotokeListView.iconBuffer[i].Load(sortHotokeList[i], exist);
+                    hotokeIcon.Load(sortHotokeList[i], exist);
+                    hotokeIcon.transform.SetSiblingIndex(i);
                 }
                 else
                 {
