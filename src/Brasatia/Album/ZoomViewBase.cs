@@ -93,8 +93,8 @@ namespace Brasatia.Album
         }
 
         /// <summary>
-        /// All subscriptions are tied to the camera's lifetime, not this view's, so they keep
-        /// running until that camera is destroyed.
+        /// All subscriptions are tied to this view's lifetime, so they stop when this view is
+        /// destroyed.
         /// </summary>
         public virtual void SetDragMove() {
             var obj = GameObject.Find("Main UI Camera");
@@ -105,14 +105,14 @@ namespace Brasatia.Album
                 .Subscribe(_ => {
                     isDragging = true;
                 })
-                .AddTo(camera);
+                .AddTo(this);
 
             MainThreadDispatcher.UpdateAsObservable()
                 .Where(_ => Input.GetMouseButtonUp(0) && isDragging)
                 .Subscribe(_ => {
                     isDragging = false;
                 })
-                .AddTo(camera);
+                .AddTo(this);
 
 
             // Vector3.zero marks "not dragging"; pairs that include it are dropped, so releasing
@@ -128,7 +128,7 @@ namespace Brasatia.Album
                 .Subscribe(a => {
                     SetPosition(a);
                 })
-                .AddTo(camera);
+                .AddTo(this);
         }
 
         protected virtual void SetPosition(Vector3 move) {
