@@ -178,10 +178,10 @@ namespace Brasatia.Battle {
         void Update()
         {
             // Progress comes from unscaled time, so the backdrop keeps moving while Time.timeScale
-            // is zero; a drop below the last value means one loop has wrapped.
+            // is zero; a jump against the direction of speed means one loop has wrapped.
             float last = progress;
             progress = Mathf.Repeat(Time.unscaledTime * speed, 1f);
-            if (progress < last)
+            if (speed >= 0f ? progress < last : progress > last)
             {
                 OnLoop();
             }
