@@ -49,6 +49,8 @@ namespace Brasatia.Battle
 
         private Dictionary<int, GameObject> attackEffects = new Dictionary<int, GameObject>();
 
+        private CompositeDisposable enemyViewDisposables = new CompositeDisposable();
+
         private List<SoundID> battleVoices = new List<SoundID>();
 
         [SerializeField]
@@ -445,7 +447,7 @@ namespace Brasatia.Battle
             var grade = resumeData.grade;
 
             var backgroundId = debugForcedBackgroundId;
-            var roots = MasterDataManager.Data.HotokeQuestRoute.First(a => a.hotoke_id == resumeData.hotoke_id && a.quest_id == resumeData.quest_id);
+            var roots = MasterDataManager.Data.HotokeQuestRoute.First(a => a.hotoke_id == resumeData.hotoke_id && a.quest_id == resumeData.quest_id && a.route_id == resumeData.route_id);
 
             backgroundId = debugForcedBackgroundId == 0 ? roots.bg_id : debugForcedBackgroundId;
             TrySetBossBackgroundAssetRequest(result, roots.boss_bg_id);
@@ -794,6 +796,7 @@ namespace Brasatia.Battle
         private void BindEnemyView(List<BattleMember> enemiesData)
         {
             model.enemies = new BattlerData[enemiesData.Count];
+            enemyViewDisposables.Clear();
 
             for (int i = 0; i < enemiesData.Count; i++)
             {
@@ -819,7 +822,7 @@ namespace Brasatia.Battle
                     {
                         model.currentTargetIndex.Value = safeIndex;
                     }
-                });
+                }).AddTo(enemyViewDisposables);
             }
 
             // ターゲット制御
@@ -1351,6 +1354,7 @@ namespace Brasatia.Battle
                 if (0 < battle.next_enemy.Count)
                 {
                     yield return StartCoroutine(OnSpawnEnemy(false, battle.next_enemy));
+                    if (model.responseQuestBattle.quest.is_finish != 1) yield break;
                 }
 
                 var quest = model.responseQuestBattle.quest;
@@ -1454,9 +1458,8 @@ namespace Brasatia.Battle
                         }
                         else
                         {
-                            // This reads IsAlive on every entry, so it expects no null members to
-                            // come before a living one.
-                            target_slot = model.members.ToList().Where(each => each.IsAlive).First().slot_no;
+                            // Empty slots are skipped before reading IsAlive.
+                            target_slot = model.members.ToList().Where(each => each != null && each.IsAlive).First().slot_no;
                         }
                     }
                     else
@@ -1466,6 +1469,8 @@ namespace Brasatia.Battle
                     //キャンセルされた場合
                     if (target_slot == 0)
                     {
+                        view.attackButton.enabled = true;
+                        setBlockingImage(false, true);
                         yield break;
                     }
 
