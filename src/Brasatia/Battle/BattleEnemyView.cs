@@ -127,6 +127,7 @@ namespace Brasatia.Battle
                     {
                         //　残ターンが3以上の場合はゲージ溜まっているエフェクトを表示しない
                         this.ensaEffect.SetActive(false);
+                        this.ensaImageBase.gameObject.SetActive(true);
                         //　残ターンが3以上の場合はゲージ溜まっている画像を表示
                         this.ensaImageBase.sprite = ensaTrunImage[0];
                         //　残ターンが3以上の場合は文字を非表示
@@ -144,7 +145,7 @@ namespace Brasatia.Battle
                         //　ターンを表示させる
                         this.ensaTurnLeftImage.text = (memberData.gauge_max - point).ToString();
                         // At point == gauge_max the image and number hide and only the effect
-                        // shows; the base is only shown again here, not in the other branch.
+                        // shows; the base is shown again in either branch below that point.
                         this.ensaTurnLeftImage.gameObject.SetActive(!(point == memberData.gauge_max));
                     }
                 });
@@ -216,8 +217,11 @@ namespace Brasatia.Battle
                 }
                 else
                 {
-                    // Alpha is never set back to 1 here, so a digit hidden once stays transparent
-                    // even when it is later given a sprite.
+                    // Alpha is set back to 1 here, so a digit hidden once shows again when it is
+                    // later given a sprite.
+                    Color color = this.hpImages[columnOrder].color;
+                    color.a = 1;
+                    this.hpImages[columnOrder].color = color;
                     this.hpImages[columnOrder].SetSpriteByAsset(AssetbundleID.BATTLE, "hp_num_" + number, "UI");
                 }
                
@@ -234,6 +238,7 @@ namespace Brasatia.Battle
             foreach (var each in statusEffectViewBuffer)
             {
                 each.status.turn--;
+                each.turn.text = each.status.turn.ToString();
                 if (each.status.turn <= 0)
                 {
                     deleteTargets.Add(each);
