@@ -259,6 +259,7 @@ namespace Brasatia.Battle
             foreach (var each in statusEffectViewBuffer)
             {
                 each.status.turn--;
+                each.turn.text = each.status.turn.ToString();
                 if (each.status.turn <= 0)
                 {
                     deleteTargets.Add(each);
