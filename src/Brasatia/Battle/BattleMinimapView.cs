@@ -307,7 +307,7 @@ namespace Brasatia.Battle
 				this.SetRouteTransform(route, routeObj);
 
 				// 到達済のルートを作る
-				if (currentRoute.QuestRouteList.list.Contains(route.Current))
+				if (currentRoute.QuestRouteList.list.Contains(route.Previous) && currentRoute.QuestRouteList.list.Contains(route.Current))
 				{
 					// keepLength keeps the width SetRouteTransform gave the road and takes only
 					// the sprite's native height.
