@@ -68,13 +68,13 @@ namespace Brasatia.Battle
 
 		/// <summary>
 		/// A battle is finished when either side has no living battler. A null entry in members
-		/// would throw here.
+		/// counts as not alive.
 		/// </summary>
 		public bool IsBattleFinished
 		{
 			get
 			{
-				return members.All(a => !a.IsAlive) || enemies.All(a => !a.IsAlive);
+				return members.All(a => a == null || !a.IsAlive) || enemies.All(a => !a.IsAlive);
 			}
 		}
 
