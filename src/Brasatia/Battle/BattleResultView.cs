@@ -235,6 +235,7 @@ namespace Brasatia.Battle
             //仏友申請のキャンセルボタンのタップイベント
             friendCancelButton.onClick.AddListener(()=>{
                 Destroy(gameObject);
+                CalbeTia.Manager.SceneSystemManager.ChangeScene("Home");
             });
 
             //仏友申請ボタンのタップイベント
@@ -247,6 +248,7 @@ namespace Brasatia.Battle
             //仏友申請完了ダイアログの確認ボタンのタップイベント
             friendConfirmButton.onClick.AddListener(()=>{
                 Destroy(gameObject);
+                CalbeTia.Manager.SceneSystemManager.ChangeScene("Home");
             });
         }
 
