@@ -54,9 +54,9 @@ namespace Brasatia.Battle
             // The count is taken from the player's bills whose bill_id matches the reward's
             // object_id.
             var userBill = SingletonObject<GameData>.Instance.bill.FirstOrDefault(a => a.bill_id == data.object_id);
-            ItemNum.text = userBill.quantity.ToString();
+            ItemNum.text = userBill != null ? userBill.quantity.ToString() : string.Empty;
             var expire_at =
-                MasterDataManager.Data.Bill.FirstOrDefault(each => each.bill_id == data.object_id).expire_at;
+                MasterDataManager.Data.Bill.FirstOrDefault(each => each.bill_id == data.object_id)?.expire_at;
             // A null expire_at in the master data means the item never expires.
             if (expire_at == null)
             {
