@@ -23,9 +23,7 @@ namespace Brasatia.Battle
             if (icon != null && icon.image != null)
             {
                 icon.image.Clear();
-                // The reference is cleared after use, so a later SetData on the same element would
-                // hit a null icon.
-                icon = null;
+                // The reference is kept, so a later SetData on the same element can reuse the icon.
             }
             rewardNum.text = string.Empty;
         }
@@ -34,8 +32,9 @@ namespace Brasatia.Battle
         {
             icon.Load(data.object_id, data.object_type, AssetBundleLoadImage.Size.small);
             rewardNum.text = "×" + data.object_quantity;
-            // Adds a listener on every SetData call; listeners from earlier calls stay on the
-            // button.
+            // Adds a listener on every SetData call; listeners from earlier calls are removed
+            // first.
+            detaillButton.onClick.RemoveAllListeners();
             detaillButton.onClick.AddListener(() =>
             {
                 // The popup is parented by the dialog first, then centred and reset to scale 1 in
