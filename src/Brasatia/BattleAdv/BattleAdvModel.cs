@@ -37,7 +37,7 @@ namespace Brasatia.BattleAdv
 				List<string[]> data = new List<string[]>(line.Length+1);
 				for (int i = 0; i < line.Length; ++i)
 				{
-					data.Add(line[i].Trim().Split('\t'));
+					data.Add(line[i].Trim(' ', '\r').Split('\t'));
 				}
 				
 				model.scenarioData = data;
