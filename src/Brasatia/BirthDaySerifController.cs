@@ -114,6 +114,7 @@ namespace Brasatia
                 serifNum++;
                 yield return new WaitUntil(() => talkWindow != null);
                 yield return new WaitUntil(() => talkWindow.typeWriter.isFinish);
+                isNext = false;
                 IdleObj.SetActive(true);
                 // Waits for a screen tap after the typewriter finishes; the cursor object is shown
                 // only during this wait.
