@@ -46,6 +46,7 @@ namespace Brasatia.Common
 		public void SaveResponseHotoke(List<UserHotoke> list)
 		{
 			hotoke = list.ToDictionary(each => each.hotoke_id, each => new HotokeData(each));
+			if (party != null) UpdatePartyData();
 		}
 
 		public void SaveResponsEquip(List<UserEquip> list)
