@@ -11,6 +11,7 @@ namespace Brasatia.Common
         public GameEntityID ObjectType;
 
         private int objectType;
+        private GameObject equipIconObject;
 
         /// <summary>
         /// オブジェクトのロード
@@ -21,6 +22,11 @@ namespace Brasatia.Common
         public void Load(int id, int objectType, AssetBundleLoadImage.Size size)
         {
             Debug.Log("ロード" + id + " - " + objectType);
+            if (equipIconObject != null)
+            {
+                Destroy(equipIconObject);
+                equipIconObject = null;
+            }
             // When the type changes, the old image component is cleared and removed so that one of
             // the right class can be added.
             if (image != null && this.objectType != objectType)
@@ -50,6 +56,7 @@ namespace Brasatia.Common
                     case 5:
                         GameObject equipIconprefab = GameObject.Instantiate(CalbeTia.AssetBundleManager.LoadAsset<GameObject>(CalbeTia.AssetbundleID.COMMON_PREFAB, "EquipIconPrefab"));
                         equipIconprefab.transform.SetParent(transform);
+                        equipIconObject = equipIconprefab;
                         EquipIcon equipIcon = equipIconprefab.GetComponent<EquipIcon>();
                         // Looks up the equipment master row by id; if none matches, Find returns
                         // null and that null is what gets passed to Load.
