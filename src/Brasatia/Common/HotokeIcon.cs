@@ -96,9 +96,9 @@ namespace Brasatia.Common
             if (longPressActive)
             {
 	            int targetHotokeId = master.hotoke_id;
-                // Unlike the other overload, this adds a new component every time, so repeated
-                // loads stack handlers.
-                UILongPress lp = this.gameObject.AddComponent<UILongPress>();
+                // Like the other overload, the component is reused, so repeated loads replace the
+                // handler.
+                UILongPress lp = (this.gameObject.GetComponent<UILongPress>() != null) ? this.gameObject.GetComponent<UILongPress>() : this.gameObject.AddComponent<UILongPress>();
                 lp.OnLongPress = () =>
                 {
 	                var go = Instantiate(AssetBundleManager.LoadAsset<GameObject>(AssetbundleID.COMMON_PREFAB, "HotokeDetailPopupPref"));
