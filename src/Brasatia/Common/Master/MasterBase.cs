@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 
 namespace Brasatia.Common.Master
@@ -28,8 +29,8 @@ namespace Brasatia.Common.Master
         private void SetField(string key, string value)
         {
             // Looks up a property by exact column name; public fields are not found. Types other
-            // than int, string and double are ignored. int.Parse and double.Parse use the current
-            // culture and throw on empty cells.
+            // than int, string and double are ignored. int.Parse uses the current culture, double.Parse
+            // the invariant culture; both throw on empty cells.
             var prop = GetType().GetProperty(key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (prop.PropertyType == typeof(int))
             {
@@ -41,7 +42,7 @@ namespace Brasatia.Common.Master
             }
             else if (prop.PropertyType == typeof(double))
             {
-                prop.SetValue(this, double.Parse(value), null);
+                prop.SetValue(this, double.Parse(value, CultureInfo.InvariantCulture), null);
             }
         }
     }
