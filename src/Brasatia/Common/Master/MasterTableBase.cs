@@ -171,7 +171,7 @@ namespace Brasatia.Common.Master
 
             // key, valueでparamを作成
             var param = new Dictionary<string, string>();
-            for (var i = 0; i < lineElements.Length; i++)
+            for (var i = 0; i < lineElements.Length && i < headerElements.Length; i++)
             {
                 if (isJson && lineElements[i].Contains("json"))
                 {
