@@ -65,13 +65,13 @@ namespace Brasatia.Common
         }
 
         /// <summary>
-        /// Currency, bill and consumable share the common bundle. ICON has no case here, so it
-        /// falls through to an empty bundle ID.
+        /// Currency, bill, consumable and ICON share the common bundle.
         /// </summary>
         protected override string GetAssetBundleID()
         {
             switch ((GameEntityID)this.object_type)
             {
+                case GameEntityID.ICON:
                 case GameEntityID.CURRENCY:
                 case GameEntityID.BILL:
                 case GameEntityID.CONSUMABLE:
