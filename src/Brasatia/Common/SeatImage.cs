@@ -53,6 +53,10 @@ namespace Brasatia.Common
         public virtual void Clear()
         {
             this.seatData = null;
+            if (this.loadCoroutine != null)
+            {
+                this.StopCoroutine(this.loadCoroutine);
+            }
             this.loadCoroutine = null;
             this.GetComponent<Image>().sprite = null;
         }
