@@ -25,11 +25,12 @@ namespace Brasatia
         public void SetData(UserConsumable value)
         {
             data = value;
+            master = null;
         }
 
         /// <summary>
-        /// Cached on first lookup and not cleared by SetData, so changing data to another
-        /// consumable keeps the old master.
+        /// Cached on first lookup and cleared by SetData, so changing data to another
+        /// consumable looks up its master again.
         /// </summary>
         ConsumableMaster master;
         public ConsumableMaster GetMasterData()
