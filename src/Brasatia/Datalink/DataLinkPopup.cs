@@ -258,8 +258,8 @@ namespace Brasatia.Datalink
 
         private void SendDatalinkSetProtocol(string pw, bool isDatalink)
         {
-            // Input stays blocked until the set response arrives; the callback makes no status
-            // check before showing completion.
+            // Input stays blocked until the set response arrives; completion is shown only when
+            // the server reports success, else the popup closes.
             SceneSystemManager.SetInputBlocking(true);
             var req = new RequestDatalinkSet()
             {
@@ -267,6 +267,12 @@ namespace Brasatia.Datalink
             };
             Protocol_DatalinkSet.Send(req, (ResponseCommon<ResponseDatalinkSet> a) =>
             {
+                if (!a.IsSuccess)
+                {
+                    SceneSystemManager.SetInputBlocking(false);
+                    Close();
+                    return;
+                }
                 DisplayCompleteOutputView(pw, isDatalink);
                 SceneSystemManager.SetInputBlocking(false);
             });
@@ -404,9 +410,8 @@ namespace Brasatia.Datalink
             bool isModelChange = !isDatalink;
             const bool isConfirm = true;
 
-            // Only status 9 and 95 count as failure here; any other status, including error codes,
-            // goes on to read name and level from the result.
-            if (!IsStausSuccess(res.status))
+            // Any status but success counts as failure here, so an error never reads the result.
+            if (!res.IsSuccess)
             {
                 // On failure the ID popup stays open and shows the not found message, so the
                 // player can correct the input.
@@ -557,6 +562,12 @@ namespace Brasatia.Datalink
             Debug.Log("method=CompleteConnectView");
             // Input is unblocked first, before the popup changes or the stored login is updated.
             SceneSystemManager.SetInputBlocking(false);
+            if (!res.IsSuccess)
+            {
+                Destroy(inputConfirmPopup.gameObject);
+                inputIDPopup.notfound.SetActive(true);
+                return;
+            }
             const bool isConfirm = false;
             bool isComplete = !isConfirm;
             // Reuses the confirm popup in its completion state: the complete text and the square
