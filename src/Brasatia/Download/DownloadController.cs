@@ -49,6 +49,10 @@ namespace Brasatia.Download
 		private void OnCheckError(object sender, EventArgs e)
 		{
 			Debug.LogError("UpdateCheckAssetBundleInfo Failed.");
+			CommonDialog.ShowConfirmDialog("データの更新に失敗しました。", () =>
+			{
+				AssetDownloadManager.UpdateAssetBundleInfo(OnCheckComplete, OnCheckError);
+			});
 		}
 
 		private void OnCheckComplete(object o, EventArgs e)
@@ -80,6 +84,7 @@ namespace Brasatia.Download
 			Debug.Log($"downloadNames {_downloadNames.Count} : dl total byte = {_totalBytes}");
 			AssetDownloadManager.StartDownload(FrameworkConfigure.ASSET_BUNDLE_URL, _downloadNames.ToArray(), OnDLComplete, OnDLProgress, delegate
 			{
+				CommonDialog.ShowConfirmDialog("データの更新に失敗しました。", OnClickYes);
 			}, false);
 		}
 
