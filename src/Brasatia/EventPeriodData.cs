@@ -17,7 +17,8 @@ namespace Brasatia
 
             var bDay = DateTime.Parse(birthdayData);
             var now = TimeSystemManager.Instance.Now;
-            // Throws for a Feb 29 birthday in a non-leap year, since that date does not exist.
+            // A Feb 29 birthday does not exist in a non-leap year.
+            if (bDay.Month == 2 && bDay.Day == 29 && !DateTime.IsLeapYear(now.Year)) return false;
             var thisYearBirthday = new DateTime(now.Year, bDay.Month, bDay.Day);
             // Elapsed time since midnight of this year's birthday, e.g. 10:00 on the day gives
             // 0.42 days.
