@@ -75,9 +75,12 @@ namespace Brasatia.Formation
         private void Cancel(List<EquipData> allEquipData, List<HotokeData> allHotokeData, int selectHotokeID)
         {
             CalbeTia.SoundConfigure.Play(CalbeTia.SeId.ID_00002_CANCEL);
-            // Unlike SetUp, this copy applies no rarity 99 filter, so after a cancel the inventory
-            // can include exclusive items of other characters.
-            this.allEquipData = CopyUtil.DeepCopy<List<EquipData>>(allEquipData);
+            // As in SetUp, rarity 99 items are kept only when they belong to the selected
+            // character.
+            this.allEquipData = CopyUtil.DeepCopy<List<EquipData>>(allEquipData).Where(each =>
+            {
+                return each.Rarity != 99 || each.GetMasterData().hotoke_id == selectHotokeID;
+            }).ToList();
             this.allHotokeData = CopyUtil.DeepCopy<List<HotokeData>>(allHotokeData);
             // Re-find the character in the fresh copy so hotokeData and allHotokeData point at the
             // same restored state.
