@@ -324,8 +324,7 @@ namespace Brasatia.Formation
         /// <param name="callback">コールバック</param>
         public void RemoveAllSeat(int partyNo, UnityAction callBack)
         {
-            // Removes all seats for the given party; equipment data is reloaded too, since the
-            // response handler saves both.
+            // Removes all seats for the given party; seat and equipment data are both reloaded.
             SceneSystemManager.SetInputBlocking(true);
             var info = new RequestSeatCastoff();
             info.party_id = partyNo;
@@ -333,6 +332,7 @@ namespace Brasatia.Formation
             {
                 SaveResponseHotoke(GameData.Instance.hotoke);
                 SaveResponsEquip(GameData.Instance.equip);
+                SaveResponsSeat(GameData.Instance.seat);
                 callBack();
                 SceneSystemManager.SetInputBlocking(false);
             }, true);
