@@ -114,11 +114,11 @@ namespace Brasatia.Formation
 
             nameChangeButton.onClick.AddListener(FourcusInputPartyNameField);
                 
-            // Sends an empty name, with the party ID passed as the symbol ID.
+            // Sends the entered name with the selected symbol ID.
             internalSettingButton.OnClickAsObservable().Subscribe(_ =>
             {
                 SceneSystemManager.SetInputBlocking(true);
-                model.SendProtocolPartySetting(this.partyId, string.Empty, this.partyId, ReceiveProtocolPartySetting);
+                model.SendProtocolPartySetting(this.partyId, this.inputPartyNameField.text, this.selectedSymbolId, ReceiveProtocolPartySetting);
             });
         }
 
@@ -182,11 +182,11 @@ namespace Brasatia.Formation
         {
 
             SceneSystemManager.SetInputBlocking(false);
-            // The popup closes whether or not the name was rejected. The rejection only adds a
-            // dialog.
+            // The popup stays open when the name was rejected, and a dialog is shown.
             if (Convert.ToBoolean(res.data.result.is_ngword))
             {
                 CommonDialog.ShowConfirmDialog(ErrorMessageNgWord);
+                return;
             }
             
             Close();
