@@ -87,6 +87,10 @@ namespace Brasatia.Formation
                 var hotokeDetailPopupEye = partyMemberView.eyeImage.gameObject.AddComponent<UILongPress>();
                 hotokeDetailPopupEye.OnLongPress = () =>
                 {
+                    if (partyMemberView.hotokeData == null)
+                    {
+                        return;
+                    }
                     var popupObj = Instantiate(AssetBundleManager.LoadAsset<GameObject>(AssetbundleID.COMMON_PREFAB, "HotokeDetailPopupPref"));
                     HeaderManager.SetFrontUI(popupObj);
                     HotokeDetailPopup popupCore = popupObj.GetComponent<HotokeDetailPopup>();
