@@ -493,7 +493,7 @@ namespace Brasatia.Formation
             else
             {
                 // 値に対応した浄化灸置き換えする
-                var pollution = consumable[ItemID.ID_04_SUGI].PURIFY_VALLUE * useSugi + consumable[ItemID.ID_03_HINOKI].PURIFY_VALLUE * useHinoki + consumable[ItemID.ID_02_HOO].PURIFY_VALLUE * useHoo + consumable[ItemID.ID_01_BYAKUDAN].PURIFY_VALLUE * useHoo;
+                var pollution = consumable[ItemID.ID_04_SUGI].PURIFY_VALLUE * useSugi + consumable[ItemID.ID_03_HINOKI].PURIFY_VALLUE * useHinoki + consumable[ItemID.ID_02_HOO].PURIFY_VALLUE * useHoo + consumable[ItemID.ID_01_BYAKUDAN].PURIFY_VALLUE * useByakudan;
                 // The amount is each PURIFY_VALLUE times the count used. For example, 2 SUGI (10
                 // each) and 1 HINOKI (50) give 70.
                 equalPollution = "浄化灸を使い、" + getHotokeName + " の清心力を " + pollution + " 回復します。\nよろしいですか？";
