@@ -207,9 +207,8 @@ namespace Brasatia.Formation
         public void UpdateCount()
         {
             itemCount = PurifyItemID.RetrieveItemCount(thisID);
-            // If the value is already 0, no change is published and the subscription does not
-            // rerun.
-            useAmount.Value = 0;
+            // Publishes even if the value is already 0 so the subscription always reruns.
+            useAmount.SetValueAndForceNotify(0);
         }
 
         /// <summary>
