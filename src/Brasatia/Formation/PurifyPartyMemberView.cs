@@ -174,6 +174,10 @@ namespace Brasatia.Formation
 
 				yield return null;
 			}
+
+			// Wait a frame so the handle returned by StartCoroutine is stored before it is cleared.
+			yield return null;
+			updateCoroutine = null;
 		}
 	}
 }
