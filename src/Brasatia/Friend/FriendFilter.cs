@@ -80,11 +80,13 @@ namespace Brasatia.Friend
 
         private void OnClickCancel()
 		{
+            this.onClickCancel(FilterType.NOTHING);
             this.Close();
 		}
 		
 		private void OnClickClose()
 		{
+			this.onClickClose(FilterType.NOTHING);
 			this.Close();
 		}
 		
@@ -154,8 +156,7 @@ namespace Brasatia.Friend
 			this._cancelButton.SetPlaySE(SeId.ID_00002_CANCEL);
 			this._decisionButton.SetPlaySE(SeId.ID_00001_CONFIRM);
 		
-			// Close is wired to OnClickCancel and cancel to OnClickClose; both only call Close, so
-			// the swap has no effect.
+			// Close is wired to OnClickCancel and cancel to OnClickClose.
 			this._closeButton.onClick.AddListener(this.OnClickCancel);
 			this._cancelButton.onClick.AddListener(this.OnClickClose);
 			this._decisionButton.onClick.AddListener(this.OnClickDecision);
