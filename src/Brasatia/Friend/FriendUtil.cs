@@ -18,11 +18,11 @@ namespace Brasatia.Friend
             {
                 ret = "30日以上";
             }
-            else if (30 >= span.Days && 1 < span.Days)
+            else if (30 >= span.Days && 1 <= span.Days)
             {
                 ret = span.Days + "日以内";
             }
-            else if (23 >= span.Hours && 1 < span.Hours)
+            else if (23 >= span.Hours && 1 <= span.Hours)
             {
                 ret = span.Hours + "時間以内";
             }
