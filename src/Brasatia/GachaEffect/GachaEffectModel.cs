@@ -317,9 +317,8 @@ namespace Brasatia.GachaEffect {
 			} else {
 				targetGroup = string.Format("AboutJintsu{0}01", data.rarity);
 			}
-			// Note that targetGroup is not passed on here; tracks come from the lottery commands
-			// as in DoPlay.
-			director.SetPlayTracks(lottery.GetCommandsAsTrackGroupNames().ToArray());
+			// Only the track group chosen above is played.
+			director.SetPlayTracks(new string[] { targetGroup });
 			yield return null;
 			director.transform.gameObject.SetActive(true);
 			MainThreadDispatcher.StartCoroutine(director.Play(() => { OnFinishGachaEffect(director); }));
