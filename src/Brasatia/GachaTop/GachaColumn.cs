@@ -484,7 +484,7 @@ namespace Brasatia.GachaTop
                 }
 
 
-                if (paymentInfo.price > haveGemCount)
+                if ((btnType == ButtonType.LIMIT ? paymentInfo.first_price : paymentInfo.price) > haveGemCount)
                 {
                     btnTable[btnType].interactable = false;
                 }
@@ -542,7 +542,7 @@ namespace Brasatia.GachaTop
 
                 // Any other type 1 id leaves the total at 0, so any price above 0 opens the
                 // shortage popup.
-                if (haveGemPayMent < paymentInfo.price)
+                if (haveGemPayMent < (btnType == ButtonType.LIMIT ? paymentInfo.first_price : paymentInfo.price))
                 {
 
                     var obj = Instantiate(NoPaymentPopUp);
