@@ -23,7 +23,7 @@ namespace Brasatia.GachaTop
 
         /// <summary>
         /// Maps bill id to owned quantity. It stays null when GameData has no bill list, and then
-        /// GetHasBill would throw instead of returning 0.
+        /// GetHasBill returns 0.
         /// </summary>
         private Dictionary<int, int> _hasBillTable = null;
 
@@ -51,7 +51,7 @@ namespace Brasatia.GachaTop
         /// </summary>
         public int GetHasBill(int billId)
         {
-            if(_hasBillTable.ContainsKey(billId))
+            if(_hasBillTable != null && _hasBillTable.ContainsKey(billId))
             {
                 return _hasBillTable[billId];
             }
