@@ -374,7 +374,10 @@ namespace Brasatia.GachaTop
                     {
                         // If both the target tab and its selected-state object are inactive,
                         // selection falls back to category value 8.
-                        SelectTab(8);
+                        if (index != 8)
+                        {
+                            SelectTab(8);
+                        }
                         return;
                     }
                     pair.SetTabInteractable(false);
@@ -496,7 +499,7 @@ namespace Brasatia.GachaTop
             // 現在のガチャスクロールUI取得
             var scroll = _tabController.currentBody.GetComponentInChildren<PagerScrollUI>();
             // ガチャ情報から detail表示
-            var data = _model.gachaTable[key][scroll.currentIndex];
+            var data = _rootGachaContents.GetTable()[key].GetChild(scroll.currentIndex).GetComponent<GachaColumn>().data;
             _detail.VisibleDetail(data.gachaId);
         }
 
