@@ -33,9 +33,16 @@ namespace Brasatia.Garden
             // exp is cumulative; for example level thresholds of 100 and 250 with exp 160 show
             // "60/150" and fill 0.4.
             int beforeNeedExp = MasterDataManager.Data.GardenLevel.FirstOrDefault(each => each.level == this.level).exp;
-            // FirstOrDefault returns null for a missing level, such as the top level, and reading
-            // .exp then throws.
-            int nextNeedExp = MasterDataManager.Data.GardenLevel.FirstOrDefault(each => each.level == this.level+1).exp;
+            // FirstOrDefault returns null for a missing level, such as the top level; the top level
+            // shows the exp above its threshold with a full gauge.
+            var nextLevel = MasterDataManager.Data.GardenLevel.FirstOrDefault(each => each.level == this.level+1);
+            if (nextLevel == null)
+            {
+                expText.text = (this.exp - beforeNeedExp).ToString();
+                expGauge.fillAmount = 1f;
+                return;
+            }
+            int nextNeedExp = nextLevel.exp;
             expText.text = (this.exp - beforeNeedExp) + "/" + (nextNeedExp - beforeNeedExp);
             expGauge.fillAmount = ((float)this.exp - (float)beforeNeedExp) / ((float)nextNeedExp - (float)beforeNeedExp);
         }
