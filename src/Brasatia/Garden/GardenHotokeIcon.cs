@@ -20,6 +20,7 @@ namespace Brasatia.Garden
         public ViewType currentViewType;
         public bool isHolding = false;
         public float holdTime;
+        private bool holdFired;
         public Image inputImage;
         public HotokeIcon hotokeIconPrefab;
         private HotokeIcon hotokeIcon;
@@ -67,6 +68,7 @@ namespace Brasatia.Garden
             inputImage.OnPointerDownAsObservable().Subscribe(_ =>
             {
                 isHolding = true;
+                holdFired = false;
             });
 
             inputImage.OnPointerUpAsObservable().Subscribe(_ =>
@@ -76,7 +78,7 @@ namespace Brasatia.Garden
 
             inputImage.OnPointerClickAsObservable().Subscribe(_ =>
             {
-                OnClick();
+                if (!holdFired) OnClick();
             });
         }
 
@@ -95,6 +97,7 @@ namespace Brasatia.Garden
                 if (holdTime >= holdTimeThreshold)
                 {
                     OnHold();
+                    holdFired = true;
                     // Clearing isHolding makes a long press fire OnHold only once; the next frame
                     // resets holdTime to 0.
                     isHolding = false;
