@@ -794,6 +794,8 @@ namespace Brasatia.Garden
 						if(isGetLinden) {
 							OnClickLindenObject.Invoke();
 							isGetLinden = false;
+							this.lindenGetTime = TimeSystemManager.Instance.Now;
+							SetLindenTimer();
 						}
 					}
 					return new Vector3(0, 0, 0);
@@ -812,7 +814,7 @@ namespace Brasatia.Garden
 					return hit.point;
 				})
 				.Select(x => new Vector3(x.x, x.y, gameObject.transform.position.z))
-				.Repeat()
+				.RepeatUntilDestroy(this)
 				.SubscribeWithState(this, (x, self) =>
 				{
 					if(!isTap) 
@@ -898,7 +900,7 @@ namespace Brasatia.Garden
 					return hit.point;
 				})
 				.Select(x => new Vector3(x.x, x.y, gameObject.transform.position.z))
-				.Repeat()
+				.RepeatUntilDestroy(this)
 				.SubscribeWithState(this, (x, self) =>
 				{
 					if(!this.isTap) 
