@@ -160,7 +160,7 @@ namespace Brasatia.Garden
 
         /// <summary>
         /// Rebuilds the whole screen from slotData: slot icons are destroyed and recreated, list
-        /// icons are reused by member id and only created when the list has grown.
+        /// icons are reused by member id and created when the list has grown or a member has none.
         /// </summary>
         public void SetData(List<ResponseGardenParty> slotData)
         {
@@ -244,6 +244,16 @@ namespace Brasatia.Garden
                         // reordered icon keeps its member; Find returns null if no icon has that
                         // id.
                         var cloneObj = hotokeViewItemList.Find(each => each.GetComponent<GardenHotokeIcon>().currentHotokeData.userHotoke.hotoke_id == hotokeViewDataList[i].userHotoke.hotoke_id);
+                        if (cloneObj == null)
+                        {
+                            var newIcon = Instantiate(gardenHotokeIconPrefab, this.listAnchor.transform).GetComponent<GardenHotokeIcon>();
+                            newIcon.rootCanvas = this.rootCanvas;
+                            newIcon.anchorObjcet = this.listAnchor;
+                            newIcon.parentObjcet = this.topUiObj;
+                            newIcon.name += i;
+                            cloneObj = newIcon.gameObject;
+                            hotokeViewItemList.Add(cloneObj);
+                        }
                         // The sibling index moves the reused icon to its place in the sorted
                         // order.
                         cloneObj.transform.SetSiblingIndex(i);
