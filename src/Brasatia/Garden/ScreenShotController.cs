@@ -301,6 +301,7 @@ namespace Brasatia.Garden
             Rect rectback = new Rect(0f, 0f, Screen.width, Screen.height);
             Vector2 pivotval = new Vector2(0.5f, 0.5f);
 
+            DestroyCaptureSprite(smallScrennShotImage);
             switch (viewType)
             {
                 case PopupViewType.TWEET_CONFIRM:
@@ -348,6 +349,11 @@ namespace Brasatia.Garden
 
             
 
+            // 前回のキャプチャを破棄
+            DestroyCaptureSprite(screenShotConfirmImage);
+            DestroyCaptureSprite(smallScrennShotImage);
+            if (currentScreenShotTex != null) Destroy(currentScreenShotTex);
+
             // キャプチャ作成
             Texture2D texture = new Texture2D(Screen.width, Screen.height);
             texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
@@ -379,6 +385,15 @@ namespace Brasatia.Garden
             SaveScreenShot();       
 
             yield return null;
+        }
+
+        private void DestroyCaptureSprite(Image image)
+        {
+            if (image.sprite != null && image.sprite.texture == currentScreenShotTex)
+            {
+                Destroy(image.sprite);
+                image.sprite = null;
+            }
         }
 
 
