@@ -39,8 +39,10 @@ namespace Brasatia.Garden
 
         public void StopShower()
         {
-            // Hides only the looping and end effects; a Shower coroutine still waiting can switch
-            // workingShower back on afterwards.
+            // Cancels any Shower coroutine still waiting, hides the start and looping effects and
+            // shows the end effect.
+            StopAllCoroutines();
+            startShower.SetActive(false);
             workingShower.SetActive(false);
             endShower.SetActive(true);
         }
