@@ -380,9 +380,14 @@ namespace Brasatia.HomeCharacter
 
         void OnDisable()
         {
-            // A disabled screen blocks new voice actions. Only the end of a voice action clears
-            // this flag.
+            // A disabled screen blocks new voice actions. The end of a voice action or enabling
+            // the screen again clears this flag.
             operated = true;
+        }
+
+        void OnEnable()
+        {
+            operated = false;
         }
 
         List<float> GetMouthDataList(int charaId,string voiceId)
