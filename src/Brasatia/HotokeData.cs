@@ -120,9 +120,10 @@ namespace Brasatia {
                 var fillAmount = (float)Current_pollution / (float)userData.pollution_max;
                 if (fillAmount >= 1f) {
                     // Only reaching the cap writes back into the stored record; below the cap the
-                    // computed value is discarded and the stored pollution is returned.
+                    // computed value is returned without being stored.
                     userData.pollution = Current_pollution = userData.pollution_max;
                 }
+                return Current_pollution;
             }
             return userData.pollution;
         }
@@ -132,12 +133,13 @@ namespace Brasatia {
             int Current_pollution = userData.CalcCurrentPurity();
 
             if (userData.polluted_at != string.Empty) {
+                var tSpan = (now - DateTime.Parse(userData.polluted_at));
+                Current_pollution += Mathf.FloorToInt((float)tSpan.TotalSeconds / TRANCE_TIME_SECOND);
                 var fillanount = (float)Current_pollution / (float)userData.pollution_max;
                 if (fillanount >= 1f) {
                     userData.pollution = userData.pollution_max;
                     return new TimeSpan(0, 0, 0);
                 }
-                var tSpan = (now - DateTime.Parse(userData.polluted_at));
                 // Seconds already spent inside the current 180-second step: 400 s elapsed gives
                 // 40.
                 var retSecond = ((int)tSpan.TotalSeconds) % TRANCE_TIME_SECOND;
