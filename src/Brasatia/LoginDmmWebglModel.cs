@@ -83,6 +83,11 @@ namespace Brasatia
         private void DmmWebglProcessSessionResponce(string sessionResult)
         {
             var Responce = JsonUtility.FromJson<CommonResponce>(sessionResult);
+            if(!Responce.IsSuccess)
+            {
+                FrameworkConfigure.HandleApiError(int.Parse(Responce.status));
+                return;
+            }
 
             //レスポンスはBase64を経由して暗号化されている
             //Json文字列レスポンスを作るために複合化する
