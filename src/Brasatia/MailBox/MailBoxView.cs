@@ -164,9 +164,8 @@ namespace Brasatia.MailBox
                 Destroy(gameObject);
                 var requestParam = new Brasatia.Protocol.Home.Info.RequestHomeInfo();
                 Brasatia.Protocol.Home.Info.Protocol_HomeInfo.Send(requestParam, HomeInfoCallBack);
-                // This flag is set right after sending and cleared only by HomeInfoCallBack on
-                // success. If the response has a null result, the flag stays true and this close
-                // button does nothing from then on.
+                // This flag is set right after sending and cleared by HomeInfoCallBack when the
+                // response arrives, whether or not it has a result.
                 controller.SetIsDuringProtocol_HomeInfoSend(true);
             });
 
@@ -320,10 +319,11 @@ namespace Brasatia.MailBox
         /// </summary>
         void HomeInfoCallBack(ResponseCommon<ResponseHomeInfo> res)
         {
-            // On a null result the view is already destroyed and the header is left as it was.
+            // On a null result the view is already destroyed and the header display is left as it was.
             if (res.data.result == null)
             {
                 Debug.LogError("NG get ResponseHome.");
+                HeaderManager.controller.SetIsDuringProtocol_HomeInfoSend(false);
                 return;
             }
 
@@ -403,10 +403,8 @@ namespace Brasatia.MailBox
 
             stockHistoryDatas.Sort((data1, data2) => {
                 var result = DateTime.Compare(DateTime.Parse(data2.data.received_at), DateTime.Parse(data1.data.received_at));
-                // Mails received at the same time are ordered by serial_id, highest first. The
-                // subtraction of two longs becomes the int result, so a gap of 2^31 or more would
-                // wrap around.
-                result = result == 0 ? data2.data.serial_id - data1.data.serial_id : result;
+                // Mails received at the same time are ordered by serial_id, highest first.
+                result = result == 0 ? data2.data.serial_id.CompareTo(data1.data.serial_id) : result;
                 return result;
             });
 
@@ -604,9 +602,8 @@ namespace Brasatia.MailBox
                     var newEquipIcon = Instantiate(equipIcon, icon.transform);
                     var equipMaster = EquipData.GetMasterDataWithEquipId(setData.data.object_id);
                     newEquipIcon.Load(equipMaster);
-                    // SimpleIconView is called on the prefab field equipIcon, not on newEquipIcon,
-                    // the instance just created.
-                    equipIcon.SimpleIconView();
+                    // SimpleIconView is called on newEquipIcon, the instance just created.
+                    newEquipIcon.SimpleIconView();
                     break;
             }
 
