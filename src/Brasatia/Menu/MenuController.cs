@@ -275,7 +275,7 @@ namespace Brasatia.Menu
             if (contactConfirmPopup != null)
             {
                 HeaderManager.SetFrontUI(contactConfirmPopup.transform);
-                StartCoroutine(contactConfirmPopup.DoInitialize());
+                contactConfirmPopup.StartCoroutine(contactConfirmPopup.DoInitialize());
                 contactConfirmPopup.visible = true;
             }
             menuVisible = false;
