@@ -449,9 +449,9 @@ namespace Brasatia.Mission
         /// <param name="userMission">ユーザーミッション情報</param>
         public void UpdateMission(List<UserMission> userMission)
         {
-            // Views that had no user mission at setup are never refreshed here, even when the new
-            // list contains their id.
-            if (this.userMission == null)
+            // Views that had no user mission at setup are refreshed only when the new list
+            // contains their id.
+            if (this.userMission == null && userMission.All(a => a.mission_id != mission_id))
             {
                 return;
             }
@@ -478,6 +478,11 @@ namespace Brasatia.Mission
             var missionMaster = MasterDataManager.Data.Mission.Find((a) => { return a.mission_id == (int) mission_id; });
             progressGage.fillAmount = GetProgressGageValue(missionMaster);
             GetProgressValue();
+            rewardButton.interactable = IsEnableButton() && MissionData.GetMissionReward(mission_id).Count != 0;
+            if (IsEnableButton() || IsActiveStamp())
+            {
+                challengeButton.gameObject.SetActive(false);
+            }
         }
     }
 }
