@@ -100,9 +100,14 @@ namespace Brasatia.Mission
             SceneSystemManager.SetInputBlocking(true);
             Protocol_MissionClose.Send(request, (ResponseCommon<ResponseMissionClose> res) =>
             {
-                // No success check here: every view is refreshed from the response, and then the
-                // callback receives it together with the claimed ids.
+                // On failure the error dialog is shown; otherwise every view is refreshed from the
+                // response, and then the callback receives it together with the claimed ids.
                 SceneSystemManager.SetInputBlocking(false);
+                if (!IsRequestSuccess(res.IsSuccess))
+                {
+                    return;
+                }
+
                 userMission = res.data.result.mission;
                 dataViewList.ForEach(each =>
                 {
