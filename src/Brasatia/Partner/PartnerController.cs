@@ -90,12 +90,6 @@ namespace Brasatia.Partner
                 view.ChangeModeView(CURRENT_MODE.JINTSU);
             });
 
-            // Adds a second listener to the back button, so one tap runs the scene change twice.
-            view.BackButton.onClick.AddListener(() =>
-            {
-                SceneSystemManager.ChangeScene(SceneID.HOME);
-            });
-
             view.HotokeDecisionButton.onClick.AddListener(() =>
             {
                 HotokeDecision();
