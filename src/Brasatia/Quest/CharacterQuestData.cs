@@ -83,6 +83,7 @@ namespace Brasatia.Quest
         {
             var now = CalbeTia.Object.SingletonMonoBehaviour<TimeSystemManager>.Instance.Now;
             var data = MasterDataManager.Data.HotokeFocus.Find(each => each.hotoke_id == GetMaster().hotoke_id);
+            if (data == null) return false;
             DateTime startDateTime = DateTime.Parse(data.start_at);
             DateTime endDateTime = DateTime.Parse(data.end_at);
             return (startDateTime <= now) && (endDateTime >= now);
