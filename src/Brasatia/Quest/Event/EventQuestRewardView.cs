@@ -182,7 +182,7 @@ namespace Brasatia.Quest.Event
             }
 
             var lastEventQuest = MasterDataManager.Data.EventQuest.Where(a => a.event_id == eventQuestMaster.event_id).Max(a => a.quest_id);
-            if (lastEventQuest >= eventQuestMaster.quest_id)
+            if (lastEventQuest <= eventQuestMaster.quest_id)
             {
                 cd.backTarget = BACKSCENE.EVENTTOP;
             }
