@@ -249,10 +249,10 @@ namespace Brasatia.Quest.Event
 
             achievementPoint.text = nowPointReward.point.ToString();
 
-            // The master lookup matches on the event id and the object_id only, so two rewards
-            // sharing an object_id resolve to the first entry; First() throws when there is no
+            // The master lookup matches on the event id, the object_id and the object_type;
+            // First() throws when there is no
             // match.
-            var pointReward = MasterDataManager.Data.EventPointReward.Where(a => a.point_id == EventQuest.event_id && a.object_id == nowPointReward.object_id).First();
+            var pointReward = MasterDataManager.Data.EventPointReward.Where(a => a.point_id == EventQuest.event_id && a.object_id == nowPointReward.object_id && a.object_type == nowPointReward.object_type).First();
             eventQuestMaster = EventQuest;
 
             AssetBundleLoadImage.Size tmpSize = AssetBundleLoadImage.Size.small;
