@@ -204,10 +204,8 @@ namespace Brasatia.Quest.Event.Type2
 
                 questNode.button.OnClickAsObservable().Subscribe(_ =>
                 {
-                    // The index is derived from the grade, so list order must match the grades:
-                    // grade 1 gives index 0. A quest at grade 3 placed second in the list would
-                    // select the wrong entry or go out of range.
-                    currentQuestIndex = questNode.Data.GetMaster().grade-1;
+                    // The index is the node's position in the row, which matches the quest list order.
+                    currentQuestIndex = pointQuestNodeBuffer.IndexOf(questNode);
                     pointQuestNodeBuffer.ForEach(each => each.Select(false));
                     questNode.Select(true);
                     questRewardIconElementList.UpdateElement(CurrentSelectEventQuestData().GetItemList().Value.list);
