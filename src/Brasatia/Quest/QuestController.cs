@@ -586,9 +586,8 @@ namespace Brasatia.Quest
                     {
                         // エリア画面表示
                         var questMaster = SingletonObject<QuestSallyData>.Instance.questData.GetMaster();
-                        // Area grade is passed as the quest ID argument and the grade argument is
-                        // 1.
-                        this.MainAreaSelect(questMaster.area_id, questMaster.grade, 1);
+                        // The played quest and its grade are selected in the list.
+                        this.MainAreaSelect(questMaster.area_id, SingletonObject<QuestSallyData>.Instance.questData.QuestID(), questMaster.grade);
                         // クエスト詳細画面表示
                         this.ShowMainQuestDetailView(SingletonObject<QuestSallyData>.Instance.questData);
                     }
