@@ -260,8 +260,7 @@ namespace Brasatia.Quest
 
         void ReseiveHotokeQuestSallyRequest(ResponseCommon<Brasatia.Protocol.HotokeQuest.Sally.ResponseHotokequestSally> res)
         {
-            // Unlike the other handlers, this one never releases input blocking. It is only
-            // released after a scene change or by a later call.
+            // Like the other handlers, this one releases input blocking once the reply is handled.
             if (res.status == 1)
             {
                 questSallyData.responseHotoke = res.data.result;
@@ -275,6 +274,7 @@ namespace Brasatia.Quest
             {
                 ShowDialog(CHAR_QUEST_ERR_MSG);
             }
+            SceneSystemManager.SetInputBlocking(false);
         }
 
         void ShowDialog(string msg)
@@ -328,13 +328,16 @@ namespace Brasatia.Quest
         {
             // The order matters: the daily area must be built before SaveResponseLatest, which
             // reads DailyOpenArea.AreaID.
-            SaveResponseHotoke(SingletonObject<GameData>.Instance.hotoke);
-            SaveResponsEquip(SingletonObject<GameData>.Instance.equip);
-            SaveResponsSeat(SingletonObject<GameData>.Instance.seat);
-            SaveResponseParty(res.data.result.party);
-            SaveResponseMainQuest(res.data.result.main);
-            SaveResponseDailyQuest(res.data.result.daily);
-            SaveResponseLatest(res.data.result.latest);
+            if (res.status == 1)
+            {
+                SaveResponseHotoke(SingletonObject<GameData>.Instance.hotoke);
+                SaveResponsEquip(SingletonObject<GameData>.Instance.equip);
+                SaveResponsSeat(SingletonObject<GameData>.Instance.seat);
+                SaveResponseParty(res.data.result.party);
+                SaveResponseMainQuest(res.data.result.main);
+                SaveResponseDailyQuest(res.data.result.daily);
+                SaveResponseLatest(res.data.result.latest);
+            }
             _initialized = true;
         }
 
