@@ -41,17 +41,17 @@ namespace Brasatia.Quest
 				if (base.Data.GetClearStatus == AbstractQuestData.ClearStatus.open)
 				{
 					this.bg.sprite = this.bgOpen;
-					this.routeNum.gameObject.SetActive(true);
+					if (this.routeNum!=null) this.routeNum.gameObject.SetActive(true);
 				}
 				else if (base.Data.GetClearStatus == AbstractQuestData.ClearStatus.close)
 				{
 					this.bg.sprite = this.bgLock;
-					this.routeNum.gameObject.SetActive(false);
+					if (this.routeNum!=null) this.routeNum.gameObject.SetActive(false);
 				}
 				else
 				{
 					this.bg.sprite = this.bgClear;
-					this.routeNum.gameObject.SetActive(true);
+					if (this.routeNum!=null) this.routeNum.gameObject.SetActive(true);
 				}
 			}
 			this.pollution.text = data.Pollution().ToString();
