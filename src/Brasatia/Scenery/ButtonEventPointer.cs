@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 namespace Brasatia.Scenery
 {
     /// <summary>
-    /// Forwards pointer down and up to the set actions, ignoring events where the pointer is
-    /// moving, so drags and scrolls do not count as presses.
+    /// Forwards pointer down and up to the set actions, ignoring presses where the pointer is
+    /// moving, so drags and scrolls do not count as presses. Releases are always forwarded.
     /// </summary>
     public class ButtonEventPointer : MonoBehaviour, IPointerUpHandler, IPointerDownHandler
     {
@@ -26,7 +26,7 @@ namespace Brasatia.Scenery
 
         public void OnPointerUp(PointerEventData eventData)
         {
-            if (pointerUpAction != null && !eventData.IsPointerMoving())
+            if (pointerUpAction != null)
             {
                 pointerUpAction();
             }
