@@ -292,6 +292,7 @@ namespace Brasatia.Scenery
             // The item is removed before re-rendering so it disappears from the shop; the bought
             // scenery also becomes the user's current one.
             this.sceneryBuyList.RemoveAll(d => d.id == id);
+            this.selectSceneryId = 0;
             this.RenderSceneryList();
             SingletonObject<GameData>.Instance.responseHomeFirst.user.scenery_id = id;
         }
