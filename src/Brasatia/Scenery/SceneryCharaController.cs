@@ -43,6 +43,7 @@ namespace Brasatia.Scenery
             var animator = character.GetComponent<Animator>();
             // Face mode 7 is the idle face that PlayRandomAction returns to.
             animator.SetInteger("faceMode", 7);
+            characterTouchPanel.onClick.AddListener(() => OnTapHotoke(animator));
 
             character.transform.localPosition = Vector3.zero;
 
