@@ -104,10 +104,8 @@ namespace Brasatia.Shop
                 //決められた日付の日数を調べて、0よりなら表示、0以下なら非表示
                 var dt = DateTime.Parse(master.end_at);
                 var diff = dt - TimeSystemManager.Instance.Now;
-                // TimeSpan.Days truncates toward zero, so an end_at 10 hours in the past gives
-                // Days 0 and still counts as the last day; only a full day or more past disables
-                // the entry.
-                if (diff.Days < 0)
+                // Any time past end_at, even less than a full day, disables the entry.
+                if (diff < TimeSpan.Zero)
                 {
                     ChangeExchangeStatus(false);
                 }
@@ -207,7 +205,7 @@ namespace Brasatia.Shop
             {
                 var dt = DateTime.Parse(data.end_at);
                 var diff = dt - TimeSystemManager.Instance.Now;
-                if (diff.Days < 0)
+                if (diff < TimeSpan.Zero)
                 {
                     CommonDialog.ShowConfirmDialog("交換可能期間が過ぎています。", () =>
                     {
