@@ -73,7 +73,7 @@ namespace Brasatia.Shop
 		public void ReloadViewInitialize(DedicationTarget target)
 		{
 			SUB_VIEWMODE viewmode;
-			if (target == DedicationTarget.EQUIP)
+			if (target == DedicationTarget.Equip)
 			{
 				viewmode = SUB_VIEWMODE.EQUIP;
 				ShopSaleEquipView view = FindObjectOfType<ShopSaleEquipView>();
