@@ -131,14 +131,14 @@ namespace Brasatia.Upgrade
                 squareObjBuffer = null;
             }
 
-            // Effects are destroyed here, but the list keeps its old entries, which
-            // StopCloseSquareIcon still walks.
+            // Effects are destroyed here, and the list is emptied.
             if (effectList != null && effectList.Count > 0)
             {
                 foreach (GameObject eachEffectObj in effectList)
                 {
                     Destroy(eachEffectObj);
                 }
+                effectList.Clear();
             }
 
             smallCover.gameObject.SetActive(false);
