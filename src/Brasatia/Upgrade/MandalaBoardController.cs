@@ -332,6 +332,7 @@ namespace Brasatia.Upgrade
                 if (boardData.circles[currentMandalaStep].IsAllSquareOpen())
                 {
                     Debug.Log("startOpenPanel");
+                    currentMandalaRarity = 0;
                     // Relies on currentSelectCircle still being one of the buffered circles,
                     // meaning the board is still enlarged when a square is opened.
                     var currentMandalaIdx = Array.IndexOf(mandalaBoardView.mandalaCircleBuffer, mandalaBoardView.currentSelectCircle );
