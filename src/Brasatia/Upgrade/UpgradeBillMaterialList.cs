@@ -110,9 +110,9 @@ namespace Brasatia.Upgrade
 			{
 				var expiredAt =  MasterDataManager.Data.Bill.Find(master => master.bill_id == billData.bill_id).expire_at;
 				Debug.Log("_expire-----"+expiredAt);
-				// Materials past their expiry time are skipped entirely; a null expiry means the
-				// item never expires.
-				if(expiredAt != null && DateTime.Parse(expiredAt) < SingletonMonoBehaviour<TimeSystemManager>.Instance.Now)
+				// Materials past their expiry time are skipped entirely; a null or empty expiry means
+				// the item never expires.
+				if(!string.IsNullOrEmpty(expiredAt) && DateTime.Parse(expiredAt) < SingletonMonoBehaviour<TimeSystemManager>.Instance.Now)
 				{
 					continue;
 				}
