@@ -242,10 +242,10 @@ namespace Brasatia.Upgrade
                                                       each.EquipID == selectEquipData.EquipID).Count() == 0)
                 //1つ上レアリティのバトル用オブジェクトを所持してるか
                 if (billsId.Count() == 0 ||
-                    (billsId.Where(each => MasterDataManager.Data.Bill.First(b => b.bill_id == each).expire_at == null)
+                    (billsId.Where(each => string.IsNullOrEmpty(MasterDataManager.Data.Bill.First(b => b.bill_id == each).expire_at))
                          .Count() == 0 &&
-                     billsId.Where(each => MasterDataManager.Data.Bill.First(b => b.bill_id == each).expire_at != null)
-                         .Any(@_ => DateTime.Parse(MasterDataManager.Data.Bill.First(b => b.bill_id == @_).expire_at) <
+                     billsId.Where(each => !string.IsNullOrEmpty(MasterDataManager.Data.Bill.First(b => b.bill_id == each).expire_at))
+                         .All(@_ => DateTime.Parse(MasterDataManager.Data.Bill.First(b => b.bill_id == @_).expire_at) <
                                     TimeSystemManager.Instance.Now)))
                 {
                     //どちらも所持していないだけ
