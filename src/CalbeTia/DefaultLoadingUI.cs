@@ -47,7 +47,7 @@ namespace CalbeTia
 						loadingProgressImage.transform.localScale = new Vector3(percent, 1, 1);
 					}
 				}
-			);
+			).AddTo(this);
 		}
 
 
