@@ -185,14 +185,14 @@ namespace CalbeTia
 
         #region Downloader
         /// <summary>
-        /// Polls every frame until the completion callback fires. A failure throws from the
-        /// callback instead of ending this loop.
+        /// Polls every frame until the completion callback fires. A failure ends this loop and
+        /// throws from the callback.
         /// </summary>
         private static IEnumerator Download(string[] actualNames, bool forceDownload = false)
         {
             Debug.Log("ExternalData.Download:\n" + string.Join("\n", actualNames));
             var isDone = false;
-            AssetDownloadManager.StartDownload(url, actualNames, (_1, _2) => { isDone = true; }, (e, handler) => _onDownloadProgress.OnNext(handler), (_1, _2) => { throw new Exception("ExternalData Download failed."); },forceDownload);
+            AssetDownloadManager.StartDownload(url, actualNames, (_1, _2) => { isDone = true; }, (e, handler) => _onDownloadProgress.OnNext(handler), (_1, _2) => { isDone = true; throw new Exception("ExternalData Download failed."); },forceDownload);
             while (!isDone)
             {
                 yield return null;
