@@ -29,8 +29,8 @@ namespace CalbeTia {
 			foreach (var file in available) {
 				var fileName = Path.GetFileName(file);
 				var distPath = Path.Combine(AssetBundleManager.AssetBundlePath, fileName);
-				// File.Copy without overwrite throws if a target file already exists.
-				File.Copy(file, distPath);
+				// Overwrite any target file left by an earlier interrupted launch.
+				File.Copy(file, distPath, true);
 			}
 
 			Debug.Log("InitialDataPreparer.Prepare: Initial data prepared.");
