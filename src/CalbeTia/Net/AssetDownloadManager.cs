@@ -86,7 +86,7 @@ namespace CalbeTia.Net
 					Instance.onDetectAssetBundleUpdatedSubject.OnNext(newToken);
 				}
 				onComplete();
-			}, null, null, true);
+			}, null, (e, handler) => onComplete(), true);
 		}
 
 		static void DeleteAllAssetBundleCache()
