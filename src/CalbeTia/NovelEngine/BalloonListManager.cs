@@ -166,7 +166,7 @@ namespace CalbeTia.NovelEngine
             // replaces it.
             if (Texts.ContainsKey(index))
             {
-                Remove(index);
+                Instance.RemoveObject(index);
             }
             // The new object is placed last among the content's children, and GetLast and
             // RemoveLast rely on that order.
@@ -194,10 +194,10 @@ namespace CalbeTia.NovelEngine
             obj.name = "Balloon Text " + to;
             obj.layer = LayerMask.NameToLayer("UI");
             Texts[from].obj = obj;
-            // Both keys refer to the same TextInfo until Remove(from) runs. Because of that,
-            // RemoveObject destroys the shared GameObject and the moved entry keeps a null obj.
+            // The TextInfo is re-keyed under the new index and the old key is dropped without
+            // destroying the shared GameObject.
             Texts.Add(to, Texts[from]);
-            Remove(from);
+            Texts.Remove(from);
             return obj;
         }
 
