@@ -62,6 +62,7 @@ namespace CalbeTia.NovelEngine.Command
                     var layerLive2d = LayerManager.Get(layerId);
                     var mouthController = layerLive2d.transform.GetChild(0).GetComponent<Live2D.Cubism.Framework.MouthMovement.CubismMouthController>();
                     mouthController.MouthOpening = 1f;
+                    LayerManager.SetData(layerId, string.Join("\t", parameters));
                     return;
                 }
 
