@@ -13,6 +13,7 @@ namespace CalbeTia.NovelEngine.Command
     {
         private float layerId;
         private List<int> tweenIds;
+        private int pendingTweens;
         private Dictionary<int, string[]> effects;
         private Image[] layerImages;
         private GameObject layer;
@@ -50,8 +51,8 @@ namespace CalbeTia.NovelEngine.Command
                 throw new UnityException("don't use MOVE with MOVE2");
             }
 
-            // This only throws when the layer is missing and is also not a character item.
-            if (!LayerManager.Contains(layerId) && LayerManager.GetItem(layerId) != LayerItem.CHARACTER)
+            // Throws when the layer is missing or is not a character item.
+            if (!LayerManager.Contains(layerId) || LayerManager.GetItem(layerId) != LayerItem.CHARACTER)
             {
                 throw new UnityException("not found sheet. ");
             }
@@ -76,6 +77,7 @@ namespace CalbeTia.NovelEngine.Command
             layerImages = layer.GetComponentsInChildren<Image>();
             layerTransform = layer.transform;
             autoCompleteEvent = false;
+            pendingTweens = effects.Count;
 
             LayerManager.SetEffect(layerId, string.Join("\t", parameters));
             foreach (KeyValuePair<int, string[]> effect in effects)
@@ -203,9 +205,10 @@ namespace CalbeTia.NovelEngine.Command
 
         private void OnCompleteTween()
         {
-            // Each tween calls this when it ends, but completion is reported only once no
-            // LeanTween tweens are running at all, or in auto mode.
-            if (LeanTween.tweensRunning == 0 || NovelManager.PlayMode == PlayMode.AUTO)
+            // Each tween calls this when it ends, but completion is reported only once all
+            // tweens started by this command have ended.
+            pendingTweens--;
+            if (pendingTweens == 0)
             {
                 InvokeCompleteEvent();
             }
