@@ -13,6 +13,7 @@ namespace CalbeTia.NovelEngine.Command
     {
         private float layerId;
         private List<int> tweenIds;
+        private int pendingTweens;
         private Dictionary<int, string[]> effects;
         private Image[] layerImages;
         private GameObject layer;
@@ -41,7 +42,7 @@ namespace CalbeTia.NovelEngine.Command
             {
                 throw new UnityException("don't use MOVE with MOVE2");
             }
-            if (!LayerManager.Contains(layerId) && LayerManager.GetItem(layerId) != LayerItem.CHARACTER)
+            if (!LayerManager.Contains(layerId) || LayerManager.GetItem(layerId) != LayerItem.LIVE2D)
             {
                 throw new UnityException("not found sheet. ");
             }
@@ -49,9 +50,9 @@ namespace CalbeTia.NovelEngine.Command
 
         private void Move(GameObject obj,Transform transform, int type, string[] values)
         {
-            // MOVE2 carries an extra field before its duration, so its duration sits one index
-            // later than MOVE's.
-            float duration = type == (int)CharacterUpdateType.MOVE2 ? float.Parse(values[3]) : float.Parse(values[2]);
+            // MOVE carries x and y before its duration, so its duration sits one index later
+            // than MOVE2's.
+            float duration = type == (int)CharacterUpdateType.MOVE ? float.Parse(values[3]) : float.Parse(values[2]);
             // Dividing by playSpeed shortens the tween; a duration of 2 at playSpeed 2 runs for 1
             // second.
             duration = duration / playSpeed;
@@ -64,8 +65,10 @@ namespace CalbeTia.NovelEngine.Command
         {
             layer = LayerManager.Get<Image>(LayerItem.LIVE2D, layerId);
             layerTransform = layer.transform;
+            layerImages = layer.GetComponentsInChildren<Image>();
             // Completion is reported from the tween callbacks instead of automatically.
             autoCompleteEvent = false;
+            pendingTweens = effects.Count;
 
             // The full command is stored on the layer so later commands can read it back.
             LayerManager.SetEffect(layerId, string.Join("\t", parameters));
@@ -179,7 +182,12 @@ namespace CalbeTia.NovelEngine.Command
 
         private void OnCompleteTween()
         {
-            this.InvokeCompleteEvent();
+            // Completion is reported once, when all tweens started by this command have ended.
+            pendingTweens--;
+            if (pendingTweens == 0)
+            {
+                this.InvokeCompleteEvent();
+            }
         }
 
         private void UpdateValue(float value, float raito)
