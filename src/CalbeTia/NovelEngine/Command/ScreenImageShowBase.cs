@@ -93,7 +93,7 @@ namespace CalbeTia.NovelEngine.Command
                 LayerManager.Remove(this.layerId - 1f);
                 if (data.Length >= 2 && data[1] == this.parameters[1] && data[0].Contains("背景表示"))
                 {
-                    this.layer = this.LoadLayer(this.fromAlpha);
+                    this.layer = this.LoadLayer(this.toAlpha);
                     LayerManager.SetData(this.layerId, string.Join("\t", this.parameters));
                     LayerManager.UpdateSort();
                 }
