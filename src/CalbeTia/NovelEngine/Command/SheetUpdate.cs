@@ -35,7 +35,7 @@ namespace CalbeTia.NovelEngine.Command
 			this.color = new Color(float.Parse(colors[0]), float.Parse(colors[1]), float.Parse(colors[2]), float.Parse(colors[3]));
 			this.fadeTime = float.Parse(this.parameters[3]);
             this.deleteFlag = this.parameters.Length >= 5 ? int.Parse(this.parameters[4]) : 0;
-			if (!LayerManager.Contains(this.layerId) && LayerManager.GetItem(this.layerId) != LayerItem.SHEET)
+			if (!LayerManager.Contains(this.layerId) || LayerManager.GetItem(this.layerId) != LayerItem.SHEET)
 			{
 				throw new UnityException("not found sheet. ");
 			}
@@ -63,7 +63,7 @@ namespace CalbeTia.NovelEngine.Command
 			}
 			else
 			{
-                // Without a redraw, every sheet's stored data takes the new colour so a later show
+                // Without a redraw, the target sheet's stored data takes the new colour so a later show
                 // rebuilds the updated colour.
                 string[] colors = this.parameters[2].Split('/');
                 string item = string.Format("{0}/{1}/{2}/{3}", new object[]
@@ -74,10 +74,10 @@ namespace CalbeTia.NovelEngine.Command
                     colors[3]
 				});
 				Dictionary<float, LayerInfo> list = LayerManager.Fetch(LayerItem.SHEET);
-				// This loop rewrites every sheet layer that has data, not only the target layer.
+				// This loop rewrites only the target sheet layer, when it has data.
 				foreach (KeyValuePair<float, LayerInfo> pair in list)
 				{
-					if (pair.Value.data != string.Empty)
+					if (pair.Key == this.layerId && pair.Value.data != string.Empty)
 					{
 						List<string> work = new List<string>();
 						work.Add(pair.Value.data.Split('\t')[0]);
