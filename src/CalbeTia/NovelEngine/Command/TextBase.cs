@@ -234,11 +234,13 @@ namespace CalbeTia.NovelEngine.Command {
         /// <returns></returns>
         public override bool CommandCancel(bool force = false) {
             TypeWriter typeWriter = this.gameObject.GetComponent<TypeWriter>();
-            // When force is true the component is used without a null check, so this relies on a
-            // typewriter having been added earlier.
+            // When force is true the component is disabled only if a typewriter has been added
+            // earlier.
             if (force == true) {
                 // 強制的に中断
-                typeWriter.enabled = false;
+                if (typeWriter != null) {
+                    typeWriter.enabled = false;
+                }
             } else if (typeWriter != null) {
                 // 演出を飛ばすだけ
                 typeWriter.PlayAll();
