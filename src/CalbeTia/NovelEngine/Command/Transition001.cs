@@ -48,9 +48,11 @@ namespace CalbeTia.NovelEngine.Command {
             GameObject gameObject = null;
             float height;
             if (LayerManager.Contains(layerCode)) {
-                // Reuse takes the height from the existing sprite because the stored top and
-                // bottom transforms belong to the object that was created first.
+                // Reuse takes the height from the existing sprite and looks up its top and
+                // bottom children.
                 gameObject = LayerManager.Get<Image>(LayerItem.TRANSITION, layerCode);
+                this.topTransform = gameObject.transform.Find("top") as RectTransform;
+                this.bottomTransform = gameObject.transform.Find("bottom") as RectTransform;
 
                 var wrkimage = gameObject.GetComponentInChildren<Image>();
                 height = wrkimage.sprite.rect.height;
