@@ -659,13 +659,13 @@ namespace CalbeTia.NovelEngine {
         public static void Restore() {
             // 背景 : Index 1
             string[] layerData = LayerManager.GetData(1).Split(new char[]{ '\t' });
-            if (layerData.Length != 0) {
+            if (layerData.Length > 1 || layerData[0] != string.Empty) {
                 Instance.RestoreMethod["背景表示"](layerData);
             }
 
             // スチル : Index 501
             layerData = LayerManager.GetData(501).Split(new char[]{ '\t' });
-            if (layerData.Length != 0) {
+            if (layerData.Length > 1 || layerData[0] != string.Empty) {
                 Instance.RestoreMethod["スチル表示"](layerData);
             }
 
