@@ -37,12 +37,13 @@ namespace CalbeTia.NovelEngine
 				throw new System.ArgumentException(string.Format("data is empty. file={0}", file));
 			}
 
-			// The save folder is relative to the working directory and is created on first write.
-			if (!Directory.Exists(dataPath))
+			// The save folder is under the persistent data path and is created on first write.
+			string saveDir = Path.Combine(Application.persistentDataPath, dataPath);
+			if (!Directory.Exists(saveDir))
 			{
 				// ディレクトリがない場合は生成
 				DebugUtil.LogInfo("Create Directory save");
-				Directory.CreateDirectory(dataPath);
+				Directory.CreateDirectory(saveDir);
 			}
 
 			// バイナリ暗号化
@@ -66,8 +67,8 @@ namespace CalbeTia.NovelEngine
 
 		private static string GetFullPath(string file)
 		{
-			// Gives paths like "save/gamedata_003" for slot 3.
-			return dataPath + Path.AltDirectorySeparatorChar + file;
+			// Gives paths like "<persistentDataPath>/save/gamedata_003" for slot 3.
+			return Path.Combine(Path.Combine(Application.persistentDataPath, dataPath), file);
 		}
 		// 共有データ保存
 		public static void SaveGlobal(GlobalData data)
