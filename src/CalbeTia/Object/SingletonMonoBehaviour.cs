@@ -19,7 +19,7 @@ namespace CalbeTia.Object
 				// ゲーム終了時は、Instanceをnullで返す
 				if (applicationIsQuitting)
 				{
-					// Returns null once any instance is destroyed, so no new object is made during
+					// Returns null once the application is quitting, so no new object is made during
 					// shutdown.
 					return null;
 				}
@@ -90,7 +90,15 @@ namespace CalbeTia.Object
 		// Whenever quiting & we currently exiting should be null
 		void OnDestroy()
 		{
-			// Any destroy, even mid-game, sets the flag and disables Instance from then on.
+			// A mid-game destroy only clears the cached instance so it can be found or created again.
+			if (_instance == this)
+			{
+				_instance = null;
+			}
+		}
+
+		void OnApplicationQuit()
+		{
 			applicationIsQuitting = true;
 		}
 	}
