@@ -62,7 +62,7 @@ public class Hyphenation
                 //最初の1行を1文字でもはみ出した所で止める前提なので、2行目からヒットする行だけ拾う
                 for (var i = 1;i<lines.Count;i++)
                 {
-                    if ( hyphenation_h.Contains( str[ lines[i].startCharIdx ] ) )
+                    if ( lines[i].startCharIdx < str.Length && hyphenation_h.Contains( str[ lines[i].startCharIdx ] ) )
                     {
                     	// If the line break is already a newline, it is moved one character
                     	// earlier so that the forbidden character goes down with the character
@@ -134,7 +134,7 @@ public class Hyphenation
                     {
                         // Breaks only when the same separator character continues on the next
                         // line, e.g. "……" split in two.
-                        if(check_str == str[lines[i].startCharIdx])
+                        if(lines[i].startCharIdx < str.Length && check_str == str[lines[i].startCharIdx])
                         {
                             str = headDel ? str.Remove(lines[i].startCharIdx - 1, 1) : str;
                             str = str.Insert(check_num, "\n"); //改行
