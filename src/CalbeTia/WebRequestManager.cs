@@ -163,9 +163,9 @@ namespace CalbeTia
 					if (request.isHttpError)//404や401や500など。200代は入らない。
 					{
 						Debug.LogErrorFormat("http error:{0} {1}", request.responseCode, request.url);
-						// A 403 with resession enabled retries without calling CanRetry, and on
-						// the last try the loop ends with neither onSuccess nor onError called.
-						if (isEnableResession && request.responseCode == 403L) {
+						// A 403 with resession enabled retries while CanRetry allows, and on
+						// the last try falls through to report the error.
+						if (isEnableResession && request.responseCode == 403L && CanRetry(tryCount)) {
 							continue;
 						}
 						Error(request, onError);
