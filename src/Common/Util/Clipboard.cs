@@ -12,7 +12,14 @@ namespace Common.Util
 			get {
 				if( _board == null )
 				{
-					_board = new AndroidBoard();
+					if( Application.platform == RuntimePlatform.Android )
+					{
+						_board = new AndroidBoard();
+					}
+					else
+					{
+						_board = new EditorBoard();
+					}
 				}
 				return _board;
 			}
