@@ -95,11 +95,19 @@ public class HotokeDetailContent : MonoBehaviour
         }
 
 		// Level thresholds are cumulative exp, so both the text and the gauge show progress within
-		// the current level. At max level both thresholds are equal and the gauge divides by zero.
+		// the current level. At max level both thresholds are equal, so the gauge is shown full.
 		int MaxExp = Brasatia.MasterDataManager.Data.HotokeLevel.FirstOrDefault(each=>each.level == hotokeData.Level).exp;
 		int nextMaxExp = Brasatia.MasterDataManager.Data.HotokeLevel.FirstOrDefault(each => each.level == nextlevel).exp;
-		exp.text = (hotokeData.data.exp - MaxExp) + "/" + (nextMaxExp - MaxExp);
-		expGauge.fillAmount = (float)(hotokeData.data.exp - MaxExp) / (float)(nextMaxExp - MaxExp);
+		if (nextMaxExp == MaxExp)
+		{
+			exp.text = "MAX";
+			expGauge.fillAmount = 1f;
+		}
+		else
+		{
+			exp.text = (hotokeData.data.exp - MaxExp) + "/" + (nextMaxExp - MaxExp);
+			expGauge.fillAmount = (float)(hotokeData.data.exp - MaxExp) / (float)(nextMaxExp - MaxExp);
+		}
 
 		kegare.text = hotokeData.CurrentPollution + "/" + hotokeData.data.pollution_max;
 		// A pollution_max of zero makes this divide by zero.
