@@ -32,7 +32,7 @@ public class HotokeMissionRewardNode : Brasatia.Common.Element<Brasatia.Quest.Ho
 		// "name×3".
 		if (rewardHolder != null)
 		{
-			rewardHolder.text = Brasatia.MasterData.GetObjectName(data.master.quest_id, data.master.object_type) + "×" + data.master.object_quantity;
+			rewardHolder.text = Brasatia.MasterData.GetObjectName(data.master.object_id, data.master.object_type) + "×" + data.master.object_quantity;
 		}
 		this.statusImage.sprite = data.isClear ? this.clearStatus : this.lockStatus;
 		this.statusImage.SetNativeSize();
