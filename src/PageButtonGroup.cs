@@ -58,7 +58,7 @@ public class PageButtonGroup : ViewBase
             // Dot i passes i back to SetActivePage, which snaps the pager to page i.
             button.SetData(i, SetActivePage);
             var toggle = button.GetComponent<Toggle>();
-            toggle.isOn = i != 0 ? true : false;
+            toggle.isOn = i == 0 ? true : false;
             toggle.group = GetComponent<ToggleGroup>();
             _buttonList.Add(button);
         }
