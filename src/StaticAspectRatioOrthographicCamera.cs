@@ -29,6 +29,15 @@ public class StaticAspectRatioOrthographicCamera : MonoBehaviour
         defaultSize = target.orthographicSize;
     }
 
+    void OnDisable()
+    {
+        // Puts the base size back so the next Awake reads the inspector value, and clears the
+        // cache so Update applies the size again when re-enabled.
+        target.orthographicSize = defaultSize;
+        cachedWidth = 0;
+        cachedHeight = 0;
+    }
+
     void Update()
     {
         if (cachedWidth != Screen.width || cachedHeight != Screen.height)
