@@ -130,6 +130,13 @@ namespace Brasatia.Profile
             // becomes ["100005"].
             Protocol_MissionClose.Send(new RequestMissionClose() { ids = new string[] { selectMission.mission_id.ToString() }.toJson() }, res =>
             {
+                // On failure the error dialog is shown and the callback is not run.
+                if (!res.IsSuccess)
+                {
+                    CalbeTia.CommonDialog.ShowDefaultErrorDialog();
+                    SceneSystemManager.SetInputBlocking(false);
+                    return;
+                }
                 // Replaces the mission list with the returned one, applying the same id filter and
                 // order as SaveResponseProfile.
                 ResponseProfileData.mission = res.data.result.mission.Where(mission => mission.mission_id >= 100001).OrderBy(misssion => misssion.mission_id).ToList();
