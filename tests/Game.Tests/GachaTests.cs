@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -62,6 +65,28 @@ namespace Game.Tests
             var user = harness.Server.State.FindUser("100000");
             Assert.Equal(1, user.home.gacha.Single(a => a.gacha_id == 1900).total_count);
             Assert.Equal(Free - 1000, user.currency.Find(a => a.currency_id == 2).quantity);
+        }
+
+        [Fact]
+        public void TheDetailIsOfTheShownGachaWhenAnEarlierOneOfTheTabIsUsedUp()
+        {
+            // The masters with 1900 (one draw in all) before 1401 in tab 7: once drawn it gets no column.
+            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
+            var gachas = master["Gacha"].AsArray();
+            var usedUp = gachas.Single(a => (int)a["gacha_id"] == 1900);
+            gachas.Remove(usedUp);
+            gachas.Insert(1, usedUp);
+            var masterPath = Path.Combine(Directory.CreateTempSubdirectory("game-master-").FullName, "master.json");
+            File.WriteAllText(masterPath, master.ToJsonString());
+            using var harness = new Harness(masterPath);
+            var output = harness.Play(ToGacha + "tap 7; wait 10; tap 7/content/_gachaColumn(Clone)/ONE_PLAY; wait 300; tap returnButton; wait 300; scene; "
+                + "tap 7; wait 10; tap _providingProportion; wait 10", debugBuild: true);
+            Assert.Equal(1, harness.Server.State.FindUser("100000").home.gacha.Single(a => a.gacha_id == 1900).total_count);
+            Assert.Contains("> scene GachaTop", output);
+            var detail = output.Substring(output.LastIndexOf("> scene GachaTop"));
+            Assert.Contains("gachadetail?gacha_id=1401", detail);
+            Assert.DoesNotContain("gachadetail?gacha_id=1900", detail);
+            Directory.Delete(Path.GetDirectoryName(masterPath), true);
         }
 
         [Fact]
