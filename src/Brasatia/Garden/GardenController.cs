@@ -2088,7 +2088,7 @@ namespace Brasatia.Garden
             var dragStreamWithZ = dragObj.UpdateAsObservable()
                 .SkipUntil(hitChecker)
                 .TakeUntil(dragReleaseStream)
-                .Repeat()
+                .RepeatUntilDestroy(dragObj)
                 .Where(_ => Input.GetMouseButton(0) && !UGUI.IsUGuiBlockingInput())
                 .Select(_ => Input.mousePosition)
                 .Select(x =>
