@@ -120,5 +120,27 @@ namespace Game.Tests
             Assert.Equal(1, user.bill.Single(a => a.bill_id == 18).quantity);
             Assert.Equal(new[] { 1, 0, 3, 0, 0, 0 }, user.garden.party.OrderBy(a => a.slot_id).Select(a => a.hotoke_id));
         }
+
+        [Fact]
+        public void AGardenAtTheTopLevelOpensAndItsLindenIsHarvested()
+        {
+            using var harness = new Harness();
+            var garden = harness.Server.State.FindUser("101601").garden;
+            (garden.level, garden.exp) = (5, 1000);
+            var output = harness.Play(ToGarden("101601", "garden-password") + "tap lindenObj; wait 10; dump", debugBuild: true);
+            // No level follows the top one (5): the garden still opens and the linden gives level 5's drop.
+            Assert.Contains("levelText [Text \"5\"]", output);
+            Assert.Contains("messageText [Text \"+5個\"]", output);
+            Assert.Equal(5, harness.Server.State.FindUser("101601").bill.Single(a => a.bill_id == 18).quantity);
+        }
+
+        [Fact]
+        public void AHeldDutyIconShowsItsDetailAndTakesNoSeat()
+        {
+            using var harness = new Harness();
+            var output = harness.Play(ToGarden("101601", "garden-password") + "tap dutyButton; wait 60; tap COOK1; hold inputImage#1 40; wait 10; dump", debugBuild: true);
+            Assert.Contains("hotokeDetailView", output);
+            Assert.DoesNotContain("Assign slot=", output);
+        }
     }
 }
