@@ -26,5 +26,21 @@ namespace Game.Tests
             Assert.Equal(2000, user.bill.Find(a => a.bill_id == 1).quantity);
             Assert.Equal(1800, user.home.user.scenery_id);
         }
+
+        [Fact]
+        public void ABoughtSceneryIsNoLongerSelectedForTheNextBuy()
+        {
+            using var harness = new Harness();
+            harness.Server.State.FindUser("101800").bill.Find(a => a.bill_id == 1).quantity = 60000;
+            var output = harness.Play(MissionTests.ToHome + "tap _menuButton; wait 30; tap SCENERY; wait 300; "
+                + "tap sceneryTabController/BuyTabButton; wait 30; tap SceneryIcon(Clone)/buttonEventController/pointer; tap sceneryTabController/BuyButton; wait 30; "
+                + "tap SceneryGetComfirmPopup(Clone)/BuyButton; wait 60; tap SceneryGetCompletePopup(Clone)/CloseButton; wait 10; "
+                // The other scenery is still affordable, but none is chosen.
+                + "tap sceneryTabController/BuyButton; wait 10; tap confirmButton", debugBuild: true);
+            Assert.Contains("CommonDialog: 景観を選択してください。", output);
+            var user = harness.Server.State.FindUser("101800");
+            Assert.Equal(new[] { 1800, 1801 }, user.scenery.ConvertAll(a => a.scenery_id));
+            Assert.Equal(59000, user.bill.Find(a => a.bill_id == 1).quantity);
+        }
     }
 }
