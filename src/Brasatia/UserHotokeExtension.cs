@@ -38,7 +38,7 @@ namespace Brasatia
                 return 0;
             }
             var elapsed = (int)(TimeSystemManager.Instance.Now - DateTime.Parse(hotoke.polluted_at)).TotalSeconds;
-            return Math.Max(0, lacking * SecondsPerPoint - elapsed % SecondsPerPoint);
+            return Math.Max(0, lacking * SecondsPerPoint - elapsed);
         }
     }
 }
