@@ -23,6 +23,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AUserBornOnALeapDayLogsIn()
+        {
+            using var harness = new Harness();
+            // As the shop's age check stores it; in a year without February 29 the title's birthday check must not throw.
+            harness.Server.State.FindUser("100000").home.user.birthday = "2000-02-29";
+            var output = harness.Play(ToHome + "scene", debugBuild: true);
+            Assert.Contains("> scene Home", output);
+        }
+
+        [Fact]
         public void HomeButtonsChangeToTheirScenes()
         {
             using var harness = new Harness();
