@@ -14,7 +14,7 @@ namespace Brasatia
     public class EquipData
     {
         /// <summary>
-        /// Both masters are cached on first use and not reset by SetData.
+        /// Both masters are cached on first use and reset by SetData.
         /// </summary>
         EquipMaster master;
         EquipRarityMaster rarityMaster;
@@ -64,6 +64,8 @@ namespace Brasatia
         public void SetData(UserEquip value)
         {
             data = value;
+            master = null;
+            rarityMaster = null;
         }
 
         public void ChangeProtected(bool isProtected)
