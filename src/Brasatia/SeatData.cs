@@ -13,7 +13,7 @@ namespace Brasatia
     public class SeatData
     {
         /// <summary>
-        /// Cached on first use and not reset by SetData.
+        /// Cached on first use and reset by SetData.
         /// </summary>
         SeatMaster master;
 
@@ -30,6 +30,7 @@ namespace Brasatia
         public void SetData(UserSeat value)
         {
             data = value;
+            master = null;
         }
 
         public SeatMaster GetMasterData()
