@@ -89,6 +89,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OpeningTheLastSquareThenTakingTheBonusRefreshesTheBoard()
+        {
+            using var harness = new Harness();
+            // 101301's 帝釈天 (level 99) with the last square of its last board still closed, and its cost held.
+            var user = harness.Server.State.FindUser("101301");
+            var circle = user.mandala[0].status.rarity_boards.Find(a => a.rarity == 5).circles.Find(a => a.circle_step == 2);
+            circle.square_ids = new[] { 1, 2, 3, 4, 5, 6, 7 };
+            user.bill.Add(new Brasatia.Protocol.DataFormat.UserData.UserBill { bill_id = 1300, quantity = 3 });
+            var output = harness.Play(ToHomeAs("101301") + "tap _centerBottomClose; wait 60; tap upgradeButton; wait 200; tap hotokeIconPref(Clone); wait 5; "
+                + "tap confrimButton; wait 200; tap MandalaRarityRarity_5; wait 90; tap 8/mandalaSquarePref(Clone)/button; " + OpenSquare
+                + "wait 300; tap awakeButton; wait 400; tap ExJintsuEffectController(Clone); wait 60; dump", debugBuild: true);
+            Assert.Equal(8, circle.square_ids.Length);
+            Assert.Equal(1, user.mandala[0].status.is_got_bonus);
+            // The open-panel effect plays once, for the square; the bonus's refresh shows the completed board.
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(output, "startOpenPanel"));
+            Assert.Contains("call SetUpMandala", output.Substring(output.IndexOf("RequestMandalaBonus")));
+        }
+
+        [Fact]
         public void GrowingAnEquipRaisesItsLevel()
         {
             using var harness = new Harness();
