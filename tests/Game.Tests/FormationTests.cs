@@ -83,6 +83,26 @@ namespace Game.Tests
             Assert.Contains("leaderSkillText [Text \"味方全体の防御力が10%上がる\"]", output);
             var party = SeedUser(harness).party[0];
             Assert.Equal((2, "護法部隊", 2), (party.leader_slot, party.name, party.icon));
+
+            // The popup's setting button keeps the entered name and the chosen icon too.
+            harness.Play(ToFormation + "tap partyNameChangeButton; wait 30; type inputPartyNameField 降魔部隊; tap checkCircle#3; wait 5; "
+                + "tap internalSettingButton; wait 60", debugBuild: true);
+            Assert.Equal(("降魔部隊", 3), (party.name, party.icon));
+        }
+
+        [Fact]
+        public void ALongPressOnAMemberShowsItsDetailAndOnAnEmptySlotNothing()
+        {
+            using var harness = new Harness();
+            // 帝釈天 (rarity 4) at its rarity's max level, 40.
+            var hotoke = SeedUser(harness).hotoke.Single(a => a.hotoke_id == 35);
+            (hotoke.level, hotoke.exp) = (40, 3900);
+            var output = harness.Play(ToFormation + "hold eyeImage#2 40; wait 30; dump; scene; hold topContens#1 40; wait 60; dump", debugBuild: true);
+            var empty = output.Substring(0, output.LastIndexOf("> scene"));
+            Assert.DoesNotContain("HotokeDetailPopupPref(Clone)", empty);
+            var detail = output.Substring(output.LastIndexOf("HotokeDetailPopupPref(Clone)"));
+            Assert.Contains("hotokeName [Text \"帝釈天\"]", detail);
+            Assert.Contains("exp [Text \"MAX\"]", detail);
         }
 
         [Fact]
