@@ -97,18 +97,18 @@ namespace Brasatia.Album
             ZoomOutbutton.SetPlaySE(SeId.ID_00003_SELECT);
             GameObject cameraObj = GameObject.Find("Main UI Camera");
             camera = cameraObj.GetComponent<UnityEngine.Camera>();
-            // The three pointer streams are disposed together with the camera object, not with
-            // this view. They stay alive after Back destroys the view.
+            // The three pointer streams are disposed together with this view when Back destroys
+            // it.
             MainThreadDispatcher.UpdateAsObservable().Where((UniRx.Unit _) => Input.GetMouseButtonDown(0)).Subscribe(delegate
             {
                 isDragging = true;
             })
-                .AddTo(camera);
+                .AddTo(this);
             MainThreadDispatcher.UpdateAsObservable().Where((UniRx.Unit _) => Input.GetMouseButtonUp(0) && isDragging).Subscribe(delegate
             {
                 isDragging = false;
             })
-                .AddTo(camera);
+                .AddTo(this);
             // While not dragging, the position is mapped to zero. Zero acts as a gap marker, and
             // pairs touching it are dropped, so a new drag never jumps from the last drag's end
             // point.
@@ -120,7 +120,7 @@ namespace Brasatia.Album
                 {
                     SetCharaPosition(a);
                 })
-                .AddTo(camera);
+                .AddTo(this);
         }
 
         /// <summary>
