@@ -31,6 +31,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMemoirSkippedAfterItsDialogWasOpenedTwiceEndsOnce()
+        {
+            using var harness = new Harness();
+            // The skip dialog opened and closed with no, then opened again and confirmed.
+            var output = harness.Play(ToMenu + "tap STORY; wait 300; tap mainMemoirListViewController/listView/iconHolder/iconPref(Clone); wait 30; "
+                + "tap mainStoryMemoirListViewController/listView/iconHolder/iconPref(Clone); wait 120; tap TapScreen; wait 60; "
+                + "tap skipButton; wait 30; tap NoButton; wait 30; tap skipButton; wait 30; tap YesButton; wait 300; dump", debugBuild: true);
+            Assert.Single(output.Split("Scenario Play Complete").Skip(1));
+            var end = output.Substring(output.LastIndexOf("FallbackResource"));
+            Assert.DoesNotContain("advPrefab(Clone)", end);
+            Assert.Contains("TitleText [Text \"序章 目覚め\"]", end);
+        }
+
+        [Fact]
         public void TheAlbumListsWhatTheUserHoldsAndHasMet()
         {
             using var harness = new Harness();
