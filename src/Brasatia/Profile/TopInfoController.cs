@@ -91,14 +91,14 @@ namespace Brasatia.Profile
 
         private void CompletePartyNameChange(CalbeTia.CommunicationProtocol.ResponseCommon<Protocol.Profile.Name.ResponseProfileName> res)
         {
-            // On an NG word the error dialog replaces the popup, and no completion popup is shown.
-            Destroy(view.playerNameChangePopup.gameObject);
+            // On an NG word the popup stays open, so the name can be corrected, and a dialog is shown.
             if (Convert.ToBoolean(res.data.result.is_ngword))
             {
                 CommonDialog.ShowConfirmDialog(ErrorNameNgWord);
             }
             else
             {
+                Destroy(view.playerNameChangePopup.gameObject);
                 view.PlayerNameChangeCompletePopup = Instantiate(view.PlayerNameChangeCompletePopupPref);
                 view.PlayerNameChangeCompletePopup.Initialize();
                 view.PlayerNameChangeCompletePopup.onResultDestory = true;
