@@ -153,8 +153,8 @@ namespace Brasatia.ItemInventory
         // 有効期限内かを返す
         public static bool IsExpireAt(string expire_at)
         {
-            // Nullなら常に有効
-            if (expire_at == null)
+            // Null か空なら常に有効
+            if (string.IsNullOrEmpty(expire_at))
             {
                 return true;
             }
