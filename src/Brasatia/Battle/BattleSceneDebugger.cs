@@ -76,7 +76,7 @@ namespace Brasatia.Battle
 
             // Adds one to every member's gauge, clamped between 0 and gauge_max, so repeated
             // presses stop at the maximum.
-            addJintsuButton.onClick.AddListener(() => controller.model.members.ToList().ForEach(a => a.gauge.Value = Mathf.Clamp(a.gauge.Value + 1, 0, a.gauge_max)));
+            addJintsuButton.onClick.AddListener(() => controller.model.members.Where(a => a != null).ToList().ForEach(a => a.gauge.Value = Mathf.Clamp(a.gauge.Value + 1, 0, a.gauge_max)));
 
             defaultResolutionButton.onClick.AddListener(()=> SetResolution(CalbeTia.FrameworkConfigure.RESOLUTION));
             // Halves both axes of the configured resolution, e.g. 1280x720 becomes 640x360.
