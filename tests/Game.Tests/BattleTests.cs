@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -20,18 +23,21 @@ namespace Game.Tests
             // Auto with jintsu; the item square's dialog, then the story on the medium boss's square, then the result
             // and a friend request to the helper, then back to the quest map.
             var output = harness.Play(ToDetail("101100", "battle-password") + "tap sallyButton; wait 300; tap autoButton; tap autoButton; tap continueButton; wait 300; dump; "
-                + "tap TapScreen; wait 60; tap TapScreen; wait 900; dump; tap friendReqButton; wait 30; tap _yesButton; wait 60; tap confirmButton; wait 10; tap nextButton; wait 200; scene", debugBuild: true);
+                + "tap TapScreen; wait 60; tap TapScreen; wait 900; dump; tap rewardElementList/elmentPref(Clone)/detaillButton#2; wait 30; dump; tap popupPrefab(Clone)/closeButton; wait 30; tap friendReqButton; wait 30; tap _yesButton; wait 60; tap confirmButton; wait 10; tap nextButton; wait 200; scene", debugBuild: true);
             Assert.Contains("dialogText [Text \"この祠の奥に、\\n強い穢れを感じ\\nます。\"]", output);
             Assert.Contains("Scenario Play Complete", output);
-            // Both jintsu (a blow of 600, the party's attack raised for three turns, shown on the members).
+            // Both jintsu (a blow of 600, the party's attack raised for three turns, shown on the members with the
+            // turns left after the next turn).
             Assert.Contains("req={\"action\":1,\"hotoke_id\":1,\"target_slot\":1}", output);
             Assert.Contains("\"skill_id\":1101,\"receiver\":[{\"is_enemy\":0,\"target_slot\":1,\"skill_type\":3,\"hit\":1,\"value\":3}", output);
-            Assert.Contains("statusEffectViewPref(Clone)\n          turn [Text \"3\"]", output);
+            Assert.Contains("statusEffectViewPref(Clone)\n          turn [Text \"2\"]", output);
             // The result: the item square's 白檀 ×2 and coins 300 with the last boss's 500, the player's new level.
             var result = output.Substring(output.LastIndexOf("resultControllerPref(Clone)\n"));
             Assert.Contains("rewardNum [Text \"×2\"]", result);
             Assert.Contains("rewardNum [Text \"×800\"]", result);
             Assert.Contains("playerLevelNum [Text \"10\"]", result);
+            // The coins' detail, though no bill holds them.
+            Assert.Contains("ItemName [Text \"宝珠\"]\n    ItemDescription [Text \"宝珠\"]\n    ItemNum [Text \"\"]\n    ItemExpireAt [Text \"期限なし\"]", output);
             Assert.Contains("CommonDialog: 仏友申請を行いました。", output);
             Assert.Contains("> scene Quest", output);
 
@@ -93,6 +99,31 @@ namespace Game.Tests
             Assert.Contains("RequestQuestFinish", output);
             Assert.Contains("> scene Quest", output);
             Assert.Equal(3, harness.Server.State.FindUser("101100").quest.Single(a => a.area_id == 1 && a.grade == 1 && a.quest_id == 1).route_num);
+        }
+
+        /// <summary>The seeded masters, with the second hotoke's jintsu (the party's attack raised) on one member picked by a tap.</summary>
+        static Harness HarnessWithAJintsuOnAPickedMember()
+        {
+            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
+            master["SkillEffect"].AsArray().Single(a => (int)a["skill_id"] == 1101)["target"] = 3;
+            // Beside the seeded masters, whose scenario folder the server reads the stories from.
+            var path = Path.Combine(AppContext.BaseDirectory, Path.GetRandomFileName() + ".json");
+            File.WriteAllText(path, master.ToJsonString());
+            try { return new Harness(path); }
+            finally { File.Delete(path); }
+        }
+
+        [Fact]
+        public void ACancelledJintsuTargetLeavesTheBattleGoingOn()
+        {
+            using var harness = HarnessWithAJintsuOnAPickedMember();
+            // By hand: three attacks fill the second member's gauge; its jintsu asks for a member, the mask cancels it,
+            // then the attack button attacks again.
+            var output = harness.Play(ToDetail("101100", "battle-password") + "tap sallyButton; wait 300; tap continueButton; wait 300; tap TapScreen; wait 60; tap TapScreen; wait 300; "
+                + "tap attackButton; wait 300; tap attackButton; wait 300; tap attackButton; wait 300; tap member2/jintsuImage; wait 60; tap jintsuTargetMask; wait 30; tap attackButton; wait 300", debugBuild: true);
+            Assert.Contains("skill_id:1101 effectType:3 effectTarget:3", output);
+            Assert.DoesNotContain("req={\"action\":1", output);
+            Assert.Equal(4, output.Split("req={\"action\":2,").Length - 1);
         }
 
         [Fact]
