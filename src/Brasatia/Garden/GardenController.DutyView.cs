@@ -1090,7 +1090,7 @@ namespace Brasatia.Garden
                                     summandNum = DutyMemberListIdxList.FarmSlot1;
                                     break;
                             }
-                            targetLocalInstantiateAnchorObj = resultHotokeIconAnchors[fmSlotdata.slot_id + summandNum];
+                            targetLocalInstantiateAnchorObj = resultHotokeIconAnchors[fmSlotdata.slot_id - 1 + summandNum];
 
                             var instantiatedObj = Instantiate(hotokeListPrefab).GetComponent<GardenHotokeIcon>();
                             instantiatedObj.anchorObjcet = targetLocalInstantiateAnchorObj;
