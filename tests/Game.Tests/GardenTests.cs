@@ -38,6 +38,9 @@ namespace Game.Tests
             Assert.Contains("Play:id=100025101", output);
             Assert.Contains("AfterValueText [Text \"230\"]", output);
             Assert.Contains("itemText [Text \"白檀×1　獲得!\"]", output);
+            // Each cook in its own slot's place in the result.
+            Assert.Contains("CookAnchor1\n      hotokeListPrefab(Clone)", output);
+            Assert.Contains("CookAnchor2\n      hotokeListPrefab(Clone)", output);
             var user = harness.Server.State.FindUser("101600");
             Assert.Equal("", user.garden.duty_started_at);
             Assert.Equal(230, user.bill.Single(a => a.bill_id == 4).quantity);
