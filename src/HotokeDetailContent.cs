@@ -106,12 +106,12 @@ public class HotokeDetailContent : MonoBehaviour
 		else
 		{
 			exp.text = (hotokeData.data.exp - MaxExp) + "/" + (nextMaxExp - MaxExp);
-			expGauge.fillAmount = (float)(hotokeData.data.exp - MaxExp) / (float)(nextMaxExp - MaxExp);
+			expGauge.fillAmount = (float)(hotokeData.data.exp - MaxExp) / (nextMaxExp - MaxExp);
 		}
 
 		kegare.text = hotokeData.CurrentPollution + "/" + hotokeData.data.pollution_max;
 		// A pollution_max of zero makes this divide by zero.
-		kegareGauge.fillAmount = (float)hotokeData.CurrentPollution / (float)hotokeData.data.pollution_max;
+		kegareGauge.fillAmount = (float)hotokeData.CurrentPollution / hotokeData.data.pollution_max;
 
 		atk.text = hotokeData.AtkTotal.ToString();
 		hp.text = hotokeData.data.battle_hp.ToString();

@@ -218,7 +218,7 @@ namespace UnityEngine.U2D
         {
             if (name == null) return null;
             if (!sprites.TryGetValue(name, out var s) || !Alive(s)) sprites[name] = s = (Sprite)Placeholders.MakeAsset(typeof(Sprite), name);
-            return (Sprite)Instantiate(s);
+            return Instantiate(s);
         }
         public int GetSprites(Sprite[] sprites) { int i = 0; foreach (var s in this.sprites.Values) { if (i >= sprites.Length) break; sprites[i++] = s; } return i; }
         public int GetSprites(Sprite[] sprites, string name) { if (sprites.Length == 0) return 0; sprites[0] = GetSprite(name); return 1; }

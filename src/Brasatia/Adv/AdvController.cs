@@ -392,7 +392,7 @@ namespace Brasatia.Adv
 					args.parentContentTransform = null;
 					//novelEngineがImageコンポーネントを使わないようにするためRectTransformは指定しない（使っているけど）
 					args.nameBakground = (view.nameBackground != null) ? view.nameBackground.gameObject : null;
-					args.namePlate = (view.dialogNameText != null) ? view.dialogNameText as Text : null;
+					args.namePlate = (view.dialogNameText != null) ? view.dialogNameText : null;
 					args.messageBox = (view.dialogText != null) ? view.dialogText.GetComponent<Text>() : null;
 					args.dialogIdle = view.dialogIdle;
 					args.parentListCanvas = view.ballonList; //吹き出しリストキャンパス

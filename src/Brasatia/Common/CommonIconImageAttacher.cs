@@ -36,8 +36,7 @@ namespace Brasatia.Common
                 image = null;
             }
 
-            // The cast is a no-op, since objectType is already an int.
-            this.objectType = (int)objectType;
+            this.objectType = objectType;
 
             if (image == null)
             {

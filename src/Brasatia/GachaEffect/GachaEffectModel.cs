@@ -260,7 +260,7 @@ namespace Brasatia.GachaEffect {
 
 			Debug.Log("DoPlaySimpleResult ---");
 			_isPlay = true;
-			director.playableAsset = (PlayableAsset)AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "timeline_start_lottery");
+			director.playableAsset = AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "timeline_start_lottery");
 			MainThreadDispatcher.StartCoroutine(director.Play(() => { OnFinishSimpleResult(director); }));
 		}
 
@@ -272,7 +272,7 @@ namespace Brasatia.GachaEffect {
 		public IEnumerator DoPlayLowRareEquip(PlayableDirector director) {
 			_isPlay = true;
 			Debug.Log("DoPlayLowRareEquip");
-			director.playableAsset = (PlayableAsset)AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "Gacha_effect_short");
+			director.playableAsset = AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "Gacha_effect_short");
             yield return null;
 			director.transform.gameObject.SetActive(true);
 			MainThreadDispatcher.StartCoroutine(director.Play(() => { OnFinishGachaEffect(director); }));
@@ -281,7 +281,7 @@ namespace Brasatia.GachaEffect {
 		public	IEnumerator DoPlay(PlayableDirector director) {
 			_isPlay = true;
 			Debug.Log("DoPlay");
-			director.playableAsset = (PlayableAsset)AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "Gacha_effect_timeline");
+			director.playableAsset = AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "Gacha_effect_timeline");
 			// Only the track groups named by the current lottery commands are played, so Lottery
 			// must run before this; lottery is null until it does.
 			director.SetPlayTracks(lottery.GetCommandsAsTrackGroupNames().ToArray());
@@ -307,7 +307,7 @@ namespace Brasatia.GachaEffect {
 		public	IEnumerator PlayGachaResult(PlayableDirector director, int rank, GachaEffectData data) {
 			_isPlay = true;
 			Debug.Log("PlayGachaResult");
-			director.playableAsset = (PlayableAsset)AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "Gacha_result_timeline");
+			director.playableAsset = AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "Gacha_result_timeline");
 
 			string targetGroup = string.Empty;
 			// Ranks in the character range use the character group. Any other rank builds the
@@ -327,7 +327,7 @@ namespace Brasatia.GachaEffect {
         public void DoPlayNewCharacter(PlayableDirector director) {
             Debug.Log("DoPlayNewCharacter");
             _isPlay = true;
-            director.playableAsset = (PlayableAsset)AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "timeline_newcharacter");
+            director.playableAsset = AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "timeline_newcharacter");
             MainThreadDispatcher.StartCoroutine(director.Play(() => { OnFinishNewCharacter(director); }));
         }
 
@@ -339,7 +339,7 @@ namespace Brasatia.GachaEffect {
         public void DoPlaySatoriMode(PlayableDirector director) {
             Debug.Log("DoPlaySatoriMode");
             _isPlay = true;
-            director.playableAsset = (PlayableAsset)AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "timeline_satori_mode");
+            director.playableAsset = AssetBundleManager.LoadAsset<PlayableAsset>(AssetbundleID.GACHA_EFFECT, "timeline_satori_mode");
             // This is the only finish handler that also deactivates the director object.
             MainThreadDispatcher.StartCoroutine(director.Play(() => { EndGachaEffect(director); }));
         }

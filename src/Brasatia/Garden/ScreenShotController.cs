@@ -307,7 +307,7 @@ namespace Brasatia.Garden
                 case PopupViewType.TWEET_CONFIRM:
                     smallScrennShotImage.gameObject.SetActive(true);
                     string setString = "イケ仏と暮らす、戦う！2018秋\n#なむあみだ仏っ！ZZ";
-                    inputFieldTweet.text = (string)setString;
+                    inputFieldTweet.text = setString;
                     smallScrennShotImage.sprite =
                         Sprite.Create(currentScreenShotTex,
                         rectback, pivotval, 100.0f);
@@ -315,7 +315,7 @@ namespace Brasatia.Garden
                 case PopupViewType.LINE_CONFIRM:
                     smallScrennShotImage.gameObject.SetActive(true);
                     string setStringline = "イケ仏と暮らす、戦う！2018秋\nなむあみだ仏っ！ZZ";
-                    inputFieldLINE.text = (string)setStringline;
+                    inputFieldLINE.text = setStringline;
                     smallScrennShotImage.sprite =
                         Sprite.Create(currentScreenShotTex,
                         rectback, pivotval, 100.0f);

@@ -73,7 +73,7 @@ namespace Brasatia.Quest.Event
             eventQuestMaster = eventQuest;
             Debug.Log("id:" + reward.object_id + " object_type:" + reward.object_type);
 
-            getItemIcon.Load((int)reward.object_id, (int)reward.object_type, AssetBundleLoadImage.Size.medium);
+            getItemIcon.Load(reward.object_id, reward.object_type, AssetBundleLoadImage.Size.medium);
             getItemNum.text = "×" + reward.object_quantity;
 
             slayerItemNum.gameObject.SetActive(false);

@@ -30,9 +30,8 @@ namespace Brasatia.Quest.Event.Type2
 
         public override void SetData(EventPointRewardMaster data)
         {
-            // The cast is a no-op, since the parameter already has the element type; Data must be
-            // set before the list reads it for the clear mark.
-            Data = (EventPointRewardMaster)data;
+            // Data must be set before the list reads it for the clear mark.
+            Data = data;
             icon.Load( data.object_id , data.object_type, AssetBundleLoadImage.Size.small);
             itemName.text = MasterData.GetObjectName(data.object_id, data.object_type);
             requiredItemNum.text = data.point.ToString();

@@ -200,7 +200,7 @@ namespace Brasatia.Quest.Event.Type2
                 var questNode = Instantiate(pointQuestNodePref, iconHolder.transform);
                 questNode.transform.localPosition = Vector3.zero;
                 questNode.transform.localScale = Vector3.one;
-                questNode.SetData((EventQuestData)eventQuestData);
+                questNode.SetData(eventQuestData);
 
                 questNode.button.OnClickAsObservable().Subscribe(_ =>
                 {
