@@ -250,8 +250,7 @@ namespace Brasatia.Quest.Event
             achievementPoint.text = nowPointReward.point.ToString();
 
             // The master lookup matches on the event id, the object_id and the object_type;
-            // First() throws when there is no
-            // match.
+            // First() throws when there is no match.
             var pointReward = MasterDataManager.Data.EventPointReward.Where(a => a.point_id == EventQuest.event_id && a.object_id == nowPointReward.object_id && a.object_type == nowPointReward.object_type).First();
             eventQuestMaster = EventQuest;
 
