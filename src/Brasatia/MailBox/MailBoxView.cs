@@ -424,10 +424,6 @@ namespace Brasatia.MailBox
         /// </summary>
         public void SetListItem()
         {
-            // The filter read here is never used. Filtering comes from
-            // sortButton.currentSortProperty.filter instead.
-            var filter = mailboxController.GetFilter();
-
             ResetList();
             allReceiveButton.gameObject.SetActive(true);
             historyButton.gameObject.SetActive(true);
@@ -489,8 +485,6 @@ namespace Brasatia.MailBox
                     SetElement.limitDayCountText.gameObject.SetActive(false);
                     break;
             }
-            // This count is unused.
-            var count = currentListObjects.Count;
             SetElement.mailData = setData;
             SetElement.transform.localScale = new Vector3(1, 1, 1);
             SetElement.transform.localPosition = new Vector3(SetElement.transform.localPosition.x, SetElement.transform.localPosition.y, 0);
