@@ -129,7 +129,7 @@ namespace GameServer
             {
                 status = StatusSuccess,
                 // An equip or seat drawn is a new held entry (Grants adds it last).
-                serial_id = row.object_type == 5 ? user.equip.Last().serial_id : row.object_type == 6 ? user.seat.Last().serial_id : 0,
+                serial_id = row.object_type == (int)GameEntityID.EQUIP ? user.equip.Last().serial_id : row.object_type == (int)GameEntityID.SEAT ? user.seat.Last().serial_id : 0,
                 object_type = row.object_type,
                 object_id = row.object_id,
                 object_quantity = row.object_quantity,
@@ -166,9 +166,9 @@ namespace GameServer
         {
             switch (objectType)
             {
-                case 4: return user.hotoke.Any(a => a.hotoke_id == objectId);
-                case 5: return user.equip.Any(a => a.equip_id == objectId);
-                case 6: return user.seat.Any(a => a.seat_id == objectId);
+                case (int)GameEntityID.HOTOKE: return user.hotoke.Any(a => a.hotoke_id == objectId);
+                case (int)GameEntityID.EQUIP: return user.equip.Any(a => a.equip_id == objectId);
+                case (int)GameEntityID.SEAT: return user.seat.Any(a => a.seat_id == objectId);
                 default: return false;
             }
         }

@@ -89,9 +89,9 @@ namespace GameServer
         {
             switch (objectType)
             {
-                case 1: return user.currency.Where(a => a.currency_id == objectId).Sum(a => a.quantity);
-                case 2: return user.bill.Where(a => a.bill_id == objectId).Sum(a => a.quantity);
-                case 3: return user.item.Where(a => a.consumable_id == objectId).Sum(a => a.quantity);
+                case (int)GameEntityID.CURRENCY: return user.currency.Where(a => a.currency_id == objectId).Sum(a => a.quantity);
+                case (int)GameEntityID.BILL: return user.bill.Where(a => a.bill_id == objectId).Sum(a => a.quantity);
+                case (int)GameEntityID.CONSUMABLE: return user.item.Where(a => a.consumable_id == objectId).Sum(a => a.quantity);
                 default: return 0;
             }
         }
@@ -186,16 +186,16 @@ namespace GameServer
             var now = Server.Stamp();
             switch (objectType)
             {
-                case 1:
+                case (int)GameEntityID.CURRENCY:
                     Add(user.currency, change.currency.update, a => a.currency_id == objectId, () => new UserCurrency { currency_id = objectId }).quantity += quantity;
                     break;
-                case 2:
+                case (int)GameEntityID.BILL:
                     Add(user.bill, change.bill.update, a => a.bill_id == objectId, () => new UserBill { bill_id = objectId }).quantity += quantity;
                     break;
-                case 3:
+                case (int)GameEntityID.CONSUMABLE:
                     Add(user.item, change.item.update, a => a.consumable_id == objectId, () => new UserConsumable { consumable_id = objectId }).quantity += quantity;
                     break;
-                case 4:
+                case (int)GameEntityID.HOTOKE:
                     var master = server.Master.Hotoke.First(a => a.hotoke_id == objectId);
                     Add(user.hotoke, change.hotoke.update, a => a.hotoke_id == objectId, () => new UserHotoke
                     {
@@ -203,7 +203,7 @@ namespace GameServer
                         pollution = master.pollution_max, pollution_max = master.pollution_max, polluted_at = "", created_at = now,
                     });
                     break;
-                case 5:
+                case (int)GameEntityID.EQUIP:
                     var equipMaster = server.Master.Equip.First(a => a.equip_id == objectId);
                     for (int i = 0; i < quantity; i++)
                     {
@@ -212,7 +212,7 @@ namespace GameServer
                         change.equip.update.Add(equip);
                     }
                     break;
-                case 6:
+                case (int)GameEntityID.SEAT:
                     for (int i = 0; i < quantity; i++)
                     {
                         var seat = new UserSeat { serial_id = NextSerial(), seat_id = objectId, created_at = now };
@@ -220,7 +220,7 @@ namespace GameServer
                         change.seat.update.Add(seat);
                     }
                     break;
-                case 8:
+                case (int)GameEntityID.FURNITURE:
                     Add(user.furniture, change.furniture.update, a => a.furniture_id == objectId, () => new UserFurniture { furniture_id = objectId, created_at = now }).quantity += quantity;
                     break;
                 case Server.ObjectTypeScenery:

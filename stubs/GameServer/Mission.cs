@@ -34,8 +34,8 @@ namespace GameServer
     {
         public const int StatusWrongStatus = 13;
         const int MissionCleared = 2, MissionClosed = 3;
-        // The object type of a scenery in the masters' rows (MailBoxReceiveObjectType.Scenery).
-        internal const int ObjectTypeScenery = 9;
+        // The object type of a scenery in the masters' rows.
+        internal const int ObjectTypeScenery = (int)Brasatia.MailBox.MailBoxReceiveObjectType.Scenery;
         // The salt of the data link's request key (DataLinkPopup.GetHash).
         const string DatalinkHashKey = "YOUR_REQUEST_KEY_SALT";
 

@@ -189,7 +189,7 @@ namespace GameServer
             mandala.is_got_bonus = 1;
             user.mailbox.Add(new UserMailbox
             {
-                serial_id = user.mailbox.Select(a => a.serial_id).DefaultIfEmpty(0).Max() + 1, object_type = 5, object_id = equip.equip_id, quantity = 1,
+                serial_id = user.mailbox.Select(a => a.serial_id).DefaultIfEmpty(0).Max() + 1, object_type = (int)GameEntityID.EQUIP, object_id = equip.equip_id, quantity = 1,
                 from_name = "運営", object_data = "", reason = 1, created_at = Stamp(), received_at = "", expire_at = "2099-12-31 23:59:59",
             });
             return new ResponseMandalaBonus { equip_id = equip.equip_id };
