@@ -33,21 +33,20 @@ namespace Brasatia
         }
 
         /// <summary>
-        /// True when a row of this type targets the current target_id; despite the name it sets
-        /// nothing.
+        /// True when a row of this type targets the current target_id.
         /// </summary>
-        public bool SetTargetHotoke(int type)
+        public bool TargetsHotoke(int type)
         {
             return data.Where(a => a.type == type).Any(a => a.target_hotoke_id == target_id);
         } 
-        public bool SetTargetHotoke()
+        public bool TargetsHotoke()
         {
-            return SetTargetHotoke((int)GetOrgnizeType());
+            return TargetsHotoke((int)GetOrgnizeType());
         } 
 
         /// <summary>
         /// voice_file must hold an integer; First throws if no row matches target and type, so
-        /// check SetTargetHotoke first.
+        /// check TargetsHotoke first.
         /// </summary>
         public VoiceId GetVoiceData(int type)
         {

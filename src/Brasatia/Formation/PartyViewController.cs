@@ -234,7 +234,7 @@ namespace Brasatia.Formation
             for (var i = 0; i < hotokeCount; i++)
             {
                 orgVoice.SetTarget(hotokeList[i].hotoke_id);
-                if (orgVoice.SetTargetHotoke(1))
+                if (orgVoice.TargetsHotoke(1))
                 {
                     break;
                 }
@@ -242,7 +242,7 @@ namespace Brasatia.Formation
 
             // If no member in the list matched, this check is false and the generic set-leader
             // line plays instead.
-            if (orgVoice.SetTargetHotoke(1))
+            if (orgVoice.TargetsHotoke(1))
             {
                 StartCoroutine(orgVoice.PlayVoice(orgVoice.GetSoundID(1)));
             }
@@ -745,7 +745,7 @@ namespace Brasatia.Formation
             {
                 orgVoice.SetTarget(hotokeList[i].hotoke_id);
                 orgVoice.SetIsLeaderTarget(hotokeList[i], leaderSlot);
-                if (orgVoice.SetTargetHotoke())
+                if (orgVoice.TargetsHotoke())
                 {
                     break;
                 }
@@ -754,7 +754,7 @@ namespace Brasatia.Formation
             // As in ChangeLeader, a false result means no partner voice was found. The fallback
             // then picks the leader or member placement line, depending on whether the new member
             // is the leader.
-            if (orgVoice.SetTargetHotoke())
+            if (orgVoice.TargetsHotoke())
             {
                 StartCoroutine(orgVoice.PlayVoice(orgVoice.GetSoundID((int)orgVoice.GetOrgnizeType())));
             }
