@@ -13,10 +13,7 @@ namespace Brasatia.Partner
     /// </summary>
     public class EquipSortBase : ElementList<CommonEquipIconElement, EquipData>
     {
-        /// <summary>
-        /// Holds the selected EquipData itself, not a flag, despite the name.
-        /// </summary>
-        public ReactiveProperty<EquipData> isSelectedEquip = new ReactiveProperty<EquipData>();
+        public ReactiveProperty<EquipData> selectedEquip = new ReactiveProperty<EquipData>();
 
         // 選択中装備.念の為装備一覧にて管理
         [NonSerialized] public EquipData selectedEquipData;
@@ -45,7 +42,7 @@ namespace Brasatia.Partner
             var element = base.CreateElementInstance();
             element.GetComponent<Button>().onClick.AddListener(() => {
                 // Equal values do not emit, so clicking the same item again does nothing.
-                isSelectedEquip.Value = element.equipIconImage.EquipData;
+                selectedEquip.Value = element.equipIconImage.EquipData;
                 Debug.LogFormat("{0}", element.equipIconImage.EquipData);
             });
             return element;
@@ -120,7 +117,7 @@ namespace Brasatia.Partner
         /// </summary>
         public void SetSelectElement(EquipData equipData)
         {
-            isSelectedEquip.Value = equipData;
+            selectedEquip.Value = equipData;
         }
     }
 }

@@ -188,7 +188,7 @@ namespace Brasatia.Partner
         private void RemoveJintsu()
         {
             SingletonObject<GameData>.Instance.responseHomeFirst.user.favorite_equip_serial_id = 0;
-            view.equipSortBase.isSelectedEquip.Value = null;
+            view.equipSortBase.selectedEquip.Value = null;
             model.SendJintsu(0);
             StartCoroutine(view.partnerSettingView.PartnerCheck());
             view.SelectedJintsu(null);

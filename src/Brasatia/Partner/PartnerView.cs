@@ -91,7 +91,7 @@ namespace Brasatia.Partner
             {
                 SelectedHotoke(a, subHotokeSortBase);
             });
-            equipSortBase.isSelectedEquip.Subscribe(a =>
+            equipSortBase.selectedEquip.Subscribe(a =>
             {
                 SelectedJintsu(a);
             });
