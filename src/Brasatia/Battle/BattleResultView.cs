@@ -25,10 +25,9 @@ namespace Brasatia.Battle
         const float REWARD_LIST_MARGIN_Y = 10; //報酬リスト同士の縦のマージン
         const float REWARD_LIST_MARGIN_X = 5; //報酬リスト同士の横のマージン
         /// <summary>
-        /// Despite the name, this is the number of reward items per row; at 2, the third item
-        /// starts a new row.
+        /// The number of reward items per row; at 2, the third item starts a new row.
         /// </summary>
-        const int REWARD_LIST_MAX_ROW_COUNT = 2; //報酬リストの横に並ぶ最大数
+        const int REWARD_LIST_MAX_COLUMN_COUNT = 2; //報酬リストの横に並ぶ最大数
 
         const float MISSION_LIST_POSITION_TOP = 0; //上位置
         const float MISSION_LIST_POSITION_LEFT = 0; //左位置
@@ -415,7 +414,7 @@ namespace Brasatia.Battle
         public void SetRewardList(){
             int columnCount = 0;
             int rowCount = 0;
-            // Rewards fill rows of REWARD_LIST_MAX_ROW_COUNT; e.g. the fourth item (column 1, row
+            // Rewards fill rows of REWARD_LIST_MAX_COLUMN_COUNT; e.g. the fourth item (column 1, row
             // 1) sits at x = 405 + 65 = 470, y = -50 + 70 = 20.
             foreach (Brasatia.Protocol.DataFormat.Common.RewardInfo item in resultData.common.reward.normal) {
                 //リストアイテムを生成
@@ -440,7 +439,7 @@ namespace Brasatia.Battle
 
                 columnCount++;
                 //列数が規定数よりも多くなったら、次の行に並べる
-                if (columnCount >= REWARD_LIST_MAX_ROW_COUNT){
+                if (columnCount >= REWARD_LIST_MAX_COLUMN_COUNT){
                     columnCount = 0;
                     rowCount++;
                 }
