@@ -107,9 +107,9 @@ namespace Brasatia.Album
             // visible.
             if (this.listView.iconBuffer.Count > master.Count)
             {
-                int num3 = this.listView.iconBuffer.Count;
+                int iconCount = this.listView.iconBuffer.Count;
                 int index = master.Count;
-                while (index < num3)
+                while (index < iconCount)
                 {
                     this.listView.iconBuffer[index].Clear();
                     index++;

@@ -35,9 +35,9 @@ namespace Brasatia.Album
             DateTime dateTime = DateTime.Parse(master.start_at);
             DateTime parseTime = DateTime.Parse(master.end_at);
             // Formats as year, then two-digit month and day, e.g. 2020-03-05 becomes 2020年03月05日.
-            string str2 = (((dateTime.Year.ToString() + "年" + string.Format("{0:D2}", dateTime.Month) + "月") + string.Format("{0:D2}", dateTime.Day) + "日"));
-            string str4 = ((((parseTime.Year.ToString() + "年" + string.Format("{0:D2}", parseTime.Month) + "月") + string.Format("{0:D2}", parseTime.Day) + "日")));
-            this.EventPeriodText.text = str2 + "～" + str4;
+            string startDateText = (((dateTime.Year.ToString() + "年" + string.Format("{0:D2}", dateTime.Month) + "月") + string.Format("{0:D2}", dateTime.Day) + "日"));
+            string endDateText = ((((parseTime.Year.ToString() + "年" + string.Format("{0:D2}", parseTime.Month) + "月") + string.Format("{0:D2}", parseTime.Day) + "日")));
+            this.EventPeriodText.text = startDateText + "～" + endDateText;
             // A locked event box stays visible but cannot be clicked.
             base.GetComponent<UnityEngine.UI.Button>().interactable = statusView;
         }

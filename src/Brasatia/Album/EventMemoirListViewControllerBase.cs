@@ -54,7 +54,7 @@ namespace Brasatia.Album
                         });
                         this.listView.iconBuffer[i].GetComponent<UnityEngine.UI.Button>().SetPlaySE(SeId.ID_00001_CONFIRM);
                     }
-                    int num3 = 0;
+                    int sceneCount = 0;
                     // Counts how many of the group's scenes appear in albumList; one match is
                     // enough to unlock the group.
                     if (albumList.Count != 0)
@@ -62,11 +62,11 @@ namespace Brasatia.Album
                         foreach (SceneMaster master in dataList)
                         {
                             SceneMaster listData = master;
-                            List<SceneMaster> list3 = Enumerable.ToList<SceneMaster>(Enumerable.Where<SceneMaster>(Enumerable.Select<AlbumSceneData, SceneMaster>(albumList, each => each.master), a => a.scene_id == listData.scene_id));
-                            num3 += list3.Count<SceneMaster>();
+                            List<SceneMaster> matchingScenes = Enumerable.ToList<SceneMaster>(Enumerable.Where<SceneMaster>(Enumerable.Select<AlbumSceneData, SceneMaster>(albumList, each => each.master), a => a.scene_id == listData.scene_id));
+                            sceneCount += matchingScenes.Count<SceneMaster>();
                         }
                     }
-                    bool status = num3 != 0;
+                    bool status = sceneCount != 0;
                     this.listView.iconBuffer[i].Load(dataList, status);
                 }
             }

@@ -51,9 +51,9 @@ namespace Brasatia.Album
             this.listView.titleText.text = master.name;
             DateTime dateTime = DateTime.Parse(master.start_at);
             DateTime parseTime = DateTime.Parse(master.end_at);
-            string str2 = (((dateTime.Year.ToString() + "年" + string.Format("{0:D2}", dateTime.Month) + "月") + string.Format("{0:D2}", dateTime.Day) + "日"));
-            string str4 = ((((parseTime.Year.ToString() + "年" + string.Format("{0:D2}", parseTime.Month) + "月") + string.Format("{0:D2}", parseTime.Day) + "日")));
-            this.listView.date.text = str2 + "～" + str4;
+            string startDateText = (((dateTime.Year.ToString() + "年" + string.Format("{0:D2}", dateTime.Month) + "月") + string.Format("{0:D2}", dateTime.Day) + "日"));
+            string endDateText = ((((parseTime.Year.ToString() + "年" + string.Format("{0:D2}", parseTime.Month) + "月") + string.Format("{0:D2}", parseTime.Day) + "日")));
+            this.listView.date.text = startDateText + "～" + endDateText;
         }
 
         /// <summary>

@@ -28,20 +28,20 @@ namespace Brasatia.Album
         /// </summary>
         public IEnumerator ShowDetailView(SeatMaster seatData)
         {
-            SeatAlbumView view2 = Instantiate(SeatAlbumView);
-            view2.transform.localPosition = Vector3.zero;
-            view2.transform.localScale = Vector3.one;
-            view2.EndAction += delegate
+            SeatAlbumView seatView = Instantiate(SeatAlbumView);
+            seatView.transform.localPosition = Vector3.zero;
+            seatView.transform.localScale = Vector3.one;
+            seatView.EndAction += delegate
             {
                 HeaderManager.controller.headerVisible = true;
                 StartCoroutine(SceneSystemManager.TransitionSceneFadeIn(0.1f));
             };
             HeaderManager.controller.headerVisible = false;
-            HeaderManager.SetFrontUI(view2.gameObject);
-            yield return view2.Initialize();
+            HeaderManager.SetFrontUI(seatView.gameObject);
+            yield return seatView.Initialize();
             // The fade-in starts only after SetView has filled in the seat, so the empty view is
             // never seen.
-            Observable.FromCoroutine(() => view2.SetView(seatData.seat_id), false).Subscribe(delegate
+            Observable.FromCoroutine(() => seatView.SetView(seatData.seat_id), false).Subscribe(delegate
             {
                 StartCoroutine(SceneSystemManager.TransitionSceneFadeIn(0.1f));
             });
