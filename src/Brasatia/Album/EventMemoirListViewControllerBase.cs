@@ -32,11 +32,10 @@ namespace Brasatia.Album
         {
             this.list = list;
             this.albumList = albumList;
-            List<List<SceneMaster>> list2 = list;
             int count = list.Count;
             for (int i = 0; i < count; i++)
             {
-                List<SceneMaster> dataList = list2[i];
+                List<SceneMaster> dataList = list[i];
                 // Empty groups get no box, but they still count toward list.Count in the total and
                 // the cleanup below.
                 if (dataList.Count != 0)

@@ -141,8 +141,7 @@ namespace Brasatia.Album
             }
             int count2 = listView.iconBuffer.Count;
             int num2 = sortList.Count;
-            int num3 = count2;
-            while (num2 < num3)
+            while (num2 < count2)
             {
                 listView.iconBuffer[num2].Clear();
                 num2++;
