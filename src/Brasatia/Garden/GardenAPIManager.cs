@@ -710,12 +710,12 @@ namespace Brasatia.Garden
             var layoutList = new List<ResponseGardenLayout>();
             foreach (var l in res.data.result.layout)
             {
-                var l2 = new ResponseGardenLayout();
-                l2.direction = l.direction;
-                l2.furniture_id = l.furniture_id;
-                l2.position1 = l.position1;
-                l2.position2 = l.position2;
-                layoutList.Add(l2);
+                var layout = new ResponseGardenLayout();
+                layout.direction = l.direction;
+                layout.furniture_id = l.furniture_id;
+                layout.position1 = l.position1;
+                layout.position2 = l.position2;
+                layoutList.Add(layout);
             }
 
             gardenController.favoriteLayoutView.SetActive(false);

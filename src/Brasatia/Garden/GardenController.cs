@@ -2338,10 +2338,10 @@ namespace Brasatia.Garden
                             .ToList();
                     var dutyHotokeIds = model.currentDutyHotokeList;
                     var reserveHotokeIds = model.currentHotokeList;
-                    var set1 = new List<int>();
-                    set1.AddRange(dutyHotokeIds);
-                    set1.AddRange(reserveHotokeIds);
-                    reserveRecoverHotokeDataList = allHotokeIds.Except(set1).ToList();
+                    var assignedHotokeIds = new List<int>();
+                    assignedHotokeIds.AddRange(dutyHotokeIds);
+                    assignedHotokeIds.AddRange(reserveHotokeIds);
+                    reserveRecoverHotokeDataList = allHotokeIds.Except(assignedHotokeIds).ToList();
                 }
                 reserveRecoverHotokeDataList.Shuffle();
 

@@ -208,8 +208,8 @@ namespace CalbeTia.Net
 
 			assetBundleList.encryptedAssetBundleList = AssetBundleManager.AssetBundleCrypter.Encrypt(data, out var iv);
 			assetBundleList.iv = iv;
-			var file2 = LZ4MessagePackSerializer.Serialize(assetBundleList);
-			File.WriteAllBytes(file, file2);
+			var bytes = LZ4MessagePackSerializer.Serialize(assetBundleList);
+			File.WriteAllBytes(file, bytes);
 		}
 
 

@@ -40,8 +40,8 @@ namespace CalbeTia.Text
                 // isFinish is set on the following tick.
                 if (textPos <= msg.Length)
                 {
-                    string msg0 = msg.Substring(0, textPos);
-                    text.text = msg0;
+                    string shownText = msg.Substring(0, textPos);
+                    text.text = shownText;
                 }
                 else
                 {
