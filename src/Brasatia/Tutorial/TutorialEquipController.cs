@@ -94,7 +94,7 @@ namespace Brasatia.Tutorial
             }, ReceiveTutorialEquip);
         }
 
-        private void ReceiveTutorialEquip(ResponseCommon<ResponseTutorialEquip> arg0)
+        private void ReceiveTutorialEquip(ResponseCommon<ResponseTutorialEquip> response)
         {
             // The local flag is set before the view changes, so re-showing the formation screen
             // moves on to the seat step.
@@ -103,8 +103,8 @@ namespace Brasatia.Tutorial
 
             // Stores the server's hotoke and equip updates so the model matches what the server
             // recorded.
-            partyViewController.contoroller.model.SaveResponseHotoke(arg0.data.update.hotoke);
-            partyViewController.contoroller.model.SaveResponsEquip(arg0.data.update.equip);
+            partyViewController.contoroller.model.SaveResponseHotoke(response.data.update.hotoke);
+            partyViewController.contoroller.model.SaveResponsEquip(response.data.update.equip);
 
             PartyMemberView view = nextTutorial.GetComponentInChildren<PartyMemberView>();
             // Seats are passed as an empty list because no seat has been assigned at this point.

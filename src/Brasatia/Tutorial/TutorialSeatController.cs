@@ -80,7 +80,7 @@ namespace Brasatia.Tutorial
             }, ReceiveTutorialSeat);
         }
 
-        private void ReceiveTutorialSeat(ResponseCommon<ResponseTutorialSeat> arg0)
+        private void ReceiveTutorialSeat(ResponseCommon<ResponseTutorialSeat> response)
         {
             GameData.UpdateUserTutorialFlag(Consts.TutorialProgress.SEAT);
 

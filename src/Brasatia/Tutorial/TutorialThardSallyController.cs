@@ -107,7 +107,7 @@ namespace Brasatia.Tutorial
         }
 
 
-		void ReceiveTutorialSally (ResponseCommon<ResponseTutorialUpdate> arg0)
+		void ReceiveTutorialSally (ResponseCommon<ResponseTutorialUpdate> response)
 		{
 			//ローカルチュートリアルの番号を保存
 			GameData.UpdateUserTutorialFlag(Consts.TutorialProgress.SALLY);
