@@ -175,8 +175,6 @@ namespace Brasatia.GachaEffect
                 }
                 _parts.HideResultTextures();
                 _parts.SetGachaEffectParts(data);
-                // The result's timeline plays the tracks drawn for its rank.
-                _model.Lottery(Rank(data));
                 yield return _model.PlayGachaResult(_director, Rank(data), data);
                 yield return new WaitWhile(() => _model.isPlay());
 
