@@ -108,9 +108,9 @@ namespace Brasatia.Album
                 {
                     // This lookup assumes every listed enemy already has a loaded icon with a
                     // matching image_id.
-                    EnemyAlbumIcon enemyAlbumIcon2 = enemyListView.iconBuffer.Find((EnemyAlbumIcon each) => each.enemyData.image_id == array[i].image_id);
-                    enemyAlbumIcon2.gameObject.SetActive(value: true);
-                    enemyAlbumIcon2.transform.SetSiblingIndex(i);
+                    EnemyAlbumIcon icon = enemyListView.iconBuffer.Find((EnemyAlbumIcon each) => each.enemyData.image_id == array[i].image_id);
+                    icon.gameObject.SetActive(value: true);
+                    icon.transform.SetSiblingIndex(i);
                 }
             }
             if ((bool)enemyListView.numText)
