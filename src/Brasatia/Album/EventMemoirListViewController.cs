@@ -31,7 +31,7 @@ namespace Brasatia.Album
         /// </summary>
         public void SetList(List<AlbumSceneData> albumList)
         {
-            List<List<Brasatia.Common.Master.SceneMaster>> list2 = new List<List<Brasatia.Common.Master.SceneMaster>>();
+            List<List<Brasatia.Common.Master.SceneMaster>> sceneGroups = new List<List<Brasatia.Common.Master.SceneMaster>>();
             List<Brasatia.Common.Master.SceneMaster> scene = MasterDataManager.Data.Scene.FindAll(a => a.quest_category == 1);
             List<Brasatia.Common.Master.EventMaster> Event = MasterDataManager.Data.Event;
             foreach (Brasatia.Common.Master.EventMaster eventMaster in Event)
@@ -41,10 +41,10 @@ namespace Brasatia.Album
                 if (source.Count != 0)
                 {
                     List<Brasatia.Common.Master.SceneMaster> item = Enumerable.ToList<Brasatia.Common.Master.SceneMaster>(Enumerable.Where<Brasatia.Common.Master.SceneMaster>(scene, each => each.area_id == eventMaster.event_id));
-                    list2.Add(item);
+                    sceneGroups.Add(item);
                 }
             }
-            this.UpdateList(list2, albumList);
+            this.UpdateList(sceneGroups, albumList);
         }
     }
 }
