@@ -77,9 +77,9 @@ namespace Brasatia.Album
             // Boxes past the end of the list are cleared and hidden so they can be reused.
             if (this.listView.iconBuffer.Count > list.Count)
             {
-                int num5 = this.listView.iconBuffer.Count;
+                int iconCount = this.listView.iconBuffer.Count;
                 int index = list.Count;
-                while (index < num5)
+                while (index < iconCount)
                 {
                     this.listView.iconBuffer[index].Clear();
                     index++;
