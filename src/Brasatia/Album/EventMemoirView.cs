@@ -34,8 +34,8 @@ namespace Brasatia.Album
             // list must not be empty: the title comes from the first scene's event.
             Brasatia.Common.Master.SceneMaster master = list.First();
             int event_id = master.area_id;
-            Brasatia.Common.Master.EventMaster master2 = MasterDataManager.Data.Event.Find(a => a.event_id == event_id);
-            this.eventStoryMemoirController.eventStoryMemoirViewController.SetTitle(master2);
+            Brasatia.Common.Master.EventMaster eventMaster = MasterDataManager.Data.Event.Find(a => a.event_id == event_id);
+            this.eventStoryMemoirController.eventStoryMemoirViewController.SetTitle(eventMaster);
             // This adds one more handler on every call, so each opening adds another handler that
             // shows this list again.
             this.eventStoryMemoirController.eventStoryMemoirViewController.listView.ReturnAction += () => this.gameObject.SetActive(true);
