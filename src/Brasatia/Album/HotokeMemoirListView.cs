@@ -40,8 +40,8 @@ namespace Brasatia.Album
             List<MemoirData> memoirList = new List<MemoirData>();
 
             // 配役が1人のものを探す
-            var sceneMaster1 = MasterDataManager.Data.Scene.Where(each => each.category == 4).Where(each => each.party_hotoke != NO_CHARACTER_MEMOIR).ToList();
-            foreach (var each in sceneMaster1)
+            var partyScenes = MasterDataManager.Data.Scene.Where(each => each.category == 4).Where(each => each.party_hotoke != NO_CHARACTER_MEMOIR).ToList();
+            foreach (var each in partyScenes)
             {
                 // 配役が1人かどうか見る
                 var partyList = GetPartyHotokeName(each.party_hotoke);
@@ -58,8 +58,8 @@ namespace Brasatia.Album
                 }
             }
 
-            var sceneMaster2 = MasterDataManager.Data.Scene.Where(each => each.quest_category == QUESTCATEGORY_CHARAQUEST).ToList();
-            foreach (var each in sceneMaster2)
+            var charaQuestScenes = MasterDataManager.Data.Scene.Where(each => each.quest_category == QUESTCATEGORY_CHARAQUEST).ToList();
+            foreach (var each in charaQuestScenes)
             {
                 // area_idが1の人と同じならリストに乗せる
                 if (hotokeData.master.hotoke_id == each.area_id)
