@@ -139,12 +139,12 @@ namespace Brasatia.Album
             {
                 return;
             }
-            int count2 = listView.iconBuffer.Count;
-            int num2 = sortList.Count;
-            while (num2 < count2)
+            int iconCount = listView.iconBuffer.Count;
+            int index = sortList.Count;
+            while (index < iconCount)
             {
-                listView.iconBuffer[num2].Clear();
-                num2++;
+                listView.iconBuffer[index].Clear();
+                index++;
             }
         }
 
