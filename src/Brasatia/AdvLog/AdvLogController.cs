@@ -126,8 +126,8 @@ namespace Brasatia.AdvLog
                 var MessageArea = node.transform.Find("MessageArea");
                 var innerMessage = MessageArea.transform.Find("Message");
                 var text = innerMessage.GetComponent<Text>();
-                var nodeRect2 = innerMessage.GetComponent<RectTransform>();
-                var size = nodeRect2.sizeDelta;
+                var messageRect = innerMessage.GetComponent<RectTransform>();
+                var size = messageRect.sizeDelta;
                 text.text = newMessage;
 
                 // Besides voice text, only the "吹き出し表示" command checks for a voice; a hide-balloon
