@@ -42,7 +42,7 @@ namespace Brasatia.Adv
             // With the id padded to five digits, id 7 looks for "00007_prefab(Clone)" or
             // "00007_1_prefab(Clone)".
             string live2dName = string.Format("{0:D5}_prefab(Clone)", imageId); //画像ID
-            string live2dName2 = string.Format("{0:D5}_1_prefab(Clone)", imageId); //画像ID
+            string live2dVariantName = string.Format("{0:D5}_1_prefab(Clone)", imageId); //画像ID
             var live2dObjList = LayerManager.Fetch(LayerItem.LIVE2D);
             Transform child;
             foreach(KeyValuePair<float, LayerInfo> kv in live2dObjList) {
@@ -52,7 +52,7 @@ namespace Brasatia.Adv
                     ret = kv.Key;
                     break;
                 }
-                if(kv.Value.obj.transform.Find(live2dName2) != null) {
+                if(kv.Value.obj.transform.Find(live2dVariantName) != null) {
                     Debug.LogWarning("find object2 layerId = " + kv.Key + ", layer info = " + kv.Value.ToString());
                     ret = kv.Key;
                     break;
