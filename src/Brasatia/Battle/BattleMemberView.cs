@@ -233,9 +233,9 @@ namespace Brasatia.Battle
                 // Hides leading zeros only; at hp 0 all digits, the last one too, are hidden.
                 if (number <= 0 && currentHp < comparisonNumber)
                 {
-                    Color color0 = this.hpImages[columnOrder].color;
-                    color0.a = 0;//透明にしている
-                    this.hpImages[columnOrder].color = color0;
+                    Color color = this.hpImages[columnOrder].color;
+                    color.a = 0;//透明にしている
+                    this.hpImages[columnOrder].color = color;
                 }
                 else
                 {
