@@ -132,8 +132,8 @@ namespace Brasatia.Common
 			var otherData = new EquipData(equip);
 			var currentData = MasterDataManager.Data.Equip
 					.First(a => a.equip_id == equip.equip_id);
-			var str = currentData.rarity.ToString();
-			var str2 = size.ToString();
+			var rarityText = currentData.rarity.ToString();
+			var sizeText = size.ToString();
 
 			if (size != SIZE.M) { stringFormat = "rare_jintsu_{0}"; }
 			// Rarity 99 always maps to the rarity-5 badge, whatever the size.
@@ -141,7 +141,7 @@ namespace Brasatia.Common
 			// Checked last, so awakening overrides both the size and the rarity-99 rules.
 			if (otherData.IsAwakening == 1) { stringFormat = "rare_ex_{0}"; }
 
-			return string.Format(stringFormat, str, str2);
+			return string.Format(stringFormat, rarityText, sizeText);
 		}
 
 		private string getIconAssetName(EquipMaster equipMaster, SIZE size)
