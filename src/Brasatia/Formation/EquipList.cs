@@ -47,10 +47,10 @@ namespace Brasatia.Formation
 			List<EquipData> sort = GetSortList(list);
 			// Except compares EquipData by equality, so an icon counts as gone when its data
 			// object is not in the new list.
-			List<int> list2 = (from each in (from each in elementBuffer
+			List<int> goneIds = (from each in (from each in elementBuffer
 				select each.Data).Except(sort)
 			select each.SerialID).ToList();
-			foreach (int id in list2)
+			foreach (int id in goneIds)
 			{
 				CommonEquipIconElement commonEquipIconElement = elementBuffer.FirstOrDefault((CommonEquipIconElement each) => each.Data.SerialID == id);
 				elementBuffer.RemoveAll((CommonEquipIconElement each) => each.Data.SerialID == id);
@@ -67,8 +67,8 @@ namespace Brasatia.Formation
 				// items were added or removed.
 				if (elementBuffer.Any((CommonEquipIconElement each) => each.Data.SerialID == sort[i].SerialID))
 				{
-					CommonEquipIconElement commonEquipIconElement2 = elementBuffer.Find((CommonEquipIconElement each) => each.Data.SerialID == sort[i].SerialID);
-					commonEquipIconElement2.transform.SetSiblingIndex(i);
+					CommonEquipIconElement element = elementBuffer.Find((CommonEquipIconElement each) => each.Data.SerialID == sort[i].SerialID);
+					element.transform.SetSiblingIndex(i);
 				}
 			}
 		}
@@ -97,10 +97,10 @@ namespace Brasatia.Formation
 			equipDetailPopUp = UnityEngine.Object.Instantiate(equipDetailPopUpPref);
 			HeaderManager.SetFrontUI(equipDetailPopUp.gameObject);
 			RectTransform rectTransform = equipDetailPopUp.GetComponent<RectTransform>();
-			var vec2 = new Vector2(0, 0);
+			var zeroOffset = new Vector2(0, 0);
 			// Zero offsets stretch the popup across its parent's full rect.
-			equipDetailPopUp.GetComponent<RectTransform>().offsetMin = vec2;
-			rectTransform.offsetMax = vec2;
+			equipDetailPopUp.GetComponent<RectTransform>().offsetMin = zeroOffset;
+			rectTransform.offsetMax = zeroOffset;
 			List<EquipData> equipList = elementBuffer.Select((CommonEquipIconElement each) => each.Data).ToList();
 			equipDetailPopUp.list = equipList;
 			equipDetailPopUp.onResultDestory = true;
