@@ -89,10 +89,10 @@ namespace Brasatia.Formation
             }
 
             int currentCategoryArrayIndex = 0;
-            int total2 = symbolIds.Length;
-            Debug.Log("symbolIds.Length = " + total2);
+            int symbolCount = symbolIds.Length;
+            Debug.Log("symbolIds.Length = " + symbolCount);
 
-            for (int i = 0; i < total2; i++)
+            for (int i = 0; i < symbolCount; i++)
             {
                 // Moves to the next row once the index reaches that row's cumulative end. It never
                 // goes past the last row, so extra symbols all land there.
