@@ -104,7 +104,7 @@ namespace Brasatia.Tutorial
             SetButton(honzonButton, true, false).OnClickAsObservable().Take(1).Subscribe(a =>
             {
                 //2.できたら仏をドラッグする誘導
-                Button b0 = SetButton(honzonSettingView.hotokeSlotController.hotokeSlots[0].gameObject, true, false);
+                Button slotButton = SetButton(honzonSettingView.hotokeSlotController.hotokeSlots[0].gameObject, true, false);
 
                 // The copy of the first party area is only a visual drop target and is disabled so
                 // it takes no taps.
@@ -112,10 +112,10 @@ namespace Brasatia.Tutorial
                 dummyBtn.enabled = false;
                 // Turns off the press transition so the highlighted slot does not change colour
                 // while it stands in for a drag.
-                b0.transition = Selectable.Transition.None;
+                slotButton.transition = Selectable.Transition.None;
 
                 //3.できたら代わりのボタンをクリックさせる
-                b0.OnClickAsObservable().Take(1).Subscribe(b =>
+                slotButton.OnClickAsObservable().Take(1).Subscribe(b =>
                 {
                     Destroy(dummyBtn.gameObject);
 
