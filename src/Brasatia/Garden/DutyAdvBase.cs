@@ -311,25 +311,25 @@ namespace Brasatia.Garden {
         /// silhouettes. The door copies on the door canvas track the real doors.
         /// </summary>
         public  virtual IEnumerator DoorCloseSilhouette() {
-            var doorClone1 = Instantiate(slideDoorLeft, doorCanvas.transform);
-            var doorClone2 = Instantiate(slideDoorRight, doorCanvas.transform);
-            var maskCloneLeft1 = Instantiate(leftHotoke, slideDoorLeft.transform);
-            var maskCloneLeft2 = Instantiate(leftHotoke, slideDoorRight.transform);
-            var maskCloneRight1 = Instantiate(rightHotoke, slideDoorRight.transform);
-            var maskCloneRight2 = Instantiate(rightHotoke, slideDoorLeft.transform);
-            maskCloneLeft1.color = maskCloneRight1.color = maskCloneLeft2.color = maskCloneRight2.color = Color.black;
+            var leftDoorClone = Instantiate(slideDoorLeft, doorCanvas.transform);
+            var rightDoorClone = Instantiate(slideDoorRight, doorCanvas.transform);
+            var leftMaskOnLeftDoor = Instantiate(leftHotoke, slideDoorLeft.transform);
+            var leftMaskOnRightDoor = Instantiate(leftHotoke, slideDoorRight.transform);
+            var rightMaskOnRightDoor = Instantiate(rightHotoke, slideDoorRight.transform);
+            var rightMaskOnLeftDoor = Instantiate(rightHotoke, slideDoorLeft.transform);
+            leftMaskOnLeftDoor.color = rightMaskOnRightDoor.color = leftMaskOnRightDoor.color = rightMaskOnLeftDoor.color = Color.black;
 
-            yield return PlayClose(moveTime:1f,maskObject: new RectTransform[] { maskCloneLeft1.rectTransform, maskCloneLeft2.rectTransform, maskCloneRight1.rectTransform ,maskCloneRight2.rectTransform, doorClone1.rectTransform, doorClone2.rectTransform });
+            yield return PlayClose(moveTime:1f,maskObject: new RectTransform[] { leftMaskOnLeftDoor.rectTransform, leftMaskOnRightDoor.rectTransform, rightMaskOnRightDoor.rectTransform ,rightMaskOnLeftDoor.rectTransform, leftDoorClone.rectTransform, rightDoorClone.rectTransform });
             // The originals turn black before the copies are destroyed, so the silhouettes stay
             // visible afterwards.
             PlayHotokeColorChange(Color.black);
 
-            Destroy(maskCloneLeft1.gameObject);
-            Destroy(maskCloneLeft2.gameObject);
-            Destroy(maskCloneRight1.gameObject);
-            Destroy(maskCloneRight2.gameObject);
-            Destroy(doorClone1.gameObject);
-            Destroy(doorClone2.gameObject);
+            Destroy(leftMaskOnLeftDoor.gameObject);
+            Destroy(leftMaskOnRightDoor.gameObject);
+            Destroy(rightMaskOnRightDoor.gameObject);
+            Destroy(rightMaskOnLeftDoor.gameObject);
+            Destroy(leftDoorClone.gameObject);
+            Destroy(rightDoorClone.gameObject);
         }
 
 
