@@ -345,11 +345,11 @@ namespace Brasatia.Garden
                 var d = new ResponseGardenDutyMember();
                 d.slot = new List<ResponseGardenDutyMemberSlot>();
                 d.type = v.type;
-                foreach (var v2 in v.slot)
+                foreach (var sourceSlot in v.slot)
                 {
                     var s = new ResponseGardenDutyMemberSlot();
-                    s.hotoke_id = v2.hotoke_id;
-                    s.slot_id = v2.slot_id;
+                    s.hotoke_id = sourceSlot.hotoke_id;
+                    s.slot_id = sourceSlot.slot_id;
                     d.slot.Add(s);
                 }
                 cloneData.Add(d);
