@@ -218,10 +218,9 @@ namespace Brasatia.Garden
                         AssetBundleManager.LoadAsset<GameObject>(AssetbundleID.TUTORIAL, "GardenTutorialPref"))
                     .GetComponent<GardenTutorialController>();
                 HeaderManager.SetFrontUI(gardenTutorialController.gameObject);
-                var rectTransform2 = gardenTutorialController.GetComponent<RectTransform>();
                 // Stretches the tutorial overlay over its parent. Both offsets are set from the
                 // same expression, so both end up zero.
-                rectTransform2.offsetMin = gardenTutorialController.GetComponent<RectTransform>().offsetMax = Vector2.zero;
+                gardenTutorialController.GetComponent<RectTransform>().offsetMin = gardenTutorialController.GetComponent<RectTransform>().offsetMax = Vector2.zero;
 
                 yield return gardenTutorialController.DoInitialize();
                 gardenTutorialController.gameObject.SetActive(false);
@@ -3238,14 +3237,14 @@ namespace Brasatia.Garden
         public void InitLindenCounter(GameObject lindenObj)
         {
             var obj = Instantiate(lindenCounterObj);
-            var controller2 = obj.GetComponent<LindenCountController>();
+            var counterController = obj.GetComponent<LindenCountController>();
             obj.transform.SetParent(frontEffectAnchor.transform);
             model.currentMessageBaloonList.Add(obj);
-            controller2.camera = this.camera;
-            controller2.targetObj = lindenObj;
+            counterController.camera = this.camera;
+            counterController.targetObj = lindenObj;
             var controller = lindenObj.GetComponent<GardenObjectController>();
             controller.lindenCounterObj = obj;
-            controller2.HideBaloon();
+            counterController.HideBaloon();
         }
 
         /// <summary>
