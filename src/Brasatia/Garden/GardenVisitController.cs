@@ -298,8 +298,8 @@ namespace Brasatia.Garden
             }
             else
             {
-                string stillAssetName2 = Helper.Jintsu.GetStillAssetName(equip_id, rarity);
-                list.Add(AssetbundleID.CHARACTER_JINTSU(hotoke_id, stillAssetName2));
+                string stillAssetName = Helper.Jintsu.GetStillAssetName(equip_id, rarity);
+                list.Add(AssetbundleID.CHARACTER_JINTSU(hotoke_id, stillAssetName));
             }
             return list;
         }
