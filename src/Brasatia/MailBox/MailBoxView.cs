@@ -686,10 +686,10 @@ namespace Brasatia.MailBox
                     // mail is left out of the dialog.
                     for (int j = 0; j < dataListCount; j++)
                     {
-                        MailBoxData data2 = dataList[j];
-                        if (data2.data.serial_id == successDatas[i].data.serial_id)
+                        MailBoxData mail = dataList[j];
+                        if (mail.data.serial_id == successDatas[i].data.serial_id)
                         {
-                            sccessItemDatas.Add(data2);
+                            sccessItemDatas.Add(mail);
                             break;
                         }
                     }
