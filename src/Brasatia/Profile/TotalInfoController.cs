@@ -27,7 +27,7 @@ namespace Brasatia.Profile
 			// The last area is the highest area_id among areas with open_day 0, which is the set
 			// AreaNodeList lists. Max throws if no such area exists.
 			var lastAreaID = MasterDataManager.Data.QuestArea.Where(each => each.open_day == 0)
-							 .Max(each2 => each2.area_id);
+							 .Max(each => each.area_id);
 			var lastAreaQuestNum = MasterDataManager.Data.QuestArea
 							 .Find(each => each.area_id == lastAreaID)
 							 .quest_num; 
