@@ -35,12 +35,12 @@ namespace Brasatia.Scenery
             var normalizedIndexf = (float)index / (float)itemCount;
 
             // Shifts by half the viewport, e.g. view 400, content 1000: 0.2 - 0.2 = 0.
-            var p1 = normalizedIndexf - 0.5f * parentHeight / targetHeight;
+            var shiftedPosition = normalizedIndexf - 0.5f * parentHeight / targetHeight;
 
             // Rescales to the scrollable range: 0 / 0.6 = 0, giving position 1, the top.
-            var p2 = p1 / (1f - parentHeight / targetHeight);
+            var rescaledPosition = shiftedPosition / (1f - parentHeight / targetHeight);
             // Normalized position 1 means top, so it is flipped and kept within 0 to 1.
-            var normalizedf = Mathf.Clamp(1f - p2, 0f, 1f);
+            var normalizedf = Mathf.Clamp(1f - rescaledPosition, 0f, 1f);
 
             scrollRect.verticalNormalizedPosition = normalizedf;
         }
