@@ -48,15 +48,15 @@ namespace Brasatia.Shop
                 int afterItemNum;
                 // Type 2 counts are read from bills, every other type from consumables, after the
                 // purchase has updated GameData.
-                if (rewardType == 2)
+                if (rewardType == (int)GameEntityID.BILL)
                 {
-                    var info2 = CalbeTia.Object.SingletonObject<GameData>.Instance.bill.FirstOrDefault(a => a.bill_id == rewardId); ;
-                    afterItemNum = info2 == null ? 0 : info2.quantity;
+                    var bill = CalbeTia.Object.SingletonObject<GameData>.Instance.bill.FirstOrDefault(a => a.bill_id == rewardId); ;
+                    afterItemNum = bill == null ? 0 : bill.quantity;
                 }
                 else
                 {
-                    var info2 = CalbeTia.Object.SingletonObject<GameData>.Instance.consumable.FirstOrDefault(a => a.consumable_id == rewardId); ;
-                    afterItemNum = info2 == null ? 0 : info2.quantity;
+                    var consumable = CalbeTia.Object.SingletonObject<GameData>.Instance.consumable.FirstOrDefault(a => a.consumable_id == rewardId); ;
+                    afterItemNum = consumable == null ? 0 : consumable.quantity;
                 }
 
                 info.afterItemNum.text = afterItemNum.ToString();
