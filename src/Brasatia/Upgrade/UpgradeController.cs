@@ -74,12 +74,11 @@ namespace Brasatia.Upgrade
 				// after initialization finishes so it appears over a ready screen.
 				upgradeTutorialController = (Instantiate(AssetBundleManager.LoadAsset<GameObject>(AssetbundleID.TUTORIAL, "UpgradeTutorialPref"))).GetComponent<UpgradeTutorialController>();
 				CalbeTia.Manager.HeaderManager.SetFrontUI(upgradeTutorialController.gameObject);
-				RectTransform rectTransform1 = upgradeTutorialController.GetComponent<RectTransform>();
-				Vector2 zero = Vector2.zero;
+				RectTransform tutorialRect = upgradeTutorialController.GetComponent<RectTransform>();
 				// Zero offsets stretch the overlay to fill its parent after it is placed in the
 				// front UI layer.
-				upgradeTutorialController.GetComponent<RectTransform>().offsetMin = zero;
-				rectTransform1.offsetMax = zero;
+				upgradeTutorialController.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+				tutorialRect.offsetMax = Vector2.zero;
 				upgradeTutorialController.model = model;
 				yield return upgradeTutorialController.DoInitialize();
 				upgradeTutorialController.gameObject.SetActive(false);
