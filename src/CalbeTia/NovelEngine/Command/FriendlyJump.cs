@@ -28,22 +28,22 @@ namespace CalbeTia.NovelEngine.Command
             for (int friendlyIndex = 1; friendlyIndex < parameters.Length; friendlyIndex++)
             {
                 //3つの値がない場合は、無視する。
-                String[] values2 = parameters[friendlyIndex].Split('/');
-                if (values2.Length != 3)
+                String[] rangeParts = parameters[friendlyIndex].Split('/');
+                if (rangeParts.Length != 3)
                 {
                     UnityEngine.Debug.unityLogger.LogError("FriendlyJump.GetLine", string.Format("invalid parameter format. {0}", parameters[friendlyIndex]));
                     continue;
                 }            
 
                 //条件確認
-                int small = int.Parse(values2[0]);
-                int big = int.Parse(values2[1]);
+                int small = int.Parse(rangeParts[0]);
+                int big = int.Parse(rangeParts[1]);
 
 
                 // The bounds are inclusive; with "10/20/A", both 10 and 20 select A.
                 if (small <= friendly && big >= friendly)
                 {
-                    return context.labelList[values2[2]];
+                    return context.labelList[rangeParts[2]];
                 }
             }
             throw new InvalidOperationException(string.Format("not match friendly condition. friendly={0},parameters={1}", friendly, string.Join(" ", parameters)));
