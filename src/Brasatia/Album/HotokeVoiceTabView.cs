@@ -22,7 +22,6 @@ namespace Brasatia.Album
         public List<VoiceButton> VoiceButtonList;
         public AlbumHotokeData data;
         VoiceButton currentPlayButton;
-        Dictionary<VoiceButton, UnityEngine.Events.UnityAction> clickActions = new Dictionary<VoiceButton, UnityEngine.Events.UnityAction>();
 
         List<HotokeListViewController.SerifFlag> voiceFlagList;
 
@@ -62,18 +61,12 @@ namespace Brasatia.Album
                     var btn = VoiceButtonList[i];
                     btn.SetView(data, voiceController.voiceDataList[i].voiceId, voiceButtonController, activeList[i]);
                     // btn is declared inside the loop, so each listener captures its own button.
-                    UnityEngine.Events.UnityAction prevAction;
-                    if (clickActions.TryGetValue(btn, out prevAction))
-                    {
-                        btn.button.onClick.RemoveListener(prevAction);
-                    }
-                    UnityEngine.Events.UnityAction action = () =>
+                    btn.button.onClick.RemoveAllListeners();
+                    btn.button.onClick.AddListener(() =>
                     {
                         currentPlayButton = btn;
                         btn.OnButtonClicked();
-                    };
-                    clickActions[btn] = action;
-                    btn.button.onClick.AddListener(action);
+                    });
                 }
             }
         }
