@@ -159,6 +159,20 @@ namespace Brasatia.Garden
 
 
         /// <summary>
+        /// Creates the list icon at index i and adds it to hotokeViewItemList.
+        /// </summary>
+        private GardenHotokeIcon CreateListIcon(int i)
+        {
+            var clone = Instantiate(gardenHotokeIconPrefab, this.listAnchor.transform).GetComponent<GardenHotokeIcon>();
+            clone.rootCanvas = this.rootCanvas;
+            clone.anchorObjcet = this.listAnchor;
+            clone.parentObjcet = this.topUiObj;
+            clone.name += i;
+            hotokeViewItemList.Add(clone.gameObject);
+            return clone;
+        }
+
+        /// <summary>
         /// Rebuilds the whole screen from slotData: slot icons are destroyed and recreated, list
         /// icons are reused by member id and created when the list has grown or a member has none.
         /// </summary>
@@ -215,12 +229,7 @@ namespace Brasatia.Garden
                     // ▽▽▽▽▽ all icons
                     if (i + 1 > this.hotokeViewItemList.Count)
                     {
-                        var clone = Instantiate(gardenHotokeIconPrefab, this.listAnchor.transform).GetComponent<GardenHotokeIcon>();
-                        clone.rootCanvas = this.rootCanvas;
-                        clone.anchorObjcet = this.listAnchor;
-                        clone.parentObjcet = this.topUiObj;
-                        clone.name += i;
-                        hotokeViewItemList.Add(clone.gameObject);
+                        var clone = CreateListIcon(i);
 
                         clone.SetData(viewData, true, GardenHotokeIcon.ViewType.PARTY_EDIT, isLeader);
 
@@ -246,13 +255,7 @@ namespace Brasatia.Garden
                         var cloneObj = hotokeViewItemList.Find(each => each.GetComponent<GardenHotokeIcon>().currentHotokeData.userHotoke.hotoke_id == hotokeViewDataList[i].userHotoke.hotoke_id);
                         if (cloneObj == null)
                         {
-                            var newIcon = Instantiate(gardenHotokeIconPrefab, this.listAnchor.transform).GetComponent<GardenHotokeIcon>();
-                            newIcon.rootCanvas = this.rootCanvas;
-                            newIcon.anchorObjcet = this.listAnchor;
-                            newIcon.parentObjcet = this.topUiObj;
-                            newIcon.name += i;
-                            cloneObj = newIcon.gameObject;
-                            hotokeViewItemList.Add(cloneObj);
+                            cloneObj = CreateListIcon(i).gameObject;
                         }
                         // The sibling index moves the reused icon to its place in the sorted
                         // order.
