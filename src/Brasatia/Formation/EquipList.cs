@@ -97,10 +97,9 @@ namespace Brasatia.Formation
 			equipDetailPopUp = UnityEngine.Object.Instantiate(equipDetailPopUpPref);
 			HeaderManager.SetFrontUI(equipDetailPopUp.gameObject);
 			RectTransform rectTransform = equipDetailPopUp.GetComponent<RectTransform>();
-			var zeroOffset = new Vector2(0, 0);
 			// Zero offsets stretch the popup across its parent's full rect.
-			equipDetailPopUp.GetComponent<RectTransform>().offsetMin = zeroOffset;
-			rectTransform.offsetMax = zeroOffset;
+			equipDetailPopUp.GetComponent<RectTransform>().offsetMin = Vector2.zero;
+			rectTransform.offsetMax = Vector2.zero;
 			List<EquipData> equipList = elementBuffer.Select((CommonEquipIconElement each) => each.Data).ToList();
 			equipDetailPopUp.list = equipList;
 			equipDetailPopUp.onResultDestory = true;
