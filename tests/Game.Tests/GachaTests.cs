@@ -90,6 +90,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AButtonPricedInTicketsShowsTheTicketIcon()
+        {
+            // The masters with 1401's single draw priced in common tickets (bill 23), which the user has none of.
+            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
+            var payment = master["GachaPayment"].AsArray().Single(a => (int)a["payment_id"] == 1402);
+            payment["object_type"] = 2;
+            payment["object_id"] = 23;
+            var masterPath = Path.Combine(Directory.CreateTempSubdirectory("game-master-").FullName, "master.json");
+            File.WriteAllText(masterPath, master.ToJsonString());
+            using var harness = new Harness(masterPath);
+            var output = harness.Play(ToGacha + "tap 7; wait 10; dump", debugBuild: true);
+            Assert.Matches("ONE_PLAY \\[Button disabled\\] \\[Text \"300\"\\]\\n +_ticketIcon\\n", output);
+            Directory.Delete(Path.GetDirectoryName(masterPath), true);
+        }
+
+        [Fact]
         public void ADrawWithoutEnoughCurrencyShowsTheDialogToTheShopAndDrawsNothing()
         {
             using var harness = new Harness();

@@ -35,11 +35,11 @@ namespace Brasatia.GachaTop
                         case (int)Bill.YUUEN:
                             _yuuenIcon.gameObject.SetActive(true);
                             break;
-                        // Ticket bills, and any unlisted bill or object type, leave all three
-                        // icons hidden.
+                        // Any unlisted bill or object type leaves all three icons hidden.
                         case (int)Bill.COMMON_TICKET:
                         case (int)Bill.RARER_TICKET:
                         case (int)Bill.CHARA_TICKET:
+                            _ticketIcon.gameObject.SetActive(true);
                             break;
                     }
                     break;
