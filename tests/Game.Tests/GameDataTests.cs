@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Brasatia;
+using Brasatia.Common.Master;
 using Brasatia.Protocol.DataFormat.UserData;
 using CalbeTia.CommunicationProtocol;
 using Xunit;
@@ -24,6 +25,19 @@ namespace Game.Tests
 
             data.ChangeData(Currency(null, new List<UserCurrency> { new UserCurrency { currency_id = 2 } }));
             Assert.Single(data.currency);
+        }
+
+        class Row : MasterBase
+        {
+            public int id { get; set; }
+        }
+
+        [Fact]
+        public void AMasterTableSkipsAColumnItsRowsHaveNot()
+        {
+            MasterTableBase<Row>.HasHeaders = true;
+            MasterTableBase<Row>.GetText("id,memo\n5,first\n6,second");
+            Assert.Equal(new[] { 5, 6 }, MasterTableBase<Row>.masterList.ConvertAll(a => ((Row)a).id));
         }
     }
 }

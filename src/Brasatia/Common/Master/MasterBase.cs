@@ -28,10 +28,15 @@ namespace Brasatia.Common.Master
         /// </summary>
         private void SetField(string key, string value)
         {
-            // Looks up a property by exact column name; public fields are not found. Types other
-            // than int, string and double are ignored. int.Parse uses the current culture, double.Parse
-            // the invariant culture; both throw on empty cells.
+            // Looks up a property by exact column name; a column with no such property (public
+            // fields are not found) is skipped, as are types other than int, string and double.
+            // int.Parse uses the current culture, double.Parse the invariant culture; both throw on
+            // empty cells.
             var prop = GetType().GetProperty(key, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (prop == null)
+            {
+                return;
+            }
             if (prop.PropertyType == typeof(int))
             {
                 prop.SetValue(this, int.Parse(value), null);
