@@ -118,9 +118,8 @@ namespace Brasatia.Common
 
 		public void SetFilterProperty(Dictionary<string, List<int>> currentFilterPropertys)
 		{
-			// The caller's dictionary is used as it is, so later toggles change the saved filter
-			// in place.
-			filterPropertys = currentFilterPropertys;
+			// A copy, so toggles reach the saved filter only through a confirmed sort.
+			filterPropertys = currentFilterPropertys.ToDictionary(each => each.Key, each => new List<int>(each.Value));
 			SetFilterProperty();
 		}
 
