@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -102,16 +99,8 @@ namespace Game.Tests
         }
 
         /// <summary>The seeded masters, with the second hotoke's jintsu (the party's attack raised) on one member picked by a tap.</summary>
-        static Harness HarnessWithAJintsuOnAPickedMember()
-        {
-            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
-            master["SkillEffect"].AsArray().Single(a => (int)a["skill_id"] == 1101)["target"] = 3;
-            // Beside the seeded masters, whose scenario folder the server reads the stories from.
-            var path = Path.Combine(AppContext.BaseDirectory, Path.GetRandomFileName() + ".json");
-            File.WriteAllText(path, master.ToJsonString());
-            try { return new Harness(path); }
-            finally { File.Delete(path); }
-        }
+        static Harness HarnessWithAJintsuOnAPickedMember() =>
+            Harness.WithMasters(master => master["SkillEffect"].AsArray().Single(a => (int)a["skill_id"] == 1101)["target"] = 3);
 
         [Fact]
         public void ACancelledJintsuTargetLeavesTheBattleGoingOn()

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -71,14 +68,13 @@ namespace Game.Tests
         public void TheDetailIsOfTheShownGachaWhenAnEarlierOneOfTheTabIsUsedUp()
         {
             // The masters with 1900 (one draw in all) before 1401 in tab 7: once drawn it gets no column.
-            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
-            var gachas = master["Gacha"].AsArray();
-            var usedUp = gachas.Single(a => (int)a["gacha_id"] == 1900);
-            gachas.Remove(usedUp);
-            gachas.Insert(1, usedUp);
-            var masterPath = Path.Combine(Directory.CreateTempSubdirectory("game-master-").FullName, "master.json");
-            File.WriteAllText(masterPath, master.ToJsonString());
-            using var harness = new Harness(masterPath);
+            using var harness = Harness.WithMasters(master =>
+            {
+                var gachas = master["Gacha"].AsArray();
+                var usedUp = gachas.Single(a => (int)a["gacha_id"] == 1900);
+                gachas.Remove(usedUp);
+                gachas.Insert(1, usedUp);
+            });
             var output = harness.Play(ToGacha + "tap 7; wait 10; tap 7/content/_gachaColumn(Clone)/ONE_PLAY; wait 300; tap returnButton; wait 300; scene; "
                 + "tap 7; wait 10; tap _providingProportion; wait 10", debugBuild: true);
             Assert.Equal(1, harness.Server.State.FindUser("100000").home.gacha.Single(a => a.gacha_id == 1900).total_count);
@@ -86,23 +82,20 @@ namespace Game.Tests
             var detail = output.Substring(output.LastIndexOf("> scene GachaTop"));
             Assert.Contains("gachadetail?gacha_id=1401", detail);
             Assert.DoesNotContain("gachadetail?gacha_id=1900", detail);
-            Directory.Delete(Path.GetDirectoryName(masterPath), true);
         }
 
         [Fact]
         public void AButtonPricedInTicketsShowsTheTicketIcon()
         {
             // The masters with 1401's single draw priced in common tickets (bill 23), which the user has none of.
-            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
-            var payment = master["GachaPayment"].AsArray().Single(a => (int)a["payment_id"] == 1402);
-            payment["object_type"] = 2;
-            payment["object_id"] = 23;
-            var masterPath = Path.Combine(Directory.CreateTempSubdirectory("game-master-").FullName, "master.json");
-            File.WriteAllText(masterPath, master.ToJsonString());
-            using var harness = new Harness(masterPath);
+            using var harness = Harness.WithMasters(master =>
+            {
+                var payment = master["GachaPayment"].AsArray().Single(a => (int)a["payment_id"] == 1402);
+                payment["object_type"] = 2;
+                payment["object_id"] = 23;
+            });
             var output = harness.Play(ToGacha + "tap 7; wait 10; dump", debugBuild: true);
             Assert.Matches("ONE_PLAY \\[Button disabled\\] \\[Text \"300\"\\]\\n +_ticketIcon\\n", output);
-            Directory.Delete(Path.GetDirectoryName(masterPath), true);
         }
 
         [Fact]

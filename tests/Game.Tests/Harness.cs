@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.Json.Nodes;
 
 // The game is single-threaded (ExternalData shares one hash object), so tests that touch it in-process run one at a time.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -23,6 +24,18 @@ namespace Game.Tests
             var port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             Server = new GameServer.Server(port, masterPath: masterPath);
+        }
+
+        /// <summary>A harness whose server has the seeded masters as change leaves them.</summary>
+        public static Harness WithMasters(Action<JsonNode> change)
+        {
+            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
+            change(master);
+            // Beside the seeded masters, whose scenario folder the server reads the stories from.
+            var path = Path.Combine(AppContext.BaseDirectory, Path.GetRandomFileName() + ".json");
+            File.WriteAllText(path, master.ToJsonString());
+            try { return new Harness(path); }
+            finally { File.Delete(path); }
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
@@ -14,19 +13,14 @@ namespace Game.Tests
         const string ToDetail = ToQuest + "tap areaNodeListView/selectButton; wait 30; tap mainQuestList/selectButton; wait 30; ";
 
         /// <summary>The seeded masters, with the hotoke quest and the point event held now (and the floor event not).</summary>
-        internal static Harness HarnessHoldingTheHotokeQuestAndThePointEvent()
+        internal static Harness HarnessHoldingTheHotokeQuestAndThePointEvent() => Harness.WithMasters(master =>
         {
-            var master = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "master.json")));
             void Hold(JsonNode row) => (row["start_at"], row["end_at"]) = ("2020-01-01 00:00:00", "2099-12-31 23:59:59");
             foreach (var row in master["Event"].AsArray())
                 if ((int)row["event_id"] == 901) row["end_at"] = "2021-01-01 00:00:00";
                 else if ((int)row["event_id"] == 902) Hold(row);
             foreach (var row in master["HotokeFocus"].AsArray().Where(a => (int)a["serial_id"] == 901)) Hold(row);
-            var path = Path.GetTempFileName();
-            File.WriteAllText(path, master.ToJsonString());
-            try { return new Harness(path); }
-            finally { File.Delete(path); }
-        }
+        });
 
         [Fact]
         public void MapListsTheSeededAreasQuestsAndMissions()
